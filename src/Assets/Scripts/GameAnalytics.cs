@@ -1,0 +1,12 @@
+using System;
+
+[Serializable]
+public class GameAnalyticsData {
+
+    public int playerDeadCount;
+
+    public GameAnalyticsData()
+    {
+        this.playerDeadCount = 0;
+    }
+}

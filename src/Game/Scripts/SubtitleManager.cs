@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SubtitleManager : MonoBehaviour
+{
+    void Awake ()
+    {
+        if(PlayerPrefs.GetInt(GeneralKeyName.Subtitle.ToString()) == 1)
+        {
+            GetComponent<RIKSubtitleSystem>().enabled = false;
+        }
+    }
+}
