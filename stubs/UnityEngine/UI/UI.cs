@@ -1,0 +1,126 @@
+// Stand-in for UnityEngine.UI: nothing is drawn; the widgets hold their values (text, colour, slider value,
+// interactable), and a Button's Press (what a click does) invokes onClick when it is active and interactable.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive()
+        {
+            return isActiveAndEnabled;
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : EventSystems.UIBehaviour
+    {
+        public Color color = Color.white;
+    }
+
+    public class MaskableGraphic : Graphic
+    {
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+    }
+
+    public class Selectable : EventSystems.UIBehaviour
+    {
+        public bool interactable = true;
+
+        public bool IsInteractable()
+        {
+            return interactable;
+        }
+
+        public void Select()
+        {
+            EventSystems.EventSystem.selected = gameObject;
+        }
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        /// <summary>Stand-in only: a click on the button, as the event system delivers it.</summary>
+        public bool Press()
+        {
+            if (!IsActive() || !IsInteractable())
+            {
+                return false;
+            }
+            onClick.Invoke();
+            return true;
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        public float minValue;
+        public float maxValue = 1f;
+        public bool wholeNumbers;
+        public SliderEvent onValueChanged = new SliderEvent();
+        [SerializeField] float m_Value;
+
+        public float value
+        {
+            get { return m_Value; }
+            set
+            {
+                float v = Mathf.Clamp(value, minValue, maxValue);
+                if (wholeNumbers)
+                {
+                    v = Mathf.Round(v);
+                }
+                if (v != m_Value)
+                {
+                    m_Value = v;
+                    onValueChanged.Invoke(v);
+                }
+            }
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class EventSystem : UIBehaviour
+    {
+        internal static GameObject selected;
+
+        public static EventSystem current { get; set; }
+
+        public GameObject currentSelectedGameObject
+        {
+            get { return selected; }
+        }
+
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            EventSystem.selected = selected;
+        }
+
+        void OnEnable()
+        {
+            current = this;
+        }
+    }
+}
