@@ -511,9 +511,13 @@ namespace UnityEngine
             TraceLine("[Application] quit");
         }
 
+        // Each built-in system steps and resets itself in its own file (a partial method left unwritten is skipped).
         static partial void PhysicsStep(float dt);
-        static partial void ComponentsStep(float dt);
-        static partial void ResetSubsystems();
+        static partial void NavigationStep(float dt);
+        static partial void AnimationStep(float dt);
+        static partial void ResetPhysics();
+        static partial void ResetNavigation();
+        static partial void ResetRendering();
 
         static void FixedStep(float dt)
         {
@@ -522,7 +526,15 @@ namespace UnityEngine
 
         static void FrameStep(float dt)
         {
-            ComponentsStep(dt);
+            NavigationStep(dt);
+            AnimationStep(dt);
+        }
+
+        static void ResetSubsystems()
+        {
+            ResetPhysics();
+            ResetNavigation();
+            ResetRendering();
         }
 
         /// <summary>Destroys every object, clears the scenes, time, input, logs and statics of the stand-in, and
