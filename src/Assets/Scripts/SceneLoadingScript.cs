@@ -19,7 +19,8 @@ public class MainMenuScript : MonoBehaviour
     {
         New = 0,
         Continue,
-        GameMode
+        GameMode,
+        Free_Mode
     }
 
     [Header("Loading")]

@@ -473,7 +473,7 @@ public class DemonSpiritBehaviour : MonoBehaviour
             {
                 if(!object.ReferenceEquals(areaStand, null))
                 {
-                    SpiritSpecialBehaviour.SpiritChasingSoundEventScript.spiritChasingSoundEvent.EndChase();
+                    SpiritChasingSoundEventScript.spiritChasingSoundEvent.EndChase();
                     this.demonStat = DemonStat.Patrol;
                     this.InitializePatrol();
                 }

@@ -26,7 +26,7 @@ public class JadeManager : MonoBehaviour
         {
             SaveGameFree.Saver.Initialize(SaveGameFree.FormatType.Json, SaveGameFree.PathType.Local);
         }
-        if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == (int)MainMenuScript.GameMode.Mode.NewGame)
+        if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == (int)MainMenuScript.GameMode.New)
         {
             if(totalOfSpawnOnStart > jadeSpawnPosition.childCount)
             {

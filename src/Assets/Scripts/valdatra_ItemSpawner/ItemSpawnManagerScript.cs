@@ -61,7 +61,7 @@ public class ItemSpawnManagerScript : MonoBehaviour
         instance = this;
         // Init
         itemList.AddRange(searchItem);
-        if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == (int)MainMenuScript.GameMode.Mode.Continue)
+        if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == (int)MainMenuScript.GameMode.Continue)
         {
             isContinueGame = true;
         }

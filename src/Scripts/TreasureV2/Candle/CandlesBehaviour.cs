@@ -229,7 +229,7 @@ public class CandlesBehaviour : MonoBehaviour
         while (!exitCoroutine)
         {
             yield return null;
-            if (GameManager.matcheBoxBehaviour.GetMatcheSolveStatus() == MatcheBoxBehaviour.MatcheSolveStatus.success)
+            if (GameManager.matcheBoxBehaviour.GetMatcheSolveStatus() == MatcheBoxBehaviour.MatcheSolveStatus.solve)
             {
                 StartCoroutine(DelayFire());
                 matcheGameStatus = MatcheGameStatus.None;
@@ -249,7 +249,7 @@ public class CandlesBehaviour : MonoBehaviour
 
     void MatcheGameWaitForGame()
     {
-        if (GameManager.matcheBoxBehaviour.GetMatcheSolveStatus() == MatcheBoxBehaviour.MatcheSolveStatus.success)
+        if (GameManager.matcheBoxBehaviour.GetMatcheSolveStatus() == MatcheBoxBehaviour.MatcheSolveStatus.solve)
         {
             StartCoroutine(DelayFire());
             matcheGameStatus = MatcheGameStatus.None;

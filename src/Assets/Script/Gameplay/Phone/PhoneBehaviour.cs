@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using SaveGameFree;
-using MainMenuScript;
+using static MainMenuScript;
 
 
 [AddComponentMenu("Project/Phone/Phone Behaviour Script")]

@@ -138,13 +138,3 @@ public class MatchesSpawnManager : MonoBehaviour
     }
 
 }
-
-/// <summary>
-/// This class will save spawned object position, rotation and active state
-/// </summary>
-public class SpawnedObjectDataClass
-{
-    public List<Vector3> Position = new List<Vector3>();
-    public List<Quaternion> Rotation = new List<Quaternion>();
-    public List<bool> ActiveState = new List<bool>();
-}

@@ -396,7 +396,7 @@ public class PeekingSpiritBehaviour : MonoBehaviour
         AssetTag assetTag = colli.gameObject.GetComponent<AssetTag>();
         if (!ReferenceEquals(assetTag, null))
         {
-            if (assetTag.isInteractObject && ((int)assetTag.extraAssetTag == (int)GameManager.ExtraAssetTag.Phone))
+            if (assetTag.isInteractObject && ((int)assetTag.extraAssetTag == (int)ExtraTag.Phone))
             {
                 colli.gameObject.SendMessage("SpiritPassing");
             }
