@@ -172,7 +172,7 @@ public class MainGameplayScriptedSetting : MonoBehaviour
         while (true)
         {
             yield return null;
-            if (NORMELORInputManager.IsFlashLightMode())
+            if (RIKInputManager.IsFlashLightMode())
             {
                 HintSystemScript.instance.FlashlightModeHint();
                 break;

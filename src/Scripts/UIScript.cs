@@ -92,7 +92,7 @@ public class UIScript : MonoBehaviour
             return;
         }
 
-        if (NORMELORInputManager.StartButton())
+        if (RIKInputManager.StartButton())
         {
             UpdatePause();
         }

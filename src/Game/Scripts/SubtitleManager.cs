@@ -6,7 +6,7 @@ public class SubtitleManager : MonoBehaviour
     {
         if(PlayerPrefs.GetInt(GeneralKeyName.Subtitle.ToString()) == 1)
         {
-            GetComponent<RIKSubtitleSystem>().enabled = false;
+            GetComponent<NORMELORSubtitleSystem>().enabled = false;
         }
     }
 }

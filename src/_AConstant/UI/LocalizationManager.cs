@@ -361,10 +361,10 @@ public class LocalizationManager : MonoBehaviour
     void UpdatedSubtitleList(int language)
     {
         if (language == 1)
-            RIKSubtitleSystem.subSystem.subtitlesContentData = simplifiedChineseSubtitleList;
+            NORMELORSubtitleSystem.subSystem.subtitlesContentData = simplifiedChineseSubtitleList;
 
         if (language == 2)
-            RIKSubtitleSystem.subSystem.subtitlesContentData = traditionalChineseSubtitleList;
+            NORMELORSubtitleSystem.subSystem.subtitlesContentData = traditionalChineseSubtitleList;
     }
 
     void UpdateGuideTextList(StringListScriptableObject guideList)

@@ -30,3 +30,11 @@ public class SteamManager : MonoBehaviour
         }
     }
 }
+
+// From the Steamworks.NET example (SteamStatsAndAchievements), global like SteamManager.
+public enum EClientGameState
+{
+    k_EClientGameActive,
+    k_EClientGameWinner,
+    k_EClientGameLoser
+}

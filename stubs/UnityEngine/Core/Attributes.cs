@@ -4,17 +4,17 @@ using System;
 
 namespace UnityEngine
 {
-    [AttributeUsage(AttributeTargets.Field)]
+    [AttributeUsage(AttributeTargets.All)]
     public class SerializeField : Attribute
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
+    [AttributeUsage(AttributeTargets.All)]
     public class HideInInspector : Attribute
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
         public readonly string header;
@@ -25,7 +25,7 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class SpaceAttribute : Attribute
     {
         public readonly float height;
@@ -41,7 +41,7 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
+    [AttributeUsage(AttributeTargets.All)]
     public class TooltipAttribute : Attribute
     {
         public readonly string tooltip;
@@ -52,7 +52,7 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
+    [AttributeUsage(AttributeTargets.All)]
     public class RangeAttribute : Attribute
     {
         public readonly float min;

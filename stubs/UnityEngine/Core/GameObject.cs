@@ -34,13 +34,17 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            transformValue = new Transform();
+            // A RectTransform named among the components takes the Transform's place, as in Unity
+            transformValue = Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform();
             transformValue.Attach(this);
             this.components.Add(transformValue);
             EngineHost.Register(this);
             foreach (Type t in components)
             {
-                AddComponent(t);
+                if (!typeof(Transform).IsAssignableFrom(t))
+                {
+                    AddComponent(t);
+                }
             }
         }
 

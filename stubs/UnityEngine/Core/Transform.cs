@@ -246,6 +246,11 @@ namespace UnityEngine
             Translate(new Vector3(x, y, z), Space.Self);
         }
 
+        public void Translate(float x, float y, float z, Space relativeTo)
+        {
+            Translate(new Vector3(x, y, z), relativeTo);
+        }
+
         public void Translate(Vector3 translation, Transform relativeTo)
         {
             position += relativeTo == null ? translation : relativeTo.TransformDirection(translation);

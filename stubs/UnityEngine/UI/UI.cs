@@ -1,6 +1,8 @@
-// Stand-in for UnityEngine.UI: nothing is drawn; the widgets hold their values (text, colour, slider value,
-// interactable), and a Button's Press (what a click does) invokes onClick when it is active and interactable.
+// Stand-in for UnityEngine.UI: nothing is drawn; the widgets hold their values (text, colour, sprite, slider and
+// dropdown values, toggle, input text, interactable), and a Button's Press (what a click does) invokes onClick when
+// it is active and interactable.
 using System;
+using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
@@ -29,6 +31,11 @@ namespace UnityEngine.UI
     {
         public string text = "";
         public int fontSize = 14;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
     }
 
     public class Selectable : EventSystems.UIBehaviour
@@ -97,6 +104,83 @@ namespace UnityEngine.UI
                 }
             }
         }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Dropdown : Selectable
+    {
+        [Serializable]
+        public class OptionData
+        {
+            public string text;
+
+            public OptionData()
+            {
+            }
+
+            public OptionData(string text)
+            {
+                this.text = text;
+            }
+        }
+
+        [Serializable]
+        public class DropdownEvent : UnityEvent<int>
+        {
+        }
+
+        [SerializeField] List<OptionData> m_Options = new List<OptionData>();
+        [SerializeField] int m_Value;
+        public DropdownEvent onValueChanged = new DropdownEvent();
+
+        public List<OptionData> options
+        {
+            get { return m_Options; }
+            set { m_Options = value; }
+        }
+
+        /// <summary>As in Unity: ignored while there are no options, clamped to them, and a change is announced.</summary>
+        public int value
+        {
+            get { return m_Value; }
+            set
+            {
+                if (value == m_Value || m_Options.Count == 0)
+                {
+                    return;
+                }
+                m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1);
+                onValueChanged.Invoke(m_Value);
+            }
+        }
+
+        public void AddOptions(List<OptionData> options)
+        {
+            m_Options.AddRange(options);
+        }
+
+        public void ClearOptions()
+        {
+            m_Options.Clear();
+            m_Value = 0;
+        }
+
+        /// <summary>Nothing is shown: the caption has nothing to update.</summary>
+        public void RefreshShownValue()
+        {
+        }
+    }
+
+    public class Toggle : Selectable
+    {
+        public bool isOn;
+    }
+
+    public class InputField : Selectable
+    {
+        public string text = "";
     }
 }
 

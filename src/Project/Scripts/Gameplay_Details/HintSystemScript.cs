@@ -97,7 +97,7 @@ public class HintSystemScript : MonoBehaviour
     {
         if(hintShowing)
         {
-            if(NORMELORInputManager.IsFire1Up())
+            if(RIKInputManager.IsFire1Up())
             {
                 CloseHint();
             }

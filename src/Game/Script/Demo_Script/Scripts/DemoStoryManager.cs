@@ -16,9 +16,9 @@ public class DemoStoryManager : MonoBehaviour {
     public StringListScriptableObject stringGuideTextList_TC;
     private StringListScriptableObject stringGuideTextList;
     [Space(5f)]
-    public SubtitleContent subtitleContent_EN;
-    public SubtitleContent subtitleContent_SC;
-    public SubtitleContent subtitleContent_TC;
+    public SubtitlesContent subtitleContent_EN;
+    public SubtitlesContent subtitleContent_SC;
+    public SubtitlesContent subtitleContent_TC;
 
     [Header("UI")]
     public Text guideText;
