@@ -21,6 +21,7 @@ namespace Tests
             EngineHost.Trace = false;
             EngineHost.Reset();
             Saver.Reset();
+            Steamworks.SteamAPI.Reset();
             GameScenes.RegisterAll();
         }
 

@@ -8,16 +8,16 @@ namespace Example.Scenes
     {
         public const string MainMenu = "Main Menu";
         public const string Demo = "RoomDemo";
+        public const string PrequalEnd = "Prequal End Loading Scene";
         public static readonly string[] Level = { "Main Gameplay", "Main Gameplay Environment" };
 
         public static void RegisterAll()
         {
             EngineHost.RegisterScene(MainMenu, MainMenuScene.Build);
-            foreach (string level in Level)
-            {
-                EngineHost.RegisterScene(level, () => { });
-            }
-            EngineHost.RegisterScene(Demo, () => { });
+            EngineHost.RegisterScene(Level[0], Scenes.Level.LevelScene.Build);
+            EngineHost.RegisterScene(Level[1], Scenes.Level.LevelScene.BuildEnvironment);
+            EngineHost.RegisterScene(Demo, DemoScene.Build);
+            EngineHost.RegisterScene(PrequalEnd, DemoScene.BuildPrequalEnd);
         }
     }
 }

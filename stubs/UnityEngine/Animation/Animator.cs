@@ -371,7 +371,7 @@ namespace UnityEngine
     public static partial class EngineHost
     {
         /// <summary>After Update: running animators advance their states and call OnAnimatorIK (layer 0) on the
-        /// object's started scripts; then the key events of the frame go to OnGUI.</summary>
+        /// object's started scripts.</summary>
         static partial void AnimationStep(float dt)
         {
             foreach (Animator a in AllComponents<Animator>())
@@ -390,7 +390,6 @@ namespace UnityEngine
                     }
                 }
             }
-            Event.DeliverKeyEvents();
         }
     }
 }

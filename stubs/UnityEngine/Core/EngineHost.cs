@@ -446,6 +446,7 @@ namespace UnityEngine
             Coroutines.Resume(Coroutines.Phase.Update);
             Invoker.Run();
             ForEachRunning("LateUpdate");
+            Event.DeliverKeyEvents();
             Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             Input.EndFrame();
             RunDestroyQueue();

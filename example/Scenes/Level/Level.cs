@@ -1,0 +1,12 @@
+// What the builders of the level scene share: the objects one part creates and another wires to.
+using UnityEngine;
+
+namespace Example.Scenes.Level
+{
+    public class Level
+    {
+        public GameManager gameManager;
+        public GameObject player;
+        public Camera playerCamera;
+    }
+}
