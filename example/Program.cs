@@ -6,6 +6,8 @@
 //   click NAME            click the button of that name (greyed or hidden buttons do nothing)
 //   pref KEY INT          set an int PlayerPrefs key (what an earlier play session left)
 //   scene NAME            load a scene by name, as the game does
+//   show NAME             print what the UI text of that name shows (the phone's clock is "Time"), else where the
+//                         object of that name stands
 //   quit                  end (Application.Quit)
 using System;
 using System.Globalization;
@@ -70,6 +72,9 @@ namespace Example
                     SceneManager.LoadScene(rest);
                     EngineHost.Frame();
                     break;
+                case "show":
+                    Show(rest);
+                    break;
                 case "quit":
                     Application.Quit();
                     break;
@@ -77,6 +82,21 @@ namespace Example
                     Console.WriteLine("[Host] unknown command: " + words[0]);
                     break;
             }
+        }
+
+        /// <summary>Prints the UI text of that name as the screen shows it, else the position of the object.</summary>
+        public static void Show(string name)
+        {
+            foreach (Text text in EngineHost.AllComponents<Text>())
+            {
+                if (text.name == name)
+                {
+                    Console.WriteLine("[Host] " + name + ": " + text.text + (text.isActiveAndEnabled ? "" : " (hidden)"));
+                    return;
+                }
+            }
+            GameObject go = GameObject.Find(name);
+            Console.WriteLine("[Host] " + name + (go == null ? ": nothing of that name" : " at " + go.transform.position));
         }
 
         /// <summary>Clicks the active button of that name, as a mouse click on it would.</summary>

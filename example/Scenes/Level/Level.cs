@@ -8,5 +8,9 @@ namespace Example.Scenes.Level
         public GameManager gameManager;
         public GameObject player;
         public Camera playerCamera;
+        // The director, which the spirit pools report to
+        public DirectorSystemScript director;
+        // The nine-candle ritual, whose hours turn the spirit pools on
+        public NineSideGramBehaviour nineSideGram;
     }
 }

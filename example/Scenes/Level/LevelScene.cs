@@ -1,7 +1,5 @@
 // The level ("Main Gameplay"): the game manager first (its Awake runs first, setting the statics the others read),
-// then the player, the managers and the spirit pools. "Main Gameplay Environment" holds the house itself.
-using UnityEngine;
-
+// then the player, the managers, the ritual and the spirit pools. "Main Gameplay Environment" holds the house itself.
 namespace Example.Scenes.Level
 {
     public static class LevelScene
@@ -9,12 +7,16 @@ namespace Example.Scenes.Level
         public static void Build()
         {
             Level level = new Level();
-            level.gameManager = SceneKit.Add<GameManager>("Game Manager");
+            ManagersBuilder.BuildGameManager(level);
+            PlayerBuilder.Build(level);
+            ManagersBuilder.Build(level);
+            RitualBuilder.Build(level);
             SpiritPools.Build(level);
         }
 
         public static void BuildEnvironment()
         {
+            HouseBuilder.Build();
         }
     }
 }

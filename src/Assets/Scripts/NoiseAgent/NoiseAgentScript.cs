@@ -98,7 +98,7 @@ public class NoiseAgentScript : MonoBehaviour
         }
         else
         {
-            if (type == 1)
+            if (type == 2)
             {
                 index = UnityEngine.Random.Range(0, wallSound.soundToPlay.Count);
                 AudioSource.PlayClipAtPoint(wallSound.soundToPlay[index], soundPos);

@@ -84,7 +84,7 @@ public class HintSystemScript : MonoBehaviour
             hintData = hintDatabaseData = Saver.Load<HintData>(databaseName);
         }else
         {
-            Saver.Save(hintData, databaseName);
+            SaveHintData();
         }
     }
 

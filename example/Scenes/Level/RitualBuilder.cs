@@ -1,0 +1,124 @@
+// The ritual and what is searched for in the house: the nine-candle circle with its drop-in slots, the item spawner
+// with its dolls and spawn points, and the spawners of candles, matches, jade and lucky-charm pieces.
+using UnityEngine;
+
+namespace Example.Scenes.Level
+{
+    public static class RitualBuilder
+    {
+        public static void Build(Level level)
+        {
+            GameManager gm = level.gameManager;
+            CandleDataScriptableObject candleData = LevelKit.Data<CandleDataScriptableObject>("Candle Data");
+
+            // The circle: nine candles, each with its slot (a trigger with the reposition point and the item preview)
+            NineSideGramBehaviour ritual = SceneKit.Add<NineSideGramBehaviour>("Nine Side Gram");
+            ritual.transform.position = new Vector3(-5f, 0f, 5f);
+            ritual.itemDropInParticle = SceneKit.Add<ParticleSystem>("Drop In Particle", ritual.transform);
+            ritual.itemRepositionParticle = SceneKit.Add<ParticleSystem>("Reposition Particle", ritual.transform);
+            ritual.successAudioSource = LevelKit.Sound("Success Sound", ritual.transform, 2f);
+            ritual.explode_AudioSource = LevelKit.Sound("Explode Sound", ritual.transform, 1f);
+            LevelKit.Set(ritual, "afterDropInFX_AfterDropInSoundFX", LevelKit.Sound("After Drop In Sound", ritual.transform, 3f));
+            LevelKit.Set(ritual, "nineSideGramAnimator", ritual.gameObject.AddComponent<Animator>());
+            GameObject fakeRoom = SceneKit.New("Fake Room Item Point");
+            fakeRoom.transform.position = new Vector3(0f, 0f, -30f);
+            LevelKit.Set(ritual, "fakeRoomItemSpawnPos", fakeRoom.transform);
+            for (int i = 0; i < 9; i++)
+            {
+                Vector3 at = Quaternion.Euler(0f, i * 40f, 0f) * new Vector3(0f, 0f, 1.5f);
+                CandlesBehaviour candle = Candle("Ritual Candle " + i, ritual.transform, candleData, CandlesBehaviour.CandleOnStartStatus.Off);
+                candle.transform.localPosition = at;
+                candle.isNineSideGramCandle = true;
+                CandleColliderScript slot = SceneKit.Add<CandleColliderScript>("Candle Slot " + i, ritual.transform);
+                slot.transform.localPosition = at;
+                BoxCollider trigger = slot.gameObject.AddComponent<BoxCollider>();
+                trigger.isTrigger = true;
+                trigger.center = new Vector3(0f, 0.2f, 0f);
+                trigger.size = new Vector3(0.5f, 0.4f, 0.5f);
+                slot.dropInItemRepositionPoint = SceneKit.New("Reposition Point", slot.transform).transform;
+                GameObject preview = SceneKit.New("Item Preview Point", slot.transform);
+                preview.transform.localPosition = new Vector3(0f, 0.6f, 0f);
+                ritual.Candle[i].candle = candle.gameObject;
+                ritual.Candle[i].spawnPoint = preview;
+                ritual.Candle[i].candleCollider = slot;
+            }
+            gm.nineSideGram = ritual;
+            level.nineSideGram = ritual;
+
+            // The dolls: nine to find (the first one in its own spot), spread on the floor
+            ItemSpawnManagerScript items = SceneKit.Add<ItemSpawnManagerScript>("Item Spawn Manager");
+            for (int i = 1; i <= 9; i++)
+            {
+                items.searchItem.Add(Doll("Doll " + i));
+            }
+            LevelKit.Set(items, "firstItemSpawnPoint", Points("First Doll Point", items.transform, 1, 3f).gameObject);
+            items.bigFloorItemSpawnPoint = Points("Floor Item Points", items.transform, 8, 7f).gameObject;
+            items.spawnItemPool = SceneKit.New("Spawned Items", items.transform);
+            items.ninSideGramObject = ritual;
+
+            // Candles lit at random, and the matches, jade and charm pieces to pick up
+            CandleSpawnManager candles = SceneKit.Add<CandleSpawnManager>("Candle Spawn Manager");
+            candles.CandleSpawnPosCollection = Points("Candle Points", candles.transform, 4, 6f).gameObject;
+            candles.numberOfCandleToSpawn = 3;
+            candles.candlePrefab = new[] { EngineHost.Prefab(() => Candle("Candle", null, candleData, CandlesBehaviour.CandleOnStartStatus.RandomOnStart).gameObject) };
+            gm.candleSpawnManager = candles;
+            MatchesSpawnManager matches = SceneKit.Add<MatchesSpawnManager>("Matches Spawn Manager");
+            matches.matchesSpawnPosCollection = Points("Match Points", matches.transform, 3, 5f).gameObject;
+            matches.matchePrefab = EngineHost.Prefab(() => new GameObject("Match Box Pick Up"));
+            matches.maxMatcheToSpawn = 2;
+            JadeManager jade = SceneKit.Add<JadeManager>("Jade Manager");
+            jade.jadeSpawnPosition = Points("Jade Points", jade.transform, 3, 8f);
+            jade.jadePrefab = EngineHost.Prefab(() => new GameObject("Jade"));
+            jade.totalOfSpawnOnStart = 2f;
+            jade.movingSpeed = 0.5f;
+            jade.maxBraveryIncreaseValue = 10f;
+            LuckyCharmManager charms = SceneKit.Add<LuckyCharmManager>("Lucky Charm Manager");
+            charms.charmSpawnPointGroup = Points("Charm Points", charms.transform, 3, 4f);
+            charms.luckyCharmPrefab = EngineHost.Prefab(() => new GameObject("Lucky Charm Piece"));
+            charms.maxCharmToSpawn = 2;
+            BurningCharmScript burning = SceneKit.Add<BurningCharmScript>("Burning Charm", charms.transform, false);
+            burning.luckyCharmManager = charms.gameObject;
+            burning.floatingSpeed = 0.2f;
+            burning.floatingDuration = 3f;
+            charms.burningCharmObject = burning.gameObject;
+        }
+
+        /// <summary>A candle: stick, fire (particles and light) and its burning sound.</summary>
+        static CandlesBehaviour Candle(string name, Transform parent, CandleDataScriptableObject data, CandlesBehaviour.CandleOnStartStatus onStart)
+        {
+            CandlesBehaviour candle = SceneKit.Add<CandlesBehaviour>(name, parent);
+            candle.candle_stick = SceneKit.Add<MeshRenderer>("Candle Stick", candle.transform).gameObject;
+            candle.fire = SceneKit.Add<ParticleSystem>("Fire", candle.transform).gameObject;
+            candle.fire.AddComponent<Light>();
+            candle.candleAudioSource = LevelKit.Sound("Candle Sound", candle.transform, 2f);
+            candle.candleAudioSource.loop = true;
+            candle.candleData = data;
+            candle.candleOnStart = onStart;
+            return candle;
+        }
+
+        /// <summary>A doll prefab the player can hold and drop on a candle.</summary>
+        static GameObject Doll(string name)
+        {
+            return EngineHost.Prefab(() =>
+            {
+                GameObject doll = new GameObject(name);
+                doll.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
+                doll.AddComponent<Rigidbody>();
+                doll.AddComponent<AssetTag>().isHoldAble = true;
+                return doll;
+            });
+        }
+
+        /// <summary>A group of spawn points on a circle around the house's centre, half a metre above the floor.</summary>
+        static Transform Points(string name, Transform parent, int count, float radius)
+        {
+            Transform group = SceneKit.New(name, parent).transform;
+            for (int i = 0; i < count; i++)
+            {
+                SceneKit.New("Point " + i, group).transform.position = Quaternion.Euler(0f, i * 360f / count + radius * 10f, 0f) * new Vector3(0f, 0.5f, radius);
+            }
+            return group;
+        }
+    }
+}
