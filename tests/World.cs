@@ -33,6 +33,32 @@ namespace Tests
             EngineHost.Frame();
         }
 
+        /// <summary>Presses and releases a key (or mouse button) as a player does, a frame each.</summary>
+        public static void Press(KeyCode key)
+        {
+            Input.SetKey(key, true);
+            EngineHost.Frame();
+            Input.SetKey(key, false);
+            EngineHost.Frame();
+        }
+
+        /// <summary>Starts a new game of this difficulty from the menu of a player who finished the prequel and
+        /// plays its opening (the sister's call, her phone picked up, gallery then listening mode) until the
+        /// night's clock runs.</summary>
+        public static void StartNight(string difficulty)
+        {
+            PlayerPrefs.SetInt("PrequalDone", 1);
+            Load(GameScenes.MainMenu);
+            Find<UnityEngine.UI.Button>(difficulty).Press();
+            EngineHost.Run(30f);
+            Press(KeyCode.Mouse0);
+            EngineHost.Run(19f);
+            Press(KeyCode.Alpha4);
+            EngineHost.Run(11f);
+            Press(KeyCode.Alpha2);
+            EngineHost.Run(8f);
+        }
+
         public static T Find<T>(string name) where T : Component
         {
             foreach (T c in EngineHost.AllComponents<T>())

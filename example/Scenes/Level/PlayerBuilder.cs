@@ -25,8 +25,8 @@ namespace Example.Scenes.Level
             capsule.radius = 0.3f;
             Animator animator = player.AddComponent<Animator>();
             // The controller's defaults of the curves PlayerAnimation sizes the capsule from (height / 10, radius)
-            animator.SetFloat("playerCollider", 0.18f);
-            animator.SetFloat("playerColliderRadius", 0.3f);
+            animator.DefineParameter("playerCollider", 0.18f);
+            animator.DefineParameter("playerColliderRadius", 0.3f);
             RigidbodyFirstPersonController controller = player.AddComponent<RigidbodyFirstPersonController>();
             PlayerBehaviorScript behaviour = player.AddComponent<PlayerBehaviorScript>();
             PlayerStatusScript status = player.AddComponent<PlayerStatusScript>();

@@ -98,8 +98,9 @@ namespace UnityEngine
             public readonly float[] hintWeights = new float[4];
         }
 
-        // The state definitions stand for the controller asset: copies share them
+        // The state definitions and parameter defaults stand for the controller asset: copies share them
         readonly Dictionary<int, StateDefinition> definitions = new Dictionary<int, StateDefinition>();
+        readonly Dictionary<int, float> floatDefaults = new Dictionary<int, float>();
         Runtime runtime;
 
         public bool applyRootMotion;
@@ -112,6 +113,10 @@ namespace UnityEngine
                 if (runtime == null || runtime.owner != this)
                 {
                     runtime = new Runtime { owner = this };
+                    foreach (KeyValuePair<int, float> p in floatDefaults)
+                    {
+                        runtime.floats[p.Key] = p.Value;
+                    }
                 }
                 return runtime;
             }
@@ -229,6 +234,13 @@ namespace UnityEngine
         #endregion
 
         #region States and layers
+        /// <summary>Stand-in only: a float parameter's default in the controller, which Rebind goes back to.</summary>
+        public void DefineParameter(string parameterName, float defaultValue)
+        {
+            floatDefaults[StringToHash(parameterName)] = defaultValue;
+            R.floats[StringToHash(parameterName)] = defaultValue;
+        }
+
         /// <summary>Stand-in only: the length (seconds) and tag a state of the missing controller has.</summary>
         public void DefineState(string stateName, float length, string tag)
         {
