@@ -27,6 +27,8 @@ namespace Example.Scenes.Level
             bravery.level4BraveryData.percentageOfReduceForSpeed = 50f;
             bravery.timeIntervalToSpawnAgent = new[] { 30f, 15f };
             gm.defeatUI = SceneKit.New("Defeat UI", gm.transform, false);
+            // The defeat screen's retry button: back to the last checkpoint
+            SceneKit.Add<Button>("Retry", gm.defeatUI.transform).onClick.AddPersistentListener(gm.RestartGame);
             gm.defeatCamera = SceneKit.Add<Camera>("Defeat Camera", gm.transform, false).gameObject;
             gm.deadEventSound = LevelKit.Sound("Dead Event Sound", gm.transform, 3f);
             gm.shakingClip = SceneKit.Clip("Shaking", 1f);
@@ -175,8 +177,7 @@ namespace Example.Scenes.Level
             chain.hardBUMinMaxValue.maxValue = 30;
             chain.softEMinMaxValue.maxValue = 40;
             chain.hardEMinMaxValue.maxValue = 50;
-            // No agents in the pool: each agent spawn is a false alarm
-            director.agentPooling = SceneKit.New("Agent Pool", director.transform);
+            AgentPool.Build(level, director);
             Chances(director.softBuildUpChance, 10);
             Chances(director.hardBuildUpChance, 20);
             Chances(director.softEncounterChance, 30);

@@ -60,21 +60,21 @@ namespace Example.Scenes.Level
             CandleSpawnManager candles = SceneKit.Add<CandleSpawnManager>("Candle Spawn Manager");
             candles.CandleSpawnPosCollection = Points("Candle Points", candles.transform, 4, 6f).gameObject;
             candles.numberOfCandleToSpawn = 3;
-            candles.candlePrefab = new[] { EngineHost.Prefab(() => Candle("Candle", null, candleData, CandlesBehaviour.CandleOnStartStatus.RandomOnStart).gameObject) };
+            candles.candlePrefab = new[] { EngineHost.Prefab(() => Lightable(Candle("Candle", null, candleData, CandlesBehaviour.CandleOnStartStatus.RandomOnStart))) };
             gm.candleSpawnManager = candles;
             MatchesSpawnManager matches = SceneKit.Add<MatchesSpawnManager>("Matches Spawn Manager");
             matches.matchesSpawnPosCollection = Points("Match Points", matches.transform, 3, 5f).gameObject;
-            matches.matchePrefab = EngineHost.Prefab(() => new GameObject("Match Box Pick Up"));
+            matches.matchePrefab = EngineHost.Prefab(() => PickUp<Match_Box_PickUp_Script>("Match Box Pick Up"));
             matches.maxMatcheToSpawn = 2;
             JadeManager jade = SceneKit.Add<JadeManager>("Jade Manager");
             jade.jadeSpawnPosition = Points("Jade Points", jade.transform, 3, 8f);
-            jade.jadePrefab = EngineHost.Prefab(() => new GameObject("Jade"));
+            jade.jadePrefab = EngineHost.Prefab(() => PickUp<JadePickUp>("Jade"));
             jade.totalOfSpawnOnStart = 2f;
             jade.movingSpeed = 0.5f;
             jade.maxBraveryIncreaseValue = 10f;
             LuckyCharmManager charms = SceneKit.Add<LuckyCharmManager>("Lucky Charm Manager");
             charms.charmSpawnPointGroup = Points("Charm Points", charms.transform, 3, 4f);
-            charms.luckyCharmPrefab = EngineHost.Prefab(() => new GameObject("Lucky Charm Piece"));
+            charms.luckyCharmPrefab = EngineHost.Prefab(() => PickUp<LuckyCharmPickUpScript>("Lucky Charm Piece"));
             charms.maxCharmToSpawn = 2;
             BurningCharmScript burning = SceneKit.Add<BurningCharmScript>("Burning Charm", charms.transform, false);
             burning.luckyCharmManager = charms.gameObject;
@@ -95,6 +95,33 @@ namespace Example.Scenes.Level
             candle.candleData = data;
             candle.candleOnStart = onStart;
             return candle;
+        }
+
+        /// <summary>A house candle the player lights with a match: its stick is clicked (the match mini-game) and its
+        /// fire heals the player within the regen sphere.</summary>
+        static GameObject Lightable(CandlesBehaviour candle)
+        {
+            candle.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+            candle.gameObject.AddComponent<RegenCandleBehaviour>();
+            BoxCollider stick = candle.candle_stick.AddComponent<BoxCollider>();
+            stick.center = new Vector3(0f, 0.15f, 0f);
+            stick.size = new Vector3(0.1f, 0.3f, 0.1f);
+            candle.candle_stick.AddComponent<AssetTag>().isInteractObject = true;
+            InteractObjectInterface click = candle.candle_stick.AddComponent<InteractObjectInterface>();
+            click.CallInteractFunctionWhenInteract = click.useDelegateOnly = true;
+            click.needHold = false;
+            return candle.gameObject;
+        }
+
+        /// <summary>A small item picked up with a click (match box, jade, lucky-charm piece).</summary>
+        static GameObject PickUp<T>(string name) where T : Component
+        {
+            GameObject item = new GameObject(name);
+            item.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);
+            item.AddComponent<AssetTag>().isPickUpObject = true;
+            item.AddComponent<PickUpObjectBase>();
+            item.AddComponent<T>();
+            return item;
         }
 
         /// <summary>A doll prefab the player can hold and drop on a candle.</summary>

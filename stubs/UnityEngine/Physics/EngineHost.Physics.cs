@@ -104,11 +104,11 @@ namespace UnityEngine
         }
         #endregion
 
-        /// <summary>The height a falling body lands on: the floor at y = 0 or the top of a solid collider under
-        /// its box, among those its bottom was above at the start of the step.</summary>
+        /// <summary>The height a falling body lands on: the top of a solid collider under its box that its bottom
+        /// was above at the start of the step, else the floor at y = 0, which lifts whatever sinks below it.</summary>
         internal static float SupportUnder(Rigidbody body, Bounds box, float bottom)
         {
-            float support = bottom >= -LandingSkin ? 0f : float.NegativeInfinity;
+            float support = 0f;
             if (!body.detectCollisions)
             {
                 return support;

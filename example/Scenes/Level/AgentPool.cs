@@ -1,0 +1,147 @@
+// The director's agents: the pool it spawns them from (inactive agents, each an AgentBasicBehavior with its
+// detection child carrying the five behaviours, the shaker serving both shakers), the ranges of the agent data per
+// situation (soft/hard build-up, soft/hard encounter), and the house props they act on (a vase on a table, a lamp).
+using UnityEngine;
+
+namespace Example.Scenes.Level
+{
+    public static class AgentPool
+    {
+        const int Agents = 3;
+        const int IgnoreRaycast = 2;
+
+        /// <summary>Makes the director's agent pool, after its agent data is set.</summary>
+        public static void Build(Level level, DirectorSystemScript director)
+        {
+            director.agentPooling = SceneKit.New("Agent Pool", director.transform);
+            Data(director.agentBehaviourData);
+            for (int i = 0; i < Agents; i++)
+            {
+                Agent("Agent " + i, director, level.gameManager.shakingClip);
+            }
+            Props();
+        }
+
+        /// <summary>An invisible ghost: a trigger sphere flown by its rigidbody, killed by the phone camera's gaze
+        /// (and by a lit candle: tag Agent); the detection child finds its target and acts on it.</summary>
+        static void Agent(string name, DirectorSystemScript director, AudioClip shakingSound)
+        {
+            GameObject go = SceneKit.New(name, director.agentPooling.transform, false);
+            go.tag = "Agent";
+            SphereCollider sphere = go.AddComponent<SphereCollider>();
+            sphere.isTrigger = true;
+            sphere.radius = 0.3f;
+            Rigidbody body = go.AddComponent<Rigidbody>();
+            body.useGravity = false;
+            body.isKinematic = true;
+            LevelKit.Sound(go, name + " Whisper", 4f).loop = true;
+            ObservingInterface observing = go.AddComponent<ObservingInterface>();
+            observing.observationType = ObservationType.Camera_Only;
+            observing.gaugeValue = 2f;
+            AgentBasicBehavior agent = go.AddComponent<AgentBasicBehavior>();
+            agent.agentPooling = director.agentPooling;
+            agent.agentBehaviourData = director.agentBehaviourData;
+            agent.braveryGainIfGetKill = 5f;
+            LevelKit.Set(agent, "ghostSpiritParticleSystem", go.AddComponent<ParticleSystem>());
+
+            // The detection child: its sphere (the shaker's reach) ignores raycasts; each behaviour waits switched
+            // off until Initialize turns on the one of the agent's type
+            GameObject detection = SceneKit.New("Detection", go.transform);
+            detection.layer = IgnoreRaycast;
+            SphereCollider reach = detection.AddComponent<SphereCollider>();
+            reach.isTrigger = true;
+            reach.radius = sphere.radius;
+            detection.AddComponent<AgentObjectDetectionHelper>();
+            detection.AddComponent<PhysicAgentBehavior>().enabled = false;
+            ShakerAgentBehavior shaker = detection.AddComponent<ShakerAgentBehavior>();
+            shaker.shakingSound = shakingSound;
+            shaker.enabled = false;
+            detection.AddComponent<InteractiveAgentBehavior>().enabled = false;
+            detection.AddComponent<FloatingAgentBehavior>().enabled = false;
+            detection.AddComponent<ExplodeAgentBehavior>().enabled = false;
+            agent.detectionObject = detection;
+        }
+
+        /// <summary>The ranges, growing from the soft build-up to the hard encounter: encounters spawn nearer,
+        /// fly faster and act harder.</summary>
+        static void Data(AgentBehaviourData data)
+        {
+            AgentBehaviourData.GeneralAgentData general = data.generalAgentData;
+            Ints(general.triggerTimes, 3, 6, 1);
+            Floats(general.spawnViewOffset, 30f, 60f, 0f);
+            Ints(general.noObstructionChance, 50, 80, 0);
+            foreach (AgentBehaviourData.AgentData agent in new[] { data.physicAgent, data.interactiveAgent, data.shakerAgent, data.areaShakerAgent, data.floatingAgent, data.explodeAgent })
+            {
+                // Metres from the player, metres a second, scale, seconds to live, seconds of effect, metres searched
+                Floats(agent.SpawnDistance, 4f, 7f, -0.5f);
+                Floats(agent.Velocity, 1.5f, 2.5f, 0.5f);
+                Floats(agent.Size, 1f, 1.2f, 0f);
+                Floats(agent.SpawnDuration, 20f, 25f, 0f);
+                Floats(agent.EffectDuration, 2f, 3f, 0.5f);
+                Floats(agent.InitialSearchRadius, 5f, 6f, 0f);
+            }
+            // Severity: the push (m/s), the shake (degrees per kg), the spirit passes, the lift (m), the blast
+            Floats(data.physicAgent.EffectSeverity, 2f, 3f, 1f);
+            Floats(data.shakerAgent.EffectSeverity, 2f, 3f, 1f);
+            Floats(data.areaShakerAgent.EffectSeverity, 2f, 3f, 1f);
+            Floats(data.interactiveAgent.EffectSeverity, 1f, 2f, 1f);
+            Floats(data.floatingAgent.EffectSeverity, 1f, 1.5f, 0.25f);
+            Floats(data.explodeAgent.EffectSeverity, 3f, 5f, 1f);
+        }
+
+        static void Floats(AgentBehaviourData.FloatSituationRange range, float min, float max, float step)
+        {
+            AgentBehaviourData.FloatMinMax[] situations = { range.softBUMinMaxValue, range.hardBUMinMaxValue, range.softEMinMaxValue, range.hardEMinMaxValue };
+            for (int i = 0; i < situations.Length; i++)
+            {
+                situations[i].minValue = min + step * i;
+                situations[i].maxValue = max + step * i;
+            }
+        }
+
+        static void Ints(AgentBehaviourData.IntSituationRange range, int min, int max, int step)
+        {
+            AgentBehaviourData.IntMinMax[] situations = { range.softBUMinMaxValue, range.hardBUMinMaxValue, range.softEMinMaxValue, range.hardEMinMaxValue };
+            for (int i = 0; i < situations.Length; i++)
+            {
+                situations[i].minValue = min + step * i;
+                situations[i].maxValue = max + step * i;
+            }
+        }
+
+        /// <summary>What the agents act on, off the player's walk: a vase on a table (a rigidbody to push, shake,
+        /// lift and blast) and a lamp the interactive agent switches as it passes.</summary>
+        static void Props()
+        {
+            Transform props = SceneKit.New("Agent Props").transform;
+            BoxCollider table = SceneKit.Add<BoxCollider>("Table", props);
+            table.transform.position = new Vector3(3f, 0.4f, 6f);
+            table.size = new Vector3(1.2f, 0.8f, 0.6f);
+            // Round: the stand-in's box colliders, turned by a shake or a spin, dip under their support and fall
+            GameObject vase = SceneKit.New("Vase", props);
+            vase.transform.position = new Vector3(3f, 0.95f, 6f);
+            vase.AddComponent<SphereCollider>().radius = 0.15f;
+            vase.AddComponent<Rigidbody>().mass = 2f;
+            AssetTag vaseTag = vase.AddComponent<AssetTag>();
+            vaseTag.isPhysicAble = vaseTag.isShakeAble = vaseTag.isFloatAble = vaseTag.isExplodeAble = true;
+
+            // The lamp: clicked by the player or passed by a spirit, it switches its light; built off, then woken,
+            // as its Awake reads its light, renderer and interface
+            GameObject lamp = SceneKit.New("Lamp", props, false);
+            lamp.transform.position = new Vector3(2f, 0.75f, 3f);
+            lamp.AddComponent<BoxCollider>().size = new Vector3(0.3f, 1.5f, 0.3f);
+            lamp.AddComponent<MeshRenderer>();
+            AssetTag tag = lamp.AddComponent<AssetTag>();
+            tag.isInteractive = tag.isInteractObject = true;
+            InteractObjectInterface click = lamp.AddComponent<InteractObjectInterface>();
+            click.CallInteractFunctionWhenInteract = click.useDelegateOnly = true;
+            click.needHold = false;
+            LampLightInteractionScript switcher = lamp.AddComponent<LampLightInteractionScript>();
+            Light bulb = SceneKit.Add<Light>("Bulb", lamp.transform);
+            bulb.transform.localPosition = new Vector3(0f, 0.6f, 0f);
+            switcher.lightComponent.Add(bulb);
+            switcher.lightSound = LevelKit.Bank("Lamp Switch", 2, 0.5f);
+            lamp.SetActive(true);
+        }
+    }
+}

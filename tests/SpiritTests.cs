@@ -1,0 +1,213 @@
+// Spirit jobs: director heat -> build-up state and spawn, doll drop -> hour's pool, Awakening catch and tap contest, candle kill, overtime killer.
+using System.Linq;
+using Example.Scenes;
+using SpiritSpecialBehaviour;
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+
+namespace Tests
+{
+    public class SpiritTests
+    {
+        [Theory]
+        [InlineData(0)]
+        [InlineData(1)]
+        [InlineData(2)]
+        [InlineData(3)]
+        public void DirectorHeatPastAThresholdEntersThatStateAndSpawnsFromItsPieChart(int situation)
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            DirectorSystemScript director = DirectorSystemScript.directorSystem;
+            // Inspector values: no heat of its own, no false alarm, every spawn brings a spirit; the awakening pool is on
+            director.globalHeatValue = 0f;
+            director.BS.percentageOfFalseAlarm = 0f;
+            foreach (PieChart chart in new[] { director.softBuildUpChance, director.hardBuildUpChance, director.softEncounterChance, director.hardEncounterChance })
+            {
+                chart.spawn_ChanceToSpawnSpiritWithAgent = 100;
+            }
+            GameObject pool = GameManager.GMSelf.pool_awakening;
+            pool.SetActive(true);
+            float[] thresholds = { director.softBuildUp, director.hardBuildUp, director.softEncounter, director.hardEncounter };
+            director.situationNumber = -1;
+            director.currentHeat = thresholds[situation] + 0.5f;
+
+            Assert.True(EngineHost.RunUntil(() => director.situationNumber != -1, 12f));
+
+            Assert.Equal(situation, director.situationNumber);
+            Assert.Single(pool.GetComponentsInChildren<AwakeningSpiritBehaviour>());
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Fact]
+        public void DroppingEachHoursDollTurnsOnThatHoursSpiritPool()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            GameManager gm = GameManager.GMSelf;
+            NineSideGramBehaviour circle = Object.FindObjectOfType<NineSideGramBehaviour>();
+            GameObject[] dolls = ItemSpawnManagerScript.instance.itemFindList.ToArray();
+            Assert.False(gm.pool_Engaging.activeSelf);
+
+            // The first hour's doll turns on the engaging spirit, the second hour's the awakening spirits
+            dolls[0].transform.position = circle.Candle[0].candleCollider.transform.position;
+            Assert.True(EngineHost.RunUntil(() => gm.pool_Engaging.activeSelf, 2f));
+            Assert.False(gm.pool_awakening.activeSelf);
+            EngineHost.Run(3f);
+            dolls[1].transform.position = circle.Candle[1].candleCollider.transform.position;
+            Assert.True(EngineHost.RunUntil(() => gm.pool_awakening.activeSelf, 2f));
+            Assert.False(gm.pool_peekaboo.activeSelf);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Theory]
+        [InlineData(true, false)]
+        [InlineData(true, true)]
+        [InlineData(false, false)]
+        [InlineData(false, true)]
+        public void AwakeningCatchIsEscapedByTappingElseACharmOrDeath(bool taps, bool charm)
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            PlayerStatusScript status = GameManager.playerSS;
+            PlayerInventoryStatus.LuckyCharm charms = GameManager.playerInventoryStatus.luckyCharm;
+            if (charm)
+            {
+                charms.IncreaseCharm();
+            }
+            AwakeningSpiritBehaviour spirit = WalkingAwakeningSpirit();
+            GameObject model = spirit.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
+            int cameraOnly = LayerMask.NameToLayer("Camera View Only Layer");
+            Assert.Equal(cameraOnly, model.layer);
+            ActionTappingScript tapping = spirit.GetComponent<ActionTappingScript>();
+            float bravery = status.braveryData.currentBravery;
+
+            // The player stands in its way: it waits in silence, then grabs him and shows itself to the eye
+            StandInFrontOf(spirit, 1.5f);
+            Assert.True(EngineHost.RunUntil(() => tapping.enabled, 8f));
+            Assert.True(GameManager.playerBehaviourScript.playerGetCatch);
+            Assert.Equal(LayerMask.NameToLayer(spirit.GetComponent<LayerChanger>().targetLayerName), model.layer);
+            if (taps)
+            {
+                for (int i = 0; i < tapping.tapsRequired; i++)
+                {
+                    World.Press(KeyCode.Mouse0);
+                }
+            }
+            Assert.True(EngineHost.RunUntil(() => !GameManager.playerBehaviourScript.playerGetCatch, tapping.timeLimit + 1f));
+
+            bool dies = !taps && !charm;
+            Assert.Equal(dies, status.playerDead);
+            // Escaping costs bravery down to the minimum unless the charm is whole; losing spends the charm
+            float expected = dies ? 0f : taps && !charm ? status.minimunBraveryGetReduce : bravery;
+            Assert.InRange(status.braveryData.currentBravery, expected - 0.01f, expected + 0.2f);
+            Assert.Equal(charm && taps ? 1 : 0, charms.completedCharm);
+            Assert.Equal(charm && !taps, LuckyCharmManager.luckyCharmManager.burningCharmObject.activeSelf);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void TapContestIsLostOnlyAgainstATimeLimitAndWonByTheLastRequiredTap(bool useTimeLimit)
+        {
+            World.Reset();
+            World.Load(GameScenes.Level[0]);
+            // A catch begins: the spirit switches its contest on (time-limited for most, not for the sister and the taunting spirit)
+            ActionTappingScript tapping = new GameObject("Catching Spirit").AddComponent<ActionTappingScript>();
+            tapping.useTimeLimit = useTimeLimit;
+
+            EngineHost.Run(tapping.timeLimit + 0.2f);
+            Assert.Equal(useTimeLimit ? ActionTappingScript.TapStatus.Fail : ActionTappingScript.TapStatus.Tapping, tapping.tapStatus);
+
+            // The next catch is a fresh contest
+            tapping.enabled = false;
+            tapping.enabled = true;
+            for (int i = 1; i < tapping.tapsRequired; i++)
+            {
+                World.Press(KeyCode.Mouse0);
+            }
+            Assert.Equal(ActionTappingScript.TapStatus.Tapping, tapping.tapStatus);
+            World.Press(KeyCode.Mouse0);
+            Assert.Equal(ActionTappingScript.TapStatus.Success, tapping.tapStatus);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ALitCandleKillsTheSpiritThatWalksIntoIt(bool lit)
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            AwakeningSpiritBehaviour spirit = WalkingAwakeningSpirit();
+            AwakeningSpiritPoolScript pool = GameManager.GMSelf.pool_awakening.GetComponent<AwakeningSpiritPoolScript>();
+
+            // A house candle on its path, with the trigger sphere a candle carries
+            GameObject candle = Object.Instantiate(GameManager.GMSelf.candleSpawnManager.candlePrefab[0]);
+            CandlesBehaviour behaviour = candle.GetComponent<CandlesBehaviour>();
+            behaviour.candleOnStart = lit ? CandlesBehaviour.CandleOnStartStatus.FireOnStart : CandlesBehaviour.CandleOnStartStatus.Off;
+            if (candle.GetComponent<SphereCollider>() == null)
+            {
+                candle.AddComponent<SphereCollider>().isTrigger = true;
+            }
+            Vector3 path = (spirit.GetComponent<NavMeshAgent>().destination - spirit.transform.position).normalized;
+            candle.transform.position = spirit.transform.position + path * 1.5f;
+
+            EngineHost.Run(3f);
+
+            Assert.Equal(lit, behaviour.IsFireOn());
+            Assert.Equal(!lit, spirit.gameObject.activeSelf);
+            Assert.Equal(lit, pool.availablePool.Contains(spirit.gameObject));
+            Assert.Equal(lit, EngineHost.AllComponents<DeadParticleScript>().Any(p => p.gameObject.activeInHierarchy));
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Fact]
+        public void AtTimeUpTheAlarmCallsTheHoursOvertimeKillerBehindThePlayerAndItsScreamKills()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            GameManager gm = GameManager.GMSelf;
+            OverTimeSpiritManager killers = gm.overtimeKillerSpiritManager;
+            Transform player = GameManager.playerObject.transform;
+            // The hour's last minute, as a saved game resumes it
+            gm.gameSetting.UpdateCurrentTime(0f, 59f);
+
+            Assert.True(EngineHost.RunUntil(() => killers.awakening.overtimSpirit.activeSelf, gm.gameSetting.secondsToMinute + 8f));
+            GameObject killer = killers.awakening.overtimSpirit;
+            Assert.False(killers.PFTSpirit.overtimSpirit.activeSelf || killers.WCSpirit.overtimSpirit.activeSelf);
+            Vector3 behind = player.position + Vector3.up - player.forward * killers.awakening.distanceWithPlayer;
+            Assert.True(Vector3.Distance(behind, killer.transform.position) < 0.01f);
+            Assert.True(GameManager.playerBehaviourScript.playerGetCatch);
+            Assert.False(GameManager.playerSS.playerDead);
+
+            // Its scream clip's events: the grab, then the kill
+            killer.SendMessage("StartScream");
+            EngineHost.Run(0.5f);
+            killer.SendMessage("EndScream");
+            EngineHost.Frame();
+
+            Assert.True(GameManager.playerSS.playerDead);
+            Assert.Equal(0f, GameManager.playerSS.braveryData.currentBravery);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        /// <summary>An Awakening spirit from its pool, past its screaming idle and walking to a far point.</summary>
+        private static AwakeningSpiritBehaviour WalkingAwakeningSpirit()
+        {
+            GameObject pool = GameManager.GMSelf.pool_awakening;
+            pool.SetActive(true);
+            pool.GetComponent<AwakeningSpiritPoolScript>().Spawn(false);
+            AwakeningSpiritBehaviour spirit = pool.GetComponentsInChildren<AwakeningSpiritBehaviour>().Single();
+            EngineHost.Run(7.5f);
+            return spirit;
+        }
+
+        private static void StandInFrontOf(AwakeningSpiritBehaviour spirit, float distance)
+        {
+            Vector3 path = (spirit.GetComponent<NavMeshAgent>().destination - spirit.transform.position).normalized;
+            GameManager.playerObject.transform.position = spirit.transform.position + path * distance;
+        }
+    }
+}

@@ -1,0 +1,385 @@
+// The systems around the night: settings, the pause menu, dialogue with subtitles, the spirit book's hints, Chinese
+// localisation, Steam achievements and analytics.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Example.Scenes;
+using Example.Scenes.Level;
+using SaveGameFree;
+using UnityEngine;
+using UnityEngine.Analytics;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class SystemTests
+    {
+        #region Settings
+        [Fact]
+        public void SettingsLookSpeedAndSubtitlesOffAreAppliedToTheNight()
+        {
+            LoadLevel();
+            World.Press(KeyCode.Escape);
+
+            // The pause menu's settings panel, opened as its Setting button does
+            SettingScript settings = SettingsPanel(World.Find<SettingScript>("Overall Setting"));
+            settings.gameObject.SetActive(true);
+            EngineHost.Frame();
+            settings.lookSpeedSlider.value = 5f;
+            settings.subtitleDropdown.value = 1;
+            GameManager.GMSelf.ApplyGraphicSettings();
+            World.Press(KeyCode.Escape);
+
+            Assert.Equal(5f, PlayerPrefs.GetFloat(GeneralKeyName.MouseSpeed.ToString()));
+            Assert.Equal(1, PlayerPrefs.GetInt(GeneralKeyName.Subtitle.ToString()));
+            Assert.Equal(5f, GameManager.fpsController.mouseLook.XSensitivity);
+            Assert.Equal(5f, GameManager.fpsController.mouseLook.YSensitivity);
+            Assert.False(NORMELORSubtitleSystem.subSystem.gameObject.activeSelf);
+
+            // A dialog is heard, its lines are not shown
+            GiveSubtitles(2, "en");
+            DialogTrigger(2, 0);
+            Assert.True(EngineHost.RunUntil(() => DialogSystemScript.instance.dialogAudioSource.isPlaying, 1f));
+            Assert.Equal("", NORMELORSubtitleSystem.subSystem.subtitleText.text);
+        }
+
+        [Theory]
+        [InlineData(0, 3)]
+        [InlineData(1, 2)]
+        [InlineData(2, 1)]
+        [InlineData(3, 0)]
+        public void OverallSettingPicksTheQualityLevelFromBestToLowest(int choice, int qualityLevel)
+        {
+            World.Reset();
+            PlayerPrefs.SetInt(QualityKeyName.Overall.ToString(), (choice + 1) % 4);
+            World.Load(GameScenes.MainMenu);
+            SettingScript settings = SettingsPanel(SceneKit.Add<SettingScript>("Setting", null, false));
+            settings.gameObject.SetActive(true);
+            EngineHost.Frame();
+
+            settings.OverallSetting.value = choice;
+
+            Assert.Equal(choice, PlayerPrefs.GetInt(QualityKeyName.Overall.ToString()));
+            Assert.Equal(qualityLevel, QualitySettings.GetQualityLevel());
+        }
+        #endregion
+
+        #region Pause Menu
+        [Fact]
+        public void EscapePausesTheNightEscapeResumesItAndExitLeavesForTheMenu()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            UIScript ui = UIScript.instance;
+            GameSetting setting = GameManager.GMSelf.gameSetting;
+
+            World.Press(KeyCode.Escape);
+            float pausedAt = setting.GetTotalDuration();
+            EngineHost.Run(2f * setting.secondsToMinute);
+
+            Assert.True(ui.inGameMenu.activeSelf);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(AudioListener.pause);
+            Assert.True(GameManager.PauseGame);
+            Assert.Equal(pausedAt, setting.GetTotalDuration());
+
+            World.Press(KeyCode.Escape);
+            EngineHost.Run(2f * setting.secondsToMinute);
+
+            Assert.False(ui.inGameMenu.activeSelf);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(AudioListener.pause);
+            Assert.True(setting.GetTotalDuration() >= pausedAt + 1f);
+
+            // Paused again, Exit leaves for the main menu unpaused
+            World.Press(KeyCode.Escape);
+            ui.ExitMainMenu();
+            EngineHost.Frame();
+
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(AudioListener.pause);
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<MainMenuScript>());
+            Assert.Null(GameManager.GMSelf);
+        }
+        #endregion
+
+        #region Dialogue and Subtitles
+        [Fact]
+        public void DialogTriggerPlaysItsClipAndShowsItsLinesForTheirDurationsThenClears()
+        {
+            LoadLevel();
+            DialogSystemScript dialogs = DialogSystemScript.instance;
+            const int list = 2;
+            SubtitlesContent content = GiveSubtitles(list, "en");
+            OnEnterPlayDialogScript trigger = DialogTrigger(list, 1);
+            Text subtitle = NORMELORSubtitleSystem.subSystem.subtitleText;
+
+            Assert.True(EngineHost.RunUntil(() => dialogs.dialogAudioSource.isPlaying, 1f));
+            Assert.Same(dialogs.dialogSubtitleReferenceData[list].dialogSoundBank.soundToPlay[1], dialogs.dialogAudioSource.clip);
+            Assert.Equal(content.subtitles[1].text, subtitle.text);
+
+            EngineHost.Run(content.subtitles[1].duration + 0.1f);
+            Assert.Equal(content.subtitles[2].text, subtitle.text);
+
+            EngineHost.Run(content.subtitles[2].duration);
+            Assert.Equal("", subtitle.text);
+            Assert.False(trigger.gameObject.activeSelf);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Theory]
+        [InlineData(0, 0)]
+        [InlineData(1, 1)]
+        [InlineData(2, 3)]
+        [InlineData(3, -1)]
+        public void DialogSubtitlesStartAfterTheLinesMarkedAsTheEndOfEarlierDialogs(int dialog, int firstLine)
+        {
+            LoadLevel();
+            GiveSubtitles(2, "en");
+
+            Assert.Equal(firstLine, DialogSystemScript.instance.GetSubtitleStartIndex(2, dialog));
+        }
+        #endregion
+
+        #region Hints
+        [Fact]
+        public void SpiritFirstSeenOpensItsPageOfTheSpiritBookUntilFire1AndOnlyOnce()
+        {
+            LoadLevel();
+            HintSystemScript hints = HintSystemScript.instance;
+            Transform view = GameManager.playerBehaviourScript.mainCameraObject.transform;
+            Camera phoneCamera = GameManager.playerBehaviourScript.phoneCamera.GetComponent<Camera>();
+            GameManager.playerBehaviourScript.phoneCamera.SetActive(true);
+
+            // A trapped spirit in front of the player, watched as its pool does once it spawns it
+            GameObject spirit = new GameObject("Awakening Spirit");
+            spirit.transform.position = view.position + view.forward * 4f;
+            BoxCollider body = spirit.AddComponent<BoxCollider>();
+            body.size = new Vector3(0.6f, 1.8f, 0.6f);
+            SkinnedMeshRenderer skin = new GameObject("Skin").AddComponent<SkinnedMeshRenderer>();
+            skin.transform.SetParent(spirit.transform, false);
+            hints.ActivateChecking(phoneCamera, skin, body, GameManager.SpiritType.Awakening, 2f);
+
+            Assert.True(EngineHost.RunUntil(() => hints.hintPanel.activeSelf, 5f));
+            Assert.Equal(hints.bookDetailsStringFile.stringTextList[3], World.Find<TMPro.TextMeshProUGUI>("Book Details").text);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(GameManager.PauseGame);
+            Assert.True(Achieved("Spirit_Awakening"));
+            EngineHost.Run(1f);
+            Assert.True(hints.hintPanel.activeSelf);
+
+            World.Press(KeyCode.Mouse0);
+            Assert.False(hints.hintPanel.activeSelf);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(GameManager.PauseGame);
+
+            // Seen again: the book stays closed
+            hints.ActivateChecking(phoneCamera, skin, body, GameManager.SpiritType.Awakening, 2f);
+            EngineHost.Run(4f);
+            Assert.False(hints.hintPanel.activeSelf);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+        #endregion
+
+        #region Localisation
+        [Theory]
+        [InlineData("schinese", "sc")]
+        [InlineData("tchinese", "tc")]
+        [InlineData("english", "en")]
+        public void SteamLanguagePicksTheMenuTextsGuidesAndSubtitles(string steamLanguage, string language)
+        {
+            string before = Environment.GetEnvironmentVariable("STEAM_LANGUAGE");
+            try
+            {
+                LoadLevel();
+                GiveSubtitles(2, "en");
+                Environment.SetEnvironmentVariable("STEAM_LANGUAGE", steamLanguage);
+                LocalizationManager localizer = Localizer();
+                StringListScriptableObject englishGuides = HintSystemScript.instance.guideTextList;
+                EngineHost.Frame();
+
+                DialogTrigger(2, 0);
+                Assert.True(EngineHost.RunUntil(() => NORMELORSubtitleSystem.subSystem.subtitleText.text != "", 1f));
+
+                Assert.Equal(language + " 0", NORMELORSubtitleSystem.subSystem.subtitleText.text);
+                Assert.Equal(language == "en" ? "" : language + " UI 0", localizer.UI_Resume.text);
+                Assert.Equal(language == "en" ? englishGuides.name : language + " Guide", HintSystemScript.instance.guideTextList.name);
+                Assert.Equal(0, EngineHost.ErrorCount);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("STEAM_LANGUAGE", before);
+            }
+        }
+        #endregion
+
+        #region Achievements and Analytics
+        [Fact]
+        public void FirstDollDroppedUnlocksTheFirstHourAchievement()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            Assert.False(Achieved("Hour_0"));
+
+            GameObject doll = ItemSpawnManagerScript.instance.itemFindList[0];
+            NineSideGramBehaviour circle = UnityEngine.Object.FindObjectOfType<NineSideGramBehaviour>();
+            doll.transform.position = circle.Candle[0].candleCollider.transform.position;
+
+            Assert.True(EngineHost.RunUntil(() => Achieved("Hour_0"), 10f));
+            Assert.False(Achieved("Hour_1"));
+        }
+
+        [Fact]
+        public void DeathByTheOvertimeKillerRecordsTheHourAndTheKillerAndUnlocksGameLose()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            float hour = GameManager.GMSelf.gameSetting.GetCurrentHour();
+
+            // The hour is up: the phone's alarm, then the killer behind the player screams (its clip's events)
+            GameManager.GMSelf.ActivePlayerPhoneAlarm();
+            Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<OverTimeKillerSpiritScript>() != null, 10f));
+            OverTimeKillerSpiritScript killer = UnityEngine.Object.FindObjectOfType<OverTimeKillerSpiritScript>();
+            killer.SendMessage("StartScream");
+            EngineHost.Run(0.5f);
+            killer.SendMessage("EndScream");
+
+            Assert.Equal(hour, Convert.ToSingle(Event("Dead Time")["Hour Player Dead"]));
+            Assert.Equal("Over Time", Event("Spirit Kill")["Spirit kill player"]);
+            Assert.True(Achieved("Game_Lose"));
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void NewGameRecordsTheHourOfTheSavedGameItReplaces(bool savedGame)
+        {
+            World.Reset();
+            PlayerPrefs.SetInt("PrequalDone", 1);
+            GameSetting saved = new GameSetting { oldFile = savedGame };
+            saved.UpdateCurrentTime(4f, 30f);
+            Saver.Save(saved, "GameSettingFile");
+            World.Load(GameScenes.MainMenu);
+
+            Assert.True(World.Find<Button>("Hard").Press());
+
+            List<KeyValuePair<string, IDictionary<string, object>>> events = Analytics.Recorded.Where(e => e.Key == "Player Start New Game").ToList();
+            Assert.Equal(savedGame ? 1 : 0, events.Count);
+            if (savedGame)
+            {
+                Assert.Equal(saved.GetCurrentHour(), Convert.ToSingle(events[0].Value["Hour that player restart"]));
+            }
+        }
+        #endregion
+
+        #region Helpers
+        /// <summary>The level loaded straight after the menu (which starts Steam), without the night's opening.</summary>
+        static void LoadLevel()
+        {
+            World.Reset();
+            PlayerPrefs.SetInt("PrequalDone", 1);
+            World.Load(GameScenes.MainMenu);
+            World.Load(GameScenes.Level[0]);
+            Assert.True(SteamManager.Initialized);
+        }
+
+        /// <summary>The settings panel's widgets as its inspector sets them: the look speed's range, the choices of the
+        /// dropdowns, and their events calling the script.</summary>
+        static SettingScript SettingsPanel(SettingScript settings)
+        {
+            if (settings.lookSpeedSlider == null)
+            {
+                LevelKit.Widgets(settings);
+            }
+            settings.lookSpeedSlider.minValue = 0.5f;
+            settings.lookSpeedSlider.maxValue = 10f;
+            settings.subtitleDropdown.AddOptions(new List<Dropdown.OptionData> { new Dropdown.OptionData("On"), new Dropdown.OptionData("Off") });
+            settings.OverallSetting.AddOptions(new List<Dropdown.OptionData> { new Dropdown.OptionData("Ultra"), new Dropdown.OptionData("High"), new Dropdown.OptionData("Medium"), new Dropdown.OptionData("Low") });
+            settings.lookSpeedSlider.onValueChanged.AddListener(v => settings.UpdateLookSpeed());
+            settings.subtitleDropdown.onValueChanged.AddListener(v => settings.UpdateSubtitle());
+            settings.OverallSetting.onValueChanged.AddListener(v => settings.SetOverall());
+            return settings;
+        }
+
+        static bool Achieved(string name)
+        {
+            Steamworks.SteamUserStats.GetAchievement(name, out bool achieved);
+            return achieved;
+        }
+
+        static IDictionary<string, object> Event(string name)
+        {
+            return Analytics.Recorded.Last(e => e.Key == name).Value;
+        }
+
+        /// <summary>A localization manager of the level with its Chinese files: each file's texts start with "sc" or "tc".</summary>
+        static LocalizationManager Localizer()
+        {
+            LocalizationManager localizer = SceneKit.Add<LocalizationManager>("Chinese Localization Manager", null, false);
+            LevelKit.Widgets(localizer);
+            foreach (string language in new[] { "sc", "tc" })
+            {
+                string upper = language.ToUpperInvariant();
+                LevelKit.Set(localizer, language + "UIStringList", LevelKit.Strings(language + " UI", 40));
+                LevelKit.Set(localizer, "deadRoomGuideText_" + upper, LevelKit.Strings(language + " Dead Room", 4));
+                LevelKit.Set(localizer, "phoneString_" + upper, LevelKit.Strings(language + " Phone", 8));
+                LevelKit.Set(localizer, "guideTextList_" + upper, LevelKit.Strings(language + " Guide", 12));
+                LevelKit.Set(localizer, "bookHint_" + upper, LevelKit.Strings(language + " Book", 8));
+                List<SubtitlesContent> files = new List<SubtitlesContent>();
+                for (int i = 0; i < DialogSystemScript.instance.dialogSubtitleReferenceData.Count; i++)
+                {
+                    files.Add(Subtitles(language));
+                }
+                LevelKit.Set(localizer, language == "sc" ? "simplifiedChineseSubtitleList" : "traditionalChineseSubtitleList", files);
+            }
+            localizer.deadRoomObject = SceneKit.Add<DeadRoomControlScript>("Dead Room", null, false);
+            foreach (TutorialBannerData banner in new[] { localizer.noteBanner1, localizer.banner_interactBanner, localizer.banner_flashlightBanner, localizer.banner_ControlBanner })
+            {
+                banner.bannerRenderer = SceneKit.Add<MeshRenderer>("Banner");
+            }
+            localizer.noteBanner2 = SceneKit.Add<MeshRenderer>("Note Banner");
+            localizer.gameObject.SetActive(true);
+            return localizer;
+        }
+
+        /// <summary>A subtitle file for dialog list `list`: dialog 0 one line, dialog 1 two lines, dialog 2 one line.</summary>
+        static SubtitlesContent GiveSubtitles(int list, string language)
+        {
+            SubtitlesContent content = Subtitles(language);
+            List<SubtitlesContent> files = NORMELORSubtitleSystem.subSystem.subtitlesContentData;
+            int file = DialogSystemScript.instance.GetSubtitleIndexFromReference(list);
+            while (files.Count <= file)
+            {
+                files.Add(null);
+            }
+            files[file] = content;
+            return content;
+        }
+
+        static SubtitlesContent Subtitles(string language)
+        {
+            SubtitlesContent content = ScriptableObject.CreateInstance<SubtitlesContent>();
+            content.subtitles.Add(new SubtitlesContent.SubtitleLine { text = language + " 0", duration = 2f, endOfDialog = true });
+            content.subtitles.Add(new SubtitlesContent.SubtitleLine { text = language + " 1a", duration = 1f, endOfDialog = false });
+            content.subtitles.Add(new SubtitlesContent.SubtitleLine { text = language + " 1b", duration = 1.5f, endOfDialog = true });
+            content.subtitles.Add(new SubtitlesContent.SubtitleLine { text = language + " 2", duration = 2f, endOfDialog = true });
+            return content;
+        }
+
+        /// <summary>A dialog trigger where the player stands, as the house's story triggers are placed on its way.</summary>
+        static OnEnterPlayDialogScript DialogTrigger(int list, int dialog)
+        {
+            OnEnterPlayDialogScript trigger = new GameObject("Dialog Trigger").AddComponent<OnEnterPlayDialogScript>();
+            trigger.dialogListIndex = list;
+            trigger.dialogIndex = dialog;
+            trigger.transform.position = GameManager.playerObject.transform.position;
+            BoxCollider box = trigger.gameObject.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(2f, 3f, 2f);
+            return trigger;
+        }
+        #endregion
+    }
+}
