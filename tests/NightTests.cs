@@ -1,6 +1,8 @@
-// The night's jobs: the hour's doll on the ritual's candle, the one-hour deadline and its killer, the defeat screen and the retry from the checkpoint.
+// The night's jobs: the hour's doll on the ritual's candle, the one-hour deadline and its killer, the defeat screen and the retry from the checkpoint, the sister found and the escape.
+using System.Reflection;
 using SaveGameFree;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
@@ -149,6 +151,69 @@ namespace Tests
             Assert.Equal(0f, gm.gameSetting.GetCurrentMinute());
             Assert.True(Vector3.Distance(dollPlace, nextDoll.transform.position) < 0.1f);
             Assert.False(gm.overtimeKillerSpiritManager.awakening.overtimSpirit.activeSelf);
+        }
+
+        [Fact]
+        public void SisterCaughtAfterTheLastDollLetsThePlayerEscape()
+        {
+            World.Reset();
+            UnityEngine.Random.InitState(9);
+            World.StartNight("Nightmare");
+            GameManager gm = GameManager.GMSelf;
+            NineSideGramBehaviour circle = gm.nineSideGram;
+            // This test is the sister's: the director is paused, and the hours before hers turn on no spirit but the
+            // awakening pool (the later hours set its count), which is kept from spawning
+            GameManager.pauseDirector = true;
+            ActiveData[] hours = (ActiveData[])typeof(NineSideGramBehaviour).GetField("activeData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(circle);
+            hours[0].hourAction = new UnityEvent();
+            for (int i = 2; i < hours.Length - 1; i++)
+            {
+                hours[i].spiritToActive = null;
+            }
+            GameManager.playerObject.transform.position = circle.transform.position;
+            for (int i = 0; i < circle.Candle.Length; i++)
+            {
+                Drop(ItemSpawnManagerScript.instance.itemFindList[i], i);
+                Assert.True(EngineHost.RunUntil(() => gm.gameSetting.GetCurrentHour() == i + 1, 2f));
+                gm.pool_awakening.GetComponent<AwakeningSpiritPoolScript>().StopAllCoroutines();
+                Assert.True(EngineHost.RunUntil(() => Saver.Load<GameSetting>(GameSettingFile).GetCurrentHour() == i + 1, 10f));
+            }
+
+            // The sister runs off to hide; the phone's camera is forced on
+            HideAndSeekSpiritBehaviour sister = gm.pool_HideAndSeek.GetComponent<HideNSeekPoolScript>().HideNSeekSprit.GetComponent<HideAndSeekSpiritBehaviour>();
+            Assert.True(sister.gameObject.activeInHierarchy);
+            Assert.Equal(PlayerBehaviorScript.PhoneModeStat.Camera, GameManager.playerBehaviourScript.phoneModeStat);
+            GameManager.playerObject.transform.position = new Vector3(0f, 0f, -20f);
+            FieldInfo state = typeof(HideAndSeekSpiritBehaviour).GetField("HNSState", BindingFlags.Instance | BindingFlags.NonPublic);
+            Assert.True(EngineHost.RunUntil(() => HideAndSeekSpiritBehaviour.HideAndSeekState.IDLE.Equals(state.GetValue(sister)), 20f));
+            // The player comes up behind her and taps free of her
+            GameManager.playerObject.transform.position = sister.transform.position - sister.transform.forward * 0.5f;
+            GameObject pushToEscape = World.Find<Transform>("Push To Escape").gameObject;
+            Assert.True(EngineHost.RunUntil(() => pushToEscape.activeSelf, 1f));
+            Assert.False(gm.teleport_Gameobject.activeSelf);
+            int taps = sister.GetComponent<SpiritSpecialBehaviour.ActionTappingScript>().tapsRequired;
+            for (int i = 0; i < taps; i++)
+            {
+                World.Press(KeyCode.Mouse0);
+            }
+            EngineHost.Frame();
+            Assert.Equal(HideAndSeekSpiritBehaviour.HideAndSeekState.Object_Save, state.GetValue(sister));
+            Assert.False(pushToEscape.activeSelf);
+            Assert.True(gm.teleport_Gameobject.activeSelf);
+            Assert.True(gm.endGameFireObject.activeSelf);
+            Assert.True(EngineHost.RunUntil(() => gm.sisterSavedObject.activeSelf, 10f));
+            Assert.Same(GameManager.playerObject.transform, gm.sisterSavedObject.transform.parent);
+            Assert.False(sister.gameObject.activeSelf);
+
+            // Into the portal: the safe house, and the game ends won, with no checkpoint left to continue
+            TeleportScript portal = gm.teleport_Gameobject.GetComponent<TeleportScript>();
+            Assert.True(Saver.Load<GameSetting>(GameSettingFile).oldFile);
+            Assert.False(Steamworks.SteamUserStats.GetAchievement(SteamAchivementScript.Achievement.Game_Win.ToString(), out bool wonBefore) && wonBefore);
+            GameManager.playerObject.transform.position = portal.transform.position;
+            Assert.True(EngineHost.RunUntil(() => Vector3.Distance(GameManager.playerObject.transform.position, portal.teleportPoint.position) < 0.5f, 1f));
+            Assert.False(Saver.Load<GameSetting>(GameSettingFile).oldFile);
+            Assert.True(Steamworks.SteamUserStats.GetAchievement(SteamAchivementScript.Achievement.Game_Win.ToString(), out bool won) && won);
+            Assert.Equal(0, EngineHost.ErrorCount);
         }
 
         /// <summary>Drops the object onto the slot of this candle of the circle, as the player lets go of it there.</summary>

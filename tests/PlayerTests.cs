@@ -300,7 +300,7 @@ namespace Tests
             Assert.Equal("(0/" + inventory.luckyCharm.totalPieceRequiredToBecomeCharm + ") x 0", World.Find<Text>("Lucky Charm").text);
 
             // The note's play button
-            GameManager.playerBehaviourScript.phoneBehaviour.PlayNoteSound((int)PhoneBehaviour.PhoneNoteSound.Jade_Record);
+            Assert.True(jadeNote.playButton.GetComponent<Button>().Press());
             EngineHost.Frame();
             Assert.True(jadeNote.stopButton.activeSelf);
             Assert.True(DialogSystemScript.instance.dialogAudioSource.isPlaying);

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Example.Scenes;
-using Example.Scenes.Level;
 using SaveGameFree;
 using UnityEngine;
 using UnityEngine.Analytics;
@@ -22,13 +21,11 @@ namespace Tests
             LoadLevel();
             World.Press(KeyCode.Escape);
 
-            // The pause menu's settings panel, opened as its Setting button does
-            SettingScript settings = SettingsPanel(World.Find<SettingScript>("Overall Setting"));
-            settings.gameObject.SetActive(true);
-            EngineHost.Frame();
+            // The pause menu's settings panel, opened by its Setting button; Apply applies the choices
+            SettingScript settings = OpenSettings();
             settings.lookSpeedSlider.value = 5f;
             settings.subtitleDropdown.value = 1;
-            GameManager.GMSelf.ApplyGraphicSettings();
+            Assert.True(World.Find<Button>("Apply").Press());
             World.Press(KeyCode.Escape);
 
             Assert.Equal(5f, PlayerPrefs.GetFloat(GeneralKeyName.MouseSpeed.ToString()));
@@ -38,7 +35,6 @@ namespace Tests
             Assert.False(NORMELORSubtitleSystem.subSystem.gameObject.activeSelf);
 
             // A dialog is heard, its lines are not shown
-            GiveSubtitles(2, "en");
             DialogTrigger(2, 0);
             Assert.True(EngineHost.RunUntil(() => DialogSystemScript.instance.dialogAudioSource.isPlaying, 1f));
             Assert.Equal("", NORMELORSubtitleSystem.subSystem.subtitleText.text);
@@ -51,12 +47,10 @@ namespace Tests
         [InlineData(3, 0)]
         public void OverallSettingPicksTheQualityLevelFromBestToLowest(int choice, int qualityLevel)
         {
-            World.Reset();
+            LoadLevel();
             PlayerPrefs.SetInt(QualityKeyName.Overall.ToString(), (choice + 1) % 4);
-            World.Load(GameScenes.MainMenu);
-            SettingScript settings = SettingsPanel(SceneKit.Add<SettingScript>("Setting", null, false));
-            settings.gameObject.SetActive(true);
-            EngineHost.Frame();
+            World.Press(KeyCode.Escape);
+            SettingScript settings = OpenSettings();
 
             settings.OverallSetting.value = choice;
 
@@ -92,9 +86,18 @@ namespace Tests
             Assert.False(AudioListener.pause);
             Assert.True(setting.GetTotalDuration() >= pausedAt + 1f);
 
+            // Paused again, the Resume button resumes it as Escape does
+            World.Press(KeyCode.Escape);
+            Assert.True(World.Find<Button>("Resume").Press());
+            EngineHost.Frame();
+            Assert.False(ui.inGameMenu.activeSelf);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(GameManager.PauseGame);
+
             // Paused again, Exit leaves for the main menu unpaused
             World.Press(KeyCode.Escape);
-            ui.ExitMainMenu();
+            Assert.True(ui.inGameMenu.activeSelf);
+            Assert.True(World.Find<Button>("Exit").Press());
             EngineHost.Frame();
 
             Assert.Equal(1f, Time.timeScale);
@@ -111,7 +114,10 @@ namespace Tests
             LoadLevel();
             DialogSystemScript dialogs = DialogSystemScript.instance;
             const int list = 2;
-            SubtitlesContent content = GiveSubtitles(list, "en");
+            SubtitlesContent content = NORMELORSubtitleSystem.subSystem.subtitlesContentData[dialogs.GetSubtitleIndexFromReference(list)];
+            // After the sister's first call of the night's opening (2 s in), which would cut the dialog short
+            Assert.True(EngineHost.RunUntil(() => dialogs.dialogAudioSource.isPlaying, 3f));
+            Assert.True(EngineHost.RunUntil(() => !dialogs.dialogAudioSource.isPlaying, 5f));
             OnEnterPlayDialogScript trigger = DialogTrigger(list, 1);
             Text subtitle = NORMELORSubtitleSystem.subSystem.subtitleText;
 
@@ -128,15 +134,16 @@ namespace Tests
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
+        // The level's file of dialog list 2: a line for each even dialog, two for each odd one, 8 dialogs
         [Theory]
         [InlineData(0, 0)]
         [InlineData(1, 1)]
         [InlineData(2, 3)]
-        [InlineData(3, -1)]
+        [InlineData(3, 4)]
+        [InlineData(8, -1)]
         public void DialogSubtitlesStartAfterTheLinesMarkedAsTheEndOfEarlierDialogs(int dialog, int firstLine)
         {
             LoadLevel();
-            GiveSubtitles(2, "en");
 
             Assert.Equal(firstLine, DialogSystemScript.instance.GetSubtitleStartIndex(2, dialog));
         }
@@ -183,28 +190,26 @@ namespace Tests
         #endregion
 
         #region Localisation
+        // The level's placeholder texts: the Chinese ones are the English list's name and the language ("Guide Text SC")
         [Theory]
-        [InlineData("schinese", "sc")]
-        [InlineData("tchinese", "tc")]
-        [InlineData("english", "en")]
+        [InlineData("schinese", "SC")]
+        [InlineData("tchinese", "TC")]
+        [InlineData("english", "EN")]
         public void SteamLanguagePicksTheMenuTextsGuidesAndSubtitles(string steamLanguage, string language)
         {
             string before = Environment.GetEnvironmentVariable("STEAM_LANGUAGE");
             try
             {
-                LoadLevel();
-                GiveSubtitles(2, "en");
                 Environment.SetEnvironmentVariable("STEAM_LANGUAGE", steamLanguage);
-                LocalizationManager localizer = Localizer();
-                StringListScriptableObject englishGuides = HintSystemScript.instance.guideTextList;
-                EngineHost.Frame();
+                LoadLevel();
+                LocalizationManager localizer = World.Find<LocalizationManager>("Localization Manager");
 
                 DialogTrigger(2, 0);
                 Assert.True(EngineHost.RunUntil(() => NORMELORSubtitleSystem.subSystem.subtitleText.text != "", 1f));
 
-                Assert.Equal(language + " 0", NORMELORSubtitleSystem.subSystem.subtitleText.text);
-                Assert.Equal(language == "en" ? "" : language + " UI 0", localizer.UI_Resume.text);
-                Assert.Equal(language == "en" ? englishGuides.name : language + " Guide", HintSystemScript.instance.guideTextList.name);
+                Assert.Equal(language + " 2.0", NORMELORSubtitleSystem.subSystem.subtitleText.text);
+                Assert.Equal(language == "EN" ? "Resume" : "UI Text " + language + " 0", localizer.UI_Resume.text);
+                Assert.Equal(language == "EN" ? "Guide Text" : "Guide Text " + language, HintSystemScript.instance.guideTextList.name);
                 Assert.Equal(0, EngineHost.ErrorCount);
             }
             finally
@@ -285,21 +290,13 @@ namespace Tests
             Assert.True(SteamManager.Initialized);
         }
 
-        /// <summary>The settings panel's widgets as its inspector sets them: the look speed's range, the choices of the
-        /// dropdowns, and their events calling the script.</summary>
-        static SettingScript SettingsPanel(SettingScript settings)
+        /// <summary>Opens the pause menu's settings panel with its Setting button, and lets its Start run.</summary>
+        static SettingScript OpenSettings()
         {
-            if (settings.lookSpeedSlider == null)
-            {
-                LevelKit.Widgets(settings);
-            }
-            settings.lookSpeedSlider.minValue = 0.5f;
-            settings.lookSpeedSlider.maxValue = 10f;
-            settings.subtitleDropdown.AddOptions(new List<Dropdown.OptionData> { new Dropdown.OptionData("On"), new Dropdown.OptionData("Off") });
-            settings.OverallSetting.AddOptions(new List<Dropdown.OptionData> { new Dropdown.OptionData("Ultra"), new Dropdown.OptionData("High"), new Dropdown.OptionData("Medium"), new Dropdown.OptionData("Low") });
-            settings.lookSpeedSlider.onValueChanged.AddListener(v => settings.UpdateLookSpeed());
-            settings.subtitleDropdown.onValueChanged.AddListener(v => settings.UpdateSubtitle());
-            settings.OverallSetting.onValueChanged.AddListener(v => settings.SetOverall());
+            Assert.True(World.Find<Button>("Setting").Press());
+            EngineHost.Frame();
+            SettingScript settings = World.Find<SettingScript>("Overall Setting");
+            Assert.True(settings.gameObject.activeInHierarchy);
             return settings;
         }
 
@@ -312,60 +309,6 @@ namespace Tests
         static IDictionary<string, object> Event(string name)
         {
             return Analytics.Recorded.Last(e => e.Key == name).Value;
-        }
-
-        /// <summary>A localization manager of the level with its Chinese files: each file's texts start with "sc" or "tc".</summary>
-        static LocalizationManager Localizer()
-        {
-            LocalizationManager localizer = SceneKit.Add<LocalizationManager>("Chinese Localization Manager", null, false);
-            LevelKit.Widgets(localizer);
-            foreach (string language in new[] { "sc", "tc" })
-            {
-                string upper = language.ToUpperInvariant();
-                LevelKit.Set(localizer, language + "UIStringList", LevelKit.Strings(language + " UI", 40));
-                LevelKit.Set(localizer, "deadRoomGuideText_" + upper, LevelKit.Strings(language + " Dead Room", 4));
-                LevelKit.Set(localizer, "phoneString_" + upper, LevelKit.Strings(language + " Phone", 8));
-                LevelKit.Set(localizer, "guideTextList_" + upper, LevelKit.Strings(language + " Guide", 12));
-                LevelKit.Set(localizer, "bookHint_" + upper, LevelKit.Strings(language + " Book", 8));
-                List<SubtitlesContent> files = new List<SubtitlesContent>();
-                for (int i = 0; i < DialogSystemScript.instance.dialogSubtitleReferenceData.Count; i++)
-                {
-                    files.Add(Subtitles(language));
-                }
-                LevelKit.Set(localizer, language == "sc" ? "simplifiedChineseSubtitleList" : "traditionalChineseSubtitleList", files);
-            }
-            localizer.deadRoomObject = SceneKit.Add<DeadRoomControlScript>("Dead Room", null, false);
-            foreach (TutorialBannerData banner in new[] { localizer.noteBanner1, localizer.banner_interactBanner, localizer.banner_flashlightBanner, localizer.banner_ControlBanner })
-            {
-                banner.bannerRenderer = SceneKit.Add<MeshRenderer>("Banner");
-            }
-            localizer.noteBanner2 = SceneKit.Add<MeshRenderer>("Note Banner");
-            localizer.gameObject.SetActive(true);
-            return localizer;
-        }
-
-        /// <summary>A subtitle file for dialog list `list`: dialog 0 one line, dialog 1 two lines, dialog 2 one line.</summary>
-        static SubtitlesContent GiveSubtitles(int list, string language)
-        {
-            SubtitlesContent content = Subtitles(language);
-            List<SubtitlesContent> files = NORMELORSubtitleSystem.subSystem.subtitlesContentData;
-            int file = DialogSystemScript.instance.GetSubtitleIndexFromReference(list);
-            while (files.Count <= file)
-            {
-                files.Add(null);
-            }
-            files[file] = content;
-            return content;
-        }
-
-        static SubtitlesContent Subtitles(string language)
-        {
-            SubtitlesContent content = ScriptableObject.CreateInstance<SubtitlesContent>();
-            content.subtitles.Add(new SubtitlesContent.SubtitleLine { text = language + " 0", duration = 2f, endOfDialog = true });
-            content.subtitles.Add(new SubtitlesContent.SubtitleLine { text = language + " 1a", duration = 1f, endOfDialog = false });
-            content.subtitles.Add(new SubtitlesContent.SubtitleLine { text = language + " 1b", duration = 1.5f, endOfDialog = true });
-            content.subtitles.Add(new SubtitlesContent.SubtitleLine { text = language + " 2", duration = 2f, endOfDialog = true });
-            return content;
         }
 
         /// <summary>A dialog trigger where the player stands, as the house's story triggers are placed on its way.</summary>

@@ -255,6 +255,8 @@ public class NineSideGramBehaviour : MonoBehaviour
 
     public GameObject GetCurrentTargetItem()
     {
+        if (currentCandle == 9)
+            return null;
         return ItemSpawnManagerScript.instance.itemFindList[currentCandle];
     }
 

@@ -185,7 +185,10 @@ public class MainGameplayScriptedSetting : MonoBehaviour
         while (true)
         {
             yield return new WaitForFixedUpdate();
-            Vector3 dollPos = NineSideGramBehaviour.instance.GetCurrentTargetItem().transform.position;
+            GameObject doll = NineSideGramBehaviour.instance.GetCurrentTargetItem();
+            if (doll == null)
+                yield break;
+            Vector3 dollPos = doll.transform.position;
             Vector3 playerPos = GameManager.playerObject.transform.position;
             if (Vector3.Distance(playerPos, dollPos) < distanceBetweenDollToPlayDialogue)
             {

@@ -1,9 +1,11 @@
-// What the level builders share: the inspector's way of setting fields, the layers the raycasts see, and blank
-// assets (mixers with their snapshots, audio sources with their clips, sound banks, string lists, data assets).
+// What the level builders share: the inspector's way of setting fields, labels and wired buttons, the layers the
+// raycasts see, and blank assets (mixers with their snapshots, audio sources with their clips, sound banks, string
+// lists, data assets).
 using System;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Example.Scenes.Level
@@ -35,6 +37,25 @@ namespace Example.Scenes.Level
                     f.SetValue(panel, SceneKit.New(f.Name, panel.transform).AddComponent(f.FieldType));
                 }
             }
+        }
+
+        /// <summary>A UI text showing this text.</summary>
+        public static Text Label(string name, Transform parent, string text)
+        {
+            Text label = SceneKit.Add<Text>(name, parent);
+            label.text = text;
+            return label;
+        }
+
+        /// <summary>A button wired to its onClick calls as the inspector does; answers its label, which shows its name.</summary>
+        public static Text Button(string name, Transform parent, params UnityAction[] onClick)
+        {
+            Button button = SceneKit.Add<Button>(name, parent);
+            foreach (UnityAction call in onClick)
+            {
+                button.onClick.AddPersistentListener(call);
+            }
+            return Label("Label", button.transform, name);
         }
 
         /// <summary>What the raycasts of the player, the spirits and the managers see: every layer but Ignore Raycast

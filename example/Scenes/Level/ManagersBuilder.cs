@@ -1,8 +1,11 @@
 // The game manager with its data, and the managers the game reaches through their statics: subtitles, dialogs,
-// hints, the scripted story, the UI and pause menu, the interaction icon, the director, the sound and particle
-// pools, the overtime killers, and the end-game objects (teleport, fire, sister, sounds).
+// hints, the scripted story, the UI with the pause menu and its settings panel, the defeat screen, the Chinese
+// localisation, the interaction icon, the director, the sound and particle pools, the overtime killers, and the
+// end-game objects (teleport, fire, sister, sounds).
+using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -10,6 +13,9 @@ namespace Example.Scenes.Level
 {
     public static class ManagersBuilder
     {
+        // The length of each dialog clip
+        const float DialogSeconds = 4f;
+
         /// <summary>The game manager and what it holds itself; created first, as its Awake sets the statics.</summary>
         public static void BuildGameManager(Level level)
         {
@@ -44,16 +50,22 @@ namespace Example.Scenes.Level
         {
             GameManager gm = level.gameManager;
             Transform canvas = SceneKit.New("Game UI").transform;
+            // On a Chinese Steam its Start puts the Chinese texts, banners and files in place of the English ones
+            LocalizationManager localizer = SceneKit.Add<LocalizationManager>("Localization Manager");
 
+            // The dialog lists the story plays from (list, clip): 0 the phone call ... 8 the escape; each list's
+            // subtitle file has the same index
+            int[] clips = { 5, 3, 8, 4, 3, 1, 2, 2, 3 };
             NORMELORSubtitleSystem subtitles = SceneKit.Add<NORMELORSubtitleSystem>("Subtitle System", canvas);
             subtitles.subtitleText = SceneKit.Add<Text>("Subtitle", subtitles.transform);
+            subtitles.subtitlesContentData = Subtitles("EN", clips);
+            LevelKit.Set(localizer, "simplifiedChineseSubtitleList", Subtitles("SC", clips));
+            LevelKit.Set(localizer, "traditionalChineseSubtitleList", Subtitles("TC", clips));
             DialogSystemScript dialogs = SceneKit.Add<DialogSystemScript>("Dialog System");
             dialogs.dialogAudioSource = dialogs.gameObject.AddComponent<AudioSource>();
-            // The dialog lists the story plays from (list, clip): 0 the phone call ... 8 the escape
-            int[] clips = { 5, 3, 8, 4, 3, 1, 2, 2, 3 };
             for (int i = 0; i < clips.Length; i++)
             {
-                dialogs.dialogSubtitleReferenceData.Add(new DialogSystemScript.DialogSubtitleReference { dialogSoundBank = LevelKit.Bank("Dialog " + i, clips[i], 4f), subtitleIndex = i });
+                dialogs.dialogSubtitleReferenceData.Add(new DialogSystemScript.DialogSubtitleReference { dialogSoundBank = LevelKit.Bank("Dialog " + i, clips[i], DialogSeconds), subtitleIndex = i });
             }
 
             HintSystemScript hints = SceneKit.Add<HintSystemScript>("Hint System", canvas);
@@ -66,25 +78,27 @@ namespace Example.Scenes.Level
             hints.bookDetailsStringFile = LevelKit.Strings("Spirit Book", 8);
             hints.guideTextList = LevelKit.Strings("Guide Text", 12);
             hints.controlIconList = new Sprite[9];
+            localizer.UI_HintText = LevelKit.Label("Hint Label", hints.hintPanel.transform, "Hint");
 
             UIScript ui = SceneKit.Add<UIScript>("UI", canvas);
             ui.selectAudioSource = LevelKit.Sound("Select Sound", ui.transform, 0.2f);
             ui.selectedAudioSource = LevelKit.Sound("Selected Sound", ui.transform, 0.2f);
             LevelKit.Set(ui, "eventSystem", SceneKit.Add<EventSystem>("EventSystem"));
-            LevelKit.Set(ui, "pushToEscapeText_UI", SceneKit.New("Push To Escape", ui.transform, false));
+            localizer.UI_PushText = SceneKit.Add<Text>("Push To Escape", ui.transform, false);
+            localizer.UI_PushText.text = "Push to escape";
+            LevelKit.Set(ui, "pushToEscapeText_UI", localizer.UI_PushText.gameObject);
             LevelKit.Set(ui, "save_Icon", SceneKit.Add<Image>("Save Icon", ui.transform, false));
-            ui.inGameMenu = SceneKit.New("In Game Menu", ui.transform, false);
-            LevelKit.Set(ui, "Pause_PauseMenu", SceneKit.New("Pause Menu", ui.inGameMenu.transform));
-            LevelKit.Set(ui, "Pause_GraphicSetting", SceneKit.New("Graphic Setting", ui.inGameMenu.transform, false));
-            GameObject settings = SceneKit.New("Overall Setting", ui.inGameMenu.transform, false);
-            LevelKit.Set(ui, "Pause_OverallSetting", settings);
-            LevelKit.Widgets(settings.AddComponent<SettingScript>());
+            PauseMenu(ui, gm, localizer);
+            DefeatScreen(gm, localizer);
+            Text[] examine = level.player.GetComponent<PlayerBehaviorScript>().UI_ExaminePanel.transform.GetComponentsInChildren<Text>(true);
+            localizer.UI_MouseToRotate = examine[0];
+            localizer.UI_ScrollToZoom = examine[1];
 
             InteractionIconBillboard icon = SceneKit.Add<InteractionIconBillboard>("Interaction Icon");
             icon.gameObject.AddComponent<Animator>();
             SceneKit.Add<SpriteRenderer>("Icon", icon.transform);
 
-            Story();
+            Story(localizer);
             Director(level);
 
             SpiritChasingSoundEventScript chase = SceneKit.Add<SpiritChasingSoundEventScript>("Spirit Chasing Sound");
@@ -100,8 +114,8 @@ namespace Example.Scenes.Level
                 return particle.gameObject;
             });
             SceneKit.Add<GameAudioManager>("Game Audio Manager");
-            SceneKit.Add<LocalizationManager>("Localization Manager");
             SceneKit.Add<SteamAchivementScript>("Steam Achievements");
+            Translations(localizer, hints, gm.phoneObject);
 
             OverTimeSpiritManager overtime = SceneKit.Add<OverTimeSpiritManager>("Overtime Killer Spirits");
             overtime.awakening.overtimSpirit = OvertimeKiller("Awakening Killer", overtime.transform);
@@ -126,15 +140,24 @@ namespace Example.Scenes.Level
             gm.ambientSoundPeaceObject = Loop("Ambient Sound Peace", false);
         }
 
-        /// <summary>The scripted start of a new game: the sister's call, her phone to pick up, the first candle.</summary>
-        static void Story()
+        /// <summary>The scripted start of a new game: the sister's call, her phone to pick up, the first candle; and
+        /// the tutorial banners shown on the way (interact and controls at the start, the flashlight's until the
+        /// gallery mode, the note mode's with the first candle).</summary>
+        static void Story(LocalizationManager localizer)
         {
             MainGameplayScriptedSetting story = SceneKit.Add<MainGameplayScriptedSetting>("Main Gameplay Scripted Setting");
-            LevelKit.Set(story, "startGameCutsceneObjects", SceneKit.New("Start Game Cutscene", story.transform));
+            GameObject start = SceneKit.New("Start Game Cutscene", story.transform);
+            LevelKit.Set(story, "startGameCutsceneObjects", start);
             LevelKit.Set(story, "sisterNoEmiPhone", SceneKit.New("Sister Phone Without Emi", story.transform));
-            LevelKit.Set(story, "firstTimeCandleCutsceneGroup", SceneKit.New("First Candle Cutscene", story.transform, false));
+            GameObject firstCandle = SceneKit.New("First Candle Cutscene", story.transform, false);
+            LevelKit.Set(story, "firstTimeCandleCutsceneGroup", firstCandle);
             LevelKit.Set(story, "demon_SpawnAudio", LevelKit.Sound("Demon Spawn Sound", story.transform, 3f));
             story.pickUpPhone_flashlightBanner = SceneKit.New("Flashlight Banner", story.transform);
+            localizer.banner_flashlightBanner.bannerRenderer = Banner(story.pickUpPhone_flashlightBanner);
+            localizer.banner_interactBanner.bannerRenderer = Banner(SceneKit.New("Interact Banner", start.transform));
+            localizer.banner_ControlBanner.bannerRenderer = Banner(SceneKit.New("Control Banner", start.transform));
+            localizer.noteBanner1.bannerRenderer = Banner(SceneKit.New("Note Banner 1", firstCandle.transform));
+            localizer.noteBanner2 = Banner(SceneKit.New("Note Banner 2", firstCandle.transform));
 
             // The sister's phone with Emi on it, shown after the call, on the shelf in front of the player's start
             GameObject phone = SceneKit.New("Sister Phone With Emi", story.transform, false);
@@ -144,6 +167,163 @@ namespace Example.Scenes.Level
             phone.AddComponent<PickUpObjectBase>();
             phone.AddComponent<PickUpPhoneHandler>().eventAfterPickUp.AddPersistentListener(story.PlayerPickUpSisterPhone);
             LevelKit.Set(story, "sisterEmiPickupPhone", phone);
+        }
+
+        /// <summary>The pause menu: Resume, Setting and Exit (to the main menu) wired as the scene's onClick entries are,
+        /// and the settings panel its Setting button opens.</summary>
+        static void PauseMenu(UIScript ui, GameManager gm, LocalizationManager localizer)
+        {
+            ui.inGameMenu = SceneKit.New("In Game Menu", ui.transform, false);
+            GameObject pause = SceneKit.New("Pause Menu", ui.inGameMenu.transform);
+            LevelKit.Set(ui, "Pause_PauseMenu", pause);
+            LevelKit.Set(ui, "Pause_GraphicSetting", SceneKit.New("Graphic Setting", ui.inGameMenu.transform, false));
+            GameObject settings = SceneKit.New("Overall Setting", ui.inGameMenu.transform, false);
+            LevelKit.Set(ui, "Pause_OverallSetting", settings);
+            localizer.UI_Pause = LevelKit.Label("Pause Label", pause.transform, "Pause");
+            // Resume hides the menu and gives the night back, as Escape does
+            localizer.UI_Resume = LevelKit.Button("Resume", pause.transform, () => ui.inGameMenu.SetActive(false), ui.Resume);
+            localizer.UI_Setting = LevelKit.Button("Setting", pause.transform, () => pause.SetActive(false), () => settings.SetActive(true));
+            localizer.UI_Exit = LevelKit.Button("Exit", pause.transform, ui.ExitMainMenu);
+            Settings(settings.AddComponent<SettingScript>(), pause, gm, localizer);
+        }
+
+        /// <summary>The settings panel as its inspector sets it: the sliders' ranges, each dropdown's choices (the values
+        /// SettingScript stores count from 0), each widget's event calling its script method, a label per setting, and
+        /// Apply (the stored graphics, then the game's own: image effects, subtitles, look speed) and Back.</summary>
+        static void Settings(SettingScript settings, GameObject pause, GameManager gm, LocalizationManager localizer)
+        {
+            LevelKit.Widgets(settings);
+            settings.lookSpeedSlider.maxValue = 10f;
+            settings.shadowRenderDistanceSlider.maxValue = 150f;
+            settings.shadowRenderDistanceSlider.wholeNumbers = true;
+            settings.lookSpeedSlider.onValueChanged.AddPersistentListener(v => settings.UpdateLookSpeed());
+            settings.soundVolumeSlider.onValueChanged.AddPersistentListener(v => settings.UpdateVolume());
+            settings.shadowRenderDistanceSlider.onValueChanged.AddPersistentListener(v => settings.SetShadowRenderDistance());
+            // The resolutions are the screen's, listed by the script's Awake
+            Changed(settings.resolutionDropdown, settings.SetScreenResolution);
+            Changed(settings.environmentDropdown, settings.UpdateEnvironmentDetail);
+            Changed(settings.subtitleDropdown, settings.UpdateSubtitle);
+            Changed(settings.VR_Dropdown, settings.UpdateVR);
+            Changed(settings.fullscreenDropdown, settings.SetFullscreen);
+            Changed(settings.OverallSetting, settings.SetOverall);
+            Changed(settings.textureQualityDropdown, settings.SetTextureQuality);
+            Changed(settings.FXAADropdown, settings.SetFXAA);
+            Changed(settings.shadowQualityDropdown, settings.SetShadowQuality);
+            Changed(settings.vsyncDropdown, settings.Set_vsync);
+            Changed(settings.SSRDropdown, settings.SetSSR);
+            Changed(settings.occlusionDropdown, settings.SetOcclusion);
+            Changed(settings.bloomDropdown, settings.SetBloom);
+            Changed(settings.motionBlurDropdown, settings.SetMotionBlur);
+            Changed(settings.volumetricLightDropdown, settings.SetVolumetricLight);
+
+            // The choices, grouped as the localizer translates them
+            localizer.UI_OnOffDropdown = Choices(new[] { settings.subtitleDropdown, settings.VR_Dropdown, settings.fullscreenDropdown, settings.FXAADropdown,
+                settings.SSRDropdown, settings.bloomDropdown, settings.vsyncDropdown, settings.motionBlurDropdown }, "On", "Off");
+            localizer.UI_HMSDropdown = Choices(new[] { settings.environmentDropdown, settings.shadowQualityDropdown }, "High", "Medium", "Low");
+            localizer.UI_HMSODropdown = Choices(new[] { settings.volumetricLightDropdown }, "High", "Medium", "Low", "Off");
+            localizer.UI_UHMSDropdown = Choices(new[] { settings.OverallSetting, settings.textureQualityDropdown }, "Ultra", "High", "Medium", "Low");
+            localizer.UI_UHMSODropdown = Choices(new[] { settings.occlusionDropdown }, "Ultra", "High", "Medium", "Low", "Off");
+
+            string[,] labels =
+            {
+                { "UI_GeneralText", "General" }, { "UI_GraphicText", "Graphic" }, { "UI_lookSpeedText", "Look Speed" },
+                { "UI_SoundVolumeText", "Sound Volume" }, { "UI_Subtitle", "Subtitle" }, { "UI_EnvironmentText", "Environment Detail" },
+                { "UI_ScreenResolutionText", "Screen Resolution" }, { "UI_FullScreenText", "Full Screen" }, { "UI_OverallSettingText", "Overall" },
+                { "UI_TextureText", "Texture" }, { "UI_AntiAliasingText", "Anti Aliasing" }, { "UI_ShadowsText", "Shadows" },
+                { "UI_ShadowDistanceText", "Shadow Distance" }, { "UI_AmbientOcclusionText", "Ambient Occlusion" }, { "UI_BloomText", "Bloom" },
+                { "UI_VsyncText", "Vsync" }, { "UI_MotionBlurText", "Motion Blur" }, { "UI_VolumetricText", "Volumetric Light" }
+            };
+            for (int i = 0; i < labels.GetLength(0); i++)
+            {
+                LevelKit.Set(localizer, labels[i, 0], LevelKit.Label(labels[i, 1] + " Label", settings.transform, labels[i, 1]));
+            }
+            localizer.UI_Apply = LevelKit.Button("Apply", settings.transform, settings.ApplyGraphicSetting, gm.ApplyGraphicSettings);
+            localizer.UI_Back = LevelKit.Button("Back", settings.transform, () => settings.gameObject.SetActive(false), () => pause.SetActive(true));
+        }
+
+        static void Changed(Dropdown dropdown, UnityAction call)
+        {
+            dropdown.onValueChanged.AddPersistentListener(v => call());
+        }
+
+        static Dropdown[] Choices(Dropdown[] dropdowns, params string[] choices)
+        {
+            foreach (Dropdown dropdown in dropdowns)
+            {
+                foreach (string choice in choices)
+                {
+                    dropdown.options.Add(new Dropdown.OptionData(choice));
+                }
+            }
+            return dropdowns;
+        }
+
+        /// <summary>The defeat screen's labels and its way out to the menu, and the dead room its camera shows: the dead
+        /// character and, each time, one of the death tips.</summary>
+        static void DefeatScreen(GameManager gm, LocalizationManager localizer)
+        {
+            Button retry = gm.defeatUI.transform.GetComponentsInChildren<Button>(true)[0];
+            localizer.UI_Continue = LevelKit.Label("Label", retry.transform, "Continue");
+            localizer.UI_Exit_Deadmenu = LevelKit.Button("Main Menu", gm.defeatUI.transform, gm.ExitMainMenu);
+            DeadRoomControlScript room = SceneKit.Add<DeadRoomControlScript>("Dead Room", gm.defeatCamera.transform);
+            LevelKit.Sound(room.gameObject, "Dead Room Sound", 3f);
+            room.characterAnimator = SceneKit.Add<Animator>("Dead Character", room.transform);
+            room.deadGuideTextUI = SceneKit.Add<Text>("Dead Guide", gm.defeatUI.transform);
+            room.guideTextScriptableObject = LevelKit.Strings("Dead Room Guide", 4);
+            localizer.deadRoomObject = room;
+        }
+
+        /// <summary>The Chinese lists of the localizer: the UI texts by their index, and a translation of each English
+        /// list (death tips, phone texts, guide texts, the spirit book).</summary>
+        static void Translations(LocalizationManager localizer, HintSystemScript hints, PhoneBehaviour phone)
+        {
+            foreach (string language in new[] { "SC", "TC" })
+            {
+                LevelKit.Set(localizer, language.ToLowerInvariant() + "UIStringList", LevelKit.Strings("UI Text " + language, 38));
+                LevelKit.Set(localizer, "deadRoomGuideText_" + language, Translation(localizer.deadRoomObject.guideTextScriptableObject, language));
+                LevelKit.Set(localizer, "phoneString_" + language, Translation(phone.phoneStringList, language));
+                LevelKit.Set(localizer, "guideTextList_" + language, Translation(hints.guideTextList, language));
+                LevelKit.Set(localizer, "bookHint_" + language, Translation(hints.bookDetailsStringFile, language));
+            }
+        }
+
+        static StringListScriptableObject Translation(StringListScriptableObject english, string language)
+        {
+            return LevelKit.Strings(english.name + " " + language, english.stringTextList.Count);
+        }
+
+        /// <summary>The subtitle file of each dialog list in one language: each clip's line lasts the clip, the odd
+        /// clips' lines split in two.</summary>
+        static List<SubtitlesContent> Subtitles(string language, int[] clips)
+        {
+            List<SubtitlesContent> files = new List<SubtitlesContent>();
+            for (int list = 0; list < clips.Length; list++)
+            {
+                SubtitlesContent file = LevelKit.Data<SubtitlesContent>("Subtitles " + language + " " + list);
+                for (int clip = 0; clip < clips[list]; clip++)
+                {
+                    string line = language + " " + list + "." + clip;
+                    if (clip % 2 == 0)
+                    {
+                        file.subtitles.Add(new SubtitlesContent.SubtitleLine { text = line, duration = DialogSeconds, endOfDialog = true });
+                    }
+                    else
+                    {
+                        file.subtitles.Add(new SubtitlesContent.SubtitleLine { text = line + " a", duration = 1.5f, endOfDialog = false });
+                        file.subtitles.Add(new SubtitlesContent.SubtitleLine { text = line + " b", duration = DialogSeconds - 1.5f, endOfDialog = true });
+                    }
+                }
+                files.Add(file);
+            }
+            return files;
+        }
+
+        // A tutorial banner: a board whose material shows the banner (the Chinese textures are missing art: blank)
+        static MeshRenderer Banner(GameObject board)
+        {
+            MeshRenderer renderer = board.AddComponent<MeshRenderer>();
+            renderer.sharedMaterial = new Material(Shader.Find("Standard"));
+            return renderer;
         }
 
         /// <summary>The director: heat thresholds, build-up states with the event mixer, and what it spawns.</summary>

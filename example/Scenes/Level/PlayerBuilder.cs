@@ -73,6 +73,10 @@ namespace Example.Scenes.Level
             behaviour.aimPoint = SceneKit.New("Aim Point", ui);
             behaviour.vignettePlayerView = SceneKit.Add<Image>("Vignette", ui);
             behaviour.ringImagePlayerView = SceneKit.Add<Image>("Ring", ui);
+            // The examine panel: how to turn and zoom what the player examines
+            behaviour.UI_ExaminePanel = SceneKit.New("Examine Panel", ui, false);
+            LevelKit.Label("Mouse To Rotate", behaviour.UI_ExaminePanel.transform, "Mouse to rotate");
+            LevelKit.Label("Scroll To Zoom", behaviour.UI_ExaminePanel.transform, "Scroll to zoom");
 
             PhoneBehaviour phone = Phone(behaviour, view.transform);
 
@@ -148,18 +152,25 @@ namespace Example.Scenes.Level
             LevelKit.Set(behaviour, "galleryUI", SceneKit.New("Gallery UI", screen, false));
             LevelKit.Set(behaviour, "ListeningUI", SceneKit.New("Listening UI", screen, false));
 
-            // Memory mode: match and charm counts, and the voice note of each spirit and item (its dialog clip)
+            // Memory mode: match and charm counts, and the voice note of each spirit and item (its dialog clip), whose
+            // Play button passes PlayNoteSound the note's number (its switch takes chasing as 3, demon as 4)
             GameObject memory = SceneKit.New("Phone Memory UI", screen, false);
             LevelKit.Set(behaviour, "phoneMemoryUI", memory);
             LevelKit.Set(phone, "matcheAvailableNoText", SceneKit.Add<Text>("Matches", memory.transform));
             LevelKit.Set(phone, "luckyCharmAvailableText", SceneKit.Add<Text>("Lucky Charm", memory.transform));
             string[] notes = { "awakening", "engaging", "peeking", "demon", "chasing", "candle", "charm", "jade" };
             int[,] dialogs = { { 2, 2 }, { 2, 1 }, { 2, 3 }, { 2, 6 }, { 2, 7 }, { 4, 0 }, { 4, 1 }, { 4, 2 } };
+            int[] plays = { 0, 1, 2, 4, 3, 5, 6, 7 };
             for (int i = 0; i < notes.Length; i++)
             {
                 PhoneMemoryButtonData button = SceneKit.Add<PhoneMemoryButtonData>(notes[i] + " Note", memory.transform, false);
-                button.playButton = SceneKit.Add<Button>("Play", button.transform).gameObject;
-                button.stopButton = SceneKit.Add<Button>("Stop", button.transform, false).gameObject;
+                Button play = SceneKit.Add<Button>("Play", button.transform);
+                Button stop = SceneKit.Add<Button>("Stop", button.transform, false);
+                int note = plays[i];
+                play.onClick.AddPersistentListener(() => phone.PlayNoteSound(note));
+                stop.onClick.AddPersistentListener(phone.StopNoteSound);
+                button.playButton = play.gameObject;
+                button.stopButton = stop.gameObject;
                 LevelKit.Set(phone, notes[i] + "NoteData", new NoteSound { buttonData = button, dialogueListIndex = dialogs[i, 0], dialogueIndex = dialogs[i, 1] });
             }
             // The recorded-sound buttons of the older memory screen: none in this phone

@@ -66,19 +66,6 @@ namespace UnityEngine.Rendering.PostProcessing
     {
         public List<PostProcessEffectSettings> settings = new List<PostProcessEffectSettings>();
 
-        /// <summary>Adds an effect, switched on, as the inspector's "Add effect" does.</summary>
-        public T AddSettings<T>() where T : PostProcessEffectSettings, new()
-        {
-            if (TryGetSettings(out T _))
-            {
-                throw new InvalidOperationException("Effect already exists in the stack");
-            }
-            T effect = new T();
-            effect.enabled.value = true;
-            settings.Add(effect);
-            return effect;
-        }
-
         public bool TryGetSettings<T>(out T outSetting) where T : PostProcessEffectSettings
         {
             foreach (PostProcessEffectSettings setting in settings)

@@ -13,11 +13,6 @@ namespace UnityEngine.Analytics
         /// <summary>Stand-in only: the events recorded since the last reset.</summary>
         public static readonly List<KeyValuePair<string, IDictionary<string, object>>> Recorded = new List<KeyValuePair<string, IDictionary<string, object>>>();
 
-        public static AnalyticsResult CustomEvent(string customEventName)
-        {
-            return CustomEvent(customEventName, new Dictionary<string, object>());
-        }
-
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
             Recorded.Add(new KeyValuePair<string, IDictionary<string, object>>(customEventName, eventData));

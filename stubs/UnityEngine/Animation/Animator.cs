@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: no controller or clips; it stores parameters, layer weights and IK goals, Play/CrossFade set a layer's state, and the state's normalized time advances each frame.
+// Stand-in for Unity's Animator: no controller or clips; it stores parameters (with the defaults the host gives the missing controller), layer weights and IK goals; no transition runs, so each layer stays in its default state.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -56,11 +56,6 @@ namespace UnityEngine
             get { return time; }
         }
 
-        public float length
-        {
-            get { return stateLength; }
-        }
-
         public bool IsName(string name)
         {
             return Animator.StringToHash(name) == nameHash;
@@ -74,20 +69,12 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        // A state as the host defined it (DefineState); undefined states last one second and have no tag
-        struct StateDefinition
-        {
-            public float length;
-            public int tagHash;
-        }
-
         // What a running animator changes; a copy made by Instantiate starts afresh, as a new animator does
         sealed class Runtime
         {
             public Animator owner;
             public readonly Dictionary<int, AnimatorStateInfo> states = new Dictionary<int, AnimatorStateInfo>();
             public readonly Dictionary<int, float> floats = new Dictionary<int, float>();
-            public readonly Dictionary<int, int> ints = new Dictionary<int, int>();
             public readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
             public readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
             public readonly Vector3[] ikPositions = new Vector3[4];
@@ -98,8 +85,6 @@ namespace UnityEngine
             public readonly float[] hintWeights = new float[4];
         }
 
-        // The state definitions and parameter defaults stand for the controller asset: copies share them
-        readonly Dictionary<int, StateDefinition> definitions = new Dictionary<int, StateDefinition>();
         readonly Dictionary<int, float> floatDefaults = new Dictionary<int, float>();
         Runtime runtime;
 
@@ -143,19 +128,9 @@ namespace UnityEngine
             return R.floats.TryGetValue(id, out float v) ? v : 0f;
         }
 
-        public float GetFloat(string name)
-        {
-            return GetFloat(StringToHash(name));
-        }
-
         public void SetFloat(int id, float value)
         {
             R.floats[id] = value;
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            SetFloat(StringToHash(name), value);
         }
 
         /// <summary>Moves the value toward the target, reaching it after about dampTime.</summary>
@@ -163,31 +138,6 @@ namespace UnityEngine
         {
             float current = GetFloat(id);
             SetFloat(id, dampTime <= 0f ? value : current + (value - current) * Mathf.Clamp01(deltaTime / dampTime));
-        }
-
-        public void SetFloat(string name, float value, float dampTime, float deltaTime)
-        {
-            SetFloat(StringToHash(name), value, dampTime, deltaTime);
-        }
-
-        public int GetInteger(int id)
-        {
-            return R.ints.TryGetValue(id, out int v) ? v : 0;
-        }
-
-        public int GetInteger(string name)
-        {
-            return GetInteger(StringToHash(name));
-        }
-
-        public void SetInteger(int id, int value)
-        {
-            R.ints[id] = value;
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            SetInteger(StringToHash(name), value);
         }
 
         /// <summary>Also answers whether a trigger is set.</summary>
@@ -222,15 +172,6 @@ namespace UnityEngine
             SetTrigger(StringToHash(name));
         }
 
-        public void ResetTrigger(int id)
-        {
-            R.bools[id] = false;
-        }
-
-        public void ResetTrigger(string name)
-        {
-            ResetTrigger(StringToHash(name));
-        }
         #endregion
 
         #region States and layers
@@ -241,33 +182,15 @@ namespace UnityEngine
             R.floats[StringToHash(parameterName)] = defaultValue;
         }
 
-        /// <summary>Stand-in only: the length (seconds) and tag a state of the missing controller has.</summary>
-        public void DefineState(string stateName, float length, string tag)
-        {
-            definitions[StringToHash(stateName)] = new StateDefinition { length = length, tagHash = StringToHash(tag ?? "") };
-        }
-
-        /// <summary>Enters the state at once (layer -1 is the base layer); from its start unless already in it.</summary>
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            int hash = StringToHash(stateName);
-            layer = Math.Max(layer, 0);
-            AnimatorStateInfo current = GetCurrentAnimatorStateInfo(layer);
-            float time = float.IsNegativeInfinity(normalizedTime) ? (current.nameHash == hash ? current.time : 0f) : normalizedTime;
-            StateDefinition def = definitions.TryGetValue(hash, out StateDefinition d) ? d : new StateDefinition { length = 1f };
-            R.states[layer] = new AnimatorStateInfo { nameHash = hash, tagHash = def.tagHash, time = time, stateLength = def.length };
-        }
-
-        /// <summary>No blending here: the same as Play.</summary>
-        public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            Play(stateName, layer, normalizedTime);
-        }
-
-        /// <summary>The layer's state; before any Play, a nameless one-second state.</summary>
+        /// <summary>The layer's default state (nameless, one second long), its time running from the first ask.</summary>
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return R.states.TryGetValue(layerIndex, out AnimatorStateInfo s) ? s : new AnimatorStateInfo { nameHash = StringToHash(""), tagHash = StringToHash(""), stateLength = 1f };
+            if (!R.states.TryGetValue(layerIndex, out AnimatorStateInfo s))
+            {
+                s = new AnimatorStateInfo { nameHash = StringToHash(""), tagHash = StringToHash(""), stateLength = 1f };
+                R.states[layerIndex] = s;
+            }
+            return s;
         }
 
         /// <summary>The base layer weighs 1 and the others 0 until set.</summary>
@@ -310,19 +233,9 @@ namespace UnityEngine
             R.ikPositions[(int)goal] = goalPosition;
         }
 
-        public Vector3 GetIKPosition(AvatarIKGoal goal)
-        {
-            return R.ikPositions[(int)goal];
-        }
-
         public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation)
         {
             R.ikRotations[(int)goal] = goalRotation;
-        }
-
-        public Quaternion GetIKRotation(AvatarIKGoal goal)
-        {
-            return R.ikRotations[(int)goal];
         }
 
         public void SetIKPositionWeight(AvatarIKGoal goal, float value)
@@ -350,19 +263,9 @@ namespace UnityEngine
             R.hintPositions[(int)hint] = hintPosition;
         }
 
-        public Vector3 GetIKHintPosition(AvatarIKHint hint)
-        {
-            return R.hintPositions[(int)hint];
-        }
-
         public void SetIKHintPositionWeight(AvatarIKHint hint, float value)
         {
             R.hintWeights[(int)hint] = value;
-        }
-
-        public float GetIKHintPositionWeight(AvatarIKHint hint)
-        {
-            return R.hintWeights[(int)hint];
         }
 
         // No skeleton: the look-at and target matching move nothing

@@ -22,16 +22,6 @@ namespace UnityEngine.Audio
             return parameters.TryGetValue(name, out value);
         }
 
-        public bool ClearFloat(string name)
-        {
-            return parameters.Remove(name);
-        }
-
-        public AudioMixerSnapshot FindSnapshot(string name)
-        {
-            return new AudioMixerSnapshot { name = name, audioMixer = this };
-        }
-
         public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach)
         {
             float total = 0f;
@@ -63,7 +53,6 @@ namespace UnityEngine.Audio
 
     public class AudioMixerGroup : Object
     {
-        public AudioMixer audioMixer;
     }
 
     public class AudioMixerSnapshot : Object
@@ -71,10 +60,5 @@ namespace UnityEngine.Audio
         public AudioMixer audioMixer;
         /// <summary>Stand-in only: the parameter values this snapshot holds (set by the host).</summary>
         public readonly Dictionary<string, float> values = new Dictionary<string, float>();
-
-        public void TransitionTo(float timeToReach)
-        {
-            audioMixer?.TransitionToSnapshots(new[] { this }, new[] { 1f }, timeToReach);
-        }
     }
 }

@@ -40,7 +40,6 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool loop;
         public bool playOnAwake = true;
-        public bool mute;
         public bool ignoreListenerPause;
         public bool bypassReverbZones;
         public float spatialBlend;
@@ -72,11 +71,6 @@ namespace UnityEngine
                 float now = pausedAt >= 0f ? pausedAt : Now;
                 return playing && (loop || now < playEnd) || now < oneShotEnd;
             }
-        }
-
-        public float time
-        {
-            get { return playing && clip != null ? Mathf.Clamp(Now - (playEnd - clip.length / Mathf.Abs(pitch == 0f ? 1f : pitch)), 0f, clip.length) : 0f; }
         }
 
         float Duration(AudioClip c)
@@ -128,25 +122,6 @@ namespace UnityEngine
             playing = false;
             oneShotEnd = 0f;
             pausedAt = -1f;
-        }
-
-        public void Pause()
-        {
-            if (isPlaying)
-            {
-                pausedAt = Now;
-            }
-        }
-
-        public void UnPause()
-        {
-            if (pausedAt >= 0f)
-            {
-                float paused = Now - pausedAt;
-                playEnd += paused;
-                oneShotEnd += paused;
-                pausedAt = -1f;
-            }
         }
 
         internal override void EngineEnable()

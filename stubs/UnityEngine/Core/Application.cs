@@ -10,11 +10,6 @@ namespace UnityEngine
     {
         public static int targetFrameRate = -1;
 
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
         public static string persistentDataPath
         {
             get

@@ -30,11 +30,6 @@ namespace UnityEngine
     {
         public readonly float height;
 
-        public SpaceAttribute()
-        {
-            height = 8f;
-        }
-
         public SpaceAttribute(float height)
         {
             this.height = height;
@@ -71,10 +66,6 @@ namespace UnityEngine
         public AddComponentMenu(string menuName)
         {
         }
-
-        public AddComponentMenu(string menuName, int order)
-        {
-        }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -93,13 +84,6 @@ namespace UnityEngine
         {
             m_Type0 = requiredComponent;
             m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
         }
     }
 

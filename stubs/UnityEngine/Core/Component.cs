@@ -64,11 +64,6 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return owner.GetComponents<T>();
@@ -77,11 +72,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             return owner.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return owner.GetComponentInChildren<T>(includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -99,11 +89,6 @@ namespace UnityEngine
             return owner.GetComponentInParent<T>();
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            return owner.GetComponentsInParent<T>();
-        }
-
         public void SendMessage(string methodName)
         {
             owner.SendMessage(methodName);
@@ -112,21 +97,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value)
         {
             owner.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            owner.BroadcastMessage(methodName);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            owner.BroadcastMessage(methodName, parameter);
         }
     }
 

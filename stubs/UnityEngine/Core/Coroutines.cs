@@ -1,5 +1,5 @@
-// Stand-in for Unity's coroutine scheduler and yield instructions: null, WaitForSeconds(Realtime),
-// WaitForFixedUpdate, WaitForEndOfFrame, WaitUntil/WaitWhile, nested IEnumerator, Coroutine and AsyncOperation.
+// Stand-in for Unity's coroutine scheduler and yield instructions: null, WaitForSeconds, WaitForFixedUpdate,
+// WaitForEndOfFrame, nested IEnumerator, Coroutine and AsyncOperation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -44,51 +44,6 @@ namespace UnityEngine
 
         public void Reset()
         {
-        }
-    }
-
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            until = Time.unscaledTime + time;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return Time.unscaledTime < until; }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return predicate(); }
         }
     }
 
@@ -299,11 +254,6 @@ namespace UnityEngine
         public static void Cancel(MonoBehaviour owner, string method)
         {
             calls.RemoveAll(c => ReferenceEquals(c.owner, owner) && (method == null || c.method == method));
-        }
-
-        public static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return calls.Exists(c => ReferenceEquals(c.owner, owner) && c.method == method);
         }
 
         public static void Run()

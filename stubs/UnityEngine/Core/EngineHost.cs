@@ -44,11 +44,6 @@ namespace UnityEngine
             sceneBuilders[name] = build;
         }
 
-        public static bool HasScene(string name)
-        {
-            return sceneBuilders.ContainsKey(name);
-        }
-
         internal static void BuildScene(string name, bool single)
         {
             if (!sceneBuilders.TryGetValue(name, out Action build))
@@ -316,22 +311,6 @@ namespace UnityEngine
             {
                 Debug.LogException(e.InnerException ?? e);
                 return null;
-            }
-        }
-
-        /// <summary>Sends a message with one argument (physics messages) to every running script of the object.</summary>
-        public static void SendToScripts(GameObject go, string message, object arg)
-        {
-            foreach (Component c in go.components.ToArray())
-            {
-                if (c is MonoBehaviour mb && mb.running && !mb.destroyed)
-                {
-                    MethodInfo m = MessageCache.Find(mb.GetType(), message);
-                    if (m != null)
-                    {
-                        CallMessage(mb, m, m.GetParameters().Length == 0 ? null : new[] { arg });
-                    }
-                }
             }
         }
 

@@ -37,25 +37,6 @@ namespace UnityEngine
             mouseDeltaPending += new Vector2(dx, dy);
         }
 
-        /// <summary>Host side: turns the scroll wheel during the next frame.</summary>
-        public static void Scroll(float amount)
-        {
-            scrollPending += amount;
-        }
-
-        /// <summary>Host side: holds a named axis at a value (null clears it).</summary>
-        public static void SetAxis(string axisName, float? value)
-        {
-            if (value.HasValue)
-            {
-                axisOverride[axisName] = value.Value;
-            }
-            else
-            {
-                axisOverride.Remove(axisName);
-            }
-        }
-
         internal static void BeginUpdate()
         {
             downNow.Clear();
@@ -105,21 +86,6 @@ namespace UnityEngine
             return upNow.Contains(key);
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return GetKey(KeyCode.Mouse0 + button);
-        }
-
-        public static bool GetMouseButtonDown(int button)
-        {
-            return GetKeyDown(KeyCode.Mouse0 + button);
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return GetKeyUp(KeyCode.Mouse0 + button);
-        }
-
         public static bool anyKey
         {
             get { return held.Count > 0 || downNow.Count > 0; }
@@ -129,8 +95,6 @@ namespace UnityEngine
         {
             get { return downNow.Count > 0; }
         }
-
-        public static Vector3 mousePosition { get; set; }
 
         static KeyCode[] ButtonKeys(string buttonName)
         {
@@ -174,18 +138,6 @@ namespace UnityEngine
             return false;
         }
 
-        public static bool GetButtonUp(string buttonName)
-        {
-            foreach (KeyCode k in ButtonKeys(buttonName))
-            {
-                if (GetKeyUp(k))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         static float KeyAxis(KeyCode neg, KeyCode pos, KeyCode neg2, KeyCode pos2)
         {
             float v = 0f;
@@ -217,11 +169,6 @@ namespace UnityEngine
                     Debug.LogError("Input Axis " + axisName + " is not setup.");
                     return 0f;
             }
-        }
-
-        public static float GetAxisRaw(string axisName)
-        {
-            return GetAxis(axisName);
         }
     }
 

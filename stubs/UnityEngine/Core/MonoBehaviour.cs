@@ -47,34 +47,9 @@ namespace UnityEngine
             Coroutines.StopAll(this);
         }
 
-        public void Invoke(string methodName, float time)
-        {
-            Invoker.Add(this, methodName, time, -1f);
-        }
-
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Invoker.Add(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Invoker.Cancel(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Invoker.Cancel(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invoker.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

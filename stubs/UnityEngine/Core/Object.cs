@@ -80,14 +80,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsDead(obj))
-            {
-                EngineHost.DestroyNow(obj);
-            }
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -121,11 +113,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(EngineHost.LiveObjects(type)).ToArray();
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Cloner.Clone(original, null, false, null, null);
@@ -134,11 +121,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Cloner.Clone(original, parent, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object

@@ -79,11 +79,6 @@ namespace UnityEngine
             Set(key, value);
         }
 
-        public static void SetString(string key, string value)
-        {
-            Set(key, value);
-        }
-
         public static int GetInt(string key, int defaultValue = 0)
         {
             return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
@@ -94,28 +89,9 @@ namespace UnityEngine
             return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         }
 
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        }
-
         public static bool HasKey(string key)
         {
             return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-            {
-                Save();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
     }
 }

@@ -25,11 +25,6 @@ namespace UnityEngine
             get { return inFixed ? fixedDeltaTime : frameDelta; }
         }
 
-        public static float fixedUnscaledDeltaTime
-        {
-            get { return fixedDeltaTime; }
-        }
-
         internal static void BeginFrame(float dt)
         {
             unscaledDeltaTime = dt;

@@ -41,11 +41,6 @@ namespace UnityEngine
             return children[index];
         }
 
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (parentValue == newParent)
@@ -66,43 +61,6 @@ namespace UnityEngine
                 localScaleValue = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
             }
             EngineHost.Reparented(gameObject);
-        }
-
-        public void SetAsLastSibling()
-        {
-            if (parentValue != null)
-            {
-                parentValue.children.Remove(this);
-                parentValue.children.Add(this);
-            }
-        }
-
-        public int GetSiblingIndex()
-        {
-            return parentValue == null ? 0 : parentValue.children.IndexOf(this);
-        }
-
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform c in t.children)
-                {
-                    if (c.name == part)
-                    {
-                        next = c;
-                        break;
-                    }
-                }
-                if (next == null)
-                {
-                    return null;
-                }
-                t = next;
-            }
-            return t;
         }
 
         public bool IsChildOf(Transform p)
@@ -189,11 +147,6 @@ namespace UnityEngine
             set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
         }
 
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
-        }
         #endregion
 
         #region Conversions
@@ -217,11 +170,6 @@ namespace UnityEngine
         public Vector3 InverseTransformDirection(Vector3 direction)
         {
             return Quaternion.Inverse(rotation) * direction;
-        }
-
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            return rotation * Vector3.Scale(lossyScale, vector);
         }
 
         static float Div(float a, float b)
@@ -251,11 +199,6 @@ namespace UnityEngine
             Translate(new Vector3(x, y, z), relativeTo);
         }
 
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            position += relativeTo == null ? translation : relativeTo.TransformDirection(translation);
-        }
-
         public void Rotate(Vector3 eulers)
         {
             Rotate(eulers, Space.Self);
@@ -272,11 +215,6 @@ namespace UnityEngine
             {
                 rotation = q * rotation;
             }
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)

@@ -20,11 +20,6 @@ namespace UnityEngine.Events
             return persistent.Count;
         }
 
-        public void RemoveAllListeners()
-        {
-            runtime.Clear();
-        }
-
         protected void InvokeAll(object[] args)
         {
             foreach (Delegate d in persistent.ToArray())
@@ -69,16 +64,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        public void AddListener(UnityAction call)
-        {
-            runtime.Add(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            runtime.Remove(call);
-        }
-
         /// <summary>Stand-in only: a call wired in the inspector (a persistent listener).</summary>
         public void AddPersistentListener(UnityAction call)
         {
@@ -94,16 +79,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call)
-        {
-            runtime.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            runtime.Remove(call);
-        }
-
         /// <summary>Stand-in only: a call wired in the inspector (a persistent listener).</summary>
         public void AddPersistentListener(UnityAction<T0> call)
         {

@@ -77,11 +77,6 @@ namespace UnityEngine
             extents += new Vector3(amount, amount, amount);
         }
 
-        public void Expand(Vector3 amount)
-        {
-            extents += amount * .5f;
-        }
-
         #endregion
 
         #region Tests
@@ -115,12 +110,6 @@ namespace UnityEngine
         {
             Vector3 closest = ClosestPoint(point);
             return (point - closest).sqrMagnitude;
-        }
-
-        public bool IntersectRay(Ray ray)
-        {
-            float distance;
-            return IntersectRay(ray, out distance);
         }
 
         // Slab test. distance is where the ray enters the box; negative when the ray starts inside, as in Unity
@@ -165,13 +154,6 @@ namespace UnityEngine
 
         #region Operators and object
 
-        public static bool operator ==(Bounds lhs, Bounds rhs)
-        {
-            return lhs.center == rhs.center && lhs.extents == rhs.extents;
-        }
-
-        public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
-
         public override bool Equals(object other)
         {
             if (!(other is Bounds)) return false;
@@ -189,8 +171,6 @@ namespace UnityEngine
         }
 
         public override string ToString() { return ToString(null, null); }
-
-        public string ToString(string format) { return ToString(format, null); }
 
         public string ToString(string format, IFormatProvider formatProvider)
         {

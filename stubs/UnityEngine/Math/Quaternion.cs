@@ -22,40 +22,6 @@ namespace UnityEngine
             this.w = w;
         }
 
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    case 3: return w;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    case 3: w = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-        }
-
-        public void Set(float newX, float newY, float newZ, float newW)
-        {
-            x = newX;
-            y = newY;
-            z = newZ;
-            w = newW;
-        }
-
         public static Quaternion identity { get { return new Quaternion(0F, 0F, 0F, 1F); } }
 
         #region Operators
@@ -139,11 +105,6 @@ namespace UnityEngine
             return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
         }
 
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
         public Quaternion normalized { get { return Normalize(this); } }
 
         #endregion
@@ -158,18 +119,6 @@ namespace UnityEngine
             float half = angle * Mathf.Deg2Rad * 0.5f;
             float s = (float)Math.Sin(half) / mag;
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
-        }
-
-        public void ToAngleAxis(out float angle, out Vector3 axis)
-        {
-            Quaternion q = Normalize(this);
-            float w = Mathf.Clamp(q.w, -1f, 1f);
-            angle = 2.0f * (float)Math.Acos(w) * Mathf.Rad2Deg;
-            float s = (float)Math.Sqrt(1.0f - w * w);
-            if (s > 0.00001f)
-                axis = new Vector3(q.x / s, q.y / s, q.z / s);
-            else
-                axis = new Vector3(1, 0, 0);
         }
 
         // Rotation of z degrees around Z, then x around X, then y around Y (Unity's order)
@@ -290,16 +239,6 @@ namespace UnityEngine
             return FromBasis(xAxis, yAxis, zAxis);
         }
 
-        public void SetLookRotation(Vector3 view)
-        {
-            this = LookRotation(view, Vector3.up);
-        }
-
-        public void SetLookRotation(Vector3 view, Vector3 up)
-        {
-            this = LookRotation(view, up);
-        }
-
         // Shortest rotation that turns fromDirection onto toDirection
         public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
         {
@@ -324,11 +263,6 @@ namespace UnityEngine
 
             Vector3 c = Vector3.Cross(from, to);
             return Normalize(new Quaternion(c.x, c.y, c.z, 1.0f + e));
-        }
-
-        public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection)
-        {
-            this = FromToRotation(fromDirection, toDirection);
         }
 
         // Quaternion of the rotation matrix whose columns are the given axes (Shoemake's method, as Unity)
@@ -464,8 +398,6 @@ namespace UnityEngine
         }
 
         public override string ToString() { return ToString(null, null); }
-
-        public string ToString(string format) { return ToString(format, null); }
 
         public string ToString(string format, IFormatProvider formatProvider)
         {

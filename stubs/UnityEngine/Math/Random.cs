@@ -96,10 +96,5 @@ namespace UnityEngine
                     (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
             }
         }
-
-        public static Quaternion rotationUniform
-        {
-            get { return rotation; }
-        }
     }
 }

@@ -35,8 +35,6 @@ namespace UnityEngine
 
         public override string ToString() { return ToString(null, null); }
 
-        public string ToString(string format) { return ToString(format, null); }
-
         public string ToString(string format, IFormatProvider formatProvider)
         {
             if (string.IsNullOrEmpty(format))

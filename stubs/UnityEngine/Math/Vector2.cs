@@ -8,7 +8,6 @@ namespace UnityEngine
     public struct Vector2 : IEquatable<Vector2>, IFormattable
     {
         public const float kEpsilon = 0.00001F;
-        public const float kEpsilonNormalSqrt = 1e-15f;
 
         public float x;
         public float y;
@@ -19,229 +18,16 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-                }
-            }
-        }
-
-        public void Set(float newX, float newY)
-        {
-            x = newX;
-            y = newY;
-        }
-
         #region Constants
 
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-        public static Vector2 one { get { return new Vector2(1f, 1f); } }
-        public static Vector2 up { get { return new Vector2(0f, 1f); } }
-        public static Vector2 down { get { return new Vector2(0f, -1f); } }
-        public static Vector2 left { get { return new Vector2(-1f, 0f); } }
-        public static Vector2 right { get { return new Vector2(1f, 0f); } }
-        public static Vector2 positiveInfinity { get { return new Vector2(float.PositiveInfinity, float.PositiveInfinity); } }
-        public static Vector2 negativeInfinity { get { return new Vector2(float.NegativeInfinity, float.NegativeInfinity); } }
-
-        #endregion
-
-        #region Length
-
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-        public float sqrMagnitude { get { return x * x + y * y; } }
-
-        public Vector2 normalized
-        {
-            get
-            {
-                Vector2 v = new Vector2(x, y);
-                v.Normalize();
-                return v;
-            }
-        }
-
-        public void Normalize()
-        {
-            float mag = magnitude;
-            if (mag > kEpsilon)
-                this = this / mag;
-            else
-                this = zero;
-        }
-
-        public static float SqrMagnitude(Vector2 a) { return a.x * a.x + a.y * a.y; }
-
-        public static Vector2 ClampMagnitude(Vector2 vector, float maxLength)
-        {
-            float sqrMag = vector.sqrMagnitude;
-            if (sqrMag > maxLength * maxLength)
-            {
-                float mag = (float)Math.Sqrt(sqrMag);
-                return new Vector2(vector.x / mag * maxLength, vector.y / mag * maxLength);
-            }
-            return vector;
-        }
-
-        #endregion
-
-        #region Static helpers
-
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
-
-        public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t)
-        {
-            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
-
-        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-        {
-            float toX = target.x - current.x;
-            float toY = target.y - current.y;
-            float sqDist = toX * toX + toY * toY;
-            if (sqDist == 0 || (maxDistanceDelta >= 0 && sqDist <= maxDistanceDelta * maxDistanceDelta))
-                return target;
-            float dist = (float)Math.Sqrt(sqDist);
-            return new Vector2(current.x + toX / dist * maxDistanceDelta, current.y + toY / dist * maxDistanceDelta);
-        }
-
-        public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
-
-        public void Scale(Vector2 scale)
-        {
-            x *= scale.x;
-            y *= scale.y;
-        }
-
-        public static Vector2 Reflect(Vector2 inDirection, Vector2 inNormal)
-        {
-            float factor = -2F * Dot(inNormal, inDirection);
-            return new Vector2(factor * inNormal.x + inDirection.x, factor * inNormal.y + inDirection.y);
-        }
-
-        public static Vector2 Perpendicular(Vector2 inDirection) { return new Vector2(-inDirection.y, inDirection.x); }
-
-        public static float Dot(Vector2 lhs, Vector2 rhs) { return lhs.x * rhs.x + lhs.y * rhs.y; }
-
-        // Unsigned angle in degrees, 0..180
-        public static float Angle(Vector2 from, Vector2 to)
-        {
-            float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-            if (denominator < kEpsilonNormalSqrt)
-                return 0F;
-            float dot = Mathf.Clamp(Dot(from, to) / denominator, -1F, 1F);
-            return (float)Math.Acos(dot) * Mathf.Rad2Deg;
-        }
-
-        // Signed angle in degrees, positive counterclockwise
-        public static float SignedAngle(Vector2 from, Vector2 to)
-        {
-            float unsignedAngle = Angle(from, to);
-            float sign = Mathf.Sign(from.x * to.y - from.y * to.x);
-            return unsignedAngle * sign;
-        }
-
-        public static float Distance(Vector2 a, Vector2 b)
-        {
-            float diffX = a.x - b.x;
-            float diffY = a.y - b.y;
-            return (float)Math.Sqrt(diffX * diffX + diffY * diffY);
-        }
-
-        public static Vector2 Min(Vector2 lhs, Vector2 rhs) { return new Vector2(Mathf.Min(lhs.x, rhs.x), Mathf.Min(lhs.y, rhs.y)); }
-        public static Vector2 Max(Vector2 lhs, Vector2 rhs) { return new Vector2(Mathf.Max(lhs.x, rhs.x), Mathf.Max(lhs.y, rhs.y)); }
-
-        public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-        }
-
-        public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime, float maxSpeed)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-        }
-
-        // Unity's algorithm: a critically damped spring per axis, clamped by maxSpeed as a whole vector
-        public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            smoothTime = Mathf.Max(0.0001F, smoothTime);
-            float omega = 2F / smoothTime;
-
-            float x = omega * deltaTime;
-            float exp = 1F / (1F + x + 0.48F * x * x + 0.235F * x * x * x);
-
-            float changeX = current.x - target.x;
-            float changeY = current.y - target.y;
-            Vector2 originalTo = target;
-
-            float maxChange = maxSpeed * smoothTime;
-            float maxChangeSq = maxChange * maxChange;
-            float sqDist = changeX * changeX + changeY * changeY;
-            if (sqDist > maxChangeSq)
-            {
-                float mag = (float)Math.Sqrt(sqDist);
-                changeX = changeX / mag * maxChange;
-                changeY = changeY / mag * maxChange;
-            }
-
-            target.x = current.x - changeX;
-            target.y = current.y - changeY;
-
-            float tempX = (currentVelocity.x + omega * changeX) * deltaTime;
-            float tempY = (currentVelocity.y + omega * changeY) * deltaTime;
-
-            currentVelocity.x = (currentVelocity.x - omega * tempX) * exp;
-            currentVelocity.y = (currentVelocity.y - omega * tempY) * exp;
-
-            float outputX = target.x + (changeX + tempX) * exp;
-            float outputY = target.y + (changeY + tempY) * exp;
-
-            // Prevent overshooting
-            float origMinusCurrentX = originalTo.x - current.x;
-            float origMinusCurrentY = originalTo.y - current.y;
-            float outMinusOrigX = outputX - originalTo.x;
-            float outMinusOrigY = outputY - originalTo.y;
-
-            if (origMinusCurrentX * outMinusOrigX + origMinusCurrentY * outMinusOrigY > 0)
-            {
-                outputX = originalTo.x;
-                outputY = originalTo.y;
-                currentVelocity.x = (outputX - originalTo.x) / deltaTime;
-                currentVelocity.y = (outputY - originalTo.y) / deltaTime;
-            }
-            return new Vector2(outputX, outputY);
-        }
 
         #endregion
 
         #region Operators
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator *(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
-        public static Vector2 operator /(Vector2 a, Vector2 b) { return new Vector2(a.x / b.x, a.y / b.y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 
         // Equal when the difference is shorter than 1e-5, as in Unity
         public static bool operator ==(Vector2 lhs, Vector2 rhs)
@@ -271,8 +57,6 @@ namespace UnityEngine
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
 
         public override string ToString() { return ToString(null, null); }
-
-        public string ToString(string format) { return ToString(format, null); }
 
         public string ToString(string format, IFormatProvider formatProvider)
         {

@@ -52,25 +52,15 @@ namespace UnityEngine
             }
         }
 
-        public void Set(float newX, float newY, float newZ)
-        {
-            x = newX;
-            y = newY;
-            z = newZ;
-        }
-
         #region Constants
 
         public static Vector3 zero { get { return new Vector3(0F, 0F, 0F); } }
         public static Vector3 one { get { return new Vector3(1F, 1F, 1F); } }
         public static Vector3 up { get { return new Vector3(0F, 1F, 0F); } }
         public static Vector3 down { get { return new Vector3(0F, -1F, 0F); } }
-        public static Vector3 left { get { return new Vector3(-1F, 0F, 0F); } }
         public static Vector3 right { get { return new Vector3(1F, 0F, 0F); } }
         public static Vector3 forward { get { return new Vector3(0F, 0F, 1F); } }
-        public static Vector3 back { get { return new Vector3(0F, 0F, -1F); } }
         public static Vector3 positiveInfinity { get { return new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity); } }
-        public static Vector3 negativeInfinity { get { return new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity); } }
 
         #endregion
 
@@ -81,7 +71,6 @@ namespace UnityEngine
         public Vector3 normalized { get { return Normalize(this); } }
 
         public static float Magnitude(Vector3 vector) { return (float)Math.Sqrt(vector.x * vector.x + vector.y * vector.y + vector.z * vector.z); }
-        public static float SqrMagnitude(Vector3 vector) { return vector.x * vector.x + vector.y * vector.y + vector.z * vector.z; }
 
         public static Vector3 Normalize(Vector3 value)
         {
@@ -89,22 +78,6 @@ namespace UnityEngine
             if (mag > kEpsilon)
                 return value / mag;
             return zero;
-        }
-
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
-        public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-        {
-            float sqrmag = vector.sqrMagnitude;
-            if (sqrmag > maxLength * maxLength)
-            {
-                float mag = (float)Math.Sqrt(sqrmag);
-                return new Vector3(vector.x / mag * maxLength, vector.y / mag * maxLength, vector.z / mag * maxLength);
-            }
-            return vector;
         }
 
         #endregion
@@ -122,13 +95,6 @@ namespace UnityEngine
         }
 
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-
-        public void Scale(Vector3 scale)
-        {
-            x *= scale.x;
-            y *= scale.y;
-            z *= scale.z;
-        }
 
         public static float Distance(Vector3 a, Vector3 b)
         {
@@ -148,26 +114,6 @@ namespace UnityEngine
             return (float)Math.Acos(dot) * Mathf.Rad2Deg;
         }
 
-        // Angle in degrees, signed by the side of axis the rotation from -> to turns around
-        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-        {
-            float unsignedAngle = Angle(from, to);
-            float crossX = from.y * to.z - from.z * to.y;
-            float crossY = from.z * to.x - from.x * to.z;
-            float crossZ = from.x * to.y - from.y * to.x;
-            float sign = Mathf.Sign(axis.x * crossX + axis.y * crossY + axis.z * crossZ);
-            return unsignedAngle * sign;
-        }
-
-        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-        {
-            float sqrMag = Dot(onNormal, onNormal);
-            if (sqrMag < Mathf.Epsilon)
-                return zero;
-            float dot = Dot(vector, onNormal);
-            return new Vector3(onNormal.x * dot / sqrMag, onNormal.y * dot / sqrMag, onNormal.z * dot / sqrMag);
-        }
-
         public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
         {
             float sqrMag = Dot(planeNormal, planeNormal);
@@ -177,14 +123,6 @@ namespace UnityEngine
             return new Vector3(vector.x - planeNormal.x * dot / sqrMag,
                 vector.y - planeNormal.y * dot / sqrMag,
                 vector.z - planeNormal.z * dot / sqrMag);
-        }
-
-        public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
-        {
-            float factor = -2F * Dot(inNormal, inDirection);
-            return new Vector3(factor * inNormal.x + inDirection.x,
-                factor * inNormal.y + inDirection.y,
-                factor * inNormal.z + inDirection.z);
         }
 
         public static Vector3 Min(Vector3 lhs, Vector3 rhs)
@@ -207,11 +145,6 @@ namespace UnityEngine
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
 
-        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
-        {
-            return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-        }
-
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
         {
             float toX = target.x - current.x;
@@ -226,115 +159,9 @@ namespace UnityEngine
                 current.z + toZ / dist * maxDistanceDelta);
         }
 
-        // Spherical interpolation of direction, linear of length, t clamped to 0..1
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-        {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
-        {
-            float aMag = a.magnitude;
-            float bMag = b.magnitude;
-            if (aMag < kEpsilon || bMag < kEpsilon)
-                return LerpUnclamped(a, b, t);
-
-            float lerpedMagnitude = aMag + (bMag - aMag) * t;
-            float dot = Dot(a, b) / (aMag * bMag);
-            if (dot > 1.0F - kEpsilon)
-                return LerpUnclamped(a, b, t);
-
-            Vector3 aNorm = a / aMag;
-            Vector3 axis;
-            float angle;
-            if (dot < -1.0F + kEpsilon)
-            {
-                // opposite directions: turn around any axis normal to a
-                axis = OrthoNormalVectorFast(aNorm);
-                angle = Mathf.PI * t;
-            }
-            else
-            {
-                axis = Normalize(Cross(a, b));
-                angle = (float)Math.Acos(dot) * t;
-            }
-            return Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * aNorm * lerpedMagnitude;
-        }
-
-        // Turns current toward target by at most maxRadiansDelta, and changes its length by at most maxMagnitudeDelta
-        public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-        {
-            float currentMag = current.magnitude;
-            float targetMag = target.magnitude;
-            if (currentMag > kEpsilon && targetMag > kEpsilon)
-            {
-                Vector3 currentNorm = current / currentMag;
-                Vector3 targetNorm = target / targetMag;
-                float dot = Dot(currentNorm, targetNorm);
-                if (dot > 1.0F - kEpsilon)
-                    return MoveTowards(current, target, maxMagnitudeDelta);
-
-                Vector3 axis;
-                float angle;
-                if (dot < -1.0F + kEpsilon)
-                {
-                    axis = OrthoNormalVectorFast(currentNorm);
-                    angle = maxRadiansDelta;
-                }
-                else
-                {
-                    axis = Normalize(Cross(currentNorm, targetNorm));
-                    angle = Mathf.Min(maxRadiansDelta, (float)Math.Acos(dot));
-                }
-                Vector3 rotated = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * currentNorm;
-                return rotated * ClampedMove(currentMag, targetMag, maxMagnitudeDelta);
-            }
-            return MoveTowards(current, target, maxMagnitudeDelta);
-        }
-
-        static float ClampedMove(float lhs, float rhs, float clampedDelta)
-        {
-            float delta = rhs - lhs;
-            if (delta > 0.0F)
-                return lhs + Mathf.Min(delta, clampedDelta);
-            return lhs - Mathf.Min(-delta, clampedDelta);
-        }
-
-        // A unit vector normal to n (n must be normalized), chosen as Unity does
-        internal static Vector3 OrthoNormalVectorFast(Vector3 n)
-        {
-            const float k1OverSqrt2 = 0.7071067811865475244008443621048490f;
-            if (Math.Abs(n.z) > k1OverSqrt2)
-            {
-                float k = 1.0F / (float)Math.Sqrt(n.y * n.y + n.z * n.z);
-                return new Vector3(0F, -n.z * k, n.y * k);
-            }
-            else
-            {
-                float k = 1.0F / (float)Math.Sqrt(n.x * n.x + n.y * n.y);
-                return new Vector3(-n.y * k, n.x * k, 0F);
-            }
-        }
-
-        public static void OrthoNormalize(ref Vector3 normal, ref Vector3 tangent)
-        {
-            normal = Normalize(normal);
-            if (normal == zero)
-                normal = right;
-            tangent = ProjectOnPlane(tangent, normal);
-            tangent = Normalize(tangent);
-            if (tangent == zero)
-                tangent = OrthoNormalVectorFast(normal);
-        }
-
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
         {
             return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
         }
 
         // Unity's algorithm: a critically damped spring per axis, clamped by maxSpeed as a whole vector
@@ -408,7 +235,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
         // Equal when the difference is shorter than 1e-5, as in Unity
@@ -438,8 +264,6 @@ namespace UnityEngine
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
 
         public override string ToString() { return ToString(null, null); }
-
-        public string ToString(string format) { return ToString(format, null); }
 
         public string ToString(string format, IFormatProvider formatProvider)
         {

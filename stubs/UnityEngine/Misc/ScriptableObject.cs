@@ -39,12 +39,6 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
-        /// <summary>Stand-in only: the asset Resources.Load answers for this path.</summary>
-        public static void Register(string path, Object asset)
-        {
-            assets[path] = asset;
-        }
-
         /// <summary>The asset registered under the path (null if of another type), or else a blank placeholder named
         /// after the path (a silent one-second clip for AudioClip), kept so that the next load answers the same one.</summary>
         public static Object Load(string path, Type systemTypeInstance)

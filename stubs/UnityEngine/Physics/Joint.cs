@@ -19,16 +19,6 @@ namespace UnityEngine
         internal Vector3 worldAnchor;
         internal Vector3 worldAxis;
 
-        public Vector3 anchor
-        {
-            get { return anchorValue; }
-            set
-            {
-                anchorValue = value;
-                captured = false;
-            }
-        }
-
         public Vector3 axis
         {
             get { return axisValue; }

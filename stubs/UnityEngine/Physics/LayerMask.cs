@@ -17,12 +17,6 @@ namespace UnityEngine
             ResetNames();
         }
 
-        public int value
-        {
-            get { return m_Mask; }
-            set { m_Mask = value; }
-        }
-
         public static implicit operator int(LayerMask mask)
         {
             return mask.m_Mask;
@@ -33,11 +27,6 @@ namespace UnityEngine
             LayerMask mask;
             mask.m_Mask = intVal;
             return mask;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < 32 && names[layer] != null ? names[layer] : "";
         }
 
         /// <summary>The layer of that name; an unknown user name is given the next free layer from 8 up.</summary>
@@ -64,20 +53,6 @@ namespace UnityEngine
                 names[free] = layerName;
             }
             return free;
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0)
-                {
-                    mask |= 1 << layer;
-                }
-            }
-            return mask;
         }
 
         internal static void ResetNames()

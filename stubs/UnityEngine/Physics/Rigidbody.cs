@@ -98,12 +98,6 @@ namespace UnityEngine
             set { transform.position = value; }
         }
 
-        public Quaternion rotation
-        {
-            get { return transform.rotation; }
-            set { transform.rotation = value; }
-        }
-
         #region Forces
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public Color color = Color.white;
         public float intensity = 1f;
-        public float range = 10f;
     }
 
     public sealed class ReflectionProbe : Behaviour
@@ -24,11 +23,6 @@ namespace UnityEngine
         float durationValue = 5f;
         MinMaxGradient startColorValue = Color.white;
         bool playing;
-
-        public bool isPlaying
-        {
-            get { return playing; }
-        }
 
         public MainModule main
         {

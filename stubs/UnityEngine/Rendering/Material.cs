@@ -54,19 +54,9 @@ namespace UnityEngine
             return nameID == colorId || nameID == mainTexId || floats.ContainsKey(nameID) || colors.ContainsKey(nameID) || textures.ContainsKey(nameID);
         }
 
-        public bool HasProperty(string name)
-        {
-            return HasProperty(Shader.PropertyToID(name));
-        }
-
         public float GetFloat(int nameID)
         {
             return floats.TryGetValue(nameID, out float v) ? v : 0f;
-        }
-
-        public float GetFloat(string name)
-        {
-            return GetFloat(Shader.PropertyToID(name));
         }
 
         public void SetFloat(int nameID, float value)
@@ -74,29 +64,14 @@ namespace UnityEngine
             floats[nameID] = value;
         }
 
-        public void SetFloat(string name, float value)
-        {
-            SetFloat(Shader.PropertyToID(name), value);
-        }
-
         public Color GetColor(int nameID)
         {
             return colors.TryGetValue(nameID, out Color c) ? c : default(Color);
         }
 
-        public Color GetColor(string name)
-        {
-            return GetColor(Shader.PropertyToID(name));
-        }
-
         public void SetColor(int nameID, Color value)
         {
             colors[nameID] = value;
-        }
-
-        public void SetColor(string name, Color value)
-        {
-            SetColor(Shader.PropertyToID(name), value);
         }
     }
 
@@ -105,12 +80,6 @@ namespace UnityEngine
     {
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         readonly Dictionary<int, Color> colors = new Dictionary<int, Color>();
-
-        public void Clear()
-        {
-            floats.Clear();
-            colors.Clear();
-        }
 
         internal void CopyFrom(MaterialPropertyBlock other)
         {
@@ -129,39 +98,9 @@ namespace UnityEngine
             floats[nameID] = value;
         }
 
-        public void SetFloat(string name, float value)
-        {
-            SetFloat(Shader.PropertyToID(name), value);
-        }
-
-        public float GetFloat(int nameID)
-        {
-            return floats.TryGetValue(nameID, out float v) ? v : 0f;
-        }
-
-        public float GetFloat(string name)
-        {
-            return GetFloat(Shader.PropertyToID(name));
-        }
-
         public void SetColor(int nameID, Color value)
         {
             colors[nameID] = value;
-        }
-
-        public void SetColor(string name, Color value)
-        {
-            SetColor(Shader.PropertyToID(name), value);
-        }
-
-        public Color GetColor(int nameID)
-        {
-            return colors.TryGetValue(nameID, out Color c) ? c : default(Color);
-        }
-
-        public Color GetColor(string name)
-        {
-            return GetColor(Shader.PropertyToID(name));
         }
     }
 

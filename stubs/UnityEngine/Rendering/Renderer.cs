@@ -103,15 +103,6 @@ namespace UnityEngine
             propertyBlock = new MaterialPropertyBlock();
             propertyBlock.CopyFrom(properties);
         }
-
-        public void GetPropertyBlock(MaterialPropertyBlock dest)
-        {
-            dest.Clear();
-            if (propertyBlock != null)
-            {
-                dest.CopyFrom(propertyBlock);
-            }
-        }
     }
 
     public class MeshRenderer : Renderer

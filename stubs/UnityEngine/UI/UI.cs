@@ -30,7 +30,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic
@@ -191,16 +190,6 @@ namespace UnityEngine.EventSystems
         internal static GameObject selected;
 
         public static EventSystem current { get; set; }
-
-        public GameObject currentSelectedGameObject
-        {
-            get { return selected; }
-        }
-
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            EventSystem.selected = selected;
-        }
 
         void OnEnable()
         {
