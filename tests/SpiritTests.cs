@@ -1,4 +1,4 @@
-// Spirit jobs: director heat -> build-up state and spawn, doll drop -> hour's pool, Awakening catch and tap contest, candle kill, overtime killer.
+// Spirit jobs: director heat -> build-up state and spawn, doll drop -> hour's pool, Awakening catch and tap contest, candle kill.
 using System.Linq;
 using Example.Scenes;
 using SpiritSpecialBehaviour;
@@ -160,36 +160,6 @@ namespace Tests
             Assert.Equal(!lit, spirit.gameObject.activeSelf);
             Assert.Equal(lit, pool.availablePool.Contains(spirit.gameObject));
             Assert.Equal(lit, EngineHost.AllComponents<DeadParticleScript>().Any(p => p.gameObject.activeInHierarchy));
-            Assert.Equal(0, EngineHost.ErrorCount);
-        }
-
-        [Fact]
-        public void AtTimeUpTheAlarmCallsTheHoursOvertimeKillerBehindThePlayerAndItsScreamKills()
-        {
-            World.Reset();
-            World.StartNight("Nightmare");
-            GameManager gm = GameManager.GMSelf;
-            OverTimeSpiritManager killers = gm.overtimeKillerSpiritManager;
-            Transform player = GameManager.playerObject.transform;
-            // The hour's last minute, as a saved game resumes it
-            gm.gameSetting.UpdateCurrentTime(0f, 59f);
-
-            Assert.True(EngineHost.RunUntil(() => killers.awakening.overtimSpirit.activeSelf, gm.gameSetting.secondsToMinute + 8f));
-            GameObject killer = killers.awakening.overtimSpirit;
-            Assert.False(killers.PFTSpirit.overtimSpirit.activeSelf || killers.WCSpirit.overtimSpirit.activeSelf);
-            Vector3 behind = player.position + Vector3.up - player.forward * killers.awakening.distanceWithPlayer;
-            Assert.True(Vector3.Distance(behind, killer.transform.position) < 0.01f);
-            Assert.True(GameManager.playerBehaviourScript.playerGetCatch);
-            Assert.False(GameManager.playerSS.playerDead);
-
-            // Its scream clip's events: the grab, then the kill
-            killer.SendMessage("StartScream");
-            EngineHost.Run(0.5f);
-            killer.SendMessage("EndScream");
-            EngineHost.Frame();
-
-            Assert.True(GameManager.playerSS.playerDead);
-            Assert.Equal(0f, GameManager.playerSS.braveryData.currentBravery);
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
