@@ -156,7 +156,7 @@ public class TauntingSpiritBehaviour : MonoBehaviour
 
     private void IDLEBehaviour()
     {
-        float mouseValue = Input.GetAxis("Mouse X") * Time.deltaTime;
+        float mouseValue = Input.GetAxis("Mouse X");
 
         switch (direction)
         {

@@ -295,7 +295,7 @@ public class PeekingSpiritBehaviour : MonoBehaviour
     void SeePlayer()
     {
         RaycastHit hit;
-        Vector3 direction = (GameManager.playerObject.transform.position + new Vector3(0, 1, 0)) - transform.position;
+        Vector3 direction = (GameManager.playerObject.transform.position + new Vector3(0, 1, 0)) - (transform.position + transform.up);
 
         if (Physics.Raycast(transform.position + transform.up, direction, out hit, Mathf.Infinity, GameManager.rayCastLayerExceptFlashlight))
         { 

@@ -1,0 +1,196 @@
+// Each spirit's own job in the running night, from its pool as the director spawns it (or its hour) to its result:
+// peeking, following, taunting, wandering, chasing, the demon, the engaging spirit, hearing and sight, noise agents.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+
+namespace Tests
+{
+    public class SpiritJobTests
+    {
+        [Fact]
+        public void PeekingSpiritComesToPeekDrainingBraveryAndHidesWhenLookedAtUntilItsLifespanEnds()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            Walk(0.5f);
+            // The player looks at the floor: the spirit spawned ahead walks up unseen
+            Look(0f, -60f);
+            PeekabooPoolScript pool = GameManager.GMSelf.pool_peekaboo.GetComponent<PeekabooPoolScript>();
+            pool.gameObject.SetActive(true);
+            pool.Spawn(false);
+            PeekingSpiritBehaviour spirit = pool.GetComponentInChildren<PeekingSpiritBehaviour>();
+            NavMeshAgent agent = spirit.GetComponent<NavMeshAgent>();
+            float bravery = GameManager.playerSS.braveryData.currentBravery;
+
+            Assert.True(EngineHost.RunUntil(() => agent.isStopped, 10f));
+            Assert.InRange(Distance(spirit), 2.5f, agent.stoppingDistance + 0.5f);
+            EngineHost.Run(1f);
+            Assert.True(GameManager.playerSS.braveryData.currentBravery < bravery - 0.5f);
+
+            // Looked at, it runs off ahead of the player's gaze, and is gone when its lifespan ends
+            Look(0f, 60f);
+            EngineHost.Run(1f);
+            Assert.False(agent.isStopped);
+            Assert.True(Distance(spirit) > 5f);
+            Assert.True(EngineHost.RunUntil(() => !spirit.gameObject.activeSelf, spirit.lifeSpan));
+            Assert.Contains(spirit.gameObject, pool.availablePool);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void FollowingSpiritWalksUpFromBesideAndCatchesThePlayerWhoTapsFreeOrIsHurt(bool taps)
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            FollowingSpiritPoolScript pool = GameManager.GMSelf.pool_Following.GetComponent<FollowingSpiritPoolScript>();
+            pool.gameObject.SetActive(true);
+            pool.Spawn(false);
+            FollowingSpiritBehaviour spirit = pool.GetComponentInChildren<FollowingSpiritBehaviour>();
+            Assert.InRange(Distance(spirit), 4.9f, 5.1f);
+            Assert.True(Mathf.Abs(GameManager.playerObject.transform.InverseTransformPoint(spirit.transform.position).z) < 0.1f);
+            // Its pool holds one at a time
+            pool.Spawn(false);
+            Assert.Equal(1, pool.transform.childCount);
+            SpiritSpecialBehaviour.ActionTappingScript tapping = spirit.GetComponent<SpiritSpecialBehaviour.ActionTappingScript>();
+            float bravery = GameManager.playerSS.braveryData.currentBravery;
+            float run = GameManager.fpsController.movementSettings.RunMultiplier;
+
+            Assert.True(EngineHost.RunUntil(() => GameManager.playerBehaviourScript.playerGetCatch, 8f));
+            Assert.True(tapping.enabled);
+            if (taps)
+            {
+                for (int i = 0; i < tapping.tapsRequired; i++)
+                {
+                    World.Press(KeyCode.Mouse0);
+                }
+            }
+            Assert.True(EngineHost.RunUntil(() => !GameManager.playerBehaviourScript.playerGetCatch, tapping.timeLimit + 1f));
+
+            Assert.False(spirit.gameObject.activeSelf);
+            Assert.Contains(spirit.gameObject, pool.availablePool);
+            Assert.InRange(GameManager.playerSS.braveryData.currentBravery, bravery - (taps ? 0.5f : 5.5f), bravery - (taps ? 0f : 4.5f));
+            Assert.Equal(taps ? run : 1f, GameManager.fpsController.movementSettings.RunMultiplier);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Fact]
+        public void FollowingSpiritSeenThroughThePhoneCameraStopsThenFleesAndDissolves()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            UnlockPhoneCamera();
+            FollowingSpiritPoolScript pool = GameManager.GMSelf.pool_Following.GetComponent<FollowingSpiritPoolScript>();
+            pool.gameObject.SetActive(true);
+            pool.Spawn(false);
+            FollowingSpiritBehaviour spirit = pool.GetComponentInChildren<FollowingSpiritBehaviour>();
+            NavMeshAgent agent = spirit.GetComponent<NavMeshAgent>();
+            Vector3 side = GameManager.playerObject.transform.InverseTransformPoint(spirit.transform.position);
+            Look(side.x > 0f ? 90f : -90f, 0f);
+
+            Input.SetKey(KeyCode.Mouse1, true);
+            Assert.True(EngineHost.RunUntil(() => agent.isStopped, 2f));
+            Vector3 stopped = spirit.transform.position;
+            EngineHost.Run(1f);
+            Assert.Equal(stopped, spirit.transform.position);
+            Input.SetKey(KeyCode.Mouse1, false);
+            EngineHost.Run(2f);
+            Assert.NotEqual(stopped, spirit.transform.position);
+            Assert.True(EngineHost.RunUntil(() => !spirit.gameObject.activeSelf, 10f));
+            Assert.Contains(spirit.gameObject, pool.availablePool);
+            Assert.False(GameManager.playerBehaviourScript.playerGetCatch);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void TauntingSpiritAtTheViewsEdgeGoesWhenThePlayerTurnsToItElseCoversHisEyesUntilTapped(bool turns)
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            TauntingSpiritPoolScript pool = GameManager.GMSelf.pool_Taunting.GetComponent<TauntingSpiritPoolScript>();
+            pool.gameObject.SetActive(true);
+            pool.Spawn(false);
+            TauntingSpiritBehaviour spirit = pool.taunting.GetComponent<TauntingSpiritBehaviour>();
+            Assert.Equal(GameManager.playerBehaviourScript.mainCameraObject.transform, spirit.transform.parent);
+            bool left = spirit.leftSpiritObject.activeSelf;
+            Assert.NotEqual(left, spirit.rightSpiritObject.activeSelf);
+            float bravery = GameManager.playerSS.braveryData.currentBravery;
+
+            if (turns)
+            {
+                // The mouse turns the view towards it: it swings along, and goes once it has swung degreeToKill
+                float step = left ? -5f : 5f;
+                for (float turned = 5f; turned < spirit.degreeToKill; turned += 5f)
+                {
+                    Input.MoveMouse(step, 0f);
+                    EngineHost.Frame();
+                }
+                Assert.True(spirit.gameObject.activeSelf);
+                Input.MoveMouse(step, 0f);
+                EngineHost.Frame();
+                Assert.False(spirit.gameObject.activeSelf);
+                Assert.Equal(pool.transform, spirit.transform.parent);
+                Assert.True(HintSystemScript.instance.hintData.activated_Taunting);
+            }
+            else
+            {
+                // Left alone it covers the eyes and holds the player, scaring him, until he taps free
+                Assert.True(EngineHost.RunUntil(() => spirit.coverObject.activeSelf, spirit.timeBeforeAction + 0.5f));
+                Assert.True(GameManager.playerBehaviourScript.playerGetCatch);
+                Assert.False(spirit.leftSpiritObject.activeSelf || spirit.rightSpiritObject.activeSelf);
+                EngineHost.Run(4f);
+                Assert.True(GameManager.playerBehaviourScript.playerGetCatch);
+                Assert.True(GameManager.playerSS.braveryData.currentBravery < bravery);
+                SpiritSpecialBehaviour.ActionTappingScript tapping = spirit.GetComponent<SpiritSpecialBehaviour.ActionTappingScript>();
+                for (int i = 0; i < tapping.tapsRequired; i++)
+                {
+                    World.Press(KeyCode.Mouse0);
+                }
+                EngineHost.Frame();
+                Assert.False(GameManager.playerBehaviourScript.playerGetCatch);
+                Assert.False(spirit.coverObject.activeSelf);
+                Assert.False(spirit.gameObject.activeSelf);
+            }
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        #region Player
+        /// <summary>Drops the first hour's doll on the circle, which gives the phone its camera, and picks it.</summary>
+        private static void UnlockPhoneCamera()
+        {
+            GameObject doll = ItemSpawnManagerScript.instance.itemFindList[0];
+            doll.transform.position = GameManager.GMSelf.nineSideGram.Candle[0].candleCollider.transform.position;
+            Assert.True(EngineHost.RunUntil(() => GameManager.playerAnimation.phoneFunction.camera, 15f));
+            World.Press(KeyCode.Alpha1);
+        }
+
+        /// <summary>Holds W this long.</summary>
+        private static void Walk(float seconds)
+        {
+            Input.SetKey(KeyCode.W, true);
+            EngineHost.Run(seconds);
+            Input.SetKey(KeyCode.W, false);
+        }
+
+        /// <summary>Turns the view by these angles with the mouse (right and up are positive).</summary>
+        private static void Look(float yaw, float pitch)
+        {
+            float sensitivity = GameManager.fpsController.mouseLook.XSensitivity;
+            Input.MoveMouse(yaw / sensitivity, pitch / sensitivity);
+            EngineHost.Frame();
+        }
+
+        private static float Distance(Component spirit)
+        {
+            Vector3 d = spirit.transform.position - GameManager.playerObject.transform.position;
+            d.y = 0f;
+            return d.magnitude;
+        }
+        #endregion
+    }
+}
