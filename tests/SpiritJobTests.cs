@@ -159,6 +159,39 @@ namespace Tests
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
+        [Fact]
+        public void WanderingSpiritDriftsAcrossInFrontOfThePlayerRaisingHeatAndScaringHimThenEnds()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            DirectorSystemScript director = DirectorSystemScript.directorSystem;
+            WanderGhostPoolScript pool = GameManager.GMSelf.pool_Wandering.GetComponent<WanderGhostPoolScript>();
+            pool.gameObject.SetActive(true);
+            float heat = director.currentHeat;
+            EngineHost.Run(1f);
+            float heatAlone = director.currentHeat - heat;
+            float bravery = GameManager.playerSS.braveryData.currentBravery;
+
+            pool.Spawn(false);
+            WanderGhostBehavior spirit = pool.GetComponentInChildren<WanderGhostBehavior>();
+            Transform player = GameManager.playerObject.transform;
+            Vector3 start = player.InverseTransformPoint(spirit.ghostObject.position);
+            heat = director.currentHeat;
+            EngineHost.Run(1f);
+            Vector3 drifted = player.InverseTransformPoint(spirit.ghostObject.position);
+
+            // Ahead of the player, from his left towards his right
+            Assert.InRange(start.z, pool.SpawnDistance - 0.1f, pool.SpawnDistance + 0.1f);
+            Assert.True(start.x < -5f);
+            Assert.True(drifted.x > start.x + spirit.movingSpeed - 0.5f);
+            Assert.True(director.currentHeat - heat > heatAlone + spirit.heatIncreaseSpeed / 2f);
+            Assert.True(GameManager.playerSS.braveryData.currentBravery < bravery);
+            Assert.True(EngineHost.RunUntil(() => !spirit.gameObject.activeSelf, 12f / spirit.movingSpeed));
+            Assert.True(player.InverseTransformPoint(spirit.ghostObject.position).x > 4f);
+            Assert.Contains(spirit.gameObject, pool.availablePool);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
         #region Player
         /// <summary>Drops the first hour's doll on the circle, which gives the phone its camera, and picks it.</summary>
         private static void UnlockPhoneCamera()

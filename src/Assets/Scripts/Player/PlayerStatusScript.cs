@@ -100,6 +100,8 @@ public class PlayerStatusScript : MonoBehaviour
                     {
                         braveryData.currentBravery += regenSpeed.belowTwenty * Time.deltaTime;
                     }
+                    // not past the maximum, where AddBravery would ignore every scare
+                    braveryData.currentBravery = Mathf.Min(braveryData.currentBravery, braveryData.maxBravery);
 
                 }
                 else
