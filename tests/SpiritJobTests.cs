@@ -192,6 +192,56 @@ namespace Tests
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ChasingSpiritInViewRushesThePlayerWhoComesNearCatchesHimAndPutsOutTheCandlesAround(bool taps)
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            ChasingGhostPoolScript pool = GameManager.GMSelf.pool_Chasing.GetComponent<ChasingGhostPoolScript>();
+            pool.gameObject.SetActive(true);
+            pool.Spawn(false);
+            ChasingSpiritBehaviour spirit = pool.GetComponentInChildren<ChasingSpiritBehaviour>();
+            Transform eyes = Camera.main.transform;
+            Assert.True(Vector3.Angle(eyes.forward, spirit.transform.position - eyes.position) < Camera.main.fieldOfView / 2f);
+            Assert.InRange(Distance(spirit), pool.spawnDistance, pool.spawnDistance + 2f);
+            // A lit house candle by the player's way to it, aside from the spirit's rush (its fire would kill it)
+            Transform player = GameManager.playerObject.transform;
+            float side = player.InverseTransformPoint(spirit.transform.position).x > 0f ? -4f : 4f;
+            CandlesBehaviour candle = GameManager.GMSelf.candleSpawnManager.spawnedCandle[0].GetComponent<CandlesBehaviour>();
+            candle.OnFire();
+            candle.transform.position = player.position + player.forward * (pool.spawnDistance - 4.5f) + player.right * side;
+            EngineHost.Run(2f);
+            Assert.Equal(ChasingSpiritBehaviour.ChasingState.IDLE, spirit.chasingState);
+
+            // The player walks up to it: it rushes him and catches him
+            Input.SetKey(KeyCode.W, true);
+            Assert.True(EngineHost.RunUntil(() => spirit.chasingState == ChasingSpiritBehaviour.ChasingState.Move_To_Player, 5f));
+            Input.SetKey(KeyCode.W, false);
+            float bravery = GameManager.playerSS.braveryData.currentBravery;
+            Assert.True(EngineHost.RunUntil(() => GameManager.playerBehaviourScript.playerGetCatch, 3f));
+            Assert.Equal(bravery - spirit.braveryLossAmount, GameManager.playerSS.braveryData.currentBravery, 1);
+            Assert.False(candle.IsFireOn());
+            SpiritSpecialBehaviour.ActionTappingScript tapping = spirit.GetComponent<SpiritSpecialBehaviour.ActionTappingScript>();
+            if (taps)
+            {
+                for (int i = 0; i < tapping.tapsRequired; i++)
+                {
+                    World.Press(KeyCode.Mouse0);
+                }
+            }
+            Assert.True(EngineHost.RunUntil(() => !GameManager.playerBehaviourScript.playerGetCatch, tapping.timeLimit + 1f));
+            float expected = taps ? GameManager.playerSS.minimunBraveryGetReduce : bravery - spirit.braveryLossAmount;
+            Assert.InRange(GameManager.playerSS.braveryData.currentBravery, expected - 0.5f, expected + 0.5f);
+
+            // The end of its hit clip ends it
+            spirit.GetComponentInChildren<ChasingAnimationHandler>().SendMessage("CallEnd");
+            Assert.False(spirit.transform.parent.gameObject.activeSelf);
+            Assert.Contains(spirit.transform.parent.gameObject, pool.availablePool);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
         #region Player
         /// <summary>Drops the first hour's doll on the circle, which gives the phone its camera, and picks it.</summary>
         private static void UnlockPhoneCamera()

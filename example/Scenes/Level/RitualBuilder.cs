@@ -101,6 +101,8 @@ namespace Example.Scenes.Level
         /// fire heals the player within the regen sphere.</summary>
         static GameObject Lightable(CandlesBehaviour candle)
         {
+            // The tag the demon's sight and the chasing spirit's catch look for
+            candle.gameObject.tag = "Candle";
             candle.gameObject.AddComponent<SphereCollider>().isTrigger = true;
             candle.gameObject.AddComponent<RegenCandleBehaviour>();
             BoxCollider stick = candle.candle_stick.AddComponent<BoxCollider>();
