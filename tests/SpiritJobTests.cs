@@ -9,6 +9,9 @@ namespace Tests
 {
     public class SpiritJobTests
     {
+        // How loud a knock of the player's is: the impulse of a bump
+        const float Knock = 15f;
+
         [Fact]
         public void PeekingSpiritComesToPeekDrainingBraveryAndHidesWhenLookedAtUntilItsLifespanEnds()
         {
@@ -239,6 +242,44 @@ namespace Tests
             spirit.GetComponentInChildren<ChasingAnimationHandler>().SendMessage("CallEnd");
             Assert.False(spirit.transform.parent.gameObject.activeSelf);
             Assert.Contains(spirit.transform.parent.gameObject, pool.availablePool);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Fact]
+        public void DemonComesAtItsHourWithItsDialogueAndKillsThePlayerItSeesLeavingFootprintsOnItsWay()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            GameManager gm = GameManager.GMSelf;
+            // The seventh doll's hour: its spirit, the demon's pool, turns on and the hour's event plays its dialogue
+            gm.pool_Demon.SetActive(true);
+            gm.nineSideGram.ScriptedHourBehaviour(7);
+            DialogSystemScript dialogs = DialogSystemScript.instance;
+            Assert.Equal(dialogs.dialogSubtitleReferenceData[3].dialogSoundBank.soundToPlay[1], dialogs.dialogAudioSource.clip);
+            DemonSpiritBehaviour demon = gm.pool_Demon.GetComponentsInChildren<DemonSpiritBehaviour>(true).Single();
+            Assert.True(EngineHost.RunUntil(() => demon.gameObject.activeSelf, 7f));
+            Transform spawnPoints = gm.pool_Demon.GetComponent<DemonPoolScript>().spawnPosGroup.transform;
+            Assert.Contains(spawnPoints.Cast<Transform>(), p => Vector3.Distance(p.position, demon.transform.position) < 0.1f);
+
+            // Once it walks, the player steps into its way, 4 m ahead in its sight where its way lies open (no wall,
+            // no candle's glow), and again should it turn off before it has seen him: it chases and catches him,
+            // leaving footprints on its way
+            NavMeshAgent agent = demon.GetComponent<NavMeshAgent>();
+            DemonVisionScript vision = demon.GetComponentInChildren<DemonVisionScript>();
+            Assert.True(EngineHost.RunUntil(() =>
+            {
+                if (agent.velocity.sqrMagnitude > 0.1f && !vision.IsPlayerInSight() && !Physics.Raycast(new Ray(vision.transform.position, demon.transform.forward), 5f, vision.raycastLayer))
+                {
+                    GameManager.playerObject.transform.position = demon.transform.position + demon.transform.forward * 4f;
+                }
+                return GameManager.playerBehaviourScript.playerGetCatch;
+            }, demon.startingIdleTime + 20f));
+            Assert.Equal(GameManager.playerSS.minimunBraveryGetReduce, GameManager.playerSS.braveryData.currentBravery);
+            FootprintScript[] footprints = demon.GetComponentInChildren<FootprintGeneratorManager>().footprintPoolGameobject.GetComponentsInChildren<FootprintScript>();
+            Assert.True(footprints.Length >= 2);
+            Assert.Contains(footprints, f => f.footprintDirection == FootprintPoolScript.FootprintDirection.Left);
+            Assert.Contains(footprints, f => f.footprintDirection == FootprintPoolScript.FootprintDirection.Right);
+            Assert.True(EngineHost.RunUntil(() => GameManager.playerSS.playerDead, demon.killDuration + 0.5f));
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 

@@ -98,6 +98,8 @@ namespace Example.Scenes.Level
             Trigger<CapsuleCollider>(go);
             go.AddComponent<ForcePlayerToLookScript>().enabled = false;
             go.AddComponent<AISoundHearingObjectScript>();
+            // In the hearing manager's list as the inspector holds the scene's spirits: it hears 10 m past a knock's reach
+            Object.FindObjectOfType<AISoundHearingManager>().objectHearingDetails.Add(new AIHearingDetail(go, 10f));
             demon.pool = pool.gameObject;
             demon.moveAbleObjectPool = Points("Demon Retreat Points", pool.transform, 0f);
             demon.chaseSpeed = 4f;
@@ -117,6 +119,7 @@ namespace Example.Scenes.Level
             feet.footprintPoolGameobject.rightFootPrintPrefab = EngineHost.Prefab(() => Footprint(FootprintPoolScript.FootprintDirection.Right));
             feet.leftFootTransform = SceneKit.New("Left Foot", model.transform).transform;
             feet.rightFootTransform = SceneKit.New("Right Foot", model.transform).transform;
+            model.gameObject.AddComponent<DemonWalkClipEvent>();
 
             DemonVisionScript vision = Sensor<DemonVisionScript>(go.transform, "Vision", 8f);
             vision.viewAngle = 110f;
