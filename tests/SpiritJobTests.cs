@@ -283,6 +283,63 @@ namespace Tests
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
+        [Theory]
+        [InlineData("Chasing", true)]
+        [InlineData("Chasing", false)]
+        [InlineData("Awakening", true)]
+        [InlineData("Awakening", false)]
+        [InlineData("Demon", true)]
+        public void AKnockIsHeardByTheSpiritsWithinTheirHearingAndTheyGoToIt(string kind, bool withinHearing)
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            Component spirit = HearingSpirit(kind);
+            AISoundHearingManager hearing = AISoundHearingManager.managerSelf;
+            AIHearingDetail ears = hearing.objectHearingDetails.Single(d => spirit.transform.IsChildOf(d.AI_Object.transform));
+            float reach = hearing.baseImpactLoudness / hearing.baseImpactRange * Knock + ears.hearingPower;
+            Vector3 towardsCentre = (new Vector3(0f, ears.AI_Object.transform.position.y, 5f) - ears.AI_Object.transform.position).normalized;
+            Vector3 knock = ears.AI_Object.transform.position + towardsCentre * (withinHearing ? reach - 1f : reach + 1f);
+            float away = Vector3.Distance(spirit.transform.position, knock);
+
+            AISoundHearingManager.CheckAIHearing(Knock, knock);
+            EngineHost.Run(0.5f);
+
+            NavMeshAgent agent = spirit.GetComponent<NavMeshAgent>();
+            bool goes = agent != null ? Vector3.Distance(agent.destination, knock) < 0.1f
+                : ((ChasingSpiritBehaviour)spirit).chasingState == ChasingSpiritBehaviour.ChasingState.Move_To_Hearing_Point;
+            Assert.Equal(withinHearing, goes);
+            if (withinHearing)
+            {
+                Assert.True(Vector3.Distance(spirit.transform.position, knock) < away - 0.5f);
+            }
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        /// <summary>A spirit that hears, from its pool as the night brings it, going about its way.</summary>
+        private static Component HearingSpirit(string kind)
+        {
+            GameManager gm = GameManager.GMSelf;
+            switch (kind)
+            {
+                case "Chasing":
+                    gm.pool_Chasing.SetActive(true);
+                    gm.pool_Chasing.GetComponent<ChasingGhostPoolScript>().Spawn(false);
+                    EngineHost.Run(1f);
+                    return gm.pool_Chasing.GetComponentInChildren<ChasingSpiritBehaviour>();
+                case "Awakening":
+                    gm.pool_awakening.SetActive(true);
+                    gm.pool_awakening.GetComponent<AwakeningSpiritPoolScript>().Spawn(false);
+                    EngineHost.Run(7.5f);
+                    return gm.pool_awakening.GetComponentInChildren<AwakeningSpiritBehaviour>();
+                default:
+                    gm.pool_Demon.SetActive(true);
+                    DemonSpiritBehaviour demon = gm.pool_Demon.GetComponentsInChildren<DemonSpiritBehaviour>(true).Single();
+                    NavMeshAgent agent = demon.GetComponent<NavMeshAgent>();
+                    Assert.True(EngineHost.RunUntil(() => agent.enabled && agent.velocity.sqrMagnitude > 0.1f, 12f));
+                    return demon;
+            }
+        }
+
         #region Player
         /// <summary>Drops the first hour's doll on the circle, which gives the phone its camera, and picks it.</summary>
         private static void UnlockPhoneCamera()

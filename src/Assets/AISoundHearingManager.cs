@@ -41,6 +41,9 @@ public class AISoundHearingManager : MonoBehaviour
     {
         AIHearingDetail temp_AIhearDetail = new AIHearingDetail(targetObject, hearingPower);
         managerSelf.objectHearingDetails.Add(temp_AIhearDetail);
+        // and in the lists CheckAIHearing reads, as Awake fills them for the inspector's entries
+        managerSelf.objectHearingList.Add(targetObject.GetComponentInChildren<AISoundHearingObjectScript>(true));
+        managerSelf.totalCountForObjectHearing++;
     }
 
     public static void RemoveObjectCanHearSound(GameObject targetObject)
