@@ -315,6 +315,33 @@ namespace Tests
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
+        [Theory]
+        [InlineData(6f, 0f, false, true)]
+        [InlineData(10f, 0f, false, false)]
+        [InlineData(6f, 90f, false, false)]
+        [InlineData(6f, -50f, true, false)]
+        public void SpiritSightSeesThePlayerOnlyWithinItsRangeAndFieldOfViewWithNothingBetween(float distance, float bearing, bool behindAWall, bool seen)
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            // The sister of the last hour, whom its timeline brings out, standing a while where she first appears
+            GameManager.GMSelf.nineSideGram.EnableHNS();
+            HideAndSeekSpiritBehaviour sister = GameManager.GMSelf.pool_HideAndSeek.GetComponentInChildren<HideAndSeekSpiritBehaviour>();
+            SpiritSpecialBehaviour.SpiritSightDetectionScript sight = sister.GetComponentInChildren<SpiritSpecialBehaviour.SpiritSightDetectionScript>();
+            EngineHost.Run(0.5f);
+            Assert.False(sight.playerInRange);
+
+            // The player where she looks, or aside, near or far, or beyond the house's wall
+            Vector3 way = Quaternion.Euler(0f, bearing, 0f) * sight.transform.forward;
+            bool blocked = Physics.Raycast(new Ray(sight.transform.position, way), out RaycastHit hit, distance, GameManager.rayCastLayerExceptFlashlight);
+            Assert.Equal(behindAWall, blocked && hit.collider.CompareTag("wall"));
+            GameManager.playerObject.transform.position = sister.transform.position + way * distance;
+
+            Assert.Equal(seen, EngineHost.RunUntil(() => sight.playerInSight, 0.5f));
+            Assert.Equal(distance < sight.viewCol.radius, sight.playerInRange);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
         /// <summary>A spirit that hears, from its pool as the night brings it, going about its way.</summary>
         private static Component HearingSpirit(string kind)
         {

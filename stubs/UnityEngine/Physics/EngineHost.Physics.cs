@@ -1,5 +1,6 @@
 // Stand-in only (not a Unity API): the stand-in's physics step. After FixedUpdate it moves the rigidbodies, then
-// finds the overlapping collider boxes and sends OnTrigger/OnCollision Enter, Stay and Exit by Unity's rules.
+// finds the overlapping colliders (boxes by their bounds, spheres by their radius) and sends OnTrigger/OnCollision
+// Enter, Stay and Exit by Unity's rules.
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -165,7 +166,7 @@ namespace UnityEngine
         static bool Touching(Shape p, Shape q, out bool trigger)
         {
             trigger = p.collider.isTrigger || q.collider.isTrigger;
-            if (!p.bounds.Intersects(q.bounds) || p.body == q.body)
+            if (!p.bounds.Intersects(q.bounds) || p.body == q.body || !SphereReaches(p, q) || !SphereReaches(q, p))
             {
                 return false;
             }
@@ -178,6 +179,22 @@ namespace UnityEngine
                 return false;
             }
             return !ignoredPairs.Contains(PairKey(p.collider, q.collider));
+        }
+
+        // A sphere touches what lies within its radius, not all its bounding box holds
+        static bool SphereReaches(Shape sphere, Shape other)
+        {
+            if (!(sphere.collider is SphereCollider))
+            {
+                return true;
+            }
+            float r = sphere.bounds.extents.x;
+            if (other.collider is SphereCollider)
+            {
+                r += other.bounds.extents.x;
+                return (other.bounds.center - sphere.bounds.center).sqrMagnitude <= r * r;
+            }
+            return other.bounds.SqrDistance(sphere.bounds.center) <= r * r;
         }
 
         static bool Dynamic(Rigidbody body)

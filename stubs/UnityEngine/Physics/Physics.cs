@@ -1,5 +1,6 @@
 // Stand-in for Unity's Physics queries, RaycastHit and Collision: rays, sphere casts and overlaps tested against
-// the world bounding boxes of the active, enabled colliders, triggers included (Unity's default queriesHitTriggers).
+// the world bounding boxes of the active, enabled colliders (spheres by their radius), triggers included (Unity's
+// default queriesHitTriggers).
 using System;
 using System.Collections.Generic;
 
@@ -139,21 +140,34 @@ namespace UnityEngine
             {
                 Bounds b = c.WorldBounds();
                 b.Expand(2f * radius);
-                if (b.Contains(origin))
+                // A sphere by its radius, other shapes by their bounding box
+                bool sphere = c is SphereCollider;
+                float distance;
+                if (sphere ? (origin - b.center).sqrMagnitude <= b.extents.x * b.extents.x : b.Contains(origin))
                 {
                     if (startOverlaps)
                     {
                         hits.Add(new RaycastHit { collider = c, normal = -ray.direction });
                     }
                 }
-                else if (b.IntersectRay(ray, out float distance) && distance <= maxDistance)
+                else if ((sphere ? IntersectSphere(ray, b.center, b.extents.x, out distance) : b.IntersectRay(ray, out distance)) && distance <= maxDistance)
                 {
-                    Vector3 normal = FaceNormal(b, ray.GetPoint(distance));
+                    Vector3 normal = sphere ? (ray.GetPoint(distance) - b.center).normalized : FaceNormal(b, ray.GetPoint(distance));
                     hits.Add(new RaycastHit { collider = c, distance = distance, point = ray.GetPoint(distance) - normal * radius, normal = normal });
                 }
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
             return hits;
+        }
+
+        // Where a ray from outside a sphere first meets it
+        static bool IntersectSphere(Ray ray, Vector3 center, float r, out float distance)
+        {
+            Vector3 oc = ray.origin - center;
+            float b = Vector3.Dot(oc, ray.direction);
+            float disc = b * b - (oc.sqrMagnitude - r * r);
+            distance = -b - Mathf.Sqrt(Mathf.Max(disc, 0f));
+            return disc >= 0f && distance >= 0f;
         }
 
         static bool Nearest(List<RaycastHit> hits, out RaycastHit hitInfo)
