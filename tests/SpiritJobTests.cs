@@ -342,6 +342,55 @@ namespace Tests
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
+        [Theory]
+        [InlineData("Floor")]
+        [InlineData("wall")]
+        [InlineData("")]
+        public void NoiseAgentDriftsAndKnocksOnTheFloorOrAWallWithItsBankElseEndsItsLifeAndReturnsToItsPool(string knocks)
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            NoiseAgentPoolScript pool = NoiseAgentPoolScript.instance;
+            NoiseAgentScript[] before = pool.GetComponentsInChildren<NoiseAgentScript>();
+            pool.Spawn(false);
+            NoiseAgentScript agent = pool.GetComponentsInChildren<NoiseAgentScript>().Except(before).Single();
+            Transform player = GameManager.playerObject.transform;
+            Vector3 around = agent.transform.position - player.position;
+            Assert.InRange(new Vector3(around.x, 0f, around.z).magnitude, 10f - 1.25f, 10f + 1.25f);
+            // The moment: sent to the player's right, lifted to 1.25 m, its random heading down to the floor, to the
+            // nearest wall, or up and away; no special knock this time
+            Vector3 start = player.position + player.right * 10f + Vector3.up * 1.25f;
+            Vector3 heading = Vector3.up;
+            if (knocks == "Floor")
+            {
+                heading = Vector3.down;
+            }
+            else if (knocks == "wall")
+            {
+                Bounds wall = GameObject.FindGameObjectsWithTag("wall").Select(w => w.GetComponent<Collider>().bounds).OrderBy(w => w.SqrDistance(start)).First();
+                heading = new Vector3(Mathf.Clamp(start.x, wall.min.x, wall.max.x) - start.x, 0f, Mathf.Clamp(start.z, wall.min.z, wall.max.z) - start.z);
+            }
+            agent.transform.position = start;
+            agent.transform.rotation = Quaternion.LookRotation(heading);
+            agent.chanceToUseSpecialNoiseList = 0f;
+            EngineHost.Run(0.5f);
+            Assert.Equal(0.5f, Vector3.Dot(agent.transform.position - start, heading.normalized), 1);
+
+            // Its knock, from the bank of what it hit, sounds where that stands; then it is back in its pool
+            Assert.True(EngineHost.RunUntil(() => !agent.gameObject.activeSelf, agent.life_Span_in_seconds));
+            AudioSource knock = EngineHost.AllComponents<AudioSource>().LastOrDefault(s => s.name == "One shot audio" && s.isPlaying);
+            Assert.Equal(knocks != "", knock != null);
+            if (knock != null)
+            {
+                SoundBankScript bank = knocks == "Floor" ? agent.floorSound : agent.wallSound;
+                Assert.Contains(knock.clip, bank.soundToPlay);
+                Assert.Equal(knocks, GameObject.FindGameObjectsWithTag(knocks).Single(o => o.transform.position == knock.transform.position).tag);
+            }
+            Assert.Equal(pool.transform, agent.transform.parent);
+            Assert.Equal(Vector3.zero, agent.transform.localPosition);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
         /// <summary>A spirit that hears, from its pool as the night brings it, going about its way.</summary>
         private static Component HearingSpirit(string kind)
         {

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Transform: the hierarchy with local values stored and world values derived from the
-// parents (rotation and uniform-ish scale), plus the usual helpers (Translate, Rotate, LookAt, Transform*/Inverse*).
+// parents (rotation, kept normalized as Unity does, and uniform-ish scale), plus the usual helpers (Translate, Rotate,
+// LookAt, Transform*/Inverse*).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -91,7 +92,7 @@ namespace UnityEngine
         public Quaternion localRotation
         {
             get { return localRotationValue; }
-            set { localRotationValue = value; }
+            set { localRotationValue = Quaternion.Normalize(value); }
         }
 
         public Vector3 localScale
@@ -115,7 +116,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return parentValue == null ? localRotationValue : parentValue.rotation * localRotationValue; }
-            set { localRotationValue = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
+            set { localRotationValue = Quaternion.Normalize(parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value); }
         }
 
         public Vector3 eulerAngles
