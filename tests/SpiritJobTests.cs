@@ -283,6 +283,61 @@ namespace Tests
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
+        [Fact]
+        public void EngagingSpiritStalksInBurstsFreezesFilmedShowsItsHintKillsAndIsPlacedAgainOnTheRetry()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            // The first hour's doll turns it on; it is placed 5 s later at one of its points
+            UnlockPhoneCamera();
+            EngagingSpawningManager pool = GameManager.GMSelf.pool_Engaging.GetComponent<EngagingSpawningManager>();
+            EngagingSpiritsScript spirit = pool.engagingScript;
+            NavMeshAgent agent = spirit.GetComponent<NavMeshAgent>();
+            Assert.True(EngineHost.RunUntil(() => spirit.gameObject.activeSelf, 6f));
+            Assert.True(AtASpawnPoint(pool, spirit));
+            float far = Distance(spirit);
+
+            // It stalks the player in bursts: between its moves it stands still
+            Assert.True(EngineHost.RunUntil(() => agent.isStopped, spirit.moving_MaxDuration + 0.5f));
+            Assert.True(Distance(spirit) < far - spirit.moving_MinDuration * agent.speed + 0.5f);
+            Vector3 paused = spirit.transform.position;
+            EngineHost.Run(spirit.IDLE_MinDuration - 0.5f);
+            Assert.Equal(paused, spirit.transform.position);
+
+            // The player comes near it, facing it: filmed with the phone it freezes within its reach, scares him, and
+            // its page of the spirit book shows
+            Transform player = GameManager.playerObject.transform;
+            Vector3 inwards = new Vector3(-paused.x, 0f, 5f - paused.z).normalized;
+            player.position = paused + inwards * (spirit.distanceToStartToAttack - 0.5f);
+            Look(Mathf.Atan2(-inwards.x, -inwards.z) * Mathf.Rad2Deg - player.eulerAngles.y, 0f);
+            float bravery = GameManager.playerSS.braveryData.currentBravery;
+            Input.SetKey(KeyCode.Mouse1, true);
+            EngineHost.Run(spirit.IDLE_MaxDuration);
+            Assert.True(agent.isStopped);
+            Assert.True(Vector3.Distance(paused, spirit.transform.position) < 0.1f);
+            Assert.True(GameManager.playerSS.braveryData.currentBravery < bravery);
+            Assert.True(EngineHost.RunUntil(() => HintSystemScript.instance.hintData.activated_Engaging, 2f));
+            Assert.True(HintSystemScript.instance.hintPanel.activeSelf);
+            World.Press(KeyCode.Mouse0);
+            Input.SetKey(KeyCode.Mouse1, false);
+
+            // Left alone it reaches and kills him; the retry places it anew
+            Assert.True(EngineHost.RunUntil(() => GameManager.playerSS.playerDead, 10f));
+            EngineHost.Run(1f);
+            GameManager.playerAnimation.DeadScene();
+            Assert.True(World.Find<UnityEngine.UI.Button>("Retry").Press());
+            EngineHost.Frame();
+            Assert.True(AtASpawnPoint(pool, spirit));
+            Assert.True(Distance(spirit) > spirit.distanceToStartToAttack + 1f);
+            Assert.False(GameManager.playerBehaviourScript.playerGetCatch);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        private static bool AtASpawnPoint(EngagingSpawningManager pool, Component spirit)
+        {
+            return pool.spawningPool.Cast<Transform>().Any(p => Vector3.Distance(p.position, spirit.transform.position) < 0.6f);
+        }
+
         [Theory]
         [InlineData("Chasing", true)]
         [InlineData("Chasing", false)]

@@ -324,7 +324,7 @@ public class EngagingSpiritsScript : MonoBehaviour
             }
         }
 
-        if (navMeshAgent.isStopped)
+        if (navMeshAgent.isStopped && engagingState == EngagingSpiritState.Moving) // an IDLE pause stays stopped
         {
             navMeshAgent.isStopped = false;
         }
