@@ -17,8 +17,9 @@ namespace Tests
         {
             World.Reset();
             World.StartNight("Nightmare");
+            // The player steps off his start (the spirit heads for him once he has moved), then looks at the floor:
+            // the spirit spawned ahead walks up unseen
             Walk(0.5f);
-            // The player looks at the floor: the spirit spawned ahead walks up unseen
             Look(0f, -60f);
             PeekabooPoolScript pool = GameManager.GMSelf.pool_peekaboo.GetComponent<PeekabooPoolScript>();
             pool.gameObject.SetActive(true);
