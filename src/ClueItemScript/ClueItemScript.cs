@@ -16,7 +16,7 @@ public class ClueItemScript : MonoBehaviour {
 	private void Awake()
 	{
 		observingInterface = GetComponentInParent<ObservingInterface>();
-		floatingAnimator = floatingTextPrefab.GetComponentInChildren<Animator>();
+		floatingAnimator = floatingTextPrefab.GetComponentInChildren<Animator>(true);
 		observingInterface.observeDelegate += Observing;
 	}
 	

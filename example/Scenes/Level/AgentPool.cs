@@ -141,6 +141,7 @@ namespace Example.Scenes.Level
             bulb.transform.localPosition = new Vector3(0f, 0.6f, 0f);
             switcher.lightComponent.Add(bulb);
             switcher.lightSound = LevelKit.Bank("Lamp Switch", 2, 0.5f);
+            HouseClues.Flicker(lamp, bulb);
             lamp.SetActive(true);
         }
     }

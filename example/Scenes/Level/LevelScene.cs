@@ -12,11 +12,13 @@ namespace Example.Scenes.Level
             ManagersBuilder.Build(level);
             RitualBuilder.Build(level);
             SpiritPools.Build(level);
+            HouseClues.Build(level);
         }
 
         public static void BuildEnvironment()
         {
             HouseBuilder.Build();
+            HouseClues.BuildEnvironment();
         }
     }
 }

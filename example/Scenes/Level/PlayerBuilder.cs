@@ -114,6 +114,7 @@ namespace Example.Scenes.Level
         static PhoneBehaviour Phone(PlayerBehaviorScript behaviour, Transform view)
         {
             GameObject phoneObject = SceneKit.New("Phone", view);
+            phoneObject.tag = "Player Phone";
             phoneObject.transform.localPosition = new Vector3(0.2f, -0.25f, 0.4f);
             phoneObject.AddComponent<Animator>();
             phoneObject.AddComponent<AudioSource>();

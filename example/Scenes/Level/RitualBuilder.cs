@@ -130,6 +130,7 @@ namespace Example.Scenes.Level
             return EngineHost.Prefab(() =>
             {
                 GameObject doll = new GameObject(name);
+                doll.tag = "Doll";
                 doll.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
                 doll.AddComponent<Rigidbody>();
                 doll.AddComponent<AssetTag>().isHoldAble = true;

@@ -442,6 +442,8 @@ public class GameManager : MonoBehaviour
     
     public void RequestStopAllClueObjectSound()
     {
+        // The clues' texts wait hidden until observed, so Awake found none of them
+        clueObject = GameObject.FindGameObjectsWithTag("Clue Object Core");
         foreach (GameObject clueObj in clueObject)
         {
             if(clueObj.GetComponent<AudioSource>().isPlaying)
