@@ -46,6 +46,335 @@ namespace Tests
             Assert.False(photoText.gameObject.activeInHierarchy);
             Assert.Equal(0, EngineHost.ExceptionCount);
         }
+
+        [Fact]
+        public void ObservedPaintingShowsTheWritingAndTheDummySpiritThatVanishesHeldInTheCamera()
+        {
+            House.NightWithTheCamera();
+            Transform painting = World.Find<ObserveEnableScript>("Painting").transform;
+            GameObject writing = World.Find<Transform>("Bloody Writing").gameObject;
+            MGDummyPhoneCameraViewObject dummy = World.Find<MGDummyPhoneCameraViewObject>("Dummy Spirit");
+            House.WalkTo(painting.position, 2.5f);
+            House.Look(painting.position);
+            Assert.False(dummy.gameObject.activeSelf);
+
+            Input.SetKey(KeyCode.Mouse1, true);
+            Assert.True(EngineHost.RunUntil(() => writing.activeSelf, 3f));
+            Assert.True(dummy.gameObject.activeSelf);
+
+            // In the phone camera, within 15 m, for 1.5 s: the dummy goes in its dead particles, and its writing with it
+            EngineHost.Run(1f);
+            Assert.True(dummy.gameObject.activeSelf);
+            Assert.True(EngineHost.RunUntil(() => !dummy.gameObject.activeSelf, 1f));
+            Assert.False(writing.activeSelf);
+            Assert.Contains(EngineHost.AllComponents<DeadParticleScript>(), p => p.gameObject.activeInHierarchy && Vector3.Distance(p.transform.position, dummy.transform.position) < 2f);
+            // The painting, still stared at, shows nothing again
+            EngineHost.Run(1f);
+            Assert.False(writing.activeSelf);
+            Assert.Equal(0, EngineHost.ExceptionCount);
+        }
+
+        [Fact]
+        public void ObservedWoodenHorseStartsRockingWithItsSound()
+        {
+            House.NightWithTheCamera();
+            WoodenHorseAnimationScript horse = World.Find<WoodenHorseAnimationScript>("Wooden Horse");
+            House.WalkTo(horse.transform.position, 2.5f);
+            House.Look(horse.transform.position + Vector3.up * 1.2f);
+            EngineHost.Run(1.5f);
+            Assert.False(horse.woodenHorseAnimator.GetBool("Move"));
+
+            Input.SetKey(KeyCode.Mouse1, true);
+            Assert.True(EngineHost.RunUntil(() => horse.woodenHorseAnimator.GetBool("Move"), 3f));
+            Assert.True(horse.audioSource.isPlaying);
+            Assert.Same(horse.audioClip, horse.audioSource.lastPlayed);
+        }
+
+        [Fact]
+        public void FakeRoomCameraShowsTheTargetItemsCopyOnlyInTheGallery()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            GameObject view = World.Find<FakeRoomScript>("Fake Room").fakeRoomCamera;
+            Transform copies = World.Find<Transform>("Fake Room Item Point");
+            Assert.False(view.activeSelf);
+
+            World.Press(KeyCode.Alpha4);
+            EngineHost.Frame();
+            Assert.True(view.activeSelf);
+            Transform copy = copies.Cast<Transform>().Single(c => c.gameObject.activeSelf);
+            Assert.True(GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(view.GetComponent<Camera>()), new Bounds(copy.position, new Vector3(0.3f, 0.3f, 0.3f))));
+
+            World.Press(KeyCode.Alpha2);
+            EngineHost.Frame();
+            Assert.False(view.activeSelf);
+        }
+        #endregion
+
+        #region Sound spots
+        [Fact]
+        public void SoundSpotRecordsItsTrackForWhoStaysItsLengthWithTwoSecondsOfGrace()
+        {
+            // The night's opening ends in the phone's listening mode, which shows the sound spots
+            World.Reset();
+            World.StartNight("Nightmare");
+            SoundMemoryScript spot = World.Find<SoundMemoryScript>("Music Box");
+            AudioSource sound = spot.GetComponent<AudioSource>();
+            GameObject memory = World.Find<Transform>("Music Box Memory").gameObject;
+            Vector3 near = spot.transform.position + new Vector3(0f, 0f, -2.2f);
+            House.WalkTo(new Vector3(near.x, 0f, 0f), 0.3f);
+            House.WalkTo(near, 0.3f);
+            EngineHost.Run(0.5f);
+            Assert.Same(spot.noiseSound, sound.clip);
+            Assert.True(sound.isPlaying);
+
+            // Inside the record radius: the track, recorded after its length; stepping out a second keeps the progress
+            House.WalkTo(spot.transform.position, 0.4f);
+            EngineHost.Run(3f);
+            Assert.Same(spot.soundTrack, sound.clip);
+            House.WalkTo(near, 0.3f);
+            EngineHost.Run(1f);
+            Assert.Same(spot.noiseSound, sound.clip);
+            Assert.False(memory.activeSelf);
+            House.WalkTo(spot.transform.position, 0.4f);
+            Assert.True(EngineHost.RunUntil(() => memory.activeSelf, spot.soundTrack.length - 2f));
+            Assert.False(spot.gameObject.activeSelf);
+        }
+        #endregion
+
+        #region Haunted props
+        [Fact]
+        public void HallLampFlickersAsThePlayerLeavesTheScareAndEndsLit()
+        {
+            House.Load();
+            FlickingLightEffect flicker = World.Find<FlickingLightEffect>("Hall Lamp");
+            Light bulb = flicker.light;
+            House.WalkIntoSouthRow(HouseClues.ScareX);
+            Assert.True(EngineHost.RunUntil(() => GameManager.fpsController.enabled, 10f));
+            Assert.True(bulb.enabled);
+
+            House.WalkTo(new Vector3(HouseClues.ScareX, 0f, -6f), 0.3f);
+            int switches = 0;
+            bool last = bulb.enabled;
+            Assert.True(EngineHost.RunUntil(() =>
+            {
+                switches += bulb.enabled != last ? 1 : 0;
+                last = bulb.enabled;
+                return switches >= 4;
+            }, flicker.flickingTime));
+            Assert.Contains(EngineHost.AllComponents<AudioSource>(), s => s.clip == flicker.flickingSound && s.isPlaying);
+            EngineHost.Run(flicker.flickingTime);
+            Assert.True(bulb.enabled);
+        }
+
+        [Fact]
+        public void MirrorReRendersItsReflectionWhileThePlayerStandsBeforeIt()
+        {
+            House.Load();
+            ReflectionProbe probe = World.Find<ReflectionProbe>("Mirror");
+            int render = probe.RenderProbe();
+            EngineHost.Run(1f);
+            Assert.Equal(render + 1, probe.RenderProbe());
+
+            House.WalkTo(probe.transform.position, 1.5f);
+            render = probe.RenderProbe();
+            EngineHost.Run(1f);
+            // One render a physics step while the player stays
+            Assert.InRange(probe.RenderProbe() - render, 1f / Time.fixedDeltaTime - 2f, 1f / Time.fixedDeltaTime + 2f);
+        }
+
+        [Fact]
+        public void NurseryDustFallsAboveThePlayerIndoorsAndGoesBackOutside()
+        {
+            House.Load();
+            Transform dust = World.Find<RoofDustParticleScript>("Roof Dust").transform;
+            Transform pool = dust.parent;
+            Transform player = GameManager.playerObject.transform;
+            Transform nursery = World.Find<IndoorDetection>("Nursery").transform;
+
+            House.WalkTo(nursery.position, 0.5f);
+            EngineHost.Run(0.5f);
+            Vector3 above = player.position + player.forward * 0.5f + player.right * 0.2f + Vector3.up * (player.localScale.y / 2f + 2f);
+            Assert.True(Vector3.Distance(above, dust.position) < 0.01f);
+
+            House.WalkTo(Vector3.zero, 0.5f);
+            EngineHost.Frame();
+            Assert.Equal(pool.position, dust.position);
+        }
+
+        [Fact]
+        public void ColdSpotHeatsTheDirectorOnlyWhileThePlayerIsInside()
+        {
+            // Before the night's clock runs the director is off: the cold spot is the only heat
+            House.Load();
+            DirectorSystemScript director = DirectorSystemScript.directorSystem;
+            HeatZoneScript cold = World.Find<HeatZoneScript>("Cold Spot");
+            House.WalkTo(new Vector3(HouseClues.ColdSpotX, 0f, -6f), 0.3f);
+            Assert.Equal(0f, director.currentHeat);
+
+            House.WalkTo(new Vector3(HouseClues.ColdSpotX, 0f, HouseClues.SouthRowZ), 0.3f);
+            float heat = director.currentHeat;
+            EngineHost.Run(2f);
+            Assert.Equal(heat + 2f * cold.heatZoneHeat, director.currentHeat, 1);
+
+            House.WalkTo(new Vector3(HouseClues.ColdSpotX, 0f, -6f), 0.3f);
+            heat = director.currentHeat;
+            EngineHost.Run(2f);
+            Assert.Equal(heat, director.currentHeat);
+        }
+
+        [Fact]
+        public void BumpedBucketKnocksLouderTheHarderItIsHit()
+        {
+            House.Load();
+            KnockingSoundControl bucket = World.Find<KnockingSoundControl>("Bucket");
+            Assert.False(bucket.audioSource.isPlaying);
+
+            House.WalkTo(bucket.transform.position, 0.2f);
+
+            Assert.True(bucket.audioSource.isPlaying);
+            Assert.Same(bucket.knockSound, bucket.audioSource.clip);
+            // The player's 60 kg at walking speed against the bucket's 2 kg
+            float impulse = GameManager.fpsController.movementSettings.ForwardSpeed / (1f / 60f + 1f / 2f);
+            Assert.Equal(impulse / 10f, bucket.audioSource.volume, 1);
+            EngineHost.Run(bucket.knockSound.length + 0.1f);
+            Assert.False(bucket.audioSource.enabled);
+        }
+        #endregion
+
+        #region Scripted scares and triggers
+        [Fact]
+        public void ScareTriggerFreezesThePlayerScreamsTurnsTheViewToTheGhostAndBack()
+        {
+            House.Load();
+            JumpScareForceLookGhost ghost = World.Find<JumpScareForceLookGhost>("Scare Ghost");
+            Transform view = GameManager.playerCamera.transform;
+            PlayerStatusScript status = GameManager.playerSS;
+            House.WalkTo(new Vector3(HouseClues.ScareX, 0f, -6f), 0.3f);
+            House.Look(new Vector3(HouseClues.ScareX, view.position.y, HouseClues.SouthRowZ));
+            Quaternion before = view.rotation;
+            float bravery = status.braveryData.currentBravery;
+
+            Input.SetKey(KeyCode.W, true);
+            Assert.True(EngineHost.RunUntil(() => ghost.gameObject.activeSelf, 2f));
+            Input.SetKey(KeyCode.W, false);
+            EngineHost.Frame();
+            Assert.False(GameManager.fpsController.enabled);
+            Assert.Equal(bravery - ghost.braveryMinusValue, status.braveryData.currentBravery, 1);
+            Assert.True(ghost.GetComponent<AudioSource>().isPlaying);
+            Assert.True(EngineHost.RunUntil(() => Vector3.Angle(view.forward, ghost.transform.position - view.position) < 5f, ghost.screamClip.length));
+
+            // After the scream the ghost goes and the view comes back to where it was
+            Assert.True(EngineHost.RunUntil(() => !ghost.gameObject.activeSelf, ghost.screamClip.length + 3f));
+            Assert.True(GameManager.fpsController.enabled);
+            Assert.True(Quaternion.Angle(before, view.rotation) < 1f);
+            Assert.Equal(0, EngineHost.ExceptionCount);
+        }
+
+        [Fact]
+        public void KitchenSpiritsShakeTheCupboardAndBlastTheChairWhoseCrashCostsBravery()
+        {
+            House.Load();
+            GameObject cupboard = World.Find<Transform>("Cupboard").gameObject;
+            KnockingSoundControl chair = World.Find<KnockingSoundControl>("Chair");
+            ScriptedAgent[] agents = EngineHost.AllComponents<ScriptedAgent>().ToArray();
+            Vector3 chairAt = chair.transform.position;
+            Quaternion cupboardAt = cupboard.transform.rotation;
+            House.WalkTo(new Vector3(HouseClues.KitchenX, 0f, -6f), 0.3f);
+            Assert.DoesNotContain(agents, a => a.gameObject.activeSelf);
+
+            House.WalkTo(new Vector3(HouseClues.KitchenX, 0f, HouseClues.SouthRowZ), 0.3f);
+            float bravery = GameManager.playerSS.braveryData.currentBravery;
+            Assert.True(EngineHost.RunUntil(() => cupboard.GetComponent<ShakingScript>() != null, 2f));
+            Assert.True(cupboard.GetComponent<AudioSource>().isPlaying);
+            EngineHost.Run(0.3f);
+            Assert.NotEqual(cupboardAt, cupboard.transform.rotation);
+            Assert.True(EngineHost.RunUntil(() => chair.audioSource.isPlaying, 3f));
+            Assert.True(Vector3.Distance(chairAt, chair.transform.position) > 0.5f);
+            Assert.True(GameManager.playerSS.braveryData.currentBravery < bravery - 0.1f);
+            Assert.DoesNotContain(agents, a => a.gameObject.activeSelf);
+
+            // The shaking ends, the cupboard as it was
+            Assert.True(EngineHost.RunUntil(() => cupboard.GetComponent<ShakingScript>() == null, 2f));
+            Assert.Equal(cupboardAt, cupboard.transform.rotation);
+        }
+
+        [Fact]
+        public void CreakingFloorPlaysTheFootstepsAboveOnlyTheFirstTime()
+        {
+            House.Load();
+            OnTriggerPlaysound creak = World.Find<OnTriggerPlaysound>("Creaking Floor");
+            House.WalkIntoSouthRow(HouseClues.CreakX);
+            Assert.True(creak.soundPlayPoint.isPlaying);
+            Assert.Same(creak.soundClip, creak.soundPlayPoint.lastPlayed);
+
+            House.WalkTo(new Vector3(HouseClues.CreakX, 0f, -6f), 0.3f);
+            EngineHost.Run(creak.soundClip.length);
+            House.WalkTo(new Vector3(HouseClues.CreakX, 0f, HouseClues.SouthRowZ), 0.3f);
+            Assert.False(creak.soundPlayPoint.isPlaying);
+        }
+
+        [Fact]
+        public void ToyCarPutBackInTheToyBoxSendsTheChildSpiritToIt()
+        {
+            House.Load();
+            GameObject car = World.Find<Transform>("Toy Car").gameObject;
+            Transform box = World.Find<SpecificTargetDetectTriggerEvent>("Toy Box").transform;
+            NavMeshHelper child = World.Find<NavMeshHelper>("Child Spirit");
+            House.WalkTo(car.transform.position, 1.2f);
+            House.Look(car.transform.position);
+
+            Input.SetKey(KeyCode.Mouse0, true);
+            EngineHost.Run(0.5f);
+            House.WalkTo(box.position, 0.9f);
+            EngineHost.Run(0.3f);
+            Assert.True(Vector3.Distance(car.transform.position, GameManager.playerBehaviourScript.itemHoldingPos.position) < 0.1f);
+            Assert.Equal(child.pathPoints[0].position, child.transform.position);
+            Input.SetKey(KeyCode.Mouse0, false);
+            EngineHost.Run(1f);
+
+            Assert.Equal(child.pathPoints[1].position, child.GetComponent<NavMeshAgent>().destination);
+            Assert.True(EngineHost.RunUntil(() => House.Flat(child.transform.position - child.pathPoints[1].position) < 0.1f, 5f));
+        }
+
+        [Fact]
+        public void BooksTakenOffTheShelfShowTheNoteBehindOnceBothAreOff()
+        {
+            House.Load();
+            ItemClearChecker shelf = World.Find<ItemClearChecker>("Bookshelf Books");
+            GameObject[] books = shelf.targetObject.ToArray();
+            GameObject note = World.Find<Transform>("Note Behind The Books").gameObject;
+            House.WalkTo(shelf.transform.position - new Vector3(1.5f, 0f, 0f), 0.2f);
+
+            for (int i = 0; i < books.Length; i++)
+            {
+                Assert.False(note.activeSelf);
+                House.Look(books[i].transform.position);
+                Input.SetKey(KeyCode.Mouse0, true);
+                EngineHost.Run(0.5f);
+                Input.SetKey(KeyCode.Mouse0, false);
+                EngineHost.Run(0.5f);
+            }
+            Assert.True(note.activeSelf);
+        }
+
+        [Fact]
+        public void DollDroppedOutOfTheHouseComesBackBesideThePlayer()
+        {
+            House.Load();
+            GameObject doll = ItemSpawnManagerScript.instance.itemFindList[1];
+            House.WalkTo(doll.transform.position, 1.2f);
+            House.Look(doll.transform.position);
+            Input.SetKey(KeyCode.Mouse0, true);
+            EngineHost.Run(0.5f);
+
+            // Held out over the east wall, the doll falls outside
+            Transform player = GameManager.playerObject.transform;
+            House.WalkTo(new Vector3(14.6f, 0f, player.position.z), 0.1f);
+            Input.SetKey(KeyCode.Mouse0, false);
+            EngineHost.Run(1f);
+            Assert.True(House.Flat(doll.transform.position - (player.position - player.forward)) < 0.5f);
+        }
         #endregion
     }
 

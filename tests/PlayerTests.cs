@@ -18,13 +18,11 @@ namespace Tests
             RigidbodyFirstPersonController.MovementSettings move = GameManager.fpsController.movementSettings;
             BraveryEffectData effect = GameManager.GMSelf.braveryData;
 
-            // A scare half a metre in front of the player
-            GameObject scare = new GameObject("Scare");
-            scare.transform.position = new Vector3(0f, 0f, 0.5f);
-            scare.AddComponent<BraveryReduceOverDistance>();
+            // The nursery's hanging doll, stood beside; then back to the house's centre
+            Transform scare = World.Find<BraveryReduceOverDistance>("Hanging Doll").transform;
+            House.WalkTo(scare.position, 0.3f);
             Assert.True(EngineHost.RunUntil(() => status.braveryData.currentBravery < 30f, 20f));
-            UnityEngine.Object.Destroy(scare);
-            EngineHost.Frame();
+            House.Look(new Vector3(0f, 1.6f, 0f));
 
             float slowdown = move.ForwardSpeed / 100f * effect.level4BraveryData.percentageOfReduceForSpeed;
             Assert.Equal(slowdown, move.movementSpeedSlowdownValue, 3);

@@ -7,6 +7,7 @@ using Example.Scenes;
 using SaveGameFree;
 using UnityEngine;
 using UnityEngine.Analytics;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -280,13 +281,15 @@ namespace Tests
         #endregion
 
         #region Helpers
-        /// <summary>The level loaded straight after the menu (which starts Steam), without the night's opening.</summary>
+        /// <summary>The level's two scenes loaded straight after the menu (which starts Steam), without the night's opening.</summary>
         static void LoadLevel()
         {
             World.Reset();
             PlayerPrefs.SetInt("PrequalDone", 1);
             World.Load(GameScenes.MainMenu);
             World.Load(GameScenes.Level[0]);
+            SceneManager.LoadScene(GameScenes.Level[1], LoadSceneMode.Additive);
+            EngineHost.Frame();
             Assert.True(SteamManager.Initialized);
         }
 
@@ -311,16 +314,11 @@ namespace Tests
             return Analytics.Recorded.Last(e => e.Key == name).Value;
         }
 
-        /// <summary>A dialog trigger where the player stands, as the house's story triggers are placed on its way.</summary>
+        /// <summary>Walks the player into the house's dialog trigger of this dialog.</summary>
         static OnEnterPlayDialogScript DialogTrigger(int list, int dialog)
         {
-            OnEnterPlayDialogScript trigger = new GameObject("Dialog Trigger").AddComponent<OnEnterPlayDialogScript>();
-            trigger.dialogListIndex = list;
-            trigger.dialogIndex = dialog;
-            trigger.transform.position = GameManager.playerObject.transform.position;
-            BoxCollider box = trigger.gameObject.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(2f, 3f, 2f);
+            OnEnterPlayDialogScript trigger = EngineHost.AllComponents<OnEnterPlayDialogScript>().Single(t => t.dialogListIndex == list && t.dialogIndex == dialog);
+            House.WalkIntoSouthRow(trigger.transform.position.x);
             return trigger;
         }
         #endregion

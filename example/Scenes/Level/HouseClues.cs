@@ -16,6 +16,8 @@ namespace Example.Scenes.Level
         // The x of each walk-in trigger of the south row
         public const float ScareX = -6f, HallwayDialogX = -3f, CreakX = 0f, KitchenDialogX = 3f, KitchenX = 6f, ColdSpotX = 9f;
         public const float SouthRowZ = -8.7f;
+        // The layer of the trigger volumes, which the player's and the phone's rays pass through
+        const int IgnoreRaycast = 2;
 
         #region Main Gameplay
         public static void Build(Level level)
@@ -158,6 +160,7 @@ namespace Example.Scenes.Level
         static void West(Transform house)
         {
             GameObject mirror = SceneKit.New("Mirror", house);
+            mirror.layer = IgnoreRaycast;
             mirror.transform.position = new Vector3(-14.8f, 1.5f, 2f);
             mirror.AddComponent<ReflectionProbe>();
             BoxCollider front = mirror.AddComponent<BoxCollider>();
@@ -249,6 +252,7 @@ namespace Example.Scenes.Level
         static T Trigger<T>(string name, Transform parent, Vector3 position, Vector3 size) where T : Component
         {
             T trigger = SceneKit.Add<T>(name, parent);
+            trigger.gameObject.layer = IgnoreRaycast;
             trigger.transform.position = position;
             BoxCollider box = trigger.gameObject.AddComponent<BoxCollider>();
             box.isTrigger = true;

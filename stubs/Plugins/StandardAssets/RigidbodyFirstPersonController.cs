@@ -141,6 +141,23 @@ namespace UnityStandardAssets.Characters.FirstPerson
         // Private in Standard Assets; the game reads it
         public bool m_IsGrounded { get; private set; }
 
+        // The original keeps the body's drag at 5 while it stands: switched off mid-walk, the body slows to a stop
+        void OnDisable()
+        {
+            if (m_RigidBody != null && m_IsGrounded)
+            {
+                m_RigidBody.drag = 5f;
+            }
+        }
+
+        void OnEnable()
+        {
+            if (m_RigidBody != null)
+            {
+                m_RigidBody.drag = 0f;
+            }
+        }
+
         void Start()
         {
             m_RigidBody = GetComponent<Rigidbody>();
