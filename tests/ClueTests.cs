@@ -21,7 +21,7 @@ namespace Tests
             Transform photo = World.Find<ClueItemScript>("Photograph").transform;
             AudioSource diaryText = diary.gameObject.GetComponentInChildren<AudioSource>(true);
             AudioSource photoText = photo.gameObject.GetComponentInChildren<AudioSource>(true);
-            House.WalkTo(diary.position, 2.5f);
+            House.WalkTo(new Vector3(HouseClues.StudyViewX, 0f, (diary.position.z + photo.position.z) / 2f), 0.2f);
             House.Look(diary.position);
 
             Input.SetKey(KeyCode.Mouse1, true);
@@ -54,7 +54,7 @@ namespace Tests
             Transform painting = World.Find<ObserveEnableScript>("Painting").transform;
             GameObject writing = World.Find<Transform>("Bloody Writing").gameObject;
             MGDummyPhoneCameraViewObject dummy = World.Find<MGDummyPhoneCameraViewObject>("Dummy Spirit");
-            House.WalkTo(painting.position, 2.5f);
+            House.WalkTo(new Vector3(HouseClues.StudyViewX, 0f, painting.position.z), 0.2f);
             House.Look(painting.position);
             Assert.False(dummy.gameObject.activeSelf);
 
@@ -79,7 +79,7 @@ namespace Tests
         {
             House.NightWithTheCamera();
             WoodenHorseAnimationScript horse = World.Find<WoodenHorseAnimationScript>("Wooden Horse");
-            House.WalkTo(horse.transform.position, 2.5f);
+            House.WalkTo(new Vector3(HouseClues.StudyViewX, 0f, horse.transform.position.z), 0.2f);
             House.Look(horse.transform.position + Vector3.up * 1.2f);
             EngineHost.Run(1.5f);
             Assert.False(horse.woodenHorseAnimator.GetBool("Move"));
@@ -362,7 +362,8 @@ namespace Tests
         public void DollDroppedOutOfTheHouseComesBackBesideThePlayer()
         {
             House.Load();
-            GameObject doll = ItemSpawnManagerScript.instance.itemFindList[1];
+            // The doll lying nearest the east wall (the first one waits hidden until the gallery mode)
+            GameObject doll = ItemSpawnManagerScript.instance.itemFindList.Skip(1).OrderByDescending(d => d.transform.position.x).First();
             House.WalkTo(doll.transform.position, 1.2f);
             House.Look(doll.transform.position);
             Input.SetKey(KeyCode.Mouse0, true);

@@ -2,9 +2,10 @@
 // or the player's rig reads (the clues the game manager stops, the sound spots of the phone's listening mode, the roof
 // dust that follows the player, the fake room of the target item's copy); "Main Gameplay Environment" holds the rest.
 // Layout, away from the player's start and walk (+z from the origin) and from the spirits' paths between the house's
-// corners: the study in the east (the clues and the painting, seen through the phone camera), the nursery in the
-// north-east (rocking horse, hanging doll, roof dust), the west (music box, mirror, toy box), the bookshelf in the far
-// north-east, and a row of walk-in triggers along the south wall (z -8.7), each reached straight from z -6.
+// corners: the study along the east wall (the clues, the painting and the rocking horse, seen through the phone
+// camera), the nursery next to it (roof dust) and the hanging doll, the west (music box, mirror, toy box), the
+// bookshelf in the far north-east, and a row of walk-in triggers along the south wall (z -8.7), each reached straight
+// from z -6.
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Events;
@@ -16,6 +17,9 @@ namespace Example.Scenes.Level
         // The x of each walk-in trigger of the south row
         public const float ScareX = -6f, HallwayDialogX = -3f, CreakX = 0f, KitchenDialogX = 3f, KitchenX = 6f, ColdSpotX = 9f;
         public const float SouthRowZ = -8.7f;
+        // Where the study's things are looked at from: facing east from here, the house's corners, where the spirits
+        // come out, are out of the phone camera's view
+        public const float StudyViewX = 9.5f;
         // The layer of the trigger volumes, which the player's and the phone's rays pass through
         const int IgnoreRaycast = 2;
 
@@ -23,8 +27,8 @@ namespace Example.Scenes.Level
         public static void Build(Level level)
         {
             Transform clues = SceneKit.New("House Clues").transform;
-            Clue("Diary", clues, new Vector3(10.5f, 1.35f, -0.5f), 6f);
-            Clue("Photograph", clues, new Vector3(10.5f, 1.35f, -3.5f), 5f);
+            Clue("Diary", clues, new Vector3(12f, 1.35f, 0f), 6f);
+            Clue("Photograph", clues, new Vector3(12f, 1.35f, 1.5f), 5f);
 
             // The sound spots: the phone's listening mode shows their group, every other mode hides it
             GameObject spots = SceneKit.New("Sound Memory Objects", level.gameManager.SoundMemoryObject.transform, false);
@@ -33,7 +37,8 @@ namespace Example.Scenes.Level
             memory.transform.position = new Vector3(-9.5f, 1f, 6.5f);
             GameObject spot = SceneKit.New("Music Box", spots.transform, false);
             spot.transform.position = new Vector3(-9.5f, 0.5f, 6f);
-            LevelKit.Sound(spot, "Music Box Noise", 2f);
+            // Woken again with the listening mode, the source plays on (its clip back to the noise)
+            LevelKit.Sound(spot, "Music Box Noise", 2f).playOnAwake = true;
             spot.AddComponent<SphereCollider>();
             SoundMemoryScript music = spot.AddComponent<SoundMemoryScript>();
             music.soundTrack = SceneKit.Clip("Music Box Track", 6f);
@@ -46,13 +51,13 @@ namespace Example.Scenes.Level
 
             // The nursery: inside it, dust falls from the ceiling above the player now and then
             Transform pool = SceneKit.New("Roof Dust Pool").transform;
-            pool.position = new Vector3(8.5f, 3f, 5.5f);
+            pool.position = new Vector3(9.5f, 3f, 7.5f);
             RoofDustParticleScript dust = SceneKit.Add<RoofDustParticleScript>("Roof Dust", pool);
             dust.gameObject.AddComponent<ParticleSystem>();
             dust.playerObject = level.player;
             dust.timeToCheckingDecision = 1f;
             dust.percantangeToSpawn = 60;
-            IndoorDetection indoor = Trigger<IndoorDetection>("Nursery", null, new Vector3(8.5f, 1.5f, 5.5f), new Vector3(3f, 3f, 5f));
+            IndoorDetection indoor = Trigger<IndoorDetection>("Nursery", null, new Vector3(9.5f, 1.5f, 7.5f), new Vector3(3f, 3f, 4f));
             indoor.roofDustParticle = dust.gameObject;
 
             // The fake room: a camera on the target item's copy, seen only in the phone's gallery
@@ -115,11 +120,11 @@ namespace Example.Scenes.Level
         static void Study(Transform house)
         {
             GameObject writing = SceneKit.New("Bloody Writing", house, false);
-            writing.transform.position = new Vector3(11f, 1.6f, -5.5f);
+            writing.transform.position = new Vector3(12.2f, 1.9f, 5.2f);
             writing.AddComponent<MeshRenderer>();
 
             MGDummyPhoneCameraViewObject dummy = SceneKit.Add<MGDummyPhoneCameraViewObject>("Dummy Spirit", house, false);
-            dummy.transform.position = new Vector3(13f, 0f, -7.8f);
+            dummy.transform.position = new Vector3(13.5f, 0f, 5.8f);
             SkinnedMeshRenderer body = SceneKit.Add<SkinnedMeshRenderer>("Dummy Body", dummy.transform);
             body.transform.localPosition = new Vector3(0f, 1.2f, 0f);
             body.transform.localScale = new Vector3(0.6f, 1.6f, 0.4f);
@@ -128,7 +133,7 @@ namespace Example.Scenes.Level
             vanished.AddPersistentListener(() => writing.SetActive(false));
             LevelKit.Set(dummy, "afterViewEvent", vanished);
 
-            BoxCollider painting = Block("Painting", house, new Vector3(10.5f, 1.35f, -6.5f), new Vector3(0.1f, 0.8f, 0.8f));
+            BoxCollider painting = Block("Painting", house, new Vector3(12f, 1.35f, 4.5f), new Vector3(0.1f, 0.8f, 0.8f));
             ObserveEnableScript reveal = painting.gameObject.AddComponent<ObserveEnableScript>();
             reveal.objectToActive = new[] { writing, dummy.gameObject };
             Observed(painting.gameObject, reveal);
@@ -139,7 +144,7 @@ namespace Example.Scenes.Level
         static void Nursery(Transform house)
         {
             GameObject horse = SceneKit.New("Wooden Horse", house);
-            horse.transform.position = new Vector3(9.5f, 0f, 4.5f);
+            horse.transform.position = new Vector3(12f, 0f, 7.5f);
             BoxCollider box = horse.AddComponent<BoxCollider>();
             box.center = new Vector3(0f, 0.8f, 0f);
             box.size = new Vector3(0.5f, 1.6f, 1.2f);
@@ -150,7 +155,7 @@ namespace Example.Scenes.Level
             Observed(horse, rocking);
 
             GameObject doll = SceneKit.New("Hanging Doll", house);
-            doll.transform.position = new Vector3(9.5f, 0.3f, 7.5f);
+            doll.transform.position = new Vector3(7f, 0.3f, 5f);
             doll.AddComponent<MeshRenderer>();
             doll.AddComponent<BraveryReduceOverDistance>();
         }
