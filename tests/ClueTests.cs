@@ -224,7 +224,7 @@ namespace Tests
         }
 
         [Fact]
-        public void BumpedBucketKnocksLouderTheHarderItIsHit()
+        public void BumpedBucketKnocksAsLoudAsTheBump()
         {
             House.Load();
             KnockingSoundControl bucket = World.Find<KnockingSoundControl>("Bucket");
@@ -234,8 +234,8 @@ namespace Tests
 
             Assert.True(bucket.audioSource.isPlaying);
             Assert.Same(bucket.knockSound, bucket.audioSource.clip);
-            // The player's 60 kg at walking speed against the bucket's 2 kg
-            float impulse = GameManager.fpsController.movementSettings.ForwardSpeed / (1f / 60f + 1f / 2f);
+            // The player's body at walking speed against the bucket's
+            float impulse = GameManager.fpsController.movementSettings.ForwardSpeed / (1f / GameManager.playerObject.GetComponent<Rigidbody>().mass + 1f / bucket.GetComponent<Rigidbody>().mass);
             Assert.Equal(impulse / 10f, bucket.audioSource.volume, 1);
             EngineHost.Run(bucket.knockSound.length + 0.1f);
             Assert.False(bucket.audioSource.enabled);
