@@ -41,6 +41,7 @@ namespace UnityEngine
                     shapes[i] = s;
                 }
             }
+            SeparateBodies();
             UpdateContacts();
         }
 
