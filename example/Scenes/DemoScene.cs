@@ -1,6 +1,6 @@
 // "RoomDemo", the prequel's demo level: the game manager in demo mode, the level's player, the managers the demo
-// reads, and the demo story manager with the story triggers the player walks into (calls 1 and 3 on entering, the
-// fan of trigger 4, the demo's end) and the spirit that catches the player at the end.
+// reads, and the demo story manager with its guide texts and call subtitles; the story's triggers and objects are
+// in DemoStory.cs.
 // "Prequal End Loading Scene", where the demo's end leads: the demo-end script and the way back to the menu.
 using Example.Scenes.Level;
 using UnityEngine;
@@ -23,6 +23,19 @@ namespace Example.Scenes
             Transform canvas = SceneKit.New("Demo UI").transform;
             NORMELORSubtitleSystem subtitles = SceneKit.Add<NORMELORSubtitleSystem>("Subtitle System", canvas);
             subtitles.subtitleText = SceneKit.Add<Text>("Subtitle", subtitles.transform);
+            // The UI the player's catch and release show the push-to-escape guide through, and its pause menu
+            UIScript ui = SceneKit.Add<UIScript>("UI", canvas, false);
+            ui.selectAudioSource = LevelKit.Sound("Select Sound", ui.transform, 0.2f);
+            ui.selectedAudioSource = LevelKit.Sound("Selected Sound", ui.transform, 0.2f);
+            LevelKit.Set(ui, "eventSystem", SceneKit.Add<UnityEngine.EventSystems.EventSystem>("EventSystem"));
+            GameObject pushToEscape = LevelKit.Label("Push To Escape", ui.transform, "Push to escape").gameObject;
+            pushToEscape.SetActive(false);
+            LevelKit.Set(ui, "pushToEscapeText_UI", pushToEscape);
+            ui.inGameMenu = SceneKit.New("In Game Menu", ui.transform, false);
+            LevelKit.Set(ui, "Pause_PauseMenu", SceneKit.New("Pause Menu", ui.inGameMenu.transform));
+            LevelKit.Set(ui, "Pause_GraphicSetting", SceneKit.New("Graphic Setting", ui.inGameMenu.transform, false));
+            LevelKit.Set(ui, "Pause_OverallSetting", SceneKit.New("Overall Setting", ui.inGameMenu.transform, false));
+            ui.gameObject.SetActive(true);
             SpiritChasingSoundEventScript chase = SceneKit.Add<SpiritChasingSoundEventScript>("Spirit Chasing Sound");
             chase.gameObject.AddComponent<AudioSource>().clip = SceneKit.Clip("Chasing Music", 30f);
             chase.spiritChasingMixerSnapshot = LevelKit.Snapshots("Spirit Chasing", "Idle", "Chase");
@@ -38,37 +51,7 @@ namespace Example.Scenes
             story.trigger4SubID = 4;
             story.call2ID = 1;
 
-            // Trigger 4 (the call read out, the fan blows the planks down), ahead in the room
-            story.fanObject = SceneKit.New("Ceiling Fan");
-            story.fanObject.transform.position = new Vector3(0f, 2.8f, 14f);
-            story.fanObject.AddComponent<Rigidbody>();
-            FanInteractScript fan = story.fanObject.AddComponent<FanInteractScript>();
-            fan.GetComponent<HingeJoint>().axis = Vector3.up;
-            fan.fanAudioSource = fan.GetComponent<AudioSource>();
-            fan.fanAudioSource.clip = SceneKit.Clip("Fan Whirr", 2f);
-            fan.fanAudioSource.loop = true;
-            fan.fanAudioSource.playOnAwake = false;
-            story.planks_Static = SceneKit.New("Planks");
-            story.planks_Dynamic = SceneKit.New("Planks Falling", null, false);
-            story.planks_Dynamic.AddComponent<Rigidbody>();
-
-            // The demo's end: a ghost's sound, then the spirit appears and catches the player
-            story.soundPoint = LevelKit.Sound("Demo End Sound Point", story.transform, 3f);
-            story.demoEndSpirit = Spirit("Demo End Spirit");
-
-            // The story triggers on the player's way: 1 around the start, 3, 4 and the end ahead of it
-            OnEnterPlayCutsceneSound three = Call("Trigger 3", story, 2, 3, 6f);
-            three.gameObject.SetActive(false);
-            three.eventWhenTrigger.AddPersistentListener(story.TriggerThree);
-            three.eventWhenTrigger.AddPersistentListener(() => story.ChangeGuideText(3));
-            OnEnterPlayCutsceneSound one = Call("Trigger 1", story, 0, 0, 0f);
-            one.nextTriggerToActive = three.gameObject;
-            one.eventWhenTrigger.AddPersistentListener(story.TriggerOne);
-            one.eventAfterSoundFinish.AddPersistentListener(() => story.ChangeGuideText(1));
-            Zone<TriggerDetectionScript>("Trigger 4", 14f).objectEvent.AddPersistentListener(story.TriggerFour);
-            TriggerDetectionScript end = Zone<TriggerDetectionScript>("Demo End Trigger", 22f);
-            end.objectEvent.AddPersistentListener(gm.DemoEnd);
-            end.objectEvent.AddPersistentListener(story.TriggerDemoEnd);
+            DemoStory.Build(story, gm);
         }
 
         public static void BuildPrequalEnd()
@@ -109,50 +92,19 @@ namespace Example.Scenes
             Line(content, "That's the room. The chairs are still in the circle, move them.", true);
             Line(content, "Now you need something to draw with.", false);
             Line(content, "Chalk, charcoal, anything. The circle has to be closed.", true);
+            Line(content, "Good, the circle is closed. Now the tainted object, the thing that keeps her here.", false);
+            Line(content, "Put it in the circle. It has to burn.", true);
+            Line(content, "Did you hear that? She knows what you're doing. Don't stop.", true);
+            Line(content, "It's done. Go out the back, the door at the end of the hall.", true);
+            Line(content, "Wait. Something's wrong with that door. Stay where you are.", true);
+            Line(content, "Why did you go back in there? She's coming. Get out, now!", true);
+            Line(content, "She's behind the door. Run. Get out now!", true);
             return content;
         }
 
         static void Line(SubtitlesContent content, string text, bool endOfDialog)
         {
             content.subtitles.Add(new SubtitlesContent.SubtitleLine { text = text, duration = 3f, endOfDialog = endOfDialog });
-        }
-
-        // A trigger box across the player's way, z metres ahead of the start
-        static T Zone<T>(string name, float z) where T : Component
-        {
-            T zone = SceneKit.Add<T>(name);
-            zone.transform.position = new Vector3(0f, 1f, z);
-            BoxCollider box = zone.gameObject.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(4f, 2f, 2f);
-            return zone;
-        }
-
-        /// <summary>A call on entering: the clip of the demo's sound bank and its subtitles from subtitleID.</summary>
-        static OnEnterPlayCutsceneSound Call(string name, DemoStoryManager story, int clip, int subtitleID, float z)
-        {
-            OnEnterPlayCutsceneSound call = Zone<OnEnterPlayCutsceneSound>(name, z);
-            call.soundBank = story.demoSoundBank;
-            call.soundNoToChoice = clip;
-            call.subtitleStartID = subtitleID;
-            return call;
-        }
-
-        /// <summary>The spirit of the demo's end, hidden until the end; its catch ends the player.</summary>
-        static Unit3SpiritScript Spirit(string name)
-        {
-            GameObject spirit = SceneKit.New(name, null, false);
-            spirit.AddComponent<Animator>();
-            spirit.AddComponent<Rigidbody>().isKinematic = true;
-            spirit.AddComponent<AISoundHearingObjectScript>();
-            spirit.AddComponent<SpiritIKScript>().enabled = false;
-            spirit.AddComponent<SpiritSpecialBehaviour.ForcePlayerToLookScript>().enabled = false;
-            Unit3SpiritScript unit3 = spirit.AddComponent<Unit3SpiritScript>();
-            LevelKit.Set(unit3, "faceLight", SceneKit.Add<Light>("Face Light", spirit.transform, false).gameObject);
-            LevelKit.Set(unit3, "idleSound", SceneKit.Clip(name + " Idle", 4f));
-            LevelKit.Set(unit3, "chasingSoundBank", LevelKit.Bank(name + " Chasing", 2, 4f));
-            LevelKit.Set(unit3, "screamSoundBank", LevelKit.Bank(name + " Scream", 2, 2f));
-            return unit3;
         }
     }
 }

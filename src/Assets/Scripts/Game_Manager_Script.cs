@@ -685,6 +685,7 @@ public class GameManager : MonoBehaviour
     IEnumerator AgentSpawnCounter(int agentType, float timeRequire)
     {
         yield return new WaitForSeconds(timeRequire);
+        if (DirectorSystemScript.directorSystem != null) //none in the demo
         DirectorSystemScript.directorSystem.SpawnAgent(agentType, false);
         coroutineMethod = null;
     }

@@ -255,7 +255,7 @@ public class DemoStoryManager : MonoBehaviour {
         StopCoroutine(fourteenCR); //if trigger4 backtrack, stop the waiting call to player
 
         PhoneBehaviour pb = GameManager.playerBehaviourScript.phoneObject.GetComponent<PhoneBehaviour>(); ;
-        if (!pb.isCallCutscenePlaying()) {
+        if (pb.isCallCutscenePlaying()) {
             pb.CancelCurrent();
         }
         pb.PlayCallIn(demoSoundBank.soundToPlay[15]);
