@@ -1,5 +1,5 @@
-// Stand-in for InControl's binding sources (Key, Mouse, InputControlType): keys and mouse read the engine's Input;
-// no gamepad is present, so the InputControlType bindings never act.
+// Stand-in for InControl's binding sources (Key, Mouse, InputControlType): keys and mouse read the engine's Input,
+// InputControlType the controls of the one Gamepad.
 using UnityEngine;
 
 namespace InControl

@@ -1,5 +1,5 @@
 // Stand-in for InControl's player actions (PlayerActionSet, PlayerAction, PlayerOneAxisAction): each action reads
-// its key and mouse bindings live from the engine's Input; gamepad bindings are kept but no device is present.
+// its key and mouse bindings live from the engine's Input, and its gamepad bindings from the one Gamepad.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,7 +24,8 @@ namespace InControl
     {
         readonly List<KeyCode> buttons = new List<KeyCode>();
         readonly List<Mouse> axes = new List<Mouse>();
-        // Mouse movement has no down/up edge: it is sampled once a frame to see it start or stop
+        readonly List<InputControlType> controls = new List<InputControlType>();
+        // Mouse movement and gamepad controls have no down/up edge: it is sampled once a frame to see it start or stop
         int sampledFrame = -1;
         bool axisNow, axisBefore;
 
@@ -52,7 +53,7 @@ namespace InControl
 
         public void AddDefaultBinding(InputControlType control)
         {
-            // No gamepad is attached, so the binding never reads a value
+            controls.Add(control);
         }
 
         public override float Value
@@ -95,6 +96,10 @@ namespace InControl
             foreach (Mouse mouse in axes)
             {
                 value = Mathf.Max(value, Bindings.AxisValue(mouse));
+            }
+            foreach (InputControlType control in controls)
+            {
+                value = Mathf.Max(value, Gamepad.Value(control));
             }
             return value;
         }

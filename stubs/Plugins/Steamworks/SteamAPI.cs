@@ -1,6 +1,7 @@
 // Stand-in for the Steam client as Steamworks.NET reaches it (SteamApps, SteamUserStats, SteamUtils): the game
-// language comes from the environment setting STEAM_LANGUAGE (default "english"), no DLC is owned, and
-// achievements are set and stored in memory, each store posting its callbacks. The overlay never opens.
+// language comes from the environment setting STEAM_LANGUAGE (default "english"), no DLC is owned (only a test's
+// own call may give one), and achievements are set and stored in memory, each store posting its callbacks. The
+// overlay never opens.
 using System;
 using System.Collections.Generic;
 
@@ -47,30 +48,40 @@ namespace Steamworks
         {
             SteamUserStats.achievements.Clear();
             SteamUserStats.unstored.Clear();
+            SteamApps.ownedDLC.Clear();
             resets?.Invoke();
         }
     }
 
     public static class SteamApps
     {
+        internal static readonly List<AppId_t> ownedDLC = new List<AppId_t>();
+
+        /// <summary>Stand-in only, for a test's own call: the user owns this DLC from now on.</summary>
+        public static void GiveDLC(uint appId)
+        {
+            ownedDLC.Add(new AppId_t(appId));
+        }
+
         public static string GetCurrentGameLanguage()
         {
             string language = Environment.GetEnvironmentVariable("STEAM_LANGUAGE");
             return string.IsNullOrEmpty(language) ? "english" : language;
         }
 
-        // No DLC is owned: the store answers unpaid
+        // No DLC is owned unless a test gave one: the store answers unpaid
         public static int GetDLCCount()
         {
-            return 0;
+            return ownedDLC.Count;
         }
 
         public static bool BGetDLCDataByIndex(int iDLC, out AppId_t pAppID, out bool pbAvailable, out string pchName, int cchNameBufferSize)
         {
-            pAppID = new AppId_t(0);
-            pbAvailable = false;
-            pchName = "";
-            return false;
+            bool owned = iDLC >= 0 && iDLC < ownedDLC.Count;
+            pAppID = owned ? ownedDLC[iDLC] : new AppId_t(0);
+            pbAvailable = owned;
+            pchName = owned ? "DLC " + pAppID.m_AppId : "";
+            return owned;
         }
     }
 

@@ -52,14 +52,14 @@ namespace UnityEngine.UI
 {
     public class GraphicRaycaster : BaseRaycaster
     {
-        /// <summary>Adds the active graphics under this object (with a RectTransform) that hold the pointer's
-        /// position, the last drawn (lowest in the hierarchy) first.</summary>
+        /// <summary>Adds the active raycast-target graphics under this object (with a RectTransform) that hold the
+        /// pointer's position, the last drawn (lowest in the hierarchy) first.</summary>
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
             Graphic[] graphics = GetComponentsInChildren<Graphic>();
             for (int i = graphics.Length - 1; i >= 0; i--)
             {
-                if (graphics[i].isActiveAndEnabled && graphics[i].transform is RectTransform rt && rt.Contains(eventData.position))
+                if (graphics[i].isActiveAndEnabled && graphics[i].raycastTarget && graphics[i].transform is RectTransform rt && rt.Contains(eventData.position))
                 {
                     resultAppendList.Add(new RaycastResult { gameObject = graphics[i].gameObject });
                 }

@@ -21,6 +21,8 @@ namespace UnityEngine.UI
     public class Graphic : EventSystems.UIBehaviour
     {
         public Color color = Color.white;
+        // Whether a pointer's raycast can hit it (off for what only shows, such as a cursor)
+        public bool raycastTarget = true;
     }
 
     public class MaskableGraphic : Graphic

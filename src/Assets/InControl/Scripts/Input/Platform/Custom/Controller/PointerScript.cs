@@ -33,10 +33,11 @@ public class PointerScript : MonoBehaviour
         pointerEventData = new PointerEventData(eventSystem);
     }
 
-    void FixedUpdate()
+    //Each frame in real time: the pause menu stops the time scale, and FixedUpdate with it
+    void LateUpdate()
     {
         //pointer movement
-        pointerMovement = new Vector3(pointer.axisX, pointer.axisY, 0) * 200 * Time.fixedDeltaTime;
+        pointerMovement = new Vector3(pointer.axisX, pointer.axisY, 0) * 200 * Time.unscaledDeltaTime;
         rTransform.position += pointerMovement;
 
         //raycaster
