@@ -3,11 +3,13 @@
 //   wait SECONDS          run the player loop this long
 //   key KEY down|up       press or release a key (Unity KeyCode names: W, Space, Mouse0, Escape ...)
 //   mouse DX DY           move the mouse during the next frame
+//   pad CONTROL VALUE     set a control of the gamepad (InControl InputControlType names: LeftStickRight, Action1,
+//                         Start ...) to VALUE (0 to 1, or down|up), held until set again
 //   click NAME            click the button of that name (greyed or hidden buttons do nothing)
 //   pref KEY INT          set an int PlayerPrefs key (what an earlier play session left)
 //   scene NAME            load a scene by name, as the game does
-//   show NAME             print what the UI text of that name shows (the phone's clock is "Time"), else where the
-//                         object of that name stands
+//   show NAME             print what the UI text or slider of that name shows (the phone's clock is "Time"), else
+//                         where the object of that name stands and which way it faces
 //   quit                  end (Application.Quit)
 using System;
 using System.Globalization;
@@ -61,6 +63,11 @@ namespace Example
                     Input.MoveMouse(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
                     EngineHost.Frame();
                     break;
+                case "pad":
+                    float value = words[2] == "down" ? 1f : words[2] == "up" ? 0f : float.Parse(words[2], CultureInfo.InvariantCulture);
+                    InControl.Gamepad.Set(Enum.Parse<InControl.InputControlType>(words[1], true), value);
+                    EngineHost.Frame();
+                    break;
                 case "click":
                     Click(rest);
                     EngineHost.Frame();
@@ -84,7 +91,8 @@ namespace Example
             }
         }
 
-        /// <summary>Prints the UI text of that name as the screen shows it, else the position of the object.</summary>
+        /// <summary>Prints the UI text or slider of that name as the screen shows it, else the position and heading
+        /// (degrees about the vertical) of the object.</summary>
         public static void Show(string name)
         {
             foreach (Text text in EngineHost.AllComponents<Text>())
@@ -95,8 +103,16 @@ namespace Example
                     return;
                 }
             }
+            foreach (Slider slider in EngineHost.AllComponents<Slider>())
+            {
+                if (slider.name == name)
+                {
+                    Console.WriteLine("[Host] " + name + ": " + slider.value.ToString("0.##", CultureInfo.InvariantCulture) + (slider.isActiveAndEnabled ? "" : " (hidden)"));
+                    return;
+                }
+            }
             GameObject go = GameObject.Find(name);
-            Console.WriteLine("[Host] " + name + (go == null ? ": nothing of that name" : " at " + go.transform.position));
+            Console.WriteLine("[Host] " + name + (go == null ? ": nothing of that name" : " at " + go.transform.position + " facing " + go.transform.eulerAngles.y.ToString("0", CultureInfo.InvariantCulture)));
         }
 
         /// <summary>Clicks the active button of that name, as a mouse click on it would.</summary>

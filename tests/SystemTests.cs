@@ -281,7 +281,7 @@ namespace Tests
 
         #region Helpers
         /// <summary>The level loaded straight after the menu (which starts Steam), without the night's opening.</summary>
-        static void LoadLevel()
+        internal static void LoadLevel()
         {
             World.Reset();
             PlayerPrefs.SetInt("PrequalDone", 1);

@@ -15,13 +15,16 @@ namespace Tests
     {
         public static void Reset()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "yp-test-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
             EngineHost.Output = TextWriter.Null;
             EngineHost.Trace = false;
+            // The last test's objects go first, so that what they save as they go (OnDisable) stays in its folder
+            EngineHost.Reset();
+            string folder = Path.Combine(Path.GetTempPath(), "yp-test-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
             EngineHost.Reset();
             Saver.Reset();
             Steamworks.SteamAPI.Reset();
+            InControl.Gamepad.Reset();
             GameScenes.RegisterAll();
         }
 

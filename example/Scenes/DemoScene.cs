@@ -73,13 +73,7 @@ namespace Example.Scenes
 
         public static void BuildPrequalEnd()
         {
-            SceneKit.Add<DemoEndGameScript>("Demo End");
-            // The button back loads the menu through IconGuideScript; its object is off, so that its Start does not
-            // hide again the cursor the demo-end script shows
-            IconGuideScript guide = SceneKit.Add<IconGuideScript>("Back To Menu", null, false);
-            Transform canvas = SceneKit.New("Canvas").transform;
-            SceneKit.Add<Text>("Thanks", canvas).text = "Thank you for playing the prequel of Your Pursuer.";
-            SceneKit.Add<Button>("Main Menu", canvas).onClick.AddPersistentListener(guide.LoadMainMenu);
+            PrequelEndScene.Build();
         }
 
         static StringListScriptableObject Guide()

@@ -27,14 +27,16 @@ namespace Example.Scenes.Level
         }
 
         /// <summary>Gives each empty widget field of a panel script (sliders, dropdowns, texts...) a widget of its own
-        /// under the panel, as the panel's inspector links one per field.</summary>
-        public static void Widgets(Component panel)
+        /// under the panel (or the part of it that shows them), as the panel's inspector links one per field.</summary>
+        public static void Widgets(Component panel, Transform parent = null)
         {
+            parent = parent ?? panel.transform;
             foreach (FieldInfo f in Serializer.SerializedFields(panel.GetType()))
             {
                 if ((typeof(Selectable).IsAssignableFrom(f.FieldType) || typeof(Graphic).IsAssignableFrom(f.FieldType)) && f.GetValue(panel) == null)
                 {
-                    f.SetValue(panel, SceneKit.New(f.Name, panel.transform).AddComponent(f.FieldType));
+                    GameObject widget = typeof(Selectable).IsAssignableFrom(f.FieldType) ? SceneKit.Widget(f.Name, parent) : SceneKit.New(f.Name, parent);
+                    f.SetValue(panel, widget.AddComponent(f.FieldType));
                 }
             }
         }
@@ -50,7 +52,7 @@ namespace Example.Scenes.Level
         /// <summary>A button wired to its onClick calls as the inspector does; answers its label, which shows its name.</summary>
         public static Text Button(string name, Transform parent, params UnityAction[] onClick)
         {
-            Button button = SceneKit.Add<Button>(name, parent);
+            Button button = SceneKit.Widget(name, parent).AddComponent<Button>();
             foreach (UnityAction call in onClick)
             {
                 button.onClick.AddPersistentListener(call);

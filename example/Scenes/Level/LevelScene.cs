@@ -1,5 +1,6 @@
 // The level ("Main Gameplay"): the game manager first (its Awake runs first, setting the statics the others read),
-// then the player, the managers, the ritual and the spirit pools. "Main Gameplay Environment" holds the house itself.
+// then the player, the managers, the ritual, the spirit pools and the cheat mode. "Main Gameplay Environment" holds
+// the house itself.
 namespace Example.Scenes.Level
 {
     public static class LevelScene
@@ -12,6 +13,7 @@ namespace Example.Scenes.Level
             ManagersBuilder.Build(level);
             RitualBuilder.Build(level);
             SpiritPools.Build(level);
+            CheatModeBuilder.Build(level);
         }
 
         public static void BuildEnvironment()

@@ -59,6 +59,8 @@ namespace Example.Scenes.Level
             NORMELORSubtitleSystem subtitles = SceneKit.Add<NORMELORSubtitleSystem>("Subtitle System", canvas);
             subtitles.subtitleText = SceneKit.Add<Text>("Subtitle", subtitles.transform);
             subtitles.subtitlesContentData = Subtitles("EN", clips);
+            // Subtitles set off in the settings switch the system off
+            subtitles.gameObject.AddComponent<SubtitleManager>();
             LevelKit.Set(localizer, "simplifiedChineseSubtitleList", Subtitles("SC", clips));
             LevelKit.Set(localizer, "traditionalChineseSubtitleList", Subtitles("TC", clips));
             DialogSystemScript dialogs = SceneKit.Add<DialogSystemScript>("Dialog System");
@@ -129,6 +131,7 @@ namespace Example.Scenes.Level
             teleport.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             teleport.teleportPoint = SceneKit.New("Safe House").transform;
             teleport.teleportPoint.position = new Vector3(0f, 0f, 40f);
+            EndingBuilder.Build(gm, teleport.teleportPoint);
             teleport.TeleportPortalObject = SceneKit.New("Portal", teleport.transform);
             teleport.teleportImageCamera = SceneKit.Add<Camera>("Portal Camera", teleport.transform).gameObject;
             gm.teleport_Gameobject = teleport.gameObject;
@@ -184,15 +187,20 @@ namespace Example.Scenes.Level
             localizer.UI_Resume = LevelKit.Button("Resume", pause.transform, () => ui.inGameMenu.SetActive(false), ui.Resume);
             localizer.UI_Setting = LevelKit.Button("Setting", pause.transform, () => pause.SetActive(false), () => settings.SetActive(true));
             localizer.UI_Exit = LevelKit.Button("Exit", pause.transform, ui.ExitMainMenu);
-            Settings(settings.AddComponent<SettingScript>(), pause, gm, localizer);
+            SceneKit.Column(pause.transform, 60f);
+            // The gamepad's pointer over the menu, raycasting on the game's canvas
+            MainMenuScene.Pointer(ui.inGameMenu.transform, ui.transform.parent.gameObject.AddComponent<GraphicRaycaster>());
+            Settings(settings.AddComponent<SettingScript>(), settings.transform, pause, gm.ApplyGraphicSettings, localizer);
         }
 
         /// <summary>The settings panel as its inspector sets it: the sliders' ranges, each dropdown's choices (the values
         /// SettingScript stores count from 0), each widget's event calling its script method, a label per setting, and
-        /// Apply (the stored graphics, then the game's own: image effects, subtitles, look speed) and Back.</summary>
-        static void Settings(SettingScript settings, GameObject pause, GameManager gm, LocalizationManager localizer)
+        /// Apply (the stored graphics, then the scene's own apply: the game's image effects, subtitles and look speed,
+        /// or the menu's cameras) and Back (to the menu it came from). The panel shows the widgets; the main menu's has
+        /// no localizer (each language has its own menu).</summary>
+        public static void Settings(SettingScript settings, Transform panel, GameObject back, UnityAction apply, LocalizationManager localizer)
         {
-            LevelKit.Widgets(settings);
+            LevelKit.Widgets(settings, panel);
             settings.lookSpeedSlider.maxValue = 10f;
             settings.shadowRenderDistanceSlider.maxValue = 150f;
             settings.shadowRenderDistanceSlider.wholeNumbers = true;
@@ -217,12 +225,12 @@ namespace Example.Scenes.Level
             Changed(settings.volumetricLightDropdown, settings.SetVolumetricLight);
 
             // The choices, grouped as the localizer translates them
-            localizer.UI_OnOffDropdown = Choices(new[] { settings.subtitleDropdown, settings.VR_Dropdown, settings.fullscreenDropdown, settings.FXAADropdown,
-                settings.SSRDropdown, settings.bloomDropdown, settings.vsyncDropdown, settings.motionBlurDropdown }, "On", "Off");
-            localizer.UI_HMSDropdown = Choices(new[] { settings.environmentDropdown, settings.shadowQualityDropdown }, "High", "Medium", "Low");
-            localizer.UI_HMSODropdown = Choices(new[] { settings.volumetricLightDropdown }, "High", "Medium", "Low", "Off");
-            localizer.UI_UHMSDropdown = Choices(new[] { settings.OverallSetting, settings.textureQualityDropdown }, "Ultra", "High", "Medium", "Low");
-            localizer.UI_UHMSODropdown = Choices(new[] { settings.occlusionDropdown }, "Ultra", "High", "Medium", "Low", "Off");
+            Localize(localizer, "UI_OnOffDropdown", Choices(new[] { settings.subtitleDropdown, settings.VR_Dropdown, settings.fullscreenDropdown, settings.FXAADropdown,
+                settings.SSRDropdown, settings.bloomDropdown, settings.vsyncDropdown, settings.motionBlurDropdown }, "On", "Off"));
+            Localize(localizer, "UI_HMSDropdown", Choices(new[] { settings.environmentDropdown, settings.shadowQualityDropdown }, "High", "Medium", "Low"));
+            Localize(localizer, "UI_HMSODropdown", Choices(new[] { settings.volumetricLightDropdown }, "High", "Medium", "Low", "Off"));
+            Localize(localizer, "UI_UHMSDropdown", Choices(new[] { settings.OverallSetting, settings.textureQualityDropdown }, "Ultra", "High", "Medium", "Low"));
+            Localize(localizer, "UI_UHMSODropdown", Choices(new[] { settings.occlusionDropdown }, "Ultra", "High", "Medium", "Low", "Off"));
 
             string[,] labels =
             {
@@ -235,10 +243,19 @@ namespace Example.Scenes.Level
             };
             for (int i = 0; i < labels.GetLength(0); i++)
             {
-                LevelKit.Set(localizer, labels[i, 0], LevelKit.Label(labels[i, 1] + " Label", settings.transform, labels[i, 1]));
+                Localize(localizer, labels[i, 0], LevelKit.Label(labels[i, 1] + " Label", panel, labels[i, 1]));
             }
-            localizer.UI_Apply = LevelKit.Button("Apply", settings.transform, settings.ApplyGraphicSetting, gm.ApplyGraphicSettings);
-            localizer.UI_Back = LevelKit.Button("Back", settings.transform, () => settings.gameObject.SetActive(false), () => pause.SetActive(true));
+            Localize(localizer, "UI_Apply", LevelKit.Button("Apply", panel, settings.ApplyGraphicSetting, apply));
+            Localize(localizer, "UI_Back", LevelKit.Button("Back", panel, () => panel.gameObject.SetActive(false), () => back.SetActive(true)));
+            SceneKit.Column(panel, 400f);
+        }
+
+        static void Localize(LocalizationManager localizer, string field, object value)
+        {
+            if (localizer != null)
+            {
+                LevelKit.Set(localizer, field, value);
+            }
         }
 
         static void Changed(Dropdown dropdown, UnityAction call)

@@ -167,6 +167,9 @@ namespace Example.Scenes.Level
                 Button play = SceneKit.Add<Button>("Play", button.transform);
                 Button stop = SceneKit.Add<Button>("Stop", button.transform, false);
                 int note = plays[i];
+                // Its label marks it new until it is first played (the mark goes first: playing hides the button)
+                LevelKit.Label("Label", play.transform, notes[i] + " (Unlock)");
+                play.onClick.AddPersistentListener(play.gameObject.AddComponent<PhoneButtonOnClickHandler>().OnClick);
                 play.onClick.AddPersistentListener(() => phone.PlayNoteSound(note));
                 stop.onClick.AddPersistentListener(phone.StopNoteSound);
                 button.playButton = play.gameObject;

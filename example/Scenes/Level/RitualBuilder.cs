@@ -84,7 +84,7 @@ namespace Example.Scenes.Level
         }
 
         /// <summary>A candle: stick, fire (particles and light) and its burning sound.</summary>
-        static CandlesBehaviour Candle(string name, Transform parent, CandleDataScriptableObject data, CandlesBehaviour.CandleOnStartStatus onStart)
+        public static CandlesBehaviour Candle(string name, Transform parent, CandleDataScriptableObject data, CandlesBehaviour.CandleOnStartStatus onStart)
         {
             CandlesBehaviour candle = SceneKit.Add<CandlesBehaviour>(name, parent);
             candle.candle_stick = SceneKit.Add<MeshRenderer>("Candle Stick", candle.transform).gameObject;
