@@ -282,7 +282,7 @@ namespace Tests
 
         #region Helpers
         /// <summary>The level's two scenes loaded straight after the menu (which starts Steam), without the night's opening.</summary>
-        static void LoadLevel()
+        internal static void LoadLevel()
         {
             World.Reset();
             PlayerPrefs.SetInt("PrequalDone", 1);
