@@ -7,7 +7,7 @@
 //   pref KEY INT          set an int PlayerPrefs key (what an earlier play session left)
 //   scene NAME            load a scene by name, as the game does
 //   show NAME             print what the UI text of that name shows (the phone's clock is "Time"), else where the
-//                         object of that name stands
+//                         object of that name stands (and whether the player hides there)
 //   quit                  end (Application.Quit)
 using System;
 using System.Globalization;
@@ -96,7 +96,8 @@ namespace Example
                 }
             }
             GameObject go = GameObject.Find(name);
-            Console.WriteLine("[Host] " + name + (go == null ? ": nothing of that name" : " at " + go.transform.position));
+            PlayerBehaviorScript player = go == null ? null : go.GetComponent<PlayerBehaviorScript>();
+            Console.WriteLine("[Host] " + name + (go == null ? ": nothing of that name" : " at " + go.transform.position) + (player != null && player.player_Hiding ? ", hiding" : ""));
         }
 
         /// <summary>Clicks the active button of that name, as a mouse click on it would.</summary>

@@ -14,6 +14,7 @@ namespace Example.Scenes.Level
             Block("South Wall", "wall", house, new Vector3(0f, 1.5f, -10f), new Vector3(30f, 3f, 0.2f));
             Block("East Wall", "wall", house, new Vector3(15f, 1.5f, 5f), new Vector3(0.2f, 3f, 30f));
             Block("West Wall", "wall", house, new Vector3(-15f, 1.5f, 5f), new Vector3(0.2f, 3f, 30f));
+            HouseProps.Build(house);
         }
 
         static void Block(string name, string tag, Transform house, Vector3 position, Vector3 size)

@@ -127,6 +127,7 @@ namespace Example.Scenes.Level
             // The end: the teleport to the safe house, the fire, the sister carried out, and the house's sounds
             TeleportScript teleport = SceneKit.Add<TeleportScript>("Teleport", null, false);
             teleport.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            teleport.gameObject.tag = "Teleport";
             teleport.teleportPoint = SceneKit.New("Safe House").transform;
             teleport.teleportPoint.position = new Vector3(0f, 0f, 40f);
             teleport.TeleportPortalObject = SceneKit.New("Portal", teleport.transform);

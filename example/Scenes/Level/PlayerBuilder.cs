@@ -1,6 +1,7 @@
 // The player, as the level and the demo ("RoomDemo") hold it: body and controller with the status, inventory,
-// behaviour, animation and IK scripts; the camera (MainCamera) with its shake and image effects; the phone with its
-// screen; the match box; the player's view UI. The scene's GameManager (level.gameManager) must exist first.
+// behaviour, animation, IK and left-hand scripts; the camera (MainCamera) with its shake, catch overlays and image
+// effects; the phone, in its swaying container, with its screen; the match box; the player's view UI; the vault
+// clips' events. The scene's GameManager (level.gameManager) must exist first.
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
@@ -78,7 +79,13 @@ namespace Example.Scenes.Level
             LevelKit.Label("Mouse To Rotate", behaviour.UI_ExaminePanel.transform, "Mouse to rotate");
             LevelKit.Label("Scroll To Zoom", behaviour.UI_ExaminePanel.transform, "Scroll to zoom");
 
-            PhoneBehaviour phone = Phone(behaviour, view.transform);
+            // The catch, death and teleport-flash overlays of the camera, played by their animator
+            SceneKit.Add<Animator>("Camera Catch Effect", view.transform).gameObject.AddComponent<CameraCatchEffectScript>();
+            // The phone's container, which sways with the mouse
+            RotationFollowScript sway = SceneKit.Add<RotationFollowScript>("Phone Container", view.transform);
+            sway.moveTarget = sway.gameObject;
+            LevelKit.Set(behaviour, "phoneContainer", sway);
+            PhoneBehaviour phone = Phone(behaviour, sway.transform);
 
             IKScript ik = player.AddComponent<IKScript>();
             ik.anim = animator;
@@ -88,6 +95,14 @@ namespace Example.Scenes.Level
             ik.leftHandTargetIK = SceneKit.New("Left Hand Point", player.transform).transform;
             ik.elbowPoint = SceneKit.New("Right Elbow Point", player.transform);
             ik.handUpdateSpeedCurve = new AnimationCurve(new Keyframe(0f, 0.1f));
+            // The left hand that reaches for the pickup, holdable or door under the crosshair
+            LeftHandAnimationDetection leftHand = player.AddComponent<LeftHandAnimationDetection>();
+            leftHand.raycastLayer = LevelKit.WorldMask();
+            LevelKit.Set(leftHand, "m_HandSpeedCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
+            // The vault clips' sounds, and their events, which the host calls as the clips would
+            LevelKit.Set(animation, "jumpingAudioClip", SceneKit.Clip("Jump", 0.5f));
+            LevelKit.Set(animation, "landingAudioClip", SceneKit.Clip("Land", 0.5f));
+            player.AddComponent<VaultClipEvents>();
 
             // The match box of the candle mini-game, shown while a candle is lit
             GameObject box = SceneKit.New("Match Box", view.transform, false);

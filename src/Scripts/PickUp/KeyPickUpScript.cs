@@ -5,6 +5,11 @@ public class KeyPickUpScript : MonoBehaviour {
     public GameObject targetUnlockObject;
     public GameObject[] objectToSetActive;
 
+    void Awake()
+    {
+        GetComponent<PickUpObjectBase>().pickUpDelegate += ItemPickUp;
+    }
+
     void ItemPickUp()
     {
         targetUnlockObject.SendMessage("Unlock");

@@ -408,6 +408,8 @@ namespace UnityEngine
         {
             Time.BeginFrame(FrameTime);
             RunStarts();
+            // Unity reads the devices at the start of the frame: FixedUpdate sees this frame's input too
+            Input.BeginUpdate();
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
             {
@@ -419,7 +421,6 @@ namespace UnityEngine
                 Time.EndFixed();
             }
             RunStarts();
-            Input.BeginUpdate();
             ForEachRunning("Update");
             FrameStep(Time.deltaTime);
             Coroutines.Resume(Coroutines.Phase.Update);

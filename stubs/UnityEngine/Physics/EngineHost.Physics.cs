@@ -1,5 +1,6 @@
-// Stand-in only (not a Unity API): the stand-in's physics step. After FixedUpdate it moves the rigidbodies, then
-// finds the overlapping collider boxes and sends OnTrigger/OnCollision Enter, Stay and Exit by Unity's rules.
+// Stand-in only (not a Unity API): the stand-in's physics step. After FixedUpdate it moves the rigidbodies, pushes
+// apart the moving bodies that walk into each other, then finds the overlapping collider boxes and sends
+// OnTrigger/OnCollision Enter, Stay and Exit by Unity's rules.
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -41,6 +42,7 @@ namespace UnityEngine
                     shapes[i] = s;
                 }
             }
+            Separate();
             UpdateContacts();
         }
 
@@ -125,6 +127,57 @@ namespace UnityEngine
             }
             return support;
         }
+
+        #region Pushing
+        /// <summary>Two moving (non-kinematic, hingeless) bodies whose solid boxes overlap side by side are pushed
+        /// apart along the shallower horizontal axis, each by the other's share of their mass, and go on at their
+        /// common velocity along it: the player walking into a crate pushes it.</summary>
+        static void Separate()
+        {
+            List<int> pushable = new List<int>();
+            for (int i = 0; i < shapes.Count; i++)
+            {
+                Shape s = shapes[i];
+                if (s.body != null && !s.collider.isTrigger && !s.body.isKinematic && s.body.detectCollisions && s.body.GetComponent<HingeJoint>() == null)
+                {
+                    pushable.Add(i);
+                }
+            }
+            for (int a = 0; a < pushable.Count; a++)
+            {
+                for (int b = a + 1; b < pushable.Count; b++)
+                {
+                    Shape p = shapes[pushable[a]], q = shapes[pushable[b]];
+                    Vector3 overlap = Vector3.Min(p.bounds.max, q.bounds.max) - Vector3.Max(p.bounds.min, q.bounds.min);
+                    if (p.body == q.body || overlap.x <= 0f || overlap.z <= 0f || overlap.y <= LandingSkin || ignoredPairs.Contains(PairKey(p.collider, q.collider)))
+                    {
+                        continue;
+                    }
+                    Vector3 n = overlap.x < overlap.z ? Vector3.right * Mathf.Sign(q.bounds.center.x - p.bounds.center.x) : Vector3.forward * Mathf.Sign(q.bounds.center.z - p.bounds.center.z);
+                    float depth = Mathf.Min(overlap.x, overlap.z);
+                    float share = p.body.mass / (p.body.mass + q.body.mass);
+                    p.body.transform.position -= n * (depth * (1f - share));
+                    q.body.transform.position += n * (depth * share);
+                    float vp = Vector3.Dot(p.body.velocity, n), vq = Vector3.Dot(q.body.velocity, n);
+                    if (vp > vq)
+                    {
+                        float common = vp * share + vq * (1f - share);
+                        p.body.velocity += n * (common - vp);
+                        q.body.velocity += n * (common - vq);
+                    }
+                    for (int i = 0; i < shapes.Count; i++)
+                    {
+                        Shape s = shapes[i];
+                        if (s.body == p.body || s.body == q.body)
+                        {
+                            s.bounds = s.collider.WorldBounds();
+                            shapes[i] = s;
+                        }
+                    }
+                }
+            }
+        }
+        #endregion
 
         #region Contacts
         static void UpdateContacts()
