@@ -2,7 +2,7 @@
 // sets them, away from the player's start, the walk north from it (x = 0) and the spawners' circles (radius 8
 // around the origin). Trigger volumes are on Ignore Raycast, as the player's rays pass them.
 //   East, along z = 0 (the player turned right): the hall door, dragged open; a tall cabinet's drawer (north) and a
-//   chest (south); the colour button (north) and a pushable wardrobe (south).
+//   chest (south) with a chair; the colour button (north) and a pushable wardrobe (south).
 //   North, past the demon's patrol area (z > 15), along the north wall: the locker, to hide in.
 //   West, along z = 0: the starting double door, which the story locks until the first doll is in the circle.
 //   North-west: along z = 12 the study door, opened by the key on the shelf before it (a pickup); along z = 8 the
@@ -30,8 +30,8 @@ namespace Example.Scenes.Level
             // The starting double door, locked by the story at a new game's start and pushed open after the first doll
             LevelKit.Set(MainGameplayScriptedSetting.instance, "startingDoorLockObject", new[]
             {
-                Door("Starting Door Left", props, new Vector3(-7f, 0f, 0.9f), -90f, false, false),
-                Door("Starting Door Right", props, new Vector3(-7f, 0f, -0.9f), -90f, false, true)
+                Door("Starting Door Right", props, new Vector3(-7f, 0f, 0.9f), -90f, false, false),
+                Door("Starting Door Left", props, new Vector3(-7f, 0f, -0.9f), -90f, false, true)
             });
             North(props);
             NorthWest(props);
@@ -98,13 +98,22 @@ namespace Example.Scenes.Level
             wardrobe.AddComponent<BoxCollider>().size = new Vector3(0.9f, 1.8f, 0.6f);
             wardrobe.AddComponent<Rigidbody>().mass = 40f;
             AssetTag wardrobeTag = wardrobe.AddComponent<AssetTag>();
-            wardrobeTag.isPushAble = wardrobeTag.isPhysicAble = wardrobeTag.isShakeAble = wardrobeTag.bigObject = true;
+            wardrobeTag.isPushAble = wardrobeTag.isPhysicAble = wardrobeTag.isShakeAble = wardrobeTag.isExplodeAble = wardrobeTag.bigObject = true;
             InteractObjectInterface push = wardrobe.AddComponent<InteractObjectInterface>();
             push.CallInteractFunctionWhenInteract = push.useDelegateOnly = true;
             PushAbleObjectScript pushable = wardrobe.AddComponent<PushAbleObjectScript>();
             pushable.pushAudioSource = LevelKit.Sound(wardrobe, "Wardrobe Scrape", 2f);
             pushable.pushAudioSource.loop = true;
             pushable.pushAudioSource.enabled = false;
+
+            // A chair by the chest, light enough for the spirits and their agents to knock, shake, lift or blast
+            GameObject chair = SceneKit.New("Chair", props);
+            chair.tag = "ghostInteractAble";
+            chair.transform.position = new Vector3(12.2f, 0.45f, -2.3f);
+            chair.AddComponent<BoxCollider>().size = new Vector3(0.45f, 0.9f, 0.45f);
+            chair.AddComponent<Rigidbody>().mass = 5f;
+            AssetTag chairTag = chair.AddComponent<AssetTag>();
+            chairTag.isPhysicAble = chairTag.isShakeAble = chairTag.isFloatAble = chairTag.isExplodeAble = true;
         }
 
         static void North(Transform props)
@@ -171,7 +180,7 @@ namespace Example.Scenes.Level
         }
 
         /// <summary>A door turning on its hinge at this place, opening toward its forward (the yaw); its leaf runs
-        /// from the hinge to the left as seen from the side it opens to, or to the right when mirrored.</summary>
+        /// from the hinge to the left of the player who pushes it open, or to the right when mirrored.</summary>
         static DoorInteractionPhysicsScript Door(string name, Transform props, Vector3 hinge, float yaw, bool locked, bool mirrored)
         {
             float side = mirrored ? 1f : -1f;
