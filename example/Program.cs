@@ -9,7 +9,8 @@
 //   pref KEY INT          set an int PlayerPrefs key (what an earlier play session left)
 //   scene NAME            load a scene by name, as the game does
 //   show NAME             print what the UI text or slider of that name shows (the phone's clock is "Time"), else
-//                         where the object of that name stands and which way it faces
+//                         where the object of that name stands and which way it faces (and whether the player
+//                         hides there)
 //   quit                  end (Application.Quit)
 using System;
 using System.Globalization;
@@ -112,7 +113,8 @@ namespace Example
                 }
             }
             GameObject go = GameObject.Find(name);
-            Console.WriteLine("[Host] " + name + (go == null ? ": nothing of that name" : " at " + go.transform.position + " facing " + go.transform.eulerAngles.y.ToString("0", CultureInfo.InvariantCulture)));
+            PlayerBehaviorScript player = go == null ? null : go.GetComponent<PlayerBehaviorScript>();
+            Console.WriteLine("[Host] " + name + (go == null ? ": nothing of that name" : " at " + go.transform.position + " facing " + go.transform.eulerAngles.y.ToString("0", CultureInfo.InvariantCulture)) + (player != null && player.player_Hiding ? ", hiding" : ""));
         }
 
         /// <summary>Clicks the active button of that name, as a mouse click on it would.</summary>
