@@ -122,7 +122,7 @@ namespace Tests
             AudioSource sound = spot.GetComponent<AudioSource>();
             GameObject memory = World.Find<Transform>("Music Box Memory").gameObject;
             Vector3 near = spot.transform.position + new Vector3(0f, 0f, -2.2f);
-            House.WalkTo(new Vector3(near.x, 0f, 0f), 0.3f);
+            House.WalkTo(new Vector3(near.x, 0f, 3f), 0.3f);
             House.WalkTo(near, 0.3f);
             EngineHost.Run(0.5f);
             Assert.Same(spot.noiseSound, sound.clip);
@@ -276,7 +276,7 @@ namespace Tests
         {
             House.Load();
             GameObject cupboard = World.Find<Transform>("Cupboard").gameObject;
-            KnockingSoundControl chair = World.Find<KnockingSoundControl>("Chair");
+            KnockingSoundControl chair = World.Find<KnockingSoundControl>("Kitchen Chair");
             ScriptedAgent[] agents = EngineHost.AllComponents<ScriptedAgent>().ToArray();
             Vector3 chairAt = chair.transform.position;
             Quaternion cupboardAt = cupboard.transform.rotation;

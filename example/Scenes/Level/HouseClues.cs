@@ -1,11 +1,11 @@
 // The house's clues, haunted props, sound spots, scripted scares and triggers. "Main Gameplay" holds what a manager
 // or the player's rig reads (the clues the game manager stops, the sound spots of the phone's listening mode, the roof
 // dust that follows the player, the fake room of the target item's copy); "Main Gameplay Environment" holds the rest.
-// Layout, away from the player's start and walk (+z from the origin) and from the spirits' paths between the house's
-// corners: the study along the east wall (the clues, the painting and the rocking horse, seen through the phone
-// camera), the nursery next to it (roof dust) and the hanging doll, the west (music box, mirror, toy box), the
-// bookshelf in the far north-east, and a row of walk-in triggers along the south wall (z -8.7), each reached straight
-// from z -6.
+// Layout, away from the player's start and walk (+z from the origin), the spirits' paths between the house's corners,
+// the dolls' floor points and the props of HouseProps: the study along the east wall north of the hall door (the
+// clues, the painting and the rocking horse, seen through the phone camera), the nursery next to it (roof dust) and
+// the hanging doll, the west (music box, mirror) and south-west (toy box), the bookshelf in the far north-east, and a
+// row of walk-in triggers along the south wall (z -8.7), each reached straight from z -6.
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Events;
@@ -15,7 +15,7 @@ namespace Example.Scenes.Level
     public static class HouseClues
     {
         // The x of each walk-in trigger of the south row
-        public const float ScareX = -6f, HallwayDialogX = -3f, CreakX = 0f, KitchenDialogX = 3f, KitchenX = 6f, ColdSpotX = 9f;
+        public const float ScareX = -7.5f, HallwayDialogX = -5f, CreakX = -1f, KitchenDialogX = 1f, KitchenX = 4f, ColdSpotX = 9f;
         public const float SouthRowZ = -8.7f;
         // Where the study's things are looked at from: facing east from here, the house's corners, where the spirits
         // come out, are out of the phone camera's view
@@ -27,8 +27,8 @@ namespace Example.Scenes.Level
         public static void Build(Level level)
         {
             Transform clues = SceneKit.New("House Clues").transform;
-            Clue("Diary", clues, new Vector3(12f, 1.35f, 0f), 6f);
-            Clue("Photograph", clues, new Vector3(12f, 1.35f, 1.5f), 5f);
+            Clue("Diary", clues, new Vector3(12f, 1.35f, 4f), 6f);
+            Clue("Photograph", clues, new Vector3(12f, 1.35f, 5.5f), 5f);
 
             // The sound spots: the phone's listening mode shows their group, every other mode hides it
             GameObject spots = SceneKit.New("Sound Memory Objects", level.gameManager.SoundMemoryObject.transform, false);
@@ -51,13 +51,13 @@ namespace Example.Scenes.Level
 
             // The nursery: inside it, dust falls from the ceiling above the player now and then
             Transform pool = SceneKit.New("Roof Dust Pool").transform;
-            pool.position = new Vector3(9.5f, 3f, 7.5f);
+            pool.position = new Vector3(9.5f, 3f, 7f);
             RoofDustParticleScript dust = SceneKit.Add<RoofDustParticleScript>("Roof Dust", pool);
             dust.gameObject.AddComponent<ParticleSystem>();
             dust.playerObject = level.player;
             dust.timeToCheckingDecision = 1f;
             dust.percantangeToSpawn = 60;
-            IndoorDetection indoor = Trigger<IndoorDetection>("Nursery", null, new Vector3(9.5f, 1.5f, 7.5f), new Vector3(3f, 3f, 4f));
+            IndoorDetection indoor = Trigger<IndoorDetection>("Nursery", null, new Vector3(9.5f, 1.5f, 7f), new Vector3(3f, 3f, 4f));
             indoor.roofDustParticle = dust.gameObject;
 
             // The fake room: a camera on the target item's copy, seen only in the phone's gallery
@@ -120,11 +120,11 @@ namespace Example.Scenes.Level
         static void Study(Transform house)
         {
             GameObject writing = SceneKit.New("Bloody Writing", house, false);
-            writing.transform.position = new Vector3(12.2f, 1.9f, 5.2f);
+            writing.transform.position = new Vector3(12.2f, 1.9f, 7.7f);
             writing.AddComponent<MeshRenderer>();
 
             MGDummyPhoneCameraViewObject dummy = SceneKit.Add<MGDummyPhoneCameraViewObject>("Dummy Spirit", house, false);
-            dummy.transform.position = new Vector3(13.5f, 0f, 5.8f);
+            dummy.transform.position = new Vector3(13.5f, 0f, 8.3f);
             SkinnedMeshRenderer body = SceneKit.Add<SkinnedMeshRenderer>("Dummy Body", dummy.transform);
             body.transform.localPosition = new Vector3(0f, 1.2f, 0f);
             body.transform.localScale = new Vector3(0.6f, 1.6f, 0.4f);
@@ -133,7 +133,7 @@ namespace Example.Scenes.Level
             vanished.AddPersistentListener(() => writing.SetActive(false));
             LevelKit.Set(dummy, "afterViewEvent", vanished);
 
-            BoxCollider painting = Block("Painting", house, new Vector3(12f, 1.35f, 4.5f), new Vector3(0.1f, 0.8f, 0.8f));
+            BoxCollider painting = Block("Painting", house, new Vector3(12f, 1.35f, 7f), new Vector3(0.1f, 0.8f, 0.8f));
             ObserveEnableScript reveal = painting.gameObject.AddComponent<ObserveEnableScript>();
             reveal.objectToActive = new[] { writing, dummy.gameObject };
             Observed(painting.gameObject, reveal);
@@ -144,7 +144,7 @@ namespace Example.Scenes.Level
         static void Nursery(Transform house)
         {
             GameObject horse = SceneKit.New("Wooden Horse", house);
-            horse.transform.position = new Vector3(12f, 0f, 7.5f);
+            horse.transform.position = new Vector3(12f, 0f, 8.5f);
             BoxCollider box = horse.AddComponent<BoxCollider>();
             box.center = new Vector3(0f, 0.8f, 0f);
             box.size = new Vector3(0.5f, 1.6f, 1.2f);
@@ -155,7 +155,7 @@ namespace Example.Scenes.Level
             Observed(horse, rocking);
 
             GameObject doll = SceneKit.New("Hanging Doll", house);
-            doll.transform.position = new Vector3(7f, 0.3f, 5f);
+            doll.transform.position = new Vector3(6.5f, 0.3f, 5.5f);
             doll.AddComponent<MeshRenderer>();
             doll.AddComponent<BraveryReduceOverDistance>();
         }
@@ -166,7 +166,7 @@ namespace Example.Scenes.Level
         {
             GameObject mirror = SceneKit.New("Mirror", house);
             mirror.layer = IgnoreRaycast;
-            mirror.transform.position = new Vector3(-14.8f, 1.5f, 2f);
+            mirror.transform.position = new Vector3(-14.8f, 1.5f, 4f);
             mirror.AddComponent<ReflectionProbe>();
             BoxCollider front = mirror.AddComponent<BoxCollider>();
             front.isTrigger = true;
@@ -175,17 +175,17 @@ namespace Example.Scenes.Level
             mirror.AddComponent<MirrorScripting>();
 
             NavMeshHelper child = SceneKit.Add<NavMeshHelper>("Child Spirit", house);
-            child.transform.position = new Vector3(-13f, 0f, -3f);
+            child.transform.position = new Vector3(-13f, 0f, -2f);
             child.gameObject.AddComponent<NavMeshAgent>().speed = 1f;
             SceneKit.Add<MeshRenderer>("Child Body", child.transform);
             Transform posts = SceneKit.New("Child Spirit Posts", house).transform;
             child.pathPoints.Add(SceneKit.New("Post 0", posts).transform);
             child.pathPoints[0].position = child.transform.position;
             child.pathPoints.Add(SceneKit.New("Post 1", posts).transform);
-            child.pathPoints[1].position = new Vector3(-11.5f, 0f, -0.5f);
+            child.pathPoints[1].position = new Vector3(-12f, 0f, -5.5f);
 
-            GameObject car = Holdable("Toy Car", house, new Vector3(-8.5f, 0.1f, 0.5f), new Vector3(0.3f, 0.2f, 0.2f), 1f);
-            SpecificTargetDetectTriggerEvent toyBox = Trigger<SpecificTargetDetectTriggerEvent>("Toy Box", house, new Vector3(-10.5f, 0.3f, -0.5f), new Vector3(0.8f, 0.6f, 0.8f));
+            GameObject car = Holdable("Toy Car", house, new Vector3(-9f, 0.1f, -4.5f), new Vector3(0.3f, 0.2f, 0.2f), 1f);
+            SpecificTargetDetectTriggerEvent toyBox = Trigger<SpecificTargetDetectTriggerEvent>("Toy Box", house, new Vector3(-11f, 0.3f, -5.5f), new Vector3(0.8f, 0.6f, 0.8f));
             toyBox.target = car;
             toyBox.objectEvent.AddPersistentListener(() => child.SetMovingPost(1));
         }
@@ -194,11 +194,11 @@ namespace Example.Scenes.Level
         /// chair, the scripted spirits that fly at them, and a bucket on the way.</summary>
         static void SouthRow(Transform house)
         {
-            LampLightInteractionScript hallLamp = Lamp("Hall Lamp", house, new Vector3(-4.5f, 0.75f, -9.6f));
+            LampLightInteractionScript hallLamp = Lamp("Hall Lamp", house, new Vector3(-6.25f, 0.75f, -9.6f));
 
             // The scare: entering shows the ghost (a forced look and a scream); leaving makes the hall lamp flicker
             JumpScareForceLookGhost ghost = SceneKit.Add<JumpScareForceLookGhost>("Scare Ghost", house, false);
-            ghost.transform.position = new Vector3(-9f, 1.4f, -9.4f);
+            ghost.transform.position = new Vector3(-10.5f, 1.4f, -9.4f);
             ghost.gameObject.AddComponent<MeshRenderer>();
             SceneKit.Add<ParticleSystem>("Ghost Mist", ghost.transform);
             ghost.gameObject.AddComponent<AudioSource>().playOnAwake = false;
@@ -224,21 +224,21 @@ namespace Example.Scenes.Level
             SouthTrigger<HeatZoneScript>("Cold Spot", house, ColdSpotX);
 
             // The kitchen: entering wakes two spirits that fly at the cupboard (shaken) and the chair (blasted)
-            GameObject cupboard = Prop("Cupboard", house, new Vector3(4.5f, 0.9f, -9.55f), new Vector3(1f, 1.8f, 0.5f), 20f);
+            GameObject cupboard = Prop("Cupboard", house, new Vector3(5.5f, 0.9f, -9.55f), new Vector3(1f, 1.8f, 0.5f), 20f);
             cupboard.GetComponent<AssetTag>().isShakeAble = true;
-            GameObject chair = Prop("Chair", house, new Vector3(7.6f, 0.45f, -9.2f), new Vector3(0.5f, 0.9f, 0.5f), 15f);
+            GameObject chair = Prop("Kitchen Chair", house, new Vector3(7.6f, 0.45f, -9.2f), new Vector3(0.5f, 0.9f, 0.5f), 15f);
             AssetTag chairTag = chair.GetComponent<AssetTag>();
             chairTag.isPhysicAble = chairTag.isShakeAble = chairTag.isExplodeAble = true;
             Knocking(chair, "Chair Knock");
             chair.AddComponent<KnockingDamageCalculationScript>();
             TriggerDetectionEnterExit kitchen = SouthTrigger<TriggerDetectionEnterExit>("Kitchen Trigger", house, KitchenX);
-            foreach (ScriptedAgent agent in new[] { Agent("Scripted Shaker", house, new Vector3(4.5f, 1.5f, -6.5f), cupboard, AgentType.Shaker), Agent("Scripted Exploder", house, new Vector3(7.6f, 1f, -6.5f), chair, AgentType.Exploder) })
+            foreach (ScriptedAgent agent in new[] { Agent("Scripted Shaker", house, new Vector3(5.5f, 1.5f, -6.5f), cupboard, AgentType.Shaker), Agent("Scripted Exploder", house, new Vector3(7.6f, 1f, -6.5f), chair, AgentType.Exploder) })
             {
                 kitchen.trigger_EnterEvent.AddPersistentListener(() => agent.gameObject.SetActive(true));
             }
 
-            // A bucket on the floor between the creaking floor and the kitchen: bumped, it knocks, and the spirits hear it
-            GameObject bucket = Prop("Bucket", house, new Vector3(1.5f, 0.2f, -4f), new Vector3(0.3f, 0.4f, 0.3f), 2f);
+            // A bucket on the floor on the way to the south row: bumped, it knocks, and the spirits hear it
+            GameObject bucket = Prop("Bucket", house, new Vector3(-3.5f, 0.2f, -3.5f), new Vector3(0.3f, 0.4f, 0.3f), 2f);
             bucket.GetComponent<AssetTag>().isPhysicAble = true;
             Knocking(bucket, "Bucket Knock");
         }
