@@ -14,11 +14,13 @@ namespace Example.Scenes.Level
             RitualBuilder.Build(level);
             SpiritPools.Build(level);
             CheatModeBuilder.Build(level);
+            HouseClues.Build(level);
         }
 
         public static void BuildEnvironment()
         {
             HouseBuilder.Build();
+            HouseClues.BuildEnvironment();
         }
     }
 }
