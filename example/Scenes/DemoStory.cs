@@ -104,7 +104,8 @@ namespace Example.Scenes
             drawWith._Event.AddPersistentListener(story.TriggerFive);
             drawing.SetActive(true);
 
-            story.LightToLightUp = Lamp(new Vector3(-3.2f, 0.75f, 11.8f));
+            // The lamp of trigger 5, off until the story lights it; the player may switch it too
+            story.LightToLightUp = HouseClues.Lamp("Alcove Lamp", null, new Vector3(-3.2f, 0.75f, 11.8f), false).gameObject;
             #endregion
 
             #region Trigger 9 and call 13: the tainted object burns in the circle
@@ -237,31 +238,6 @@ namespace Example.Scenes
             item.AddComponent<AssetTag>().isHoldAble = true;
             item.SetActive(true);
             return item;
-        }
-
-        /// <summary>The lamp of trigger 5, off until the story lights it; the player may switch it too.</summary>
-        static GameObject Lamp(Vector3 position)
-        {
-            GameObject lamp = SceneKit.New("Alcove Lamp", null, false);
-            lamp.transform.position = position;
-            lamp.AddComponent<BoxCollider>().size = new Vector3(0.3f, 1.5f, 0.3f);
-            lamp.AddComponent<MeshRenderer>();
-            AssetTag tag = lamp.AddComponent<AssetTag>();
-            tag.isInteractive = tag.isInteractObject = true;
-            InteractObjectInterface click = lamp.AddComponent<InteractObjectInterface>();
-            click.CallInteractFunctionWhenInteract = click.useDelegateOnly = true;
-            click.needHold = false;
-            LampLightInteractionScript switcher = lamp.AddComponent<LampLightInteractionScript>();
-            Light bulb = SceneKit.Add<Light>("Bulb", lamp.transform);
-            bulb.transform.localPosition = new Vector3(0f, 0.6f, 0f);
-            bulb.enabled = false;
-            switcher.lightComponent.Add(bulb);
-            switcher.lightSound = LevelKit.Bank("Lamp Switch", 2, 0.5f);
-            FlickingLightEffect flicker = lamp.AddComponent<FlickingLightEffect>();
-            flicker.light = bulb;
-            flicker.flickingSound = SceneKit.Clip("Lamp Flicker", 1f);
-            lamp.SetActive(true);
-            return lamp;
         }
 
         /// <summary>The door at the back hall's end, locked until the story opens it; put back on a respawn.</summary>

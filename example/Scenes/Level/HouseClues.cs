@@ -324,7 +324,7 @@ namespace Example.Scenes.Level
 
         /// <summary>A house lamp as the director's: clicked by the player or passed by a spirit it switches, now and
         /// then flickering instead (its light, sound and sparks); built off, then woken, as its Awake reads them.</summary>
-        public static LampLightInteractionScript Lamp(string name, Transform parent, Vector3 position)
+        public static LampLightInteractionScript Lamp(string name, Transform parent, Vector3 position, bool lit = true)
         {
             GameObject lamp = SceneKit.New(name, parent, false);
             lamp.transform.position = position;
@@ -338,6 +338,7 @@ namespace Example.Scenes.Level
             LampLightInteractionScript switcher = lamp.AddComponent<LampLightInteractionScript>();
             Light bulb = SceneKit.Add<Light>("Bulb", lamp.transform);
             bulb.transform.localPosition = new Vector3(0f, 0.6f, 0f);
+            bulb.enabled = lit;
             switcher.lightComponent.Add(bulb);
             switcher.lightSound = LevelKit.Bank(name + " Switch", 2, 0.5f);
             Flicker(lamp, bulb);
