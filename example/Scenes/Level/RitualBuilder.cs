@@ -84,7 +84,7 @@ namespace Example.Scenes.Level
         }
 
         /// <summary>A candle: stick, fire (particles and light) and its burning sound.</summary>
-        static CandlesBehaviour Candle(string name, Transform parent, CandleDataScriptableObject data, CandlesBehaviour.CandleOnStartStatus onStart)
+        public static CandlesBehaviour Candle(string name, Transform parent, CandleDataScriptableObject data, CandlesBehaviour.CandleOnStartStatus onStart)
         {
             CandlesBehaviour candle = SceneKit.Add<CandlesBehaviour>(name, parent);
             candle.candle_stick = SceneKit.Add<MeshRenderer>("Candle Stick", candle.transform).gameObject;
@@ -132,6 +132,7 @@ namespace Example.Scenes.Level
             return EngineHost.Prefab(() =>
             {
                 GameObject doll = new GameObject(name);
+                doll.tag = "Doll";
                 doll.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
                 doll.AddComponent<Rigidbody>();
                 doll.AddComponent<AssetTag>().isHoldAble = true;

@@ -442,6 +442,8 @@ public class GameManager : MonoBehaviour
     
     public void RequestStopAllClueObjectSound()
     {
+        // The clues' texts wait hidden until observed, so Awake found none of them
+        clueObject = GameObject.FindGameObjectsWithTag("Clue Object Core");
         foreach (GameObject clueObj in clueObject)
         {
             if(clueObj.GetComponent<AudioSource>().isPlaying)
@@ -685,6 +687,7 @@ public class GameManager : MonoBehaviour
     IEnumerator AgentSpawnCounter(int agentType, float timeRequire)
     {
         yield return new WaitForSeconds(timeRequire);
+        if (DirectorSystemScript.directorSystem != null) //none in the demo
         DirectorSystemScript.directorSystem.SpawnAgent(agentType, false);
         coroutineMethod = null;
     }
