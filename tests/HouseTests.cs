@@ -246,9 +246,9 @@ namespace Tests
             NewGame();
             ActionTag marker = World.Find<ActionTag>("Jump Medium Marker");
             Animator body = GameManager.playerObject.GetComponent<Animator>();
-            WalkUntil(() => Player.z >= 12f);
-            Look(90f, 0f);
-            WalkUntil(() => Player.x >= 8.3f);
+            WalkUntil(() => Player.z >= 10f);
+            Look(-90f, 0f);
+            WalkUntil(() => Player.x <= -12.3f);
             EngineHost.Run(0.2f);
             Assert.False(InteractionIconBillboard.iconSelf.disable);
 

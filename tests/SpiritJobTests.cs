@@ -9,9 +9,6 @@ namespace Tests
 {
     public class SpiritJobTests
     {
-        // How loud a knock of the player's is: the impulse of a bump
-        const float Knock = 15f;
-
         [Fact]
         public void PeekingSpiritComesToPeekDrainingBraveryAndHidesWhenLookedAtUntilItsLifespanEnds()
         {
@@ -343,31 +340,44 @@ namespace Tests
         [InlineData("Chasing", true)]
         [InlineData("Chasing", false)]
         [InlineData("Awakening", true)]
-        [InlineData("Awakening", false)]
         [InlineData("Demon", true)]
-        public void AKnockIsHeardByTheSpiritsWithinTheirHearingAndTheyGoToIt(string kind, bool withinHearing)
+        public void ABucketThePlayerBumpsIsHeardByTheSpiritsWithinTheirHearingAndTheyGoToIt(string kind, bool withinHearing)
         {
             World.Reset();
             World.StartNight("Nightmare");
-            Component spirit = HearingSpirit(kind);
+            KnockingSoundControl bucket = World.Find<KnockingSoundControl>("Bucket");
+            Vector3 knock = bucket.transform.position;
+            // The chasing spirit comes 20 m ahead of the player: facing north from 3 m south of the bucket, it stands
+            // within a bump's hearing of it; turned 30 degrees east at his start, beyond it. The others hear across the house.
+            if (kind == "Chasing" && withinHearing)
+            {
+                House.WalkTo(knock - new Vector3(1f, knock.y, 3f), 0.2f);
+                House.Look(knock + Vector3.forward * 20f);
+            }
+            else if (kind == "Chasing")
+            {
+                Look(30f, 0f);
+            }
+            Component spirit = HearingSpirit(kind, knock);
             AISoundHearingManager hearing = AISoundHearingManager.managerSelf;
             AIHearingDetail ears = hearing.objectHearingDetails.Single(d => spirit.transform.IsChildOf(d.AI_Object.transform));
-            float reach = hearing.baseImpactLoudness / hearing.baseImpactRange * Knock + ears.hearingPower;
-            Vector3 towardsCentre = (new Vector3(0f, ears.AI_Object.transform.position.y, 5f) - ears.AI_Object.transform.position).normalized;
-            Vector3 knock = ears.AI_Object.transform.position + towardsCentre * (withinHearing ? reach - 1f : reach + 1f);
-            float away = Vector3.Distance(spirit.transform.position, knock);
 
-            AISoundHearingManager.CheckAIHearing(Knock, knock);
-            EngineHost.Run(0.5f);
+            // He walks into the bucket: it knocks as loud as the bump, heard as far as that loudness and the ears reach
+            House.Look(new Vector3(knock.x, GameManager.playerCamera.transform.position.y, knock.z));
+            Input.SetKey(KeyCode.W, true);
+            Assert.True(EngineHost.RunUntil(() => bucket.audioSource.isPlaying, 5f));
+            Input.SetKey(KeyCode.W, false);
+            float reach = hearing.baseImpactLoudness / hearing.baseImpactRange * bucket.audioSource.volume * 10f + ears.hearingPower;
+            float away = Vector3.Distance(ears.AI_Object.transform.position, knock);
+            Assert.Equal(withinHearing, away <= reach);
 
             NavMeshAgent agent = spirit.GetComponent<NavMeshAgent>();
-            bool goes = agent != null ? Vector3.Distance(agent.destination, knock) < 0.1f
+            bool goes = agent != null ? Vector3.Distance(agent.destination, knock) < 0.3f
                 : ((ChasingSpiritBehaviour)spirit).chasingState == ChasingSpiritBehaviour.ChasingState.Move_To_Hearing_Point;
             Assert.Equal(withinHearing, goes);
-            if (withinHearing)
-            {
-                Assert.True(Vector3.Distance(spirit.transform.position, knock) < away - 0.5f);
-            }
+            away = Vector3.Distance(spirit.transform.position, knock);
+            EngineHost.Run(0.5f);
+            Assert.Equal(withinHearing, Vector3.Distance(spirit.transform.position, knock) < away - 0.5f);
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
@@ -447,8 +457,9 @@ namespace Tests
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
-        /// <summary>A spirit that hears, from its pool as the night brings it, going about its way.</summary>
-        private static Component HearingSpirit(string kind)
+        /// <summary>A spirit that hears, from its pool as the night brings it, going about its way (the demon, till
+        /// it walks within 20 m of the knock).</summary>
+        private static Component HearingSpirit(string kind, Vector3 knock)
         {
             GameManager gm = GameManager.GMSelf;
             switch (kind)
@@ -468,6 +479,7 @@ namespace Tests
                     DemonSpiritBehaviour demon = gm.pool_Demon.GetComponentsInChildren<DemonSpiritBehaviour>(true).Single();
                     NavMeshAgent agent = demon.GetComponent<NavMeshAgent>();
                     Assert.True(EngineHost.RunUntil(() => agent.enabled && agent.velocity.sqrMagnitude > 0.1f, 12f));
+                    Assert.True(EngineHost.RunUntil(() => Vector3.Distance(demon.transform.position, knock) < 20f, 30f));
                     return demon;
             }
         }

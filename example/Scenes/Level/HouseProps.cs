@@ -1,13 +1,15 @@
 // The house's props, each with its game class, fields, tags, colliders, joints and blank sounds as the inspector
-// sets them, away from the player's start, the walk north from it (x = 0) and the spawners' circles (radius 8
-// around the origin). Trigger volumes are on Ignore Raycast, as the player's rays pass them.
+// sets them, away from the player's start, the walk north from it (x = 0), the spawners' circles (radius 8
+// around the origin) and the spirits' ways from the house's corners (the plain NavMesh walks them straight, where the
+// game's would go round a prop). Trigger volumes are on Ignore Raycast, as the player's rays pass them.
 //   East, along z = 0 (the player turned right): the hall door, dragged open; a tall cabinet's drawer (north) and a
 //   chest (south) with a chair; the colour button (north) and a pushable wardrobe (south).
 //   North, past the demon's patrol area (z > 15), along the north wall: the locker, to hide in.
 //   West, along z = 0: the starting double door, which the story locks until the first doll is in the circle.
 //   North-west: along z = 12 the study door, opened by the key on the shelf before it (a pickup); along z = 8 the
 //   cellar door, unlocked by its key carried into the lock.
-//   North-east, along z = 12: a trigger that pushes the next door open, then the vault markers.
+//   North-east, along z = 12: a trigger that pushes the next door open.
+//   West, past the corners (x = -13.4), facing the house: the vault markers.
 //   South: the exit, in the end's group, shown once the escape is open.
 using UnityEngine;
 
@@ -171,12 +173,12 @@ namespace Example.Scenes.Level
             trigger.targetReceiveMessage.Add(pushed.gameObject);
 
             // The vault markers before a high ledge, a low wall and a fence: facing one within a metre, Jump vaults
-            Block("High Ledge", props, new Vector3(9.4f, 0.9f, 10f), new Vector3(0.4f, 1.8f, 1.6f));
-            Marker("Jump High Marker", props, new Vector3(9.15f, 1f, 10f), ActionTag.JumpType.JumpHigh, new Vector3(9.45f, 1.8f, 10f));
-            Block("Low Wall", props, new Vector3(9.4f, 0.5f, 12f), new Vector3(0.4f, 1f, 1.6f));
-            Marker("Jump Medium Marker", props, new Vector3(9.15f, 1f, 12f), ActionTag.JumpType.JumpMedium, new Vector3(9.45f, 1f, 12f));
-            Block("Fence", props, new Vector3(9.4f, 0.4f, 14f), new Vector3(0.1f, 0.8f, 1.6f));
-            Marker("Cross Over Marker", props, new Vector3(9.25f, 1f, 14f), ActionTag.JumpType.CrossOver, new Vector3(10.2f, 0f, 14f));
+            Block("High Ledge", props, new Vector3(-13.4f, 0.9f, 8f), new Vector3(0.4f, 1.8f, 1.6f));
+            Marker("Jump High Marker", props, new Vector3(-13.15f, 1f, 8f), ActionTag.JumpType.JumpHigh, new Vector3(-13.45f, 1.8f, 8f));
+            Block("Low Wall", props, new Vector3(-13.4f, 0.5f, 10f), new Vector3(0.4f, 1f, 1.6f));
+            Marker("Jump Medium Marker", props, new Vector3(-13.15f, 1f, 10f), ActionTag.JumpType.JumpMedium, new Vector3(-13.45f, 1f, 10f));
+            Block("Fence", props, new Vector3(-13.4f, 0.4f, 12f), new Vector3(0.1f, 0.8f, 1.6f));
+            Marker("Cross Over Marker", props, new Vector3(-13.25f, 1f, 12f), ActionTag.JumpType.CrossOver, new Vector3(-14.2f, 0f, 12f));
         }
 
         /// <summary>A door turning on its hinge at this place, opening toward its forward (the yaw); its leaf runs
@@ -215,12 +217,12 @@ namespace Example.Scenes.Level
             hinge.limits = new JointLimits { min = 0f, max = open };
         }
 
-        // A vault marker facing +x at the obstacle's near face, with the point the vault ends at
+        // A vault marker facing -x at the obstacle's near face, with the point the vault ends at
         static void Marker(string name, Transform props, Vector3 position, ActionTag.JumpType type, Vector3 target)
         {
             ActionTag marker = SceneKit.Add<ActionTag>(name, props);
             marker.transform.position = position;
-            marker.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+            marker.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
             BoxCollider face = marker.gameObject.AddComponent<BoxCollider>();
             face.isTrigger = true;
             face.size = new Vector3(1.6f, 2f, 0.1f);
