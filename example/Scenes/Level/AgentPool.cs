@@ -1,6 +1,7 @@
 // The director's agents: the pool it spawns them from (inactive agents, each an AgentBasicBehavior with its
 // detection child carrying the five behaviours, the shaker serving both shakers), the ranges of the agent data per
-// situation (soft/hard build-up, soft/hard encounter), and the house props they act on (a vase on a table, a lamp).
+// situation (soft/hard build-up, soft/hard encounter), and the house props they act on (a vase and an urn on a
+// table, a lamp).
 using UnityEngine;
 
 namespace Example.Scenes.Level
@@ -109,40 +110,33 @@ namespace Example.Scenes.Level
             }
         }
 
-        /// <summary>What the agents act on, off the player's walk: a vase on a table (a rigidbody to push, shake,
-        /// lift and blast) and a lamp the interactive agent switches as it passes.</summary>
+        /// <summary>What the agents act on, in the house's north-west, clear of the candles (a lit one kills an agent
+        /// that flies into it): a vase on a table (a rigidbody to push, shake, lift and blast), a wider urn beside it
+        /// that only shakes (its front in line with the vase's: the area shaker's sphere reaches both at once), and
+        /// a lamp the interactive agent switches as it passes.</summary>
         static void Props()
         {
             Transform props = SceneKit.New("Agent Props").transform;
             BoxCollider table = SceneKit.Add<BoxCollider>("Table", props);
-            table.transform.position = new Vector3(3f, 0.4f, 6f);
-            table.size = new Vector3(1.2f, 0.8f, 0.6f);
+            table.transform.position = new Vector3(-9.8f, 0.4f, 17.5f);
+            table.size = new Vector3(1.4f, 0.8f, 0.8f);
             // Round: the stand-in's box colliders, turned by a shake or a spin, dip under their support and fall
-            GameObject vase = SceneKit.New("Vase", props);
-            vase.transform.position = new Vector3(3f, 0.95f, 6f);
-            vase.AddComponent<SphereCollider>().radius = 0.15f;
-            vase.AddComponent<Rigidbody>().mass = 2f;
-            AssetTag vaseTag = vase.AddComponent<AssetTag>();
+            GameObject vase = Round("Vase", props, new Vector3(-10f, 0.925f, 17.5f), 0.125f, 2f);
+            AssetTag vaseTag = vase.GetComponent<AssetTag>();
             vaseTag.isPhysicAble = vaseTag.isShakeAble = vaseTag.isFloatAble = vaseTag.isExplodeAble = true;
+            GameObject urn = Round("Urn", props, new Vector3(-9.375f, 1.05f, 17.625f), 0.25f, 3f);
+            urn.GetComponent<AssetTag>().isShakeAble = true;
+            HouseClues.Lamp("Lamp", props, new Vector3(-12f, 0.75f, 12f));
+        }
 
-            // The lamp: clicked by the player or passed by a spirit, it switches its light; built off, then woken,
-            // as its Awake reads its light, renderer and interface
-            GameObject lamp = SceneKit.New("Lamp", props, false);
-            lamp.transform.position = new Vector3(2f, 0.75f, 3f);
-            lamp.AddComponent<BoxCollider>().size = new Vector3(0.3f, 1.5f, 0.3f);
-            lamp.AddComponent<MeshRenderer>();
-            AssetTag tag = lamp.AddComponent<AssetTag>();
-            tag.isInteractive = tag.isInteractObject = true;
-            InteractObjectInterface click = lamp.AddComponent<InteractObjectInterface>();
-            click.CallInteractFunctionWhenInteract = click.useDelegateOnly = true;
-            click.needHold = false;
-            LampLightInteractionScript switcher = lamp.AddComponent<LampLightInteractionScript>();
-            Light bulb = SceneKit.Add<Light>("Bulb", lamp.transform);
-            bulb.transform.localPosition = new Vector3(0f, 0.6f, 0f);
-            switcher.lightComponent.Add(bulb);
-            switcher.lightSound = LevelKit.Bank("Lamp Switch", 2, 0.5f);
-            HouseClues.Flicker(lamp, bulb);
-            lamp.SetActive(true);
+        static GameObject Round(string name, Transform parent, Vector3 position, float radius, float mass)
+        {
+            GameObject go = SceneKit.New(name, parent);
+            go.transform.position = position;
+            go.AddComponent<SphereCollider>().radius = radius;
+            go.AddComponent<Rigidbody>().mass = mass;
+            go.AddComponent<AssetTag>();
+            return go;
         }
     }
 }

@@ -67,6 +67,7 @@ public class ShakerAgentBehavior : MonoBehaviour
         {
             sphereCollider.radius = parentCollider.radius;
         }
+        sphereCollider.enabled = true; // switched off when the last task ended
 
 
         agentBasicBehavior.FindNearestTarget(detectionHelper.targetObjectList);

@@ -50,6 +50,7 @@ public class AgentBasicBehavior : MonoBehaviour
     int respawnCounter;
     bool callFalseAlarm;
     GameObject lastTriggerObject;
+    List<GameObject> passedObjects = new List<GameObject>(); // each counted once: a stay comes every step from each overlap
     Rigidbody rigidBody;
     AgentBasicBehavior agentBasicBehaviour;
     AudioSource audioSource;
@@ -74,6 +75,7 @@ public class AgentBasicBehavior : MonoBehaviour
         agentBasicBehaviour.enabled = true;
         audioSource.enabled = true;
         isTouchDesireObject = false;
+        passedObjects.Clear();
         this.callFalseAlarm = callFalseAlarm;
         ghostSpiritParticleSystem.Play();
 
@@ -267,7 +269,7 @@ public class AgentBasicBehavior : MonoBehaviour
             GetRandomNoObstructionChance(situationNo));
 
         detectionObject.GetComponent<ExplodeAgentBehavior>().Initialize(
-            GetRandomEffectSeverity(agentBehaviourData.floatingAgent.EffectSeverity, situationNo),
+            GetRandomEffectSeverity(agentBehaviourData.explodeAgent.EffectSeverity, situationNo),
             GetRandomInitialSearchRadius(agentBehaviourData.floatingAgent.InitialSearchRadius, situationNo),
             callFalseAlarm);
     }
@@ -678,9 +680,9 @@ public class AgentBasicBehavior : MonoBehaviour
                 targetInsertBehaviour();
                 isTouchDesireObject = true;
             }
-            if (SC.isTrigger && lastTriggerObject != other.gameObject)
+            if (SC.isTrigger && !passedObjects.Contains(other.gameObject))
             {
-                lastTriggerObject = other.gameObject;
+                passedObjects.Add(other.gameObject);
                 triggerTimeTracker--;
             }
         }
