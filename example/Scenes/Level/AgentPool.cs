@@ -112,7 +112,7 @@ namespace Example.Scenes.Level
 
         /// <summary>What the agents act on, in the house's north-west, clear of the candles (a lit one kills an agent
         /// that flies into it): a vase on a table (a rigidbody to push, shake, lift and blast), a wider urn beside it
-        /// that only shakes (its front in line with the vase's: the area shaker's sphere reaches both at once), and
+        /// that only shakes (close beside it: the area shaker's sphere reaching the vase holds it too), and
         /// a lamp the interactive agent switches as it passes.</summary>
         static void Props()
         {
@@ -124,7 +124,7 @@ namespace Example.Scenes.Level
             GameObject vase = Round("Vase", props, new Vector3(-10f, 0.925f, 17.5f), 0.125f, 2f);
             AssetTag vaseTag = vase.GetComponent<AssetTag>();
             vaseTag.isPhysicAble = vaseTag.isShakeAble = vaseTag.isFloatAble = vaseTag.isExplodeAble = true;
-            GameObject urn = Round("Urn", props, new Vector3(-9.375f, 1.05f, 17.625f), 0.25f, 3f);
+            GameObject urn = Round("Urn", props, new Vector3(-9.55f, 1.05f, 17.5f), 0.25f, 3f);
             urn.GetComponent<AssetTag>().isShakeAble = true;
             HouseClues.Lamp("Lamp", props, new Vector3(-12f, 0.75f, 12f));
         }
