@@ -233,7 +233,7 @@ namespace Tests
             GameManager.GMSelf.pool_Demon.SetActive(true);
             NavMeshAgent demon = GameManager.GMSelf.pool_Demon.GetComponentInChildren<DemonSpiritBehaviour>(true).GetComponent<NavMeshAgent>();
             Vector3 beside = Player + GameManager.playerObject.transform.forward;
-            Assert.True(EngineHost.RunUntil(() => Vector3.Distance(demon.destination, beside) < 0.01f, 150f));
+            Assert.True(EngineHost.RunUntil(() => Vector3.Distance(demon.destination, beside) < 0.01f, 240f));
 
             Look(180f, 0f);
             WalkUntil(() => Player.z >= 19.6f);

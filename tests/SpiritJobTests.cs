@@ -282,6 +282,44 @@ namespace Tests
         }
 
         [Fact]
+        public void DemonWhoseCandleWentOutWhileItWaitedBlowsOutTheNextItSees()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            // The player hides in the locker; the demon walks its way
+            House.WalkTo(new Vector3(4f, 0f, 19.5f), 0.2f);
+            House.Look(new Vector3(4f, GameManager.playerCamera.transform.position.y, 10f));
+            Input.SetKey(KeyCode.W, true);
+            Assert.True(EngineHost.RunUntil(() => GameManager.playerBehaviourScript.player_Hiding, 3f));
+            Input.SetKey(KeyCode.W, false);
+            GameManager.GMSelf.pool_Demon.SetActive(true);
+            DemonSpiritBehaviour demon = GameManager.GMSelf.pool_Demon.GetComponentInChildren<DemonSpiritBehaviour>(true);
+            NavMeshAgent agent = demon.GetComponent<NavMeshAgent>();
+            Assert.True(EngineHost.RunUntil(() => agent.enabled && agent.velocity.sqrMagnitude > 0.1f, 15f));
+            CandlesBehaviour first = GameManager.GMSelf.candleSpawnManager.spawnedCandle[0].GetComponent<CandlesBehaviour>();
+            CandlesBehaviour next = GameManager.GMSelf.candleSpawnManager.spawnedCandle[1].GetComponent<CandlesBehaviour>();
+
+            // A lit candle in its way: it stops before it to blow it out, and the candle goes out first
+            InItsWay(demon, first);
+            Assert.True(EngineHost.RunUntil(() => agent.isStopped, 3f));
+            first.OffFire();
+
+            // It walks on; the next lit candle in its way is blown out after its wait
+            Assert.True(EngineHost.RunUntil(() => !agent.isStopped, 1f));
+            InItsWay(demon, next);
+            Assert.True(EngineHost.RunUntil(() => !next.IsFireOn(), demon.timeBeforeBlowOutCandle + 5f));
+        }
+
+        /// <summary>The candle lit, brought from out of the demon's sight to 3 m ahead of it.</summary>
+        private static void InItsWay(DemonSpiritBehaviour demon, CandlesBehaviour candle)
+        {
+            candle.transform.position = Vector3.down * 50f;
+            EngineHost.Run(0.1f);
+            candle.OnFire();
+            candle.transform.position = demon.transform.position + demon.transform.forward * 3f + Vector3.up * 0.5f;
+        }
+
+        [Fact]
         public void EngagingSpiritStalksInBurstsFreezesFilmedShowsItsHintKillsAndIsPlacedAgainOnTheRetry()
         {
             World.Reset();

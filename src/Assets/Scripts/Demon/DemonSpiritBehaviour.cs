@@ -451,6 +451,7 @@ public class DemonSpiritBehaviour : MonoBehaviour
         else if (!this.extinguishTarget.GetComponent<CandlesBehaviour>().IsFireOn() && this.extinguishCoroutine != null)
         {
             this.StopCoroutine(this.extinguishCoroutine);
+            this.extinguishCoroutine = null;
             this.extinguishTarget = null;
             this.NavMesh_UpdateToPlayerPosition();
             this.demonStat = DemonStat.Hunting;
