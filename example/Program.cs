@@ -8,6 +8,7 @@
 //   click NAME            click the button of that name (greyed or hidden buttons do nothing)
 //   pref KEY INT          set an int PlayerPrefs key (what an earlier play session left)
 //   scene NAME            load a scene by name, as the game does
+//   seed N                seed the random generator (Random.InitState), so that a run plays the same every time
 //   show NAME             print what the UI text or slider of that name shows (the phone's clock is "Time"), else
 //                         where the object of that name stands and which way it faces (and whether the player
 //                         hides there)
@@ -75,6 +76,9 @@ namespace Example
                     break;
                 case "pref":
                     PlayerPrefs.SetInt(words[1], int.Parse(words[2], CultureInfo.InvariantCulture));
+                    break;
+                case "seed":
+                    UnityEngine.Random.InitState(int.Parse(words[1], CultureInfo.InvariantCulture));
                     break;
                 case "scene":
                     SceneManager.LoadScene(rest);

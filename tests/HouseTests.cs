@@ -55,13 +55,9 @@ namespace Tests
             Assert.False(overlay.GetBool("Catch"));
 
             // The deadline's killer screams (it holds the player), then kills (its clip's events)
-            killer.SendMessage("StartScream");
-            EngineHost.Frame();
-            Assert.True(overlay.GetBool("Catch"));
+            Assert.True(EngineHost.RunUntil(() => overlay.GetBool("Catch"), 2f));
             Assert.False(overlay.GetBool("Dead"));
-            killer.SendMessage("EndScream");
-            EngineHost.Frame();
-            Assert.True(overlay.GetBool("Dead"));
+            Assert.True(EngineHost.RunUntil(() => overlay.GetBool("Dead"), 5f));
         }
 
         [Fact]
@@ -279,17 +275,21 @@ namespace Tests
         [Fact]
         public void WalkingThroughTheExitOnceTheEscapeIsOpenEndsTheGame()
         {
-            NewGame();
+            World.Reset();
+            World.ContinueAtTheLastHour();
             Look(90f, 0f);
             WalkUntil(() => Player.x >= 4.5f);
             Look(90f, 0f);
             // Shut before the escape: walking out through its place ends nothing
             WalkUntil(() => Player.z <= -11f);
             Assert.False(Won());
+            Vector3 outside = Player;
 
-            // The sister saved: the escape opens, and walking through the exit ends the game won
-            GameManager.GMSelf.SwitchEscapeState();
-            Look(180f, 0f);
+            // The sister saved: the escape opens, and walking back through the exit ends the game won
+            World.SaveTheSister();
+            Assert.True(EngineHost.RunUntil(() => GameManager.GMSelf.sisterSavedObject.activeSelf, 10f));
+            GameManager.playerObject.transform.position = outside;
+            Aim(World.Find<EscapeDoorScript>("Exit").transform.position);
             WalkUntil(Won);
             Assert.True(Player.z < -9f);
         }

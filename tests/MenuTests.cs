@@ -6,6 +6,7 @@ using System.Linq;
 using Example.Scenes;
 using Example.Scenes.Level;
 using InControl;
+using SaveGameFree;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.Rendering.PostProcessing;
@@ -186,13 +187,19 @@ namespace Tests
         {
             WithLanguage("schinese", () =>
             {
-                SystemTests.LoadLevel();
+                World.Reset();
+                World.ContinueAtTheLastHour();
                 GameManager gm = GameManager.GMSelf;
-                // The sister saved: the portal opens; the player walks into it
-                gm.SwitchEscapeState();
+                // The sister saved: the portal opens; the player walks into it, and the game ends won, with no
+                // checkpoint left to continue
+                World.SaveTheSister();
+                Assert.True(EngineHost.RunUntil(() => gm.sisterSavedObject.activeSelf, 10f));
+                Assert.True(Saver.Load<GameSetting>("GameSettingFile").oldFile);
                 GameManager.playerObject.transform.position = gm.teleport_Gameobject.transform.position;
                 EndGameLocalizer ending = null;
                 Assert.True(EngineHost.RunUntil(() => (ending = UnityEngine.Object.FindObjectOfType<EndGameLocalizer>()) != null, 1f));
+                Assert.False(Saver.Load<GameSetting>("GameSettingFile").oldFile);
+                Assert.True(Steamworks.SteamUserStats.GetAchievement(SteamAchivementScript.Achievement.Game_Win.ToString(), out bool won) && won);
 
                 Assert.Equal("Story SC 0", ending.story_Text1.text);
                 Assert.True(ending.story_Text1.IsActive());

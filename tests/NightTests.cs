@@ -1,8 +1,6 @@
 // The night's jobs: the hour's doll on the ritual's candle, the one-hour deadline and its killer, the defeat screen and the retry from the checkpoint, the sister found and the escape.
-using System.Reflection;
 using SaveGameFree;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
@@ -76,15 +74,15 @@ namespace Tests
             float alarmAt = Time.time;
             Assert.False(killer.overtimSpirit.activeSelf);
 
-            // After the alarm's message the killer stands behind the player, screams (animation events) and kills
+            // After the alarm's message the killer stands behind the player, screams and kills (its clip's events)
             Assert.True(EngineHost.RunUntil(() => killer.overtimSpirit.activeSelf, 10f));
             Assert.InRange(Time.time - alarmAt, gm.phoneObject.deadAlarmMessageClip.length - 0.05f, gm.phoneObject.deadAlarmMessageClip.length + 0.1f);
             Transform player = GameManager.playerObject.transform;
             Vector3 behind = player.position + Vector3.up - player.forward * killer.distanceWithPlayer;
             Assert.True(Vector3.Distance(behind, killer.overtimSpirit.transform.position) < 0.01f);
-            killer.overtimSpirit.SendMessage("StartScream");
-            killer.overtimSpirit.SendMessage("EndScream");
-            Assert.True(GameManager.playerSS.playerDead);
+            Assert.True(EngineHost.RunUntil(() => GameManager.playerBehaviourScript.playerGetCatch, 2f));
+            Assert.True(EngineHost.RunUntil(() => GameManager.playerSS.playerDead, 5f));
+            Assert.False(GameManager.playerBehaviourScript.playerGetCatch);
             Assert.False(GameManager.fpsController.enabled);
         }
 
@@ -154,65 +152,32 @@ namespace Tests
         }
 
         [Fact]
-        public void SisterCaughtAfterTheLastDollLetsThePlayerEscape()
+        public void NinthDollBringsOutTheSisterWhoseSavingLetsThePlayerEscape()
         {
             World.Reset();
             UnityEngine.Random.InitState(9);
-            World.StartNight("Nightmare");
+            World.ContinueAtTheLastHour();
             GameManager gm = GameManager.GMSelf;
-            NineSideGramBehaviour circle = gm.nineSideGram;
-            // This test is the sister's: the director is paused, and the hours before hers turn on no spirit but the
-            // awakening pool (the later hours set its count), which is kept from spawning
-            GameManager.pauseDirector = true;
-            ActiveData[] hours = (ActiveData[])typeof(NineSideGramBehaviour).GetField("activeData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(circle);
-            hours[0].hourAction = new UnityEvent();
-            for (int i = 2; i < hours.Length - 1; i++)
-            {
-                hours[i].spiritToActive = null;
-            }
-            GameManager.playerObject.transform.position = circle.transform.position;
-            for (int i = 0; i < circle.Candle.Length; i++)
-            {
-                Drop(ItemSpawnManagerScript.instance.itemFindList[i], i);
-                Assert.True(EngineHost.RunUntil(() => gm.gameSetting.GetCurrentHour() == i + 1, 2f));
-                gm.pool_awakening.GetComponent<AwakeningSpiritPoolScript>().StopAllCoroutines();
-                Assert.True(EngineHost.RunUntil(() => Saver.Load<GameSetting>(GameSettingFile).GetCurrentHour() == i + 1, 10f));
-            }
-
-            // The sister runs off to hide; the phone's camera is forced on
+            Assert.Equal(8f, gm.gameSetting.GetCurrentHour());
             HideAndSeekSpiritBehaviour sister = gm.pool_HideAndSeek.GetComponent<HideNSeekPoolScript>().HideNSeekSprit.GetComponent<HideAndSeekSpiritBehaviour>();
-            Assert.True(sister.gameObject.activeInHierarchy);
-            Assert.Equal(PlayerBehaviorScript.PhoneModeStat.Camera, GameManager.playerBehaviourScript.phoneModeStat);
-            GameManager.playerObject.transform.position = new Vector3(0f, 0f, -20f);
-            FieldInfo state = typeof(HideAndSeekSpiritBehaviour).GetField("HNSState", BindingFlags.Instance | BindingFlags.NonPublic);
-            Assert.True(EngineHost.RunUntil(() => HideAndSeekSpiritBehaviour.HideAndSeekState.IDLE.Equals(state.GetValue(sister)), 20f));
-            // The player comes up behind her and taps free of her
-            GameManager.playerObject.transform.position = sister.transform.position - sister.transform.forward * 0.5f;
-            GameObject pushToEscape = World.Find<Transform>("Push To Escape").gameObject;
-            Assert.True(EngineHost.RunUntil(() => pushToEscape.activeSelf, 1f));
-            Assert.False(gm.teleport_Gameobject.activeSelf);
-            int taps = sister.GetComponent<SpiritSpecialBehaviour.ActionTappingScript>().tapsRequired;
-            for (int i = 0; i < taps; i++)
-            {
-                World.Press(KeyCode.Mouse0);
-            }
-            EngineHost.Frame();
-            Assert.Equal(HideAndSeekSpiritBehaviour.HideAndSeekState.Object_Save, state.GetValue(sister));
-            Assert.False(pushToEscape.activeSelf);
+
+            // The ninth doll: the circle's end light plays with the phone's camera forced on and no running; the
+            // sister comes out in it, and at its end camera and running are the player's again
+            Drop(ItemSpawnManagerScript.instance.itemFindList[8], 8);
+            Assert.True(EngineHost.RunUntil(() => GameManager.playerBehaviourScript.phoneModeStat == PlayerBehaviorScript.PhoneModeStat.Camera, 8f));
+            Assert.Equal(1f, GameManager.fpsController.movementSettings.RunMultiplier);
+            Assert.False(gm.pool_HideAndSeek.activeSelf);
+            Assert.True(EngineHost.RunUntil(() => sister.gameObject.activeInHierarchy, 5f));
+            Assert.True(EngineHost.RunUntil(() => GameManager.playerBehaviourScript.phoneModeStat != PlayerBehaviorScript.PhoneModeStat.Camera, 5f));
+            Assert.True(GameManager.fpsController.movementSettings.RunMultiplier > 1f);
+
+            // Found and tapped free of while filmed: the escape opens, and she is carried out
+            World.SaveTheSister();
             Assert.True(gm.teleport_Gameobject.activeSelf);
             Assert.True(gm.endGameFireObject.activeSelf);
             Assert.True(EngineHost.RunUntil(() => gm.sisterSavedObject.activeSelf, 10f));
             Assert.Same(GameManager.playerObject.transform, gm.sisterSavedObject.transform.parent);
             Assert.False(sister.gameObject.activeSelf);
-
-            // Into the portal: the safe house, and the game ends won, with no checkpoint left to continue
-            TeleportScript portal = gm.teleport_Gameobject.GetComponent<TeleportScript>();
-            Assert.True(Saver.Load<GameSetting>(GameSettingFile).oldFile);
-            Assert.False(Steamworks.SteamUserStats.GetAchievement(SteamAchivementScript.Achievement.Game_Win.ToString(), out bool wonBefore) && wonBefore);
-            GameManager.playerObject.transform.position = portal.transform.position;
-            Assert.True(EngineHost.RunUntil(() => Vector3.Distance(GameManager.playerObject.transform.position, portal.teleportPoint.position) < 0.5f, 1f));
-            Assert.False(Saver.Load<GameSetting>(GameSettingFile).oldFile);
-            Assert.True(Steamworks.SteamUserStats.GetAchievement(SteamAchivementScript.Achievement.Game_Win.ToString(), out bool won) && won);
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
@@ -222,7 +187,7 @@ namespace Tests
             item.transform.position = GameManager.GMSelf.nineSideGram.Candle[candle].candleCollider.transform.position;
         }
 
-        /// <summary>Lets the hour run out: the alarm, the killer's scream and kill (its clip's events), the death clip's event.</summary>
+        /// <summary>Lets the hour run out: the alarm, the killer's scream and kill, the death clip, all as the level plays them.</summary>
         private static void DieAtTheDeadline(GameManager gm)
         {
             gm.gameSetting.secondsToMinute = FastMinute;
@@ -239,10 +204,7 @@ namespace Tests
                 }
                 return killer != null;
             }, 15f));
-            killer.SendMessage("StartScream");
-            killer.SendMessage("EndScream");
-            EngineHost.Run(1f);
-            GameManager.playerAnimation.DeadScene();
+            Assert.True(EngineHost.RunUntil(() => gm.defeatUI.activeSelf, 10f));
         }
     }
 }

@@ -88,11 +88,11 @@ namespace Tests
         }
 
         [Fact]
-        public void CandleLitWithTheMatchGameHealsThePlayer()
+        public void CandleLitWithTheMatchGameHealsThePlayerAndASecondGameIsLostByAMiss()
         {
             World.Reset();
             World.StartNight("Nightmare");
-            CandlesBehaviour candle = CandleInFront();
+            CandlesBehaviour candle = CandleInFront(0);
             PlayerStatusScript status = GameManager.playerSS;
             MatcheBoxBehaviour box = GameManager.matcheBoxBehaviour;
             int matches = GameManager.playerInventoryStatus.matcheClass.availableMatches;
@@ -104,52 +104,59 @@ namespace Tests
             for (int hit = 1; hit <= box.matcheGameData.matche_SuccessCount; hit++)
             {
                 Assert.True(EngineHost.RunUntil(() => Mathf.Abs(box.miniGameSlider.value - box.targetSlider.value) < 0.05f, 5f));
+                float target = box.targetSlider.value;
                 World.Press(KeyCode.Mouse0);
-                // The match box clip's event: the next strike, or the box put away after the last one
+                // The hit's clip ends in the next strike, with a new target
                 if (hit < box.matcheGameData.matche_SuccessCount)
                 {
-                    box.Continue();
+                    Assert.True(EngineHost.RunUntil(() => box.targetSlider.value != target, 2f));
                 }
             }
             Assert.Equal(MatcheBoxBehaviour.MatcheSolveStatus.solve, box.GetMatcheSolveStatus());
-            box.Disable();
+            // The last hit's clip puts the box away
+            Assert.True(EngineHost.RunUntil(() => !box.gameObject.activeSelf, 2f));
             EngineHost.Run(candle.candleData.onFireDelay + 0.1f);
             Assert.True(candle.IsFireOn());
-
             float before = status.braveryData.currentBravery;
             EngineHost.Run(2f);
             Assert.True(status.braveryData.currentBravery - before >= candle.candleData.braveryRegenAmount * 2f * 0.9f);
+
+            // A second game the same night: the click that opens it strikes nothing; a miss's clip puts the box away
+            candle.transform.position += new Vector3(0f, 0f, -10f);
+            CandlesBehaviour other = CandleInFront(1);
+            World.Press(KeyCode.Mouse0);
+            Assert.True(box.gameObject.activeInHierarchy);
+            Assert.Equal(MatcheBoxBehaviour.MatcheSolveStatus.waiting, box.GetMatcheSolveStatus());
+            float opened = box.miniGameSlider.value;
+            EngineHost.Frame();
+            Assert.True(box.miniGameSlider.value > opened);
+            Assert.True(EngineHost.RunUntil(() => Mathf.Abs(box.miniGameSlider.value - box.targetSlider.value) > 0.3f, 5f));
+            World.Press(KeyCode.Mouse0);
+            Assert.Equal(MatcheBoxBehaviour.MatcheSolveStatus.fail, box.GetMatcheSolveStatus());
+            Assert.True(EngineHost.RunUntil(() => !box.gameObject.activeSelf, 2f));
+            EngineHost.Run(other.candleData.onFireDelay + 0.5f);
+            Assert.False(other.IsFireOn());
+            Assert.Equal(matches - 2, GameManager.playerInventoryStatus.matcheClass.availableMatches);
+            Assert.True(GameManager.fpsController.enabled);
         }
 
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void MatchThatFailsTheMiniGameDoesNotLightTheCandle(bool walkAway)
+        [Fact]
+        public void WalkingAwayFromTheMatchGameLosesIt()
         {
             World.Reset();
             World.Load(GameScenes.Level[0]);
-            CandlesBehaviour candle = CandleInFront();
+            CandlesBehaviour candle = CandleInFront(0);
             MatcheBoxBehaviour box = GameManager.matcheBoxBehaviour;
-            int matches = GameManager.playerInventoryStatus.matcheClass.availableMatches;
 
             World.Press(KeyCode.Mouse0);
-            if (walkAway)
-            {
-                Input.SetKey(KeyCode.W, true);
-                EngineHost.Frame();
-                Input.SetKey(KeyCode.W, false);
-            }
-            else
-            {
-                // Struck while the slider is far from the target
-                Assert.True(EngineHost.RunUntil(() => Mathf.Abs(box.miniGameSlider.value - box.targetSlider.value) > 0.3f, 5f));
-                World.Press(KeyCode.Mouse0);
-            }
+            Input.SetKey(KeyCode.W, true);
+            EngineHost.Frame();
+            Input.SetKey(KeyCode.W, false);
             EngineHost.Run(candle.candleData.onFireDelay + 0.5f);
 
             Assert.Equal(MatcheBoxBehaviour.MatcheSolveStatus.fail, box.GetMatcheSolveStatus());
+            Assert.False(box.gameObject.activeSelf);
             Assert.False(candle.IsFireOn());
-            Assert.Equal(matches - 1, GameManager.playerInventoryStatus.matcheClass.availableMatches);
             Assert.True(GameManager.fpsController.enabled);
         }
 
@@ -338,9 +345,9 @@ namespace Tests
         }
 
         // A candle of the house, unlit (a lit one blown out, as a spirit does), its stick a metre in front of the eyes
-        private static CandlesBehaviour CandleInFront()
+        private static CandlesBehaviour CandleInFront(int index)
         {
-            CandlesBehaviour candle = GameManager.GMSelf.candleSpawnManager.spawnedCandle[0].GetComponent<CandlesBehaviour>();
+            CandlesBehaviour candle = GameManager.GMSelf.candleSpawnManager.spawnedCandle[index].GetComponent<CandlesBehaviour>();
             candle.OffFire();
             Transform eyes = GameManager.playerBehaviourScript.mainCameraObject.transform;
             candle.transform.position = eyes.position + eyes.forward - new Vector3(0f, 0.15f, 0f);

@@ -237,8 +237,7 @@ namespace Tests
             Assert.InRange(GameManager.playerSS.braveryData.currentBravery, expected - 0.5f, expected + 0.5f);
 
             // The end of its hit clip ends it
-            spirit.GetComponentInChildren<ChasingAnimationHandler>().SendMessage("CallEnd");
-            Assert.False(spirit.transform.parent.gameObject.activeSelf);
+            Assert.True(EngineHost.RunUntil(() => !spirit.transform.parent.gameObject.activeSelf, 2f));
             Assert.Contains(spirit.transform.parent.gameObject, pool.availablePool);
             Assert.Equal(0, EngineHost.ErrorCount);
         }
@@ -359,8 +358,7 @@ namespace Tests
 
             // Left alone it reaches and kills him; the retry places it anew
             Assert.True(EngineHost.RunUntil(() => GameManager.playerSS.playerDead, 10f));
-            EngineHost.Run(1f);
-            GameManager.playerAnimation.DeadScene();
+            Assert.True(EngineHost.RunUntil(() => GameManager.GMSelf.defeatUI.activeSelf, 5f));
             Assert.True(World.Find<UnityEngine.UI.Button>("Retry").Press());
             EngineHost.Frame();
             Assert.True(AtASpawnPoint(pool, spirit));
@@ -409,13 +407,15 @@ namespace Tests
             float away = Vector3.Distance(ears.AI_Object.transform.position, knock);
             Assert.Equal(withinHearing, away <= reach);
 
+            // Where it knocked: the bump may have pushed it a little first
+            knock = bucket.transform.position;
             NavMeshAgent agent = spirit.GetComponent<NavMeshAgent>();
             bool goes = agent != null ? Vector3.Distance(agent.destination, knock) < 0.3f
                 : ((ChasingSpiritBehaviour)spirit).chasingState == ChasingSpiritBehaviour.ChasingState.Move_To_Hearing_Point;
             Assert.Equal(withinHearing, goes);
             away = Vector3.Distance(spirit.transform.position, knock);
-            EngineHost.Run(0.5f);
-            Assert.Equal(withinHearing, Vector3.Distance(spirit.transform.position, knock) < away - 0.5f);
+            // On its way (it may stop a moment, as the demon does at a shut door), or not
+            Assert.Equal(withinHearing, EngineHost.RunUntil(() => Vector3.Distance(spirit.transform.position, knock) < away - 0.5f, withinHearing ? 3f : 0.5f));
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
@@ -428,8 +428,8 @@ namespace Tests
         {
             World.Reset();
             World.StartNight("Nightmare");
-            // The sister of the last hour, whom its timeline brings out, standing a while where she first appears
-            GameManager.GMSelf.nineSideGram.EnableHNS();
+            // The sister of the last hour, brought out (as the cheat mode does), standing a while where she first appears
+            GameManager.GMSelf.pool_HideAndSeek.SetActive(true);
             HideAndSeekSpiritBehaviour sister = GameManager.GMSelf.pool_HideAndSeek.GetComponentInChildren<HideAndSeekSpiritBehaviour>();
             SpiritSpecialBehaviour.SpiritSightDetectionScript sight = sister.GetComponentInChildren<SpiritSpecialBehaviour.SpiritSightDetectionScript>();
             EngineHost.Run(0.5f);

@@ -243,13 +243,9 @@ namespace Tests
             World.StartNight("Nightmare");
             float hour = GameManager.GMSelf.gameSetting.GetCurrentHour();
 
-            // The hour is up: the phone's alarm, then the killer behind the player screams (its clip's events)
+            // The hour is up: the phone's alarm, then the killer behind the player screams and kills (its clip's events)
             GameManager.GMSelf.ActivePlayerPhoneAlarm();
-            Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<OverTimeKillerSpiritScript>() != null, 10f));
-            OverTimeKillerSpiritScript killer = UnityEngine.Object.FindObjectOfType<OverTimeKillerSpiritScript>();
-            killer.SendMessage("StartScream");
-            EngineHost.Run(0.5f);
-            killer.SendMessage("EndScream");
+            Assert.True(EngineHost.RunUntil(() => GameManager.playerSS.playerDead, 20f));
 
             Assert.Equal(hour, Convert.ToSingle(Event("Dead Time")["Hour Player Dead"]));
             Assert.Equal("Over Time", Event("Spirit Kill")["Spirit kill player"]);

@@ -18,7 +18,6 @@ namespace Example.Scenes
             gm.demoGame = true;
             gm.sisterSavedObject = SceneKit.New("Sister Saved", gm.transform, false);
             PlayerBuilder.Build(level);
-            level.player.AddComponent<DemoDeadClipEvent>();
 
             Transform canvas = SceneKit.New("Demo UI").transform;
             NORMELORSubtitleSystem subtitles = SceneKit.Add<NORMELORSubtitleSystem>("Subtitle System", canvas);

@@ -411,11 +411,13 @@ namespace Example.Scenes.Level
             return agent.gameObject;
         }
 
-        /// <summary>The killer that appears behind the player at time-up; its scream is an animation event.</summary>
+        /// <summary>The killer that appears behind the player at time-up; its scream is its clip's events.</summary>
         static GameObject OvertimeKiller(string name, Transform parent)
         {
             OverTimeKillerSpiritScript killer = SceneKit.Add<OverTimeKillerSpiritScript>(name, parent, false);
             killer.animator = killer.gameObject.AddComponent<Animator>();
+            // Its scream clip's events: the scream that catches the player, and its end that kills him
+            ClipEvents.Add(killer.animator, "Scream", 3.5f, (0.5f, "StartScream"), (3.5f, "EndScream"));
             killer.screamAudioSource = LevelKit.Sound(killer.gameObject, name + " Scream", 3f);
             killer.screamSound = killer.screamAudioSource.clip;
             killer.gameObject.AddComponent<SpiritSpecialBehaviour.ForcePlayerToLookScript>().enabled = false;

@@ -1,7 +1,7 @@
 // The player, as the level and the demo ("RoomDemo") hold it: body and controller with the status, inventory,
 // behaviour, animation, IK and left-hand scripts; the camera (MainCamera) with its shake, catch overlays and image
-// effects; the phone, in its swaying container, with its screen; the match box; the player's view UI; the vault
-// clips' events. The scene's GameManager (level.gameManager) must exist first.
+// effects; the phone, in its swaying container, with its screen; the match box; the player's view UI; the vault,
+// dead and match clips' events. The scene's GameManager (level.gameManager) must exist first.
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
@@ -103,6 +103,8 @@ namespace Example.Scenes.Level
             LevelKit.Set(animation, "jumpingAudioClip", SceneKit.Clip("Jump", 0.5f));
             LevelKit.Set(animation, "landingAudioClip", SceneKit.Clip("Land", 0.5f));
             player.AddComponent<VaultClipEvents>();
+            // The Dead clip's event, which shows the defeat screen (or ends the demo)
+            player.AddComponent<DemoDeadClipEvent>();
 
             // The match box of the candle mini-game, shown while a candle is lit
             GameObject box = SceneKit.New("Match Box", view.transform, false);
@@ -115,6 +117,10 @@ namespace Example.Scenes.Level
             matches.matcheAudioSource = box.AddComponent<AudioSource>();
             matches.successClip = SceneKit.Clip("Match Success", 1f);
             matches.failClip = SceneKit.Clip("Match Fail", 1f);
+            // Its strike clips' events: a hit strikes again, the last hit or a miss puts the box away
+            ClipEvents.Add(matches.matchboxAnimator, "Correct", 1f, (1f, "Continue"));
+            ClipEvents.Add(matches.matchboxAnimator, "Final Correct", 1f, (1f, "Disable"));
+            ClipEvents.Add(matches.matchboxAnimator, "Incorrect", 1f, (1f, "Disable"));
 
             level.gameManager.player_object = player;
             level.gameManager.playerMatchBox = box;

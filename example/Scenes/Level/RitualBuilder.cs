@@ -19,7 +19,10 @@ namespace Example.Scenes.Level
             ritual.successAudioSource = LevelKit.Sound("Success Sound", ritual.transform, 2f);
             ritual.explode_AudioSource = LevelKit.Sound("Explode Sound", ritual.transform, 1f);
             LevelKit.Set(ritual, "afterDropInFX_AfterDropInSoundFX", LevelKit.Sound("After Drop In Sound", ritual.transform, 3f));
-            LevelKit.Set(ritual, "nineSideGramAnimator", ritual.gameObject.AddComponent<Animator>());
+            Animator circleAnimator = ritual.gameObject.AddComponent<Animator>();
+            LevelKit.Set(ritual, "nineSideGramAnimator", circleAnimator);
+            // The end light after the ninth doll: the sister's hide-and-seek starts, then camera and running come back
+            ClipEvents.Add(circleAnimator, "PlayEndLight", 6f, (3f, "EnableHNS"), (6f, "EndOfHNSCutscene"));
             GameObject fakeRoom = SceneKit.New("Fake Room Item Point");
             fakeRoom.transform.position = new Vector3(0f, 0f, -30f);
             LevelKit.Set(ritual, "fakeRoomItemSpawnPos", fakeRoom.transform);

@@ -39,14 +39,15 @@ namespace Example.Scenes.Level
             director.wanderingPool = gm.pool_Wandering;
             director.chasingPool = gm.pool_Chasing;
 
-            // The hours: each doll dropped turns on the next spirit (the demon after the seventh, the sister after the
-            // last); the engaging spirit comes first, turned on and respawned by the hour's events
+            // The hours: each doll dropped turns on the next spirit (the demon after the seventh; the sister comes with
+            // the circle's end light after the last); the engaging spirit comes first, turned on and respawned by the
+            // hour's events
             NineSideGramBehaviour ritual = level.nineSideGram;
             LevelKit.Set(ritual, "awakeningPool", gm.pool_awakening.GetComponent<AwakeningSpiritPoolScript>());
             ActiveData[] hours = (ActiveData[])Get(ritual, "activeData");
             hours[0].hourAction.AddPersistentListener(() => gm.pool_Engaging.SetActive(true));
             hours[0].resetAction.AddPersistentListener(gm.pool_Engaging.GetComponent<EngagingSpawningManager>().Respawn);
-            GameObject[] spirits = { gm.pool_awakening, gm.pool_peekaboo, gm.pool_Following, gm.pool_Taunting, gm.pool_Wandering, gm.pool_Demon, gm.pool_Chasing, gm.pool_HideAndSeek };
+            GameObject[] spirits = { gm.pool_awakening, gm.pool_peekaboo, gm.pool_Following, gm.pool_Taunting, gm.pool_Wandering, gm.pool_Demon, gm.pool_Chasing };
             for (int i = 0; i < spirits.Length; i++)
             {
                 hours[i + 1].spiritToActive = spirits[i];
@@ -315,7 +316,8 @@ namespace Example.Scenes.Level
             LevelKit.Set(spirit, "chasingSoundBank", LevelKit.Bank("Chasing_Run", 1, 3f));
             LevelKit.Set(spirit, "screamSoundBank", LevelKit.Bank("Chasing_Scream", 1, 2f));
             SkinnedMeshRenderer model = Model(go.transform);
-            model.gameObject.AddComponent<Animator>();
+            // Its hit clip's end ends it (ChasingAnimationHandler relays the event)
+            ClipEvents.Add(model.gameObject.AddComponent<Animator>(), "Hit", 1f, (1f, "CallEnd"));
             model.gameObject.AddComponent<SpiritIKScript>().enabled = false;
             model.gameObject.AddComponent<ChasingAnimationHandler>().chasingSpiritBehaviourScript = spirit;
             spirit.modelRenderer = new Renderer[] { model };

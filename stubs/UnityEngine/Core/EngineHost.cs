@@ -445,11 +445,13 @@ namespace UnityEngine
             }
         }
 
+        // As Unity's behaviour lists, the pass calls the scripts running at its start: one enabled during it waits
+        // for the next frame's
         static void ForEachRunning(string message)
         {
-            foreach (MonoBehaviour mb in AllComponents<MonoBehaviour>())
+            foreach (MonoBehaviour mb in AllComponents<MonoBehaviour>().FindAll(b => b.running && b.started))
             {
-                if (mb.running && mb.started && !mb.destroyed)
+                if (mb.running && !mb.destroyed)
                 {
                     MethodInfo m = MessageCache.Find(mb.GetType(), message);
                     if (m != null)
