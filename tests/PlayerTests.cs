@@ -245,12 +245,10 @@ namespace Tests
             Assert.True(EngineHost.RunUntil(() => GameManager.playerAnimation.phoneFunction.camera, 15f));
             World.Press(KeyCode.Alpha1);
 
-            // A spirit seen only through the camera, in front of the player
-            GameObject spirit = InFront(new GameObject("Spirit"));
-            spirit.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
-            ObservingInterface seen = spirit.AddComponent<ObservingInterface>();
-            seen.observationType = ObservationType.Camera_Only;
-            seen.gaugeValue = 1f;
+            // A clue of the study that only the camera sees, the player two metres before it
+            ObservingInterface seen = World.Find<ObservingInterface>("Photograph");
+            GameManager.playerObject.transform.position = seen.transform.position + new Vector3(-2f, -seen.transform.position.y, 0f);
+            House.Look(seen.transform.position);
             EngineHost.Run(1.5f);
             Assert.Equal(0f, seen.currentGaugevalue);
 

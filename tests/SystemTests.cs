@@ -157,17 +157,14 @@ namespace Tests
             LoadLevel();
             HintSystemScript hints = HintSystemScript.instance;
             Transform view = GameManager.playerBehaviourScript.mainCameraObject.transform;
-            Camera phoneCamera = GameManager.playerBehaviourScript.phoneCamera.GetComponent<Camera>();
             GameManager.playerBehaviourScript.phoneCamera.SetActive(true);
 
-            // A trapped spirit in front of the player, watched as its pool does once it spawns it
-            GameObject spirit = new GameObject("Awakening Spirit");
-            spirit.transform.position = view.position + view.forward * 4f;
-            BoxCollider body = spirit.AddComponent<BoxCollider>();
-            body.size = new Vector3(0.6f, 1.8f, 0.6f);
-            SkinnedMeshRenderer skin = new GameObject("Skin").AddComponent<SkinnedMeshRenderer>();
-            skin.transform.SetParent(spirit.transform, false);
-            hints.ActivateChecking(phoneCamera, skin, body, GameManager.SpiritType.Awakening, 2f);
+            // An awakening spirit, which its pool has the hints watch for, standing screaming in front of the player
+            AwakeningSpiritPoolScript pool = GameManager.GMSelf.pool_awakening.GetComponent<AwakeningSpiritPoolScript>();
+            pool.gameObject.SetActive(true);
+            pool.Spawn(false);
+            Transform spirit = pool.GetComponentInChildren<AwakeningSpiritBehaviour>().transform;
+            spirit.position = view.position + view.forward * 4f - Vector3.up * view.position.y;
 
             Assert.True(EngineHost.RunUntil(() => hints.hintPanel.activeSelf, 5f));
             Assert.Equal(hints.bookDetailsStringFile.stringTextList[3], World.Find<TMPro.TextMeshProUGUI>("Book Details").text);
@@ -182,8 +179,12 @@ namespace Tests
             Assert.Equal(1f, Time.timeScale);
             Assert.False(GameManager.PauseGame);
 
-            // Seen again: the book stays closed
-            hints.ActivateChecking(phoneCamera, skin, body, GameManager.SpiritType.Awakening, 2f);
+            // Another one seen: the book stays closed
+            pool.Spawn(false);
+            foreach (AwakeningSpiritBehaviour other in pool.GetComponentsInChildren<AwakeningSpiritBehaviour>())
+            {
+                other.transform.position = spirit.position;
+            }
             EngineHost.Run(4f);
             Assert.False(hints.hintPanel.activeSelf);
             Assert.Equal(0, EngineHost.ErrorCount);
