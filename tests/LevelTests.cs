@@ -35,6 +35,11 @@ namespace Tests
             EngineHost.Run(1f);
             Input.SetKey(KeyCode.W, false);
             EngineHost.Run(0.5f);
+            // A jade picked up: its voice note, unlocked, goes into the checkpoint
+            Transform eyes = GameManager.playerBehaviourScript.mainCameraObject.transform;
+            JadeManager.jadeManager.GetComponentInChildren<JadePickUp>().transform.position = eyes.position + eyes.forward;
+            World.Press(KeyCode.Mouse0);
+            Assert.True(EngineHost.RunUntil(() => World.Find<PhoneMemoryButtonData>("jade Note").gameObject.activeSelf, 10f));
 
             // The first doll dropped into the circle: its hour is done and the game saves a checkpoint
             GameObject doll = ItemSpawnManagerScript.instance.itemFindList[0];
@@ -57,6 +62,10 @@ namespace Tests
 
             Assert.Equal(hour, GameManager.GMSelf.gameSetting.GetCurrentHour());
             Assert.True(Vector3.Distance(respawn, GameManager.playerObject.transform.position) < 0.1f);
+            // The phone restores its notes and shows the clock at once
+            Assert.Equal(GameManager.GMSelf.gameSetting.GetCurrentTime(), World.Find<Text>("Time").text);
+            Assert.Equal(0, EngineHost.ErrorCount);
+            Assert.Equal(0, EngineHost.ExceptionCount);
         }
 
         [Fact]
