@@ -117,6 +117,8 @@ namespace Tests
             WalkUntil(() => Player.z >= 12f);
             Look(-90f, 0f);
             WalkUntil(() => Player.x <= -1f);
+            // A house candle whose regen sphere holds the key: the player's ray passes the sphere
+            GameManager.GMSelf.candleSpawnManager.spawnedCandle[0].transform.position = key.transform.position + new Vector3(-1f, -1.1f, -2.5f);
             Aim(key.transform.position);
 
             World.Press(KeyCode.Mouse0);

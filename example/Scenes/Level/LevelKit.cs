@@ -61,10 +61,11 @@ namespace Example.Scenes.Level
         }
 
         /// <summary>What the raycasts of the player, the spirits and the managers see: every layer but Ignore Raycast
-        /// (the spirits' sight spheres), the player's own included (a ray from inside its capsule passes out of it).</summary>
+        /// (the spirits' sight spheres) and Candle (the house candles' regen spheres), the player's own included (a ray
+        /// from inside its capsule passes out of it).</summary>
         public static int WorldMask()
         {
-            return ~(1 << LayerMask.NameToLayer("Ignore Raycast"));
+            return ~(1 << LayerMask.NameToLayer("Ignore Raycast") | 1 << LayerMask.NameToLayer("Candle"));
         }
 
         /// <summary>A mixer and its snapshots, in the order the scripts weigh them.</summary>

@@ -103,6 +103,9 @@ namespace Example.Scenes.Level
         {
             // The tag the demon's sight and the chasing spirit's catch look for
             candle.gameObject.tag = "Candle";
+            // Its regen sphere, a trigger on a layer the world's rays pass (LevelKit.WorldMask), as the house's other
+            // triggers; not Ignore Raycast, which the chasing spirit's sphere cast for candles on the default layers skips
+            candle.gameObject.layer = LayerMask.NameToLayer("Candle");
             candle.gameObject.AddComponent<SphereCollider>().isTrigger = true;
             candle.gameObject.AddComponent<RegenCandleBehaviour>();
             BoxCollider stick = candle.candle_stick.AddComponent<BoxCollider>();
