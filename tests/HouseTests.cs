@@ -97,9 +97,28 @@ namespace Tests
                 Assert.Equal(0f, door.GetComponent<HingeJoint>().angle, 1);
             }
 
-            // The first doll dropped on its candle: after its dialog the doors are unlocked and pushed open
-            GameObject doll = ItemSpawnManagerScript.instance.itemFindList[0];
-            doll.transform.position = GameManager.GMSelf.nineSideGram.Candle[0].candleCollider.transform.position;
+            // The first doll held and let go over its candle's slot, a jade lying at its spot nearest the slot: the doll
+            // falls in, and after its dialog the doors are unlocked and pushed open
+            Transform slot = GameManager.GMSelf.nineSideGram.Candle[0].candleCollider.transform;
+            Transform spots = JadeManager.jadeManager.jadeSpawnPosition;
+            Transform spot = spots.GetChild(0);
+            for (int i = 1; i < spots.childCount; i++)
+            {
+                spot = Vector3.Distance(spots.GetChild(i).position, slot.position) < Vector3.Distance(spot.position, slot.position) ? spots.GetChild(i) : spot;
+            }
+            JadeManager.jadeManager.GetComponentInChildren<JadePickUp>().transform.position = spot.position;
+            Transform eyes = GameManager.playerBehaviourScript.mainCameraObject.transform;
+            Transform hand = GameManager.playerBehaviourScript.itemHoldingPos;
+            // In line with the slot, facing it; the doll put before the eyes, held and carried till it hangs over it
+            Look(180f, 0f);
+            WalkUntil(() => Player.x >= slot.position.x);
+            Look(-90f, 0f);
+            ItemSpawnManagerScript.instance.itemFindList[0].transform.position = eyes.position + eyes.forward;
+            Input.SetKey(KeyCode.Mouse0, true);
+            EngineHost.Run(0.5f);
+            WalkUntil(() => hand.position.z >= slot.position.z - 0.15f);
+            EngineHost.Run(0.5f);
+            Input.SetKey(KeyCode.Mouse0, false);
             Assert.True(EngineHost.RunUntil(() => !doors[0]._lock && !doors[1]._lock, 10f));
             EngineHost.Run(1f);
             foreach (DoorInteractionPhysicsScript door in doors)

@@ -67,7 +67,9 @@ namespace Example.Scenes.Level
             matches.matchePrefab = EngineHost.Prefab(() => PickUp<Match_Box_PickUp_Script>("Match Box Pick Up"));
             matches.maxMatcheToSpawn = 2;
             JadeManager jade = SceneKit.Add<JadeManager>("Jade Manager");
-            jade.jadeSpawnPosition = Points("Jade Points", jade.transform, 3, 8f);
+            // Clear of the circle: a jade by a slot holds a doll let go over it off the slot's trigger
+            jade.jadeSpawnPosition = Points("Jade Points", jade.transform, 0, 0f, new Vector3(7.9f, 0.5f, 1.4f), new Vector3(-2.7f, 0.5f, -7.5f),
+                new Vector3(-6f, 0.5f, 14f));
             jade.jadePrefab = EngineHost.Prefab(() => PickUp<JadePickUp>("Jade"));
             jade.totalOfSpawnOnStart = 2f;
             jade.movingSpeed = 0.5f;
@@ -143,13 +145,18 @@ namespace Example.Scenes.Level
             });
         }
 
-        /// <summary>A group of spawn points on a circle around the house's centre, half a metre above the floor.</summary>
-        static Transform Points(string name, Transform parent, int count, float radius)
+        /// <summary>A group of spawn points on a circle around the house's centre, half a metre above the floor, then
+        /// at the spots given.</summary>
+        static Transform Points(string name, Transform parent, int count, float radius, params Vector3[] spots)
         {
             Transform group = SceneKit.New(name, parent).transform;
             for (int i = 0; i < count; i++)
             {
                 SceneKit.New("Point " + i, group).transform.position = Quaternion.Euler(0f, i * 360f / count + radius * 10f, 0f) * new Vector3(0f, 0.5f, radius);
+            }
+            foreach (Vector3 spot in spots)
+            {
+                SceneKit.New("Point " + group.childCount, group).transform.position = spot;
             }
             return group;
         }
