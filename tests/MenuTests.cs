@@ -103,6 +103,20 @@ namespace Tests
             Assert.Equal(3f, settings.lookSpeedSlider.value, 1);
             Assert.Equal(settings.lookSpeedSlider.value, PlayerPrefs.GetFloat(GeneralKeyName.MouseSpeed.ToString()));
         }
+
+        [Fact]
+        public void GamepadPointerOnTheGreyedContinueLoadsTheLevelWithNoSave()
+        {
+            OpenMenu();
+            Transform pointer = UnityEngine.Object.FindObjectOfType<PointerScript>().transform;
+            Button greyed = Active("Continue");
+            Assert.False(greyed.interactable);
+
+            // Action1 clicks the button under the pointer, greyed or not: the level spreads all its dolls and loads
+            Steer(pointer, InputControlType.LeftStickDown, () => pointer.position.y <= greyed.transform.position.y);
+            Press(InputControlType.Action1);
+            Assert.True(EngineHost.RunUntil(() => MainGameplayScriptedSetting.instance != null, 15f));
+        }
         #endregion
 
         #region The Night

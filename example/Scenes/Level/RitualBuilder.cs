@@ -52,7 +52,8 @@ namespace Example.Scenes.Level
                 items.searchItem.Add(Doll("Doll " + i));
             }
             LevelKit.Set(items, "firstItemSpawnPoint", Points("First Doll Point", items.transform, 1, 3f).gameObject);
-            items.bigFloorItemSpawnPoint = Points("Floor Item Points", items.transform, 8, 7f).gameObject;
+            // More spots than dolls: a Continue with no save spreads all nine on them
+            items.bigFloorItemSpawnPoint = Points("Floor Item Points", items.transform, 8, 7f, new Vector3(6f, 0.5f, 15f), new Vector3(-3f, 0.5f, 15f)).gameObject;
             items.spawnItemPool = SceneKit.New("Spawned Items", items.transform);
             items.ninSideGramObject = ritual;
 
