@@ -310,11 +310,13 @@ namespace Tests
             Assert.True(EngineHost.RunUntil(() => !next.IsFireOn(), demon.timeBeforeBlowOutCandle + 5f));
         }
 
-        /// <summary>The candle lit, brought from out of the demon's sight to 3 m ahead of it.</summary>
+        /// <summary>The candle lit afresh (one lit at random burns from the start), brought from out of the demon's
+        /// sight to 3 m ahead of it.</summary>
         private static void InItsWay(DemonSpiritBehaviour demon, CandlesBehaviour candle)
         {
             candle.transform.position = Vector3.down * 50f;
             EngineHost.Run(0.1f);
+            candle.OffFire();
             candle.OnFire();
             candle.transform.position = demon.transform.position + demon.transform.forward * 3f + Vector3.up * 0.5f;
         }

@@ -59,7 +59,9 @@ namespace Example.Scenes.Level
 
             // Candles lit at random, and the matches, jade and charm pieces to pick up
             CandleSpawnManager candles = SceneKit.Add<CandleSpawnManager>("Candle Spawn Manager");
-            candles.CandleSpawnPosCollection = Points("Candle Points", candles.transform, 4, 6f).gameObject;
+            // Apart from the kitchen, whose crash costs bravery
+            candles.CandleSpawnPosCollection = Points("Candle Points", candles.transform, 0, 0f, new Vector3(5.2f, 0.5f, 3f), new Vector3(6f, 0.5f, 8f),
+                new Vector3(-5.2f, 0.5f, -3f), new Vector3(-3f, 0.5f, 5.2f)).gameObject;
             candles.numberOfCandleToSpawn = 3;
             candles.candlePrefab = new[] { EngineHost.Prefab(() => Lightable(Candle("Candle", null, candleData, CandlesBehaviour.CandleOnStartStatus.RandomOnStart))) };
             gm.candleSpawnManager = candles;
