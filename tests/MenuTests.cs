@@ -149,6 +149,25 @@ namespace Tests
         }
 
         [Fact]
+        public void SubtitlesSetOffInTheMenuAreTurnedBackOnFromThePauseMenu()
+        {
+            OpenMenu();
+            OpenSettings().subtitleDropdown.value = 1;
+            World.Load(GameScenes.Level[0]);
+
+            // The pause menu's settings: subtitles on, Apply, and back to the night, whose opening call shows its lines
+            World.Press(KeyCode.Escape);
+            Assert.True(Active("Setting").Press());
+            EngineHost.Frame();
+            World.Find<SettingScript>("Overall Setting").subtitleDropdown.value = 0;
+            Assert.True(Active("Apply").Press());
+            World.Press(KeyCode.Escape);
+
+            Assert.True(NORMELORSubtitleSystem.subSystem.enabled);
+            Assert.True(EngineHost.RunUntil(() => NORMELORSubtitleSystem.subSystem.subtitleText.text != "", 5f));
+        }
+
+        [Fact]
         public void PhoneNoteButtonLosesItsUnlockMarkWhenPlayed()
         {
             // Memory mode opens once the night's opening is over; a jade picked up records its note

@@ -33,7 +33,7 @@ namespace Tests
             Assert.Equal(1, PlayerPrefs.GetInt(GeneralKeyName.Subtitle.ToString()));
             Assert.Equal(5f, GameManager.fpsController.mouseLook.XSensitivity);
             Assert.Equal(5f, GameManager.fpsController.mouseLook.YSensitivity);
-            Assert.False(NORMELORSubtitleSystem.subSystem.gameObject.activeSelf);
+            Assert.False(NORMELORSubtitleSystem.subSystem.enabled);
 
             // A dialog is heard, its lines are not shown
             DialogTrigger(2, 0);

@@ -366,7 +366,7 @@ public class GameManager : MonoBehaviour
 
         #region Subtitle Configure here
         bool subtitleStat = PlayerPrefs.GetInt(GeneralKeyName.Subtitle.ToString()) == 0 ? true : false;
-        NORMELORSubtitleSystem.subSystem.gameObject.SetActive(subtitleStat);
+        NORMELORSubtitleSystem.subSystem.enabled = subtitleStat;
         #endregion
 
         fpsController.mouseLook.InitializeMouseSpeed();
