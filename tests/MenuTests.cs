@@ -139,6 +139,29 @@ namespace Tests
         }
 
         [Fact]
+        public void GamepadPointerDragsTheLookSpeedSliderInThePauseMenu()
+        {
+            SystemTests.LoadLevel();
+            Press(InputControlType.Start);
+            Transform pointer = UIScript.instance.inGameMenu.GetComponentInChildren<PointerScript>().transform;
+            Steer(pointer, InputControlType.LeftStickUp, () => pointer.position.y >= Active("Setting").transform.position.y);
+            Press(InputControlType.Action1);
+            Slider slider = World.Find<SettingScript>("Overall Setting").lookSpeedSlider;
+            float before = slider.value;
+
+            // The time scale is 0: held and pushed right for a second, the slider still moves
+            Steer(pointer, InputControlType.LeftStickUp, () => pointer.position.y >= slider.transform.position.y);
+            Gamepad.Set(InputControlType.Action1, 1f);
+            Gamepad.Set(InputControlType.LeftStickRight, 1f);
+            EngineHost.Run(1f);
+            Gamepad.Set(InputControlType.LeftStickRight, 0f);
+            Gamepad.Set(InputControlType.Action1, 0f);
+
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal(before + 1f, slider.value, 1);
+        }
+
+        [Fact]
         public void SubtitlesSetOffInTheMenuLeaveTheNightsSubtitleSystemDisabled()
         {
             OpenMenu();

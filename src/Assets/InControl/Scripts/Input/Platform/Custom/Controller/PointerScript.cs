@@ -54,7 +54,7 @@ public class PointerScript : MonoBehaviour
 
         if(pointer.pointerInteractButton.IsPressed && rSlider != null)
         {
-            rSlider.value += pointer.axisX * Time.deltaTime;
+            rSlider.value += pointer.axisX * Time.unscaledDeltaTime;
         }
     }
 
