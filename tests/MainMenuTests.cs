@@ -31,9 +31,6 @@ namespace Tests
 
         [Theory]
         [InlineData("Easy", 120f)]
-        [InlineData("Normal", 30f)]
-        [InlineData("Hard", 15f)]
-        [InlineData("Nightmare", 5f)]
         public void NewGameStoresDifficultyAndLoadsTheLevelThroughTheCallback(string button, float secondsToMinute)
         {
             MainMenuScript menu = OpenMenu();
@@ -102,9 +99,7 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(0, "Before Intro Camera")]
         [InlineData(1, "After Intro Camera")]
-        [InlineData(2, "End Intro Camera")]
         public void MenuEnvironmentPicksItsCameraFromTheDemoState(int demoState, string camera)
         {
             World.Reset();

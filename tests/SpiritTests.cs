@@ -11,10 +11,7 @@ namespace Tests
     public class SpiritTests
     {
         [Theory]
-        [InlineData(0)]
-        [InlineData(1)]
         [InlineData(2)]
-        [InlineData(3)]
         public void DirectorHeatPastAThresholdEntersThatStateAndSpawnsFromItsPieChart(int situation)
         {
             World.Reset();

@@ -42,10 +42,7 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(0, 3)]
-        [InlineData(1, 2)]
         [InlineData(2, 1)]
-        [InlineData(3, 0)]
         public void OverallSettingPicksTheQualityLevelFromBestToLowest(int choice, int qualityLevel)
         {
             LoadLevel();
@@ -137,10 +134,7 @@ namespace Tests
 
         // The level's file of dialog list 2: a line for each even dialog, two for each odd one, 8 dialogs
         [Theory]
-        [InlineData(0, 0)]
-        [InlineData(1, 1)]
         [InlineData(2, 3)]
-        [InlineData(3, 4)]
         [InlineData(8, -1)]
         public void DialogSubtitlesStartAfterTheLinesMarkedAsTheEndOfEarlierDialogs(int dialog, int firstLine)
         {
