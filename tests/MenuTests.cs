@@ -104,6 +104,20 @@ namespace Tests
             Assert.Equal(3f, settings.lookSpeedSlider.value, 1);
             Assert.Equal(settings.lookSpeedSlider.value, PlayerPrefs.GetFloat(GeneralKeyName.MouseSpeed.ToString()));
         }
+
+        [Fact]
+        public void GamepadPointerOnTheGreyedContinueLoadsTheLevelWithNoSave()
+        {
+            OpenMenu();
+            Transform pointer = UnityEngine.Object.FindObjectOfType<PointerScript>().transform;
+            Button greyed = Active("Continue");
+            Assert.False(greyed.interactable);
+
+            // Action1 clicks the button under the pointer, greyed or not: the level spreads all its dolls and loads
+            Steer(pointer, InputControlType.LeftStickDown, () => pointer.position.y <= greyed.transform.position.y);
+            Press(InputControlType.Action1);
+            Assert.True(EngineHost.RunUntil(() => MainGameplayScriptedSetting.instance != null, 15f));
+        }
         #endregion
 
         #region The Night
@@ -126,6 +140,29 @@ namespace Tests
         }
 
         [Fact]
+        public void GamepadPointerDragsTheLookSpeedSliderInThePauseMenu()
+        {
+            SystemTests.LoadLevel();
+            Press(InputControlType.Start);
+            Transform pointer = UIScript.instance.inGameMenu.GetComponentInChildren<PointerScript>().transform;
+            Steer(pointer, InputControlType.LeftStickUp, () => pointer.position.y >= Active("Setting").transform.position.y);
+            Press(InputControlType.Action1);
+            Slider slider = World.Find<SettingScript>("Overall Setting").lookSpeedSlider;
+            float before = slider.value;
+
+            // The time scale is 0: held and pushed right for a second, the slider still moves
+            Steer(pointer, InputControlType.LeftStickUp, () => pointer.position.y >= slider.transform.position.y);
+            Gamepad.Set(InputControlType.Action1, 1f);
+            Gamepad.Set(InputControlType.LeftStickRight, 1f);
+            EngineHost.Run(1f);
+            Gamepad.Set(InputControlType.LeftStickRight, 0f);
+            Gamepad.Set(InputControlType.Action1, 0f);
+
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal(before + 1f, slider.value, 1);
+        }
+
+        [Fact]
         public void SubtitlesSetOffInTheMenuLeaveTheNightsSubtitleSystemDisabled()
         {
             OpenMenu();
@@ -133,6 +170,25 @@ namespace Tests
             World.Load(GameScenes.Level[0]);
 
             Assert.False(NORMELORSubtitleSystem.subSystem.enabled);
+        }
+
+        [Fact]
+        public void SubtitlesSetOffInTheMenuAreTurnedBackOnFromThePauseMenu()
+        {
+            OpenMenu();
+            OpenSettings().subtitleDropdown.value = 1;
+            World.Load(GameScenes.Level[0]);
+
+            // The pause menu's settings: subtitles on, Apply, and back to the night, whose opening call shows its lines
+            World.Press(KeyCode.Escape);
+            Assert.True(Active("Setting").Press());
+            EngineHost.Frame();
+            World.Find<SettingScript>("Overall Setting").subtitleDropdown.value = 0;
+            Assert.True(Active("Apply").Press());
+            World.Press(KeyCode.Escape);
+
+            Assert.True(NORMELORSubtitleSystem.subSystem.enabled);
+            Assert.True(EngineHost.RunUntil(() => NORMELORSubtitleSystem.subSystem.subtitleText.text != "", 5f));
         }
 
         [Fact]

@@ -55,13 +55,16 @@ namespace Example.Scenes.Level
                 items.searchItem.Add(Doll("Doll " + i));
             }
             LevelKit.Set(items, "firstItemSpawnPoint", Points("First Doll Point", items.transform, 1, 3f).gameObject);
-            items.bigFloorItemSpawnPoint = Points("Floor Item Points", items.transform, 8, 7f).gameObject;
+            // More spots than dolls: a Continue with no save spreads all nine on them
+            items.bigFloorItemSpawnPoint = Points("Floor Item Points", items.transform, 8, 7f, new Vector3(6f, 0.5f, 15f), new Vector3(-3f, 0.5f, 15f)).gameObject;
             items.spawnItemPool = SceneKit.New("Spawned Items", items.transform);
             items.ninSideGramObject = ritual;
 
             // Candles lit at random, and the matches, jade and charm pieces to pick up
             CandleSpawnManager candles = SceneKit.Add<CandleSpawnManager>("Candle Spawn Manager");
-            candles.CandleSpawnPosCollection = Points("Candle Points", candles.transform, 4, 6f).gameObject;
+            // Apart from the kitchen, whose crash costs bravery
+            candles.CandleSpawnPosCollection = Points("Candle Points", candles.transform, 0, 0f, new Vector3(5.2f, 0.5f, 3f), new Vector3(6f, 0.5f, 8f),
+                new Vector3(-5.2f, 0.5f, -3f), new Vector3(-3f, 0.5f, 5.2f)).gameObject;
             candles.numberOfCandleToSpawn = 3;
             candles.candlePrefab = new[] { EngineHost.Prefab(() => Lightable(Candle("Candle", null, candleData, CandlesBehaviour.CandleOnStartStatus.RandomOnStart))) };
             gm.candleSpawnManager = candles;
@@ -70,7 +73,9 @@ namespace Example.Scenes.Level
             matches.matchePrefab = EngineHost.Prefab(() => PickUp<Match_Box_PickUp_Script>("Match Box Pick Up"));
             matches.maxMatcheToSpawn = 2;
             JadeManager jade = SceneKit.Add<JadeManager>("Jade Manager");
-            jade.jadeSpawnPosition = Points("Jade Points", jade.transform, 3, 8f);
+            // Clear of the circle: a jade by a slot holds a doll let go over it off the slot's trigger
+            jade.jadeSpawnPosition = Points("Jade Points", jade.transform, 0, 0f, new Vector3(7.9f, 0.5f, 1.4f), new Vector3(-2.7f, 0.5f, -7.5f),
+                new Vector3(-6f, 0.5f, 14f));
             jade.jadePrefab = EngineHost.Prefab(() => PickUp<JadePickUp>("Jade"));
             jade.totalOfSpawnOnStart = 2f;
             jade.movingSpeed = 0.5f;
@@ -106,6 +111,9 @@ namespace Example.Scenes.Level
         {
             // The tag the demon's sight and the chasing spirit's catch look for
             candle.gameObject.tag = "Candle";
+            // Its regen sphere, a trigger on a layer the world's rays pass (LevelKit.WorldMask), as the house's other
+            // triggers; not Ignore Raycast, which the chasing spirit's sphere cast for candles on the default layers skips
+            candle.gameObject.layer = LayerMask.NameToLayer("Candle");
             candle.gameObject.AddComponent<SphereCollider>().isTrigger = true;
             candle.gameObject.AddComponent<RegenCandleBehaviour>();
             BoxCollider stick = candle.candle_stick.AddComponent<BoxCollider>();
@@ -143,13 +151,18 @@ namespace Example.Scenes.Level
             });
         }
 
-        /// <summary>A group of spawn points on a circle around the house's centre, half a metre above the floor.</summary>
-        static Transform Points(string name, Transform parent, int count, float radius)
+        /// <summary>A group of spawn points on a circle around the house's centre, half a metre above the floor, then
+        /// at the spots given.</summary>
+        static Transform Points(string name, Transform parent, int count, float radius, params Vector3[] spots)
         {
             Transform group = SceneKit.New(name, parent).transform;
             for (int i = 0; i < count; i++)
             {
                 SceneKit.New("Point " + i, group).transform.position = Quaternion.Euler(0f, i * 360f / count + radius * 10f, 0f) * new Vector3(0f, 0.5f, radius);
+            }
+            foreach (Vector3 spot in spots)
+            {
+                SceneKit.New("Point " + group.childCount, group).transform.position = spot;
             }
             return group;
         }
