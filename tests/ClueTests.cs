@@ -21,7 +21,7 @@ namespace Tests
             Transform photo = World.Find<ClueItemScript>("Photograph").transform;
             AudioSource diaryText = diary.gameObject.GetComponentInChildren<AudioSource>(true);
             AudioSource photoText = photo.gameObject.GetComponentInChildren<AudioSource>(true);
-            House.WalkTo(new Vector3(HouseClues.StudyViewX, 0f, (diary.position.z + photo.position.z) / 2f), 0.2f);
+            House.WalkToStudyView((diary.position.z + photo.position.z) / 2f);
             House.Look(diary.position);
 
             Input.SetKey(KeyCode.Mouse1, true);
@@ -54,7 +54,7 @@ namespace Tests
             Transform painting = World.Find<ObserveEnableScript>("Painting").transform;
             GameObject writing = World.Find<Transform>("Bloody Writing").gameObject;
             MGDummyPhoneCameraViewObject dummy = World.Find<MGDummyPhoneCameraViewObject>("Dummy Spirit");
-            House.WalkTo(new Vector3(HouseClues.StudyViewX, 0f, painting.position.z), 0.2f);
+            House.WalkToStudyView(painting.position.z);
             House.Look(painting.position);
             Assert.False(dummy.gameObject.activeSelf);
 
@@ -79,7 +79,7 @@ namespace Tests
         {
             House.NightWithTheCamera();
             WoodenHorseAnimationScript horse = World.Find<WoodenHorseAnimationScript>("Wooden Horse");
-            House.WalkTo(new Vector3(HouseClues.StudyViewX, 0f, horse.transform.position.z), 0.2f);
+            House.WalkToStudyView(horse.transform.position.z);
             House.Look(horse.transform.position + Vector3.up * 1.2f);
             EngineHost.Run(1.5f);
             Assert.False(horse.woodenHorseAnimator.GetBool("Move"));
@@ -122,7 +122,8 @@ namespace Tests
             AudioSource sound = spot.GetComponent<AudioSource>();
             GameObject memory = World.Find<Transform>("Music Box Memory").gameObject;
             Vector3 near = spot.transform.position + new Vector3(0f, 0f, -2.2f);
-            House.WalkTo(new Vector3(near.x, 0f, 3f), 0.3f);
+            House.WalkTo(new Vector3(0f, 0f, 4f), 0.3f);
+            House.WalkTo(new Vector3(near.x, 0f, 4f), 0.3f);
             House.WalkTo(near, 0.3f);
             EngineHost.Run(0.5f);
             Assert.Same(spot.noiseSound, sound.clip);
@@ -176,6 +177,7 @@ namespace Tests
             EngineHost.Run(1f);
             Assert.Equal(render + 1, probe.RenderProbe());
 
+            House.WalkTo(new Vector3(0f, 0f, 4f), 0.3f);
             House.WalkTo(probe.transform.position, 1.5f);
             render = probe.RenderProbe();
             EngineHost.Run(1f);
@@ -192,11 +194,13 @@ namespace Tests
             Transform player = GameManager.playerObject.transform;
             Transform nursery = World.Find<IndoorDetection>("Nursery").transform;
 
+            House.WalkTo(new Vector3(0f, 0f, nursery.position.z), 0.5f);
             House.WalkTo(nursery.position, 0.5f);
             EngineHost.Run(0.5f);
             Vector3 above = player.position + player.forward * 0.5f + player.right * 0.2f + Vector3.up * (player.localScale.y / 2f + 2f);
             Assert.True(Vector3.Distance(above, dust.position) < 0.01f);
 
+            House.WalkTo(new Vector3(0f, 0f, nursery.position.z), 0.5f);
             House.WalkTo(Vector3.zero, 0.5f);
             EngineHost.Frame();
             Assert.Equal(pool.position, dust.position);
@@ -280,6 +284,7 @@ namespace Tests
             ScriptedAgent[] agents = EngineHost.AllComponents<ScriptedAgent>().ToArray();
             Vector3 chairAt = chair.transform.position;
             Quaternion cupboardAt = cupboard.transform.rotation;
+            House.WalkTo(new Vector3(0f, 0f, -6f), 0.3f);
             House.WalkTo(new Vector3(HouseClues.KitchenX, 0f, -6f), 0.3f);
             Assert.DoesNotContain(agents, a => a.gameObject.activeSelf);
 
@@ -321,13 +326,14 @@ namespace Tests
             GameObject car = World.Find<Transform>("Toy Car").gameObject;
             Transform box = World.Find<SpecificTargetDetectTriggerEvent>("Toy Box").transform;
             NavMeshHelper child = World.Find<NavMeshHelper>("Child Spirit");
+            House.WalkTo(new Vector3(0f, 0f, car.transform.position.z), 0.3f);
             House.WalkTo(car.transform.position, 1.2f);
             House.Look(car.transform.position);
 
             Input.SetKey(KeyCode.Mouse0, true);
             EngineHost.Run(0.5f);
             House.WalkTo(box.position, 0.9f);
-            EngineHost.Run(0.3f);
+            EngineHost.Run(0.6f);
             Assert.True(Vector3.Distance(car.transform.position, GameManager.playerBehaviourScript.itemHoldingPos.position) < 0.1f);
             Assert.Equal(child.pathPoints[0].position, child.transform.position);
             Input.SetKey(KeyCode.Mouse0, false);
@@ -344,6 +350,8 @@ namespace Tests
             ItemClearChecker shelf = World.Find<ItemClearChecker>("Bookshelf Books");
             GameObject[] books = shelf.targetObject.ToArray();
             GameObject note = World.Find<Transform>("Note Behind The Books").gameObject;
+            House.WalkTo(new Vector3(0f, 0f, 10.5f), 0.2f);
+            House.WalkTo(new Vector3(12.5f, 0f, 10.5f), 0.2f);
             House.WalkTo(shelf.transform.position - new Vector3(1.5f, 0f, 0f), 0.2f);
 
             for (int i = 0; i < books.Length; i++)
@@ -369,10 +377,15 @@ namespace Tests
             Input.SetKey(KeyCode.Mouse0, true);
             EngineHost.Run(0.5f);
 
-            // Held out over the east wall, the doll falls outside
+            // Held against the east wall (by the study, clear of the cabinet and the clues), the doll stays in
             Transform player = GameManager.playerObject.transform;
-            House.WalkTo(new Vector3(14.6f, 0f, player.position.z), 0.1f);
+            House.WalkTo(new Vector3(10f, 0f, 2.85f), 0.2f);
+            House.WalkTo(new Vector3(14.5f, 0f, 2.85f), 0.1f);
+            Assert.True(doll.transform.position.x < 14.9f);
+            // Let go out of the house (as through a window, which the plain house has not), it falls outside
             Input.SetKey(KeyCode.Mouse0, false);
+            EngineHost.Frame();
+            doll.transform.position += new Vector3(1.5f, 0f, 0f);
             EngineHost.Run(1f);
             Assert.True(House.Flat(doll.transform.position - (player.position - player.forward)) < 0.5f);
         }
@@ -415,7 +428,9 @@ namespace Tests
             EngineHost.Frame();
         }
 
-        /// <summary>Walks (W held, the view level) toward the point until it is this near.</summary>
+        /// <summary>Walks (W held, the view level) toward the point until it is this near. The tests' walks keep clear
+        /// of the spots where pick-ups and candles may lie (circles of 4 to 8 m about the start): they stop the player
+        /// as walls do.</summary>
         public static void WalkTo(Vector3 point, float within)
         {
             Vector3 eyes = GameManager.playerCamera.transform.position;
@@ -427,11 +442,19 @@ namespace Tests
             Assert.True(arrived, "walked to " + point);
         }
 
-        /// <summary>Walks into the walk-in trigger of the south row at this x, straight from z -6.</summary>
+        /// <summary>Walks into the walk-in trigger of the south row at this x: south to z -6, along it, and in.</summary>
         public static void WalkIntoSouthRow(float x)
         {
+            WalkTo(new Vector3(0f, 0f, -6f), 0.3f);
             WalkTo(new Vector3(x, 0f, -6f), 0.3f);
             WalkTo(new Vector3(x, 0f, HouseClues.SouthRowZ), 0.3f);
+        }
+
+        /// <summary>North from the start, then east to where the study's things at this z are looked at from.</summary>
+        public static void WalkToStudyView(float z)
+        {
+            WalkTo(new Vector3(0f, 0f, z), 0.2f);
+            WalkTo(new Vector3(HouseClues.StudyViewX, 0f, z), 0.2f);
         }
 
         public static float Flat(Vector3 v)

@@ -170,14 +170,15 @@ namespace Tests
             Assert.True(EngineHost.RunUntil(() => !chalk.activeSelf, 1f));
         }
 
-        /// <summary>Facing -x by the drawing: to the alcove, the item held, back over the circle and let go there.</summary>
+        /// <summary>Facing -x by the drawing: to the alcove (a hand short of its shelf, so that the item held comes
+        /// off it clear of its edge), the item held, back over the circle and let go there.</summary>
         static void CarryIntoTheCircle(GameObject item)
         {
             if (GameManager.playerObject.transform.forward.x > 0f)
             {
                 Look(90f, 0f);
             }
-            Walk(KeyCode.W, () => At.x <= -2.25f);
+            Walk(KeyCode.W, () => At.x <= -2f);
             float z = item.transform.position.z;
             Walk(At.z > z ? KeyCode.A : KeyCode.D, () => Mathf.Abs(At.z - z) < 0.08f);
             Input.SetKey(KeyCode.Mouse0, true);

@@ -1,7 +1,7 @@
 // The house's props and the player's rig, each through the scene the host builds and the player's own input: the
-// left hand's reach, the phone's sway, the camera's catch overlays, doors dragged open, the starting doors, the two
-// key doors, the door a trigger pushes, the drawer, the chest, the pushable wardrobe, the locker, a vault, the
-// colour button and the exit.
+// left hand's reach, the phone's sway, the camera's catch overlays, doors dragged open, the starting doors (locked,
+// they hold the player in), the two key doors, the door a trigger pushes, the drawer, the chest, the pushable
+// wardrobe, the locker, a vault, the colour button and the exit.
 using System;
 using Example.Scenes;
 using UnityEngine;
@@ -79,6 +79,28 @@ namespace Tests
         }
 
         [Fact]
+        public void StartingDoorsHoldThePlayerInUntilTheFirstDollIsInTheCircle()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            DoorInteractionPhysicsScript[] doors = { World.Find<DoorInteractionPhysicsScript>("Starting Door Left"), World.Find<DoorInteractionPhysicsScript>("Starting Door Right") };
+            Look(-90f, 0f);
+
+            // Locked: walking west into them, the player stays in the room
+            Input.SetKey(KeyCode.W, true);
+            EngineHost.Run(1.5f);
+            Input.SetKey(KeyCode.W, false);
+            EngineHost.Frame();
+            Assert.True(Player.x > doors[0].transform.position.x);
+
+            // The first doll on its candle: the doors swing open, and the walk goes on through them
+            GameObject doll = ItemSpawnManagerScript.instance.itemFindList[0];
+            doll.transform.position = GameManager.GMSelf.nineSideGram.Candle[0].candleCollider.transform.position;
+            Assert.True(EngineHost.RunUntil(() => doors[0].GetComponent<HingeJoint>().angle > 10f && doors[1].GetComponent<HingeJoint>().angle > 10f, 10f));
+            WalkUntil(() => Player.x < doors[0].transform.position.x - 1f);
+        }
+
+        [Fact]
         public void StartingDoorsRattleUntilTheFirstDollIsInTheCircle()
         {
             World.Reset();
@@ -133,7 +155,7 @@ namespace Tests
             NewGame();
             DoorInteractionPhysicsScript door = World.Find<DoorInteractionPhysicsScript>("Cellar Door");
             GameObject key = World.Find<Transform>("Cellar Key").gameObject;
-            WalkUntil(() => Player.z >= 8f);
+            WalkUntil(() => Player.z >= 9.2f);
             Look(-90f, 0f);
             WalkUntil(() => Player.x <= -1f);
             Aim(key.transform.position);
@@ -141,6 +163,12 @@ namespace Tests
             Input.SetKey(KeyCode.Mouse0, true);
             EngineHost.Run(0.5f);
             Assert.True(door._lock);
+            // Round the shelf (west, then south), then straight at the lock, where the door stops him and the key
+            Aim(new Vector3(-4f, 1.6f, Player.z));
+            WalkUntil(() => Player.x <= -4f);
+            Aim(new Vector3(Player.x, 1.6f, 8f));
+            WalkUntil(() => Player.z <= 8.05f);
+            Aim(World.Find<DoorKeyDetection>("Cellar Door Lock").transform.position);
             WalkUntil(() => !key.activeSelf);
             Input.SetKey(KeyCode.Mouse0, false);
             EngineHost.Frame();
@@ -236,7 +264,7 @@ namespace Tests
             Assert.True(EngineHost.RunUntil(() => Vector3.Distance(demon.destination, beside) < 0.01f, 240f));
 
             Look(180f, 0f);
-            WalkUntil(() => Player.z >= 19.6f);
+            WalkUntil(() => Player.z >= 19.5f);
             Assert.False(player.player_Hiding);
         }
 
@@ -283,9 +311,11 @@ namespace Tests
             Look(90f, 0f);
             WalkUntil(() => Player.x >= 4.5f);
             Look(90f, 0f);
-            // Shut before the escape: walking out through its place ends nothing
-            WalkUntil(() => Player.z <= -11f);
+            // Shut before the escape: walking into its place, up to the south wall, ends nothing
+            WalkUntil(() => Player.z <= -9.5f);
             Assert.False(Won());
+            Look(180f, 0f);
+            WalkUntil(() => Player.z >= -8.5f);
 
             // The sister saved: the escape opens, and walking through the exit ends the game won
             GameManager.GMSelf.SwitchEscapeState();

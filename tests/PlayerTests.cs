@@ -18,11 +18,12 @@ namespace Tests
             RigidbodyFirstPersonController.MovementSettings move = GameManager.fpsController.movementSettings;
             BraveryEffectData effect = GameManager.GMSelf.braveryData;
 
-            // The nursery's hanging doll, stood beside; then back to the house's centre
+            // The nursery's hanging doll, stood beside; then back west toward the walk north from the start
             Transform scare = World.Find<BraveryReduceOverDistance>("Hanging Doll").transform;
+            House.WalkTo(new Vector3(0f, 0f, scare.position.z), 0.3f);
             House.WalkTo(scare.position, 0.3f);
             Assert.True(EngineHost.RunUntil(() => status.braveryData.currentBravery < 30f, 20f));
-            House.Look(new Vector3(0f, 1.6f, 0f));
+            House.Look(new Vector3(0f, 1.6f, scare.position.z));
 
             float slowdown = move.ForwardSpeed / 100f * effect.level4BraveryData.percentageOfReduceForSpeed;
             Assert.Equal(slowdown, move.movementSpeedSlowdownValue, 3);

@@ -286,7 +286,8 @@ namespace Tests
         {
             World.Reset();
             World.StartNight("Nightmare");
-            // The player hides in the locker; the demon walks its way
+            // The player hides in the locker (north to the wall, along it, and in); the demon walks its way
+            House.WalkTo(new Vector3(0f, 0f, 19.5f), 0.2f);
             House.WalkTo(new Vector3(4f, 0f, 19.5f), 0.2f);
             House.Look(new Vector3(4f, GameManager.playerCamera.transform.position.y, 10f));
             Input.SetKey(KeyCode.W, true);

@@ -1,6 +1,7 @@
 // Stand-in only (not a Unity API): the stand-in's physics step. After FixedUpdate it moves the rigidbodies, pushes
-// apart the moving bodies that walk into each other, then finds the overlapping colliders (boxes by their bounds,
-// spheres by their radius) and sends OnTrigger/OnCollision Enter, Stay and Exit by Unity's rules.
+// apart the moving bodies that walk into each other, pushes them back out of the solid colliders that have no body
+// or a kinematic one (walls, fixed furniture, a locked door), then finds the overlapping colliders (boxes by their
+// bounds, spheres by their radius) and sends OnTrigger/OnCollision Enter, Stay and Exit by Unity's rules.
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -13,6 +14,8 @@ namespace UnityEngine
             public Collider collider;
             public Rigidbody body;
             public Bounds bounds;
+            /// <summary>The bounds at the start of the step.</summary>
+            public Bounds start;
             public bool moving;
         }
 
@@ -43,6 +46,7 @@ namespace UnityEngine
                 }
             }
             Separate();
+            Block();
             UpdateContacts();
         }
 
@@ -63,7 +67,8 @@ namespace UnityEngine
                 if (c.running)
                 {
                     Rigidbody body = c.attachedRigidbody;
-                    shapes.Add(new Shape { collider = c, body = body, bounds = c.WorldBounds(), moving = body != null });
+                    Bounds b = c.WorldBounds();
+                    shapes.Add(new Shape { collider = c, body = body, bounds = b, start = b, moving = body != null });
                 }
             }
         }
@@ -134,15 +139,7 @@ namespace UnityEngine
         /// common velocity along it: the player walking into a crate pushes it.</summary>
         static void Separate()
         {
-            List<int> pushable = new List<int>();
-            for (int i = 0; i < shapes.Count; i++)
-            {
-                Shape s = shapes[i];
-                if (s.body != null && !s.collider.isTrigger && !s.body.isKinematic && s.body.detectCollisions && s.body.GetComponent<HingeJoint>() == null)
-                {
-                    pushable.Add(i);
-                }
-            }
+            List<int> pushable = Pushable();
             for (int a = 0; a < pushable.Count; a++)
             {
                 for (int b = a + 1; b < pushable.Count; b++)
@@ -165,15 +162,74 @@ namespace UnityEngine
                         p.body.velocity += n * (common - vp);
                         q.body.velocity += n * (common - vq);
                     }
-                    for (int i = 0; i < shapes.Count; i++)
+                    Moved(p.body);
+                    Moved(q.body);
+                }
+            }
+        }
+
+        // The solid shapes of the moving (non-kinematic, hingeless) bodies
+        static List<int> Pushable()
+        {
+            List<int> pushable = new List<int>();
+            for (int i = 0; i < shapes.Count; i++)
+            {
+                Shape s = shapes[i];
+                if (s.body != null && !s.collider.isTrigger && !s.body.isKinematic && s.body.detectCollisions && s.body.GetComponent<HingeJoint>() == null)
+                {
+                    pushable.Add(i);
+                }
+            }
+            return pushable;
+        }
+
+        // Refreshes the boxes of a body's colliders after it was pushed
+        static void Moved(Rigidbody body)
+        {
+            for (int i = 0; i < shapes.Count; i++)
+            {
+                Shape s = shapes[i];
+                if (s.body == body)
+                {
+                    s.bounds = s.collider.WorldBounds();
+                    shapes[i] = s;
+                }
+            }
+        }
+
+        /// <summary>A moving body's solid box that ends the step inside a solid one with no body or a kinematic
+        /// one (a wall, fixed furniture, a locked door's leaf; not one of its own parts) is pushed back out along
+        /// the axis it is least deep in, to the side it stood on at the step's start, and its velocity into it is
+        /// cancelled: walls stop the moving bodies as the floor does.</summary>
+        static void Block()
+        {
+            foreach (int i in Pushable())
+            {
+                Transform own = shapes[i].body.transform;
+                for (int j = 0; j < shapes.Count; j++)
+                {
+                    Shape p = shapes[i], q = shapes[j];
+                    if (q.collider.isTrigger || Dynamic(q.body) || (q.body != null && !q.body.detectCollisions) || q.collider.transform.IsChildOf(own))
                     {
-                        Shape s = shapes[i];
-                        if (s.body == p.body || s.body == q.body)
-                        {
-                            s.bounds = s.collider.WorldBounds();
-                            shapes[i] = s;
-                        }
+                        continue;
                     }
+                    Vector3 overlap = Vector3.Min(p.bounds.max, q.bounds.max) - Vector3.Max(p.bounds.min, q.bounds.min);
+                    if (overlap.x <= 0f || overlap.z <= 0f || overlap.y <= LandingSkin || ignoredPairs.Contains(PairKey(p.collider, q.collider)))
+                    {
+                        continue;
+                    }
+                    int axis = overlap.x < overlap.z ? (overlap.x < overlap.y ? 0 : 1) : (overlap.z < overlap.y ? 2 : 1);
+                    float side = p.start.center[axis] - q.start.center[axis];
+                    Vector3 n = Vector3.zero;
+                    n[axis] = Mathf.Sign(side != 0f ? side : p.bounds.center[axis] - q.bounds.center[axis]);
+                    float depth = n[axis] > 0f ? q.bounds.max[axis] - p.bounds.min[axis] : p.bounds.max[axis] - q.bounds.min[axis];
+                    p.body.transform.position += n * depth;
+                    float into = Vector3.Dot(p.body.velocity, n);
+                    if (into < 0f)
+                    {
+                        p.body.velocity -= n * into;
+                    }
+                    Moved(p.body);
                 }
             }
         }
