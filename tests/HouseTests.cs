@@ -1,7 +1,7 @@
 // The house's props and the player's rig, each through the scene the host builds and the player's own input: the
-// left hand's reach, the phone's sway, the camera's catch overlays, doors dragged open, the starting doors (locked,
-// they hold the player in), the two key doors, the door a trigger pushes, the drawer, the chest, the pushable
-// wardrobe, the locker, a vault, the colour button and the exit.
+// left hand's reach, the phone's sway, the camera's catch overlays, doors dragged open (and heard), the starting
+// doors (locked, they hold the player in), the two key doors, the door a trigger pushes, the drawer, the chest, the
+// pushable wardrobe, the locker, a vault, the colour button and the exit.
 using System;
 using Example.Scenes;
 using UnityEngine;
@@ -76,6 +76,21 @@ namespace Tests
             EngineHost.Run(1f);
 
             Assert.True(door.angle > 45f);
+        }
+
+        [Fact]
+        public void HallDoorDraggedOpenInViewPlaysItsOpeningSound()
+        {
+            NewGame();
+            DoorInteractionPhysicsScript door = World.Find<DoorInteractionPhysicsScript>("Hall Door");
+            // From 2.5 m, within reach: up closer its renderer (a box at the hinge, on the floor) leaves the view
+            Look(90f, 0f);
+            WalkUntil(() => Player.x >= 7f);
+            Assert.True(door.GetComponent<Renderer>().isVisible);
+
+            Drag(0f, 20f, 4);
+
+            Assert.Contains(door.GetComponents<AudioSource>(), s => s.clip == door.doorSound.doorOpenSound && s.isPlaying && s.volume > 0f);
         }
 
         [Fact]

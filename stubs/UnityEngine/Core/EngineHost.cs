@@ -1,7 +1,7 @@
 // Stand-in only (not a Unity API): the host's side of the engine. It keeps the live objects, runs Unity's player
-// loop one frame at a time (Start, FixedUpdate + physics, Update, coroutines, Invoke, LateUpdate, end of frame,
-// destroy queue, scene loads), loads the scenes the host registered by name, counts logged errors and can reset
-// everything for a test.
+// loop one frame at a time (Start, FixedUpdate + physics, Update, coroutines, Invoke, LateUpdate, the renderers'
+// visibility, end of frame, destroy queue, scene loads), loads the scenes the host registered by name, counts logged
+// errors and can reset everything for a test.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -426,6 +426,7 @@ namespace UnityEngine
             Coroutines.Resume(Coroutines.Phase.Update);
             Invoker.Run();
             ForEachRunning("LateUpdate");
+            RenderStep();
             Event.DeliverKeyEvents();
             Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             Input.EndFrame();
@@ -496,6 +497,7 @@ namespace UnityEngine
         static partial void PhysicsStep(float dt);
         static partial void NavigationStep(float dt);
         static partial void AnimationStep(float dt);
+        static partial void RenderStep();
         static partial void ResetPhysics();
         static partial void ResetNavigation();
         static partial void ResetRendering();

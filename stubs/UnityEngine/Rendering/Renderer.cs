@@ -1,5 +1,7 @@
 // Stand-in for Unity's renderers (Renderer, Mesh/Skinned/SpriteRenderer, MeshFilter): nothing is drawn; they hold materials and flags, bounds are a unit box at the transform scaled by lossyScale, visible = enabled and in the main camera's view.
+// Each frame after LateUpdate, where Unity renders, a renderer whose visibility changed sends OnBecameVisible or OnBecameInvisible to its object.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
 {
@@ -38,8 +40,13 @@ namespace UnityEngine
             get
             {
                 Camera cam = Camera.main;
-                return enabled && gameObject.activeInHierarchy && cam != null && GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(cam), bounds);
+                return cam != null && VisibleIn(GeometryUtility.CalculateFrustumPlanes(cam));
             }
+        }
+
+        internal bool VisibleIn(Plane[] planes)
+        {
+            return enabled && gameObject.activeInHierarchy && planes != null && GeometryUtility.TestPlanesAABB(planes, bounds);
         }
 
         public Material sharedMaterial
@@ -102,6 +109,48 @@ namespace UnityEngine
         {
             propertyBlock = new MaterialPropertyBlock();
             propertyBlock.CopyFrom(properties);
+        }
+    }
+
+    public static partial class EngineHost
+    {
+        // The renderers visible at the last frame's rendering: each starts out unseen, as in Unity
+        static HashSet<Renderer> visibleRenderers = new HashSet<Renderer>();
+
+        /// <summary>Unity's rendering, after LateUpdate: a renderer that came into the main camera's view or left
+        /// it since the last frame sends OnBecameVisible or OnBecameInvisible to its object's scripts (disabled
+        /// ones too, as they wait for it); one whose scripts have not started yet is seen once they have.</summary>
+        static partial void RenderStep()
+        {
+            Camera cam = Camera.main;
+            Plane[] planes = cam != null ? GeometryUtility.CalculateFrustumPlanes(cam) : null;
+            HashSet<Renderer> now = new HashSet<Renderer>();
+            foreach (Renderer r in AllComponents<Renderer>())
+            {
+                bool was = visibleRenderers.Contains(r);
+                bool visible = Started(r.gameObject) ? r.VisibleIn(planes) : was;
+                if (visible)
+                {
+                    now.Add(r);
+                }
+                if (visible != was)
+                {
+                    SendToObject(r.gameObject, visible ? "OnBecameVisible" : "OnBecameInvisible", null);
+                }
+            }
+            visibleRenderers = now;
+        }
+
+        static bool Started(GameObject go)
+        {
+            foreach (Component c in go.components)
+            {
+                if (c is MonoBehaviour && c.running && !c.started)
+                {
+                    return false;
+                }
+            }
+            return true;
         }
     }
 

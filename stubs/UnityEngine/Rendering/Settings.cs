@@ -131,6 +131,7 @@ namespace UnityEngine
     {
         static partial void ResetRendering()
         {
+            visibleRenderers.Clear();
             RenderSettings.Reset();
             QualitySettings.Reset();
             Screen.Reset();
