@@ -153,12 +153,12 @@ namespace Tests
             Transform view = GameManager.playerBehaviourScript.mainCameraObject.transform;
             GameManager.playerBehaviourScript.phoneCamera.SetActive(true);
 
-            // An awakening spirit, which its pool has the hints watch for, standing screaming in front of the player
+            // An awakening spirit, which its pool has the hints watch for, standing screaming in front of the player (out of the glow of a candle lit at random)
             AwakeningSpiritPoolScript pool = GameManager.GMSelf.pool_awakening.GetComponent<AwakeningSpiritPoolScript>();
             pool.gameObject.SetActive(true);
             pool.Spawn(false);
             Transform spirit = pool.GetComponentInChildren<AwakeningSpiritBehaviour>().transform;
-            spirit.position = view.position + view.forward * 4f - Vector3.up * view.position.y;
+            spirit.position = view.position + view.forward * 3f - Vector3.up * view.position.y;
 
             Assert.True(EngineHost.RunUntil(() => hints.hintPanel.activeSelf, 5f));
             Assert.Equal(hints.bookDetailsStringFile.stringTextList[3], World.Find<TMPro.TextMeshProUGUI>("Book Details").text);
