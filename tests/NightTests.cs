@@ -107,7 +107,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DyingShowsTheDefeatScreen()
+        public void DyingShowsTheDefeatScreenWhoseRetryBeforeAnyCheckpointStartsTheNightAgain()
         {
             World.Reset();
             World.StartNight("Nightmare");
@@ -120,6 +120,14 @@ namespace Tests
             Assert.False(GameManager.playerObject.activeSelf);
             Assert.True(Cursor.visible);
             Assert.True(World.Find<Button>("Retry").IsActive());
+
+            // Retried before any checkpoint: the night starts again, with the player's full bravery
+            float fullBravery = GameManager.playerSS.braveryData.maxBravery;
+            Assert.True(World.Find<Button>("Retry").Press());
+            EngineHost.Frame();
+            Assert.True(GameManager.playerObject.activeSelf);
+            Assert.Equal(0f, gm.gameSetting.GetCurrentHour());
+            Assert.Equal(fullBravery, GameManager.playerSS.braveryData.maxBravery);
         }
 
         [Fact]

@@ -53,6 +53,11 @@ public class PlayerStatusScript : MonoBehaviour
         {
             braveryData = Saver.Load<PlayerStatusScript.BraveryData>(statusFileName);
         }
+        else
+        {
+            // A retry before the first checkpoint restores the new game's bravery
+            SavePlayerStatus();
+        }
     }
 
     void Update()
