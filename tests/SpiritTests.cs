@@ -151,10 +151,10 @@ namespace Tests
             Vector3 path = (spirit.GetComponent<NavMeshAgent>().destination - spirit.transform.position).normalized;
             candle.transform.position = spirit.transform.position + path * 1.5f;
 
-            EngineHost.Run(3f);
+            // Watched until it falls: the director may send the pooled spirit out again soon after
+            Assert.Equal(lit, EngineHost.RunUntil(() => !spirit.gameObject.activeSelf, 3f));
 
             Assert.Equal(lit, behaviour.IsFireOn());
-            Assert.Equal(!lit, spirit.gameObject.activeSelf);
             Assert.Equal(lit, pool.availablePool.Contains(spirit.gameObject));
             Assert.Equal(lit, EngineHost.AllComponents<DeadParticleScript>().Any(p => p.gameObject.activeInHierarchy));
             Assert.Equal(0, EngineHost.ErrorCount);
