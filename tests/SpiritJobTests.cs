@@ -499,7 +499,7 @@ namespace Tests
         }
 
         /// <summary>A spirit that hears, from its pool as the night brings it, going about its way (the demon, till
-        /// it walks within 20 m of the knock).</summary>
+        /// it walks within 20 m of the knock and into the player's area, where walking in turns it to patrol).</summary>
         private static Component HearingSpirit(string kind, Vector3 knock)
         {
             GameManager gm = GameManager.GMSelf;
@@ -520,7 +520,8 @@ namespace Tests
                     DemonSpiritBehaviour demon = gm.pool_Demon.GetComponentsInChildren<DemonSpiritBehaviour>(true).Single();
                     NavMeshAgent agent = demon.GetComponent<NavMeshAgent>();
                     Assert.True(EngineHost.RunUntil(() => agent.enabled && agent.velocity.sqrMagnitude > 0.1f, 12f));
-                    Assert.True(EngineHost.RunUntil(() => Vector3.Distance(demon.transform.position, knock) < 20f, 30f));
+                    Bounds area = World.Find<DemonColliderScript>("Demon Area").GetComponent<Collider>().bounds;
+                    Assert.True(EngineHost.RunUntil(() => Vector3.Distance(demon.transform.position, knock) < 20f && area.Contains(demon.transform.position + Vector3.up), 120f));
                     return demon;
             }
         }
