@@ -61,21 +61,7 @@ namespace Tests
         }
 
         [Fact]
-        public void HallDoorOpensWhenHeldAndDragged()
-        {
-            NewGame();
-            HingeJoint door = World.Find<HingeJoint>("Hall Door");
-            Look(90f, 0f);
-            WalkUntil(() => Player.x >= 8f);
-
-            Drag(0f, 20f, 4);
-            EngineHost.Run(1f);
-
-            Assert.True(door.angle > 45f);
-        }
-
-        [Fact]
-        public void HallDoorDraggedOpenInViewPlaysItsOpeningSound()
+        public void HallDoorHeldAndDraggedInViewOpensWithItsOpeningSound()
         {
             NewGame();
             DoorInteractionPhysicsScript door = World.Find<DoorInteractionPhysicsScript>("Hall Door");
@@ -87,6 +73,8 @@ namespace Tests
             Drag(0f, 20f, 4);
 
             Assert.Contains(door.GetComponents<AudioSource>(), s => s.clip == door.doorSound.doorOpenSound && s.isPlaying && s.volume > 0f);
+            EngineHost.Run(1f);
+            Assert.True(door.GetComponent<HingeJoint>().angle > 45f);
         }
 
         [Fact]
