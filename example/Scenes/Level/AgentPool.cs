@@ -119,7 +119,8 @@ namespace Example.Scenes.Level
             Transform props = SceneKit.New("Agent Props").transform;
             BoxCollider table = SceneKit.Add<BoxCollider>("Table", props);
             table.transform.position = new Vector3(-9.8f, 0.4f, 17.5f);
-            table.size = new Vector3(1.4f, 0.8f, 0.8f);
+            // Narrow enough that the physic agent's weakest push carries the vase over its edge
+            table.size = new Vector3(1.4f, 0.8f, 0.6f);
             // Round: the stand-in's box colliders, turned by a shake or a spin, dip under their support and fall
             GameObject vase = Round("Vase", props, new Vector3(-10f, 0.925f, 17.5f), 0.125f, 2f);
             AssetTag vaseTag = vase.GetComponent<AssetTag>();
