@@ -136,6 +136,12 @@ namespace Tests
             World.Reset();
             World.StartNight("Nightmare");
             GameManager gm = GameManager.GMSelf;
+            // A jade picked up unlocks its voice note, with the phone out of memory mode (its UI hidden)
+            Transform eyes = GameManager.playerBehaviourScript.mainCameraObject.transform;
+            JadeManager.jadeManager.GetComponentInChildren<JadePickUp>().transform.position = eyes.position + eyes.forward;
+            World.Press(KeyCode.Mouse0);
+            Assert.True(EngineHost.RunUntil(() => World.Find<PhoneMemoryButtonData>("jade Note").gameObject.activeSelf, 10f));
+            Assert.NotEqual(PlayerBehaviorScript.PhoneModeStat.Phone_Memory, GameManager.playerBehaviourScript.phoneModeStat);
             Drop(ItemSpawnManagerScript.instance.itemFindList[0], 0);
             Assert.True(EngineHost.RunUntil(() => Saver.Load<GameSetting>(GameSettingFile).oldFile, 10f));
             GameSetting saved = Saver.Load<GameSetting>(GameSettingFile);
@@ -157,6 +163,13 @@ namespace Tests
             Assert.Equal(0f, gm.gameSetting.GetCurrentMinute());
             Assert.True(Vector3.Distance(dollPlace, nextDoll.transform.position) < 0.1f);
             Assert.False(gm.overtimeKillerSpiritManager.awakening.overtimSpirit.activeSelf);
+            // The night goes on: the player walks again
+            Input.SetKey(KeyCode.W, true);
+            EngineHost.Run(1f);
+            Input.SetKey(KeyCode.W, false);
+            Assert.True(Vector3.Distance(saved.GetRespawnPosition(), GameManager.playerObject.transform.position) > 1f);
+            Assert.Equal(0, EngineHost.ErrorCount);
+            Assert.Equal(0, EngineHost.ExceptionCount);
         }
 
         [Fact]

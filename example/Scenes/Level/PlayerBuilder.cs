@@ -175,10 +175,8 @@ namespace Example.Scenes.Level
             LevelKit.Set(behaviour, "ListeningUI", SceneKit.New("Listening UI", screen, false));
 
             // Memory mode: match and charm counts, and the voice note of each spirit and item (its dialog clip), whose
-            // Play button passes PlayNoteSound the note's number (its switch takes chasing as 3, demon as 4). It starts
-            // active: the phone's Awake and Start select an unlocked note's Play button, found only in an active UI;
-            // the first change of phone mode hides it
-            GameObject memory = SceneKit.New("Phone Memory UI", screen);
+            // Play button passes PlayNoteSound the note's number (its switch takes chasing as 3, demon as 4)
+            GameObject memory = SceneKit.New("Phone Memory UI", screen, false);
             LevelKit.Set(behaviour, "phoneMemoryUI", memory);
             LevelKit.Set(phone, "matcheAvailableNoText", SceneKit.Add<Text>("Matches", memory.transform));
             LevelKit.Set(phone, "luckyCharmAvailableText", SceneKit.Add<Text>("Lucky Charm", memory.transform));

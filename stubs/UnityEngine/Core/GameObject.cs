@@ -159,12 +159,9 @@ namespace UnityEngine
             return GetComponentInChildren<T>(false);
         }
 
+        // As in Unity, the object it is called on is searched whatever its activity; inactive children only when asked
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy)
-            {
-                return default(T);
-            }
             T own = GetComponent<T>();
             if (own != null)
             {
@@ -172,7 +169,7 @@ namespace UnityEngine
             }
             foreach (Transform child in transformValue.children)
             {
-                T found = child.gameObject.GetComponentInChildren<T>(includeInactive);
+                T found = includeInactive || child.gameObject.activeInHierarchy ? child.gameObject.GetComponentInChildren<T>(includeInactive) : default(T);
                 if (found != null)
                 {
                     return found;
