@@ -65,9 +65,9 @@ namespace Tests
         {
             NewGame();
             DoorInteractionPhysicsScript door = World.Find<DoorInteractionPhysicsScript>("Hall Door");
-            // From 2.5 m, within reach: up closer its renderer (a box at the hinge, on the floor) leaves the view
+            // From close by, where the view holds the leaf above the hinge
             Look(90f, 0f);
-            WalkUntil(() => Player.x >= 7f);
+            WalkUntil(() => Player.x >= 8.4f);
             Assert.True(door.GetComponent<Renderer>().isVisible);
 
             Drag(0f, 20f, 4);
@@ -328,6 +328,8 @@ namespace Tests
         public void WalkingThroughTheExitOnceTheEscapeIsOpenEndsTheGame()
         {
             World.Reset();
+            // The hour-8 spirits placed as in the night's escape test, where none catches the player first
+            UnityEngine.Random.InitState(9);
             World.ContinueAtTheLastHour();
             Look(90f, 0f);
             WalkUntil(() => Player.x >= 4.5f);

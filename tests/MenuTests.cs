@@ -244,6 +244,8 @@ namespace Tests
             WithLanguage("schinese", () =>
             {
                 World.Reset();
+                // The hour-8 spirits placed as in the night's escape test, where none catches the player first
+                UnityEngine.Random.InitState(9);
                 World.ContinueAtTheLastHour();
                 GameManager gm = GameManager.GMSelf;
                 // The sister saved: the portal opens; the player walks into it, and the game ends won, with no

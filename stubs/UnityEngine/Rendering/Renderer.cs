@@ -1,4 +1,4 @@
-// Stand-in for Unity's renderers (Renderer, Mesh/Skinned/SpriteRenderer, MeshFilter): nothing is drawn; they hold materials and flags, bounds are a unit box at the transform scaled by lossyScale, visible = enabled and in the main camera's view.
+// Stand-in for Unity's renderers (Renderer, Mesh/Skinned/SpriteRenderer, MeshFilter): nothing is drawn; they hold materials and flags, bounds are those of the object's solid collider, else a unit box at the transform scaled by lossyScale, visible = enabled and in the main camera's view.
 // Each frame after LateUpdate, where Unity renders, a renderer whose visibility changed sends OnBecameVisible or OnBecameInvisible to its object.
 using System;
 using System.Collections.Generic;
@@ -30,6 +30,12 @@ namespace UnityEngine
         {
             get
             {
+                // Its mesh has the shape of its object's solid collider where there is one
+                Collider shape = GetComponent<Collider>();
+                if (shape != null && !shape.isTrigger)
+                {
+                    return shape.WorldBounds();
+                }
                 Vector3 s = transform.lossyScale;
                 return new Bounds(transform.position, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
             }
