@@ -22,6 +22,9 @@ namespace Tests
             string folder = Path.Combine(Path.GetTempPath(), "yp-test-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
             EngineHost.Reset();
+            // The same draws every run (the house's candles and pick-ups, the spirits' places), so that a test plays
+            // the same every time
+            UnityEngine.Random.InitState(0);
             Saver.Reset();
             Steamworks.SteamAPI.Reset();
             InControl.Gamepad.Reset();
