@@ -169,7 +169,11 @@ namespace UnityEngine
             }
             foreach (Transform child in transformValue.children)
             {
-                T found = includeInactive || child.gameObject.activeInHierarchy ? child.gameObject.GetComponentInChildren<T>(includeInactive) : default(T);
+                if (!includeInactive && !child.gameObject.activeInHierarchy)
+                {
+                    continue;
+                }
+                T found = child.gameObject.GetComponentInChildren<T>(includeInactive);
                 if (found != null)
                 {
                     return found;
