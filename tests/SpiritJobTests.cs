@@ -377,10 +377,11 @@ namespace Tests
 
         [Theory]
         [InlineData("Chasing", true)]
+        [InlineData("Chasing", true, true)]
         [InlineData("Chasing", false)]
         [InlineData("Awakening", true)]
         [InlineData("Demon", true)]
-        public void ABucketThePlayerBumpsIsHeardByTheSpiritsWithinTheirHearingAndTheyGoToIt(string kind, bool withinHearing)
+        public void ABucketThePlayerBumpsIsHeardByTheSpiritsWithinTheirHearingAndTheyGoToIt(string kind, bool withinHearing, bool demonUnlisted = false)
         {
             World.Reset();
             World.StartNight("Nightmare");
@@ -399,6 +400,11 @@ namespace Tests
             }
             Component spirit = HearingSpirit(kind, knock);
             AISoundHearingManager hearing = AISoundHearingManager.managerSelf;
+            // The demon, first on the manager's list, taken off it: the spirits listed after it hear as before
+            if (demonUnlisted)
+            {
+                AISoundHearingManager.RemoveObjectCanHearSound(GameManager.GMSelf.pool_Demon.GetComponent<DemonPoolScript>().demonObject);
+            }
             AIHearingDetail ears = hearing.objectHearingDetails.Single(d => spirit.transform.IsChildOf(d.AI_Object.transform));
 
             // He walks into the bucket: it knocks as loud as the bump, heard as far as that loudness and the ears reach

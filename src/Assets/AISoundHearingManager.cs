@@ -48,7 +48,15 @@ public class AISoundHearingManager : MonoBehaviour
 
     public static void RemoveObjectCanHearSound(GameObject targetObject)
     {
-        managerSelf.objectHearingDetails.Remove(managerSelf.SearchObjectFromList(targetObject));
+        int index = managerSelf.objectHearingDetails.IndexOf(managerSelf.SearchObjectFromList(targetObject));
+        if (index < 0)
+        {
+            return;
+        }
+        // and from the lists CheckAIHearing reads beside it
+        managerSelf.objectHearingDetails.RemoveAt(index);
+        managerSelf.objectHearingList.RemoveAt(index);
+        managerSelf.totalCountForObjectHearing--;
     }
 
     AIHearingDetail SearchObjectFromList(GameObject target)
