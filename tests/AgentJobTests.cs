@@ -112,13 +112,15 @@ namespace Tests
         {
             GameObject vase = Night("Vase");
             Rigidbody body = vase.GetComponent<Rigidbody>();
+            // The floating agent's ranges left blank: the explode agent flies, lives and searches by its own
+            AgentBehaviourData data = DirectorSystemScript.directorSystem.agentBehaviourData;
+            data.floatingAgent = new AgentBehaviourData.AgentData();
 
             Spawn(Explode, SouthOfTheTable);
 
             Assert.True(EngineHost.RunUntil(() => vase.GetComponent<ExplodeScript>() != null, 15f));
             EngineHost.Frame();
             // The blast (severity x 50 x mass for a step) throws the vase at the explode agent's severity, at least
-            AgentBehaviourData data = DirectorSystemScript.directorSystem.agentBehaviourData;
             float least = data.explodeAgent.EffectSeverity.softBUMinMaxValue.minValue * 50f * Time.fixedDeltaTime;
             Assert.True(body.velocity.magnitude > least * 0.8f, "blasted at " + body.velocity);
             Assert.True(EngineHost.RunUntil(FalseAlarmed, 1f));

@@ -259,18 +259,18 @@ public class AgentBasicBehavior : MonoBehaviour
 
     void InitExplode(int situationNo, bool callFalseAlarm)
     {
-        movementSpeed = GetRandomVelocity(agentBehaviourData.floatingAgent.Velocity, situationNo);
-        this.transform.localScale = this.transform.localScale * GetRandomSize(agentBehaviourData.floatingAgent.Size, situationNo);
+        movementSpeed = GetRandomVelocity(agentBehaviourData.explodeAgent.Velocity, situationNo);
+        this.transform.localScale = this.transform.localScale * GetRandomSize(agentBehaviourData.explodeAgent.Size, situationNo);
 
         InitAgentBehaviour(
-            GetRandomSpawnDuration(agentBehaviourData.floatingAgent.SpawnDuration, situationNo),
+            GetRandomSpawnDuration(agentBehaviourData.explodeAgent.SpawnDuration, situationNo),
             GetRandomTriggerTime(situationNo),
             GetRandomSpawnViewOffset(situationNo),
             GetRandomNoObstructionChance(situationNo));
 
         detectionObject.GetComponent<ExplodeAgentBehavior>().Initialize(
             GetRandomEffectSeverity(agentBehaviourData.explodeAgent.EffectSeverity, situationNo),
-            GetRandomInitialSearchRadius(agentBehaviourData.floatingAgent.InitialSearchRadius, situationNo),
+            GetRandomInitialSearchRadius(agentBehaviourData.explodeAgent.InitialSearchRadius, situationNo),
             callFalseAlarm);
     }
 
