@@ -15,7 +15,7 @@ public class ExplodeScript : MonoBehaviour
 
         if (targetPlayer)
         {
-            explodeDirection = GameManager.playerObject.transform.position - transform.position;
+            explodeDirection = (GameManager.playerObject.transform.position - transform.position).normalized;
         }
         else
         {
@@ -35,7 +35,7 @@ public class ExplodeScript : MonoBehaviour
 
         if (targetPlayer)
         {
-            explodeDirection = GameManager.playerObject.transform.position - transform.position;
+            explodeDirection = (GameManager.playerObject.transform.position - transform.position).normalized;
         }
         else
         {

@@ -107,22 +107,33 @@ namespace Tests
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
-        [Fact]
-        public void ExplodeAgentBlastsTheVaseAtItsOwnSeverity()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ExplodeAgentBlastsTheVaseAtItsOwnSeverity(bool atThePlayer)
         {
             GameObject vase = Night("Vase");
             Rigidbody body = vase.GetComponent<Rigidbody>();
             // The floating agent's ranges left blank: the explode agent flies, lives and searches by its own
             AgentBehaviourData data = DirectorSystemScript.directorSystem.agentBehaviourData;
             data.floatingAgent = new AgentBehaviourData.AgentData();
+            // Its switch: the vase thrown at the player, else at random
+            foreach (ExplodeAgentBehavior explode in DirectorSystemScript.directorSystem.agentPooling.GetComponentsInChildren<ExplodeAgentBehavior>(true))
+            {
+                explode.targetPlayer = atThePlayer;
+            }
 
             Spawn(Explode, SouthOfTheTable);
 
             Assert.True(EngineHost.RunUntil(() => vase.GetComponent<ExplodeScript>() != null, 15f));
+            Vector3 toThePlayer = GameManager.playerObject.transform.position - vase.transform.position;
             EngineHost.Frame();
-            // The blast (severity x 50 x mass for a step) throws the vase at the explode agent's severity, at least
+            // The blast (severity x 50 x mass for a step) throws the vase at the explode agent's severity, however
+            // far the player stands
             float least = data.explodeAgent.EffectSeverity.softBUMinMaxValue.minValue * 50f * Time.fixedDeltaTime;
-            Assert.True(body.velocity.magnitude > least * 0.8f, "blasted at " + body.velocity);
+            float most = data.explodeAgent.EffectSeverity.softBUMinMaxValue.maxValue * 50f * Time.fixedDeltaTime;
+            Assert.InRange(body.velocity.magnitude, least * 0.8f, most * 1.2f);
+            Assert.Equal(atThePlayer, Vector3.Angle(body.velocity, toThePlayer) < 15f);
             Assert.True(EngineHost.RunUntil(FalseAlarmed, 1f));
             Assert.Equal(0, EngineHost.ErrorCount);
         }
