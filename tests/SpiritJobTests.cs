@@ -471,7 +471,7 @@ namespace Tests
             Vector3 around = agent.transform.position - player.position;
             Assert.InRange(new Vector3(around.x, 0f, around.z).magnitude, 10f - 1.25f, 10f + 1.25f);
             // The moment: sent to the player's right, lifted to 1.25 m, its random heading down to the floor, to the
-            // nearest wall, or up and away; no special knock this time
+            // nearest wall, or up and away; no special knock, and a slower drift, this time
             Vector3 start = player.position + player.right * 10f + Vector3.up * 1.25f;
             Vector3 heading = Vector3.up;
             if (knocks == "Floor")
@@ -486,8 +486,9 @@ namespace Tests
             agent.transform.position = start;
             agent.transform.rotation = Quaternion.LookRotation(heading);
             agent.chanceToUseSpecialNoiseList = 0f;
+            agent.moveSpeed = 0.6f;
             EngineHost.Run(0.5f);
-            Assert.Equal(0.5f, Vector3.Dot(agent.transform.position - start, heading.normalized), 1);
+            Assert.Equal(agent.moveSpeed * 0.5f, Vector3.Dot(agent.transform.position - start, heading.normalized), 1);
 
             // Its knock, from the bank of what it hit, sounds where that stands; then it is back in its pool
             Assert.True(EngineHost.RunUntil(() => !agent.gameObject.activeSelf, agent.life_Span_in_seconds));

@@ -405,6 +405,7 @@ namespace Example.Scenes.Level
             Rigidbody body = agent.gameObject.AddComponent<Rigidbody>();
             body.useGravity = false;
             agent.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+            agent.moveSpeed = 1f;
             agent.wallSound = LevelKit.Bank("Wall Knock", 2, 1f);
             agent.floorSound = LevelKit.Bank("Floor Knock", 2, 1f);
             agent.specialSound = LevelKit.Bank("Special Knock", 2, 1f);

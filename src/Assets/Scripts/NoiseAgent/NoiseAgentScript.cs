@@ -67,7 +67,7 @@ public class NoiseAgentScript : MonoBehaviour
 
     void MoveBehaviour()
     {
-        transform.Translate(new Vector3(0f, 0f, 1f) * Time.deltaTime);
+        transform.Translate(new Vector3(0f, 0f, 1f) * moveSpeed * Time.deltaTime);
     }
 
     void OnTriggerEnter(Collider collider)
