@@ -701,9 +701,9 @@ public class AgentBasicBehavior : MonoBehaviour
                 targetInsertBehaviour();
                 isTouchDesireObject = true;
             }
-            if (!SC.isTrigger && lastTriggerObject != collision.gameObject)
+            if (!SC.isTrigger && !passedObjects.Contains(collision.gameObject))
             {
-                lastTriggerObject = collision.gameObject;
+                passedObjects.Add(collision.gameObject);
                 triggerTimeTracker--;
             }
         }
