@@ -222,20 +222,20 @@ public class AgentBasicBehavior : MonoBehaviour
 
     void InitShakerArea(int situationNo, bool callFalseAlarm)
     {
-        movementSpeed = GetRandomVelocity(agentBehaviourData.shakerAgent.Velocity, situationNo);
-        this.transform.localScale = this.transform.localScale * GetRandomSize(agentBehaviourData.shakerAgent.Size, situationNo);
+        movementSpeed = GetRandomVelocity(agentBehaviourData.areaShakerAgent.Velocity, situationNo);
+        this.transform.localScale = this.transform.localScale * GetRandomSize(agentBehaviourData.areaShakerAgent.Size, situationNo);
 
         InitAgentBehaviour(
-            GetRandomSpawnDuration(agentBehaviourData.shakerAgent.SpawnDuration, situationNo),
+            GetRandomSpawnDuration(agentBehaviourData.areaShakerAgent.SpawnDuration, situationNo),
             GetRandomTriggerTime(situationNo),
             GetRandomSpawnViewOffset(situationNo),
             GetRandomNoObstructionChance(situationNo));
 
         detectionObject.GetComponent<ShakerAgentBehavior>().Initialize(
             true,
-            GetRandomEffectSeverity(agentBehaviourData.shakerAgent.EffectSeverity, situationNo),
-            GetRandomEffectDuration(agentBehaviourData.shakerAgent.EffectDuration, situationNo),
-            GetRandomInitialSearchRadius(agentBehaviourData.shakerAgent.InitialSearchRadius, situationNo),
+            GetRandomEffectSeverity(agentBehaviourData.areaShakerAgent.EffectSeverity, situationNo),
+            GetRandomEffectDuration(agentBehaviourData.areaShakerAgent.EffectDuration, situationNo),
+            GetRandomInitialSearchRadius(agentBehaviourData.areaShakerAgent.InitialSearchRadius, situationNo),
             callFalseAlarm);
     }
 
