@@ -303,7 +303,7 @@ public class DirectorSystemScript : MonoBehaviour
     {
         var num2 = num;
 
-        if (situationToogle_TestUI.isOn && useTestUI)
+        if (useTestUI && situationToogle_TestUI.isOn)
         {
             situationNumber = int.Parse(situationNumberIF_TestUI.text);
         }
@@ -365,7 +365,7 @@ public class DirectorSystemScript : MonoBehaviour
     {
         var num2 = num;
 
-        if (situationToogle_TestUI.isOn && useTestUI)
+        if (useTestUI && situationToogle_TestUI.isOn)
         {
             situationNumber = int.Parse(situationNumberIF_TestUI.text);
         }
