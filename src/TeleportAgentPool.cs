@@ -82,6 +82,7 @@ public class TeleportAgentPool : MonoBehaviour
 
     public Vector3 CalculateSpawnPoint()
     {
-        return Random.insideUnitCircle * Random.Range(spawn_MinSpawnRange, spawn_MaxSpawnRange);
+        // an offset on the ground around the player, between the least and the most range
+        return Quaternion.Euler(0f, Random.Range(0f, 360f), 0f) * Vector3.forward * Random.Range(spawn_MinSpawnRange, spawn_MaxSpawnRange);
     }
 }
