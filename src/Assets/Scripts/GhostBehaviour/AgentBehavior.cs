@@ -265,7 +265,7 @@ public class AgentBehavior : MonoBehaviour
     {
         Vector3 moveToDirection = targetObject.transform.position - transform.position;
         transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(moveToDirection), 5.0f * Time.deltaTime);
-        GetComponent<Rigidbody>().velocity = transform.forward * movementSpeed * Time.deltaTime;
+        GetComponent<Rigidbody>().velocity = transform.forward * movementSpeed;
 
     }
 
