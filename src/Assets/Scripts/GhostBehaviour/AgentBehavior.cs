@@ -181,6 +181,7 @@ public class AgentBehavior : MonoBehaviour
         {
 
             EndOfTask();
+            return; // pooled: it moves no more
 
         }
         MovingAgent();
@@ -194,6 +195,7 @@ public class AgentBehavior : MonoBehaviour
             if (timeCounterBeforeEndDuration >= lifeDuration)
             {
                 EndOfTask();
+                return;
             }
             else
             {
@@ -222,12 +224,14 @@ public class AgentBehavior : MonoBehaviour
                     {
                         isTouchDesireObject = false;
                         EndOfTask();
+                        return;
                     }
                 }
                 else
                 {
                     isTouchDesireObject = false;
                     EndOfTask();
+                    return;
                 }
             }
             else
