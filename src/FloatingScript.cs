@@ -31,7 +31,7 @@ public class FloatingScript : MonoBehaviour
 
         if(tempRenderer != null)
         { 
-            addHeight = tempRenderer.bounds.extents.sqrMagnitude;
+            addHeight = tempRenderer.bounds.extents.y;
         }
 
         lastLong = duration;
