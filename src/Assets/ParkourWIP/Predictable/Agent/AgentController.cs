@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
+using System.Globalization;
 
 public class AgentController : MonoBehaviour
 {
@@ -99,18 +100,18 @@ public class AgentController : MonoBehaviour
         StreamReader reading = new StreamReader("Assets/Configure File/Director Configure File.ini");
 
         line = reading.ReadLine();
-        durationBeforeHeatChecking = float.Parse(reading.ReadLine());
+        durationBeforeHeatChecking = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
 
         line = reading.ReadLine();
-        globalHeatValue = float.Parse(reading.ReadLine());
+        globalHeatValue = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         line = reading.ReadLine();
-        softBuildUp = float.Parse(reading.ReadLine());
+        softBuildUp = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         line = reading.ReadLine();
-        hardBuildUp = float.Parse(reading.ReadLine());
+        hardBuildUp = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         line = reading.ReadLine();
-        softEncounter = float.Parse(reading.ReadLine());
+        softEncounter = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         line = reading.ReadLine();
-        hardEncounter = float.Parse(reading.ReadLine());
+        hardEncounter = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         reading.Close();
     }
 
@@ -353,19 +354,19 @@ public class AgentController : MonoBehaviour
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            generalAgentData[i].spawnDistance = float.Parse(reading.ReadLine());
+            generalAgentData[i].spawnDistance = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            generalAgentData[i].initialSearchRadius = float.Parse(reading.ReadLine());
+            generalAgentData[i].initialSearchRadius = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            generalAgentData[i].targetViewOffset = float.Parse(reading.ReadLine());
+            generalAgentData[i].targetViewOffset = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
@@ -377,7 +378,7 @@ public class AgentController : MonoBehaviour
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            generalAgentData[i].SpawnDuration = float.Parse(reading.ReadLine());
+            generalAgentData[i].SpawnDuration = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
@@ -405,20 +406,20 @@ public class AgentController : MonoBehaviour
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[0][i].effectSeverity = float.Parse(reading.ReadLine());
+            agentData[0][i].effectSeverity = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[0][i].size = float.Parse(reading.ReadLine());
+            agentData[0][i].size = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[0][i].velocity = float.Parse(reading.ReadLine());
+            agentData[0][i].velocity = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
         reading.Close();
         #endregion
@@ -429,25 +430,25 @@ public class AgentController : MonoBehaviour
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[1][i].effectSeverity = float.Parse(reading.ReadLine());
+            agentData[1][i].effectSeverity = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[1][i].effectDuration = float.Parse(reading.ReadLine());
+            agentData[1][i].effectDuration = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[1][i].size = float.Parse(reading.ReadLine());
+            agentData[1][i].size = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[1][i].velocity = float.Parse(reading.ReadLine());
+            agentData[1][i].velocity = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
         reading.Close();
         #endregion
@@ -458,25 +459,25 @@ public class AgentController : MonoBehaviour
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[2][i].effectSeverity = float.Parse(reading.ReadLine());
+            agentData[2][i].effectSeverity = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[2][i].effectDuration = float.Parse(reading.ReadLine());
+            agentData[2][i].effectDuration = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[2][i].size = float.Parse(reading.ReadLine());
+            agentData[2][i].size = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[2][i].velocity = float.Parse(reading.ReadLine());
+            agentData[2][i].velocity = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
         reading.Close();
         #endregion
@@ -487,25 +488,25 @@ public class AgentController : MonoBehaviour
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[3][i].effectSeverity = float.Parse(reading.ReadLine());
+            agentData[3][i].effectSeverity = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[3][i].effectDuration = float.Parse(reading.ReadLine());
+            agentData[3][i].effectDuration = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[3][i].size = float.Parse(reading.ReadLine());
+            agentData[3][i].size = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[3][i].velocity = float.Parse(reading.ReadLine());
+            agentData[3][i].velocity = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
         reading.Close();
         #endregion
@@ -516,25 +517,25 @@ public class AgentController : MonoBehaviour
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[4][i].effectSeverity = float.Parse(reading.ReadLine());
+            agentData[4][i].effectSeverity = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[4][i].effectDuration = float.Parse(reading.ReadLine());
+            agentData[4][i].effectDuration = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[4][i].size = float.Parse(reading.ReadLine());
+            agentData[4][i].size = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[4][i].velocity = float.Parse(reading.ReadLine());
+            agentData[4][i].velocity = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
         reading.Close();
         #endregion
@@ -545,19 +546,19 @@ public class AgentController : MonoBehaviour
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[5][i].effectSeverity = float.Parse(reading.ReadLine());
+            agentData[5][i].effectSeverity = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[5][i].size = float.Parse(reading.ReadLine());
+            agentData[5][i].size = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
         {
-            agentData[5][i].velocity = float.Parse(reading.ReadLine());
+            agentData[5][i].velocity = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
         }
         reading.Close();
         #endregion
