@@ -234,7 +234,7 @@ public class DirectorSystemScript : MonoBehaviour
     private void OnGUI()
     {
         Event e = Event.current;
-        if (e.isKey && e.keyCode != KeyCode.None)
+        if (e.isKey && e.keyCode != KeyCode.None && Input.GetKeyDown(e.keyCode)) // a press: not its release, nor a held key's repeats
         {
             lastKey = currentKey;
             currentKey = e.keyCode;
