@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Application: Quit ends the host's loop; persistentDataPath is the folder named by the
 // environment setting UNITY_PERSISTENT_DATA_PATH (tests point it at a temporary folder), else a folder in the
-// user's local application data.
+// user's local application data; streamingAssetsPath is the StreamingAssets folder beside the host's program.
 using System;
 using System.IO;
 
@@ -22,6 +22,13 @@ namespace UnityEngine
                 Directory.CreateDirectory(path);
                 return path;
             }
+        }
+
+        /// <summary>The read-only folder of the files the game ships as they are: a built player's
+        /// StreamingAssets folder in its data folder, here beside the host's program.</summary>
+        public static string streamingAssetsPath
+        {
+            get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
         }
 
         public static void Quit()

@@ -97,7 +97,7 @@ public class AgentController : MonoBehaviour
     {
         //Heat File Reading
         string line;
-        StreamReader reading = new StreamReader("Assets/Configure File/Director Configure File.ini");
+        StreamReader reading = new StreamReader(Path.Combine(Application.streamingAssetsPath, "Configure File/Director Configure File.ini"));
 
         line = reading.ReadLine();
         durationBeforeHeatChecking = float.Parse(reading.ReadLine(), CultureInfo.InvariantCulture);
@@ -349,7 +349,8 @@ public class AgentController : MonoBehaviour
     private void ReadGeneralAgentData()
     {
         string line;
-        StreamReader reading = new StreamReader("Assets/Configure File/General Agent Data.ini");
+        // The configure files ship in StreamingAssets, which a built player keeps as it is
+        StreamReader reading = new StreamReader(Path.Combine(Application.streamingAssetsPath, "Configure File/General Agent Data.ini"));
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
@@ -401,7 +402,7 @@ public class AgentController : MonoBehaviour
 
 
         #region Agent Value
-        StreamReader reading = new StreamReader("Assets/Configure File/Physics Agent.ini");
+        StreamReader reading = new StreamReader(Path.Combine(Application.streamingAssetsPath, "Configure File/Physics Agent.ini"));
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
@@ -425,7 +426,7 @@ public class AgentController : MonoBehaviour
         #endregion
 
         #region Interactive Agent Value
-        reading = new StreamReader("Assets/Configure File/Interactive Agent.ini");
+        reading = new StreamReader(Path.Combine(Application.streamingAssetsPath, "Configure File/Interactive Agent.ini"));
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
@@ -454,7 +455,7 @@ public class AgentController : MonoBehaviour
         #endregion
 
         #region Shaker Agent Value
-        reading = new StreamReader("Assets/Configure File/Shaker Agent.ini");
+        reading = new StreamReader(Path.Combine(Application.streamingAssetsPath, "Configure File/Shaker Agent.ini"));
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
@@ -483,7 +484,7 @@ public class AgentController : MonoBehaviour
         #endregion
 
         #region Area Shaker Agent Value
-        reading = new StreamReader("Assets/Configure File/Area Shaker Agent.ini");
+        reading = new StreamReader(Path.Combine(Application.streamingAssetsPath, "Configure File/Area Shaker Agent.ini"));
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
@@ -512,7 +513,7 @@ public class AgentController : MonoBehaviour
         #endregion
 
         #region Floater Agent Value
-        reading = new StreamReader("Assets/Configure File/Floater.ini");
+        reading = new StreamReader(Path.Combine(Application.streamingAssetsPath, "Configure File/Floater.ini"));
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
@@ -541,7 +542,7 @@ public class AgentController : MonoBehaviour
         #endregion
 
         #region Exploder Agent Value
-        reading = new StreamReader("Assets/Configure File/Exploder Agent.ini");
+        reading = new StreamReader(Path.Combine(Application.streamingAssetsPath, "Configure File/Exploder Agent.ini"));
 
         line = reading.ReadLine();
         for (int i = 0; i < 4; i++)
