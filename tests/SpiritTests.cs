@@ -38,6 +38,31 @@ namespace Tests
         }
 
         [Fact]
+        public void DirectorTakesTheHeatOfAKeyPressFromThePressesBeforeItNotFromTheirReleases()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            DirectorSystemScript director = DirectorSystemScript.directorSystem;
+            // Two keys the game leaves alone, tapped half a second apart
+            World.Press(KeyCode.J);
+            EngineHost.Run(0.5f);
+            World.Press(KeyCode.K);
+            EngineHost.Run(0.5f);
+            float heat = director.currentHeat;
+            EngineHost.Frame();
+            float idle = director.currentHeat - heat;
+
+            // K pressed again: the director weighs it by the last two presses, a new key after a pause (7.5 a second,
+            // where no key held takes 0.1), not by K's release just after its press (the same key at once: 10)
+            Input.SetKey(KeyCode.K, true);
+            heat = director.currentHeat;
+            EngineHost.Frame();
+            Input.SetKey(KeyCode.K, false);
+            Assert.Equal(7.5f + 0.1f, (idle - (director.currentHeat - heat)) / Time.deltaTime, 1);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Fact]
         public void DroppingEachHoursDollTurnsOnThatHoursSpiritPool()
         {
             World.Reset();
