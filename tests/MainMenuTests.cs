@@ -44,6 +44,8 @@ namespace Tests
             Assert.True(EngineHost.RunUntil(() => loadingAudio.lastPlayed == endClip, 5f));
             EngineHost.Run(0.1f);
             Assert.Null(Object.FindObjectOfType<MainMenuScript>());
+            // The level's house, queued behind the level, loads once the level is active
+            Assert.True(EngineHost.RunUntil(() => GameObject.Find("House") != null, 1f));
         }
 
         [Fact]

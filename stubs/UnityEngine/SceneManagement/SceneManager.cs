@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement.SceneManager: a scene is the builder the host registered under its name
 // (EngineHost.RegisterScene). LoadScene loads at the end of the frame; LoadSceneAsync climbs to 0.9 over a few
-// frames, waits for allowSceneActivation, then loads, each operation after the ones started before it.
+// frames, waits for allowSceneActivation, then loads. As in Unity, the operations run one after another: one that
+// waits for its activation stalls those started after it, which stay at 0 until it has loaded.
 using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
@@ -45,12 +46,12 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        /// <summary>End of frame: loading progresses, and the first operations in line that may activate do.</summary>
+        /// <summary>End of frame: the first operation in line progresses, and the first ones that may activate do.</summary>
         internal static void Step()
         {
-            foreach (KeyValuePair<AsyncOperation, KeyValuePair<string, LoadSceneMode>> entry in queue.ToArray())
+            if (queue.Count > 0)
             {
-                AsyncOperation op = entry.Key;
+                AsyncOperation op = queue[0].Key;
                 op.progressValue = System.Math.Min(0.9f, op.progressValue + ProgressPerFrame);
             }
             while (queue.Count > 0 && queue[0].Key.progressValue >= 0.9f && queue[0].Key.allowSceneActivation)

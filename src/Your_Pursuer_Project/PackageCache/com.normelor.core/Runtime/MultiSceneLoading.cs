@@ -34,16 +34,16 @@ namespace NORMELOR_Kit
                 operations.Add(operation);
             }
 
-            //Loading: the slider shows the mean progress, all scenes wait at 0.9 until activation
+            //Loading: the slider shows the mean progress; the first scene waits at 0.9 until activation, and the
+            //others, queued behind it, only load once it is active
             bool loaded = false;
             while (!loaded)
             {
                 float progress = 0f;
-                loaded = true;
+                loaded = operations[0].progress >= 0.9f;
                 foreach (AsyncOperation operation in operations)
                 {
                     progress += operation.progress / operations.Count;
-                    loaded &= operation.progress >= 0.9f;
                 }
                 if (ui_LoadingbarSlider != null)
                 {
