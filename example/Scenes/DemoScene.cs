@@ -26,7 +26,9 @@ namespace Example.Scenes
             UIScript ui = SceneKit.Add<UIScript>("UI", canvas, false);
             ui.selectAudioSource = LevelKit.Sound("Select Sound", ui.transform, 0.2f);
             ui.selectedAudioSource = LevelKit.Sound("Selected Sound", ui.transform, 0.2f);
-            LevelKit.Set(ui, "eventSystem", SceneKit.Add<UnityEngine.EventSystems.EventSystem>("EventSystem"));
+            UnityEngine.EventSystems.EventSystem eventSystem = SceneKit.Add<UnityEngine.EventSystems.EventSystem>("EventSystem");
+            eventSystem.gameObject.AddComponent<UnityEngine.EventSystems.StandaloneInputModule>();
+            LevelKit.Set(ui, "eventSystem", eventSystem);
             GameObject pushToEscape = LevelKit.Label("Push To Escape", ui.transform, "Push to escape").gameObject;
             pushToEscape.SetActive(false);
             LevelKit.Set(ui, "pushToEscapeText_UI", pushToEscape);

@@ -38,7 +38,7 @@ namespace Example.Scenes
 
             GameObject canvasObject = new GameObject("Canvas", typeof(RectTransform), typeof(GraphicRaycaster));
             Transform canvas = canvasObject.transform;
-            SceneKit.Add<EventSystem>("EventSystem");
+            SceneKit.Add<EventSystem>("EventSystem").gameObject.AddComponent<StandaloneInputModule>();
             menu.ui_Loading_Slider = SceneKit.Add<Slider>("Loading Slider", canvas);
 
             // The settings panel hides the menu's buttons while it shows

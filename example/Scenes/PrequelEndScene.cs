@@ -20,6 +20,7 @@ namespace Example.Scenes
             // hide again the cursor the demo-end script shows
             IconGuideScript guide = SceneKit.Add<IconGuideScript>("Back To Menu", null, false);
             Transform canvas = SceneKit.New("Canvas").transform;
+            SceneKit.Add<UnityEngine.EventSystems.EventSystem>("EventSystem").gameObject.AddComponent<UnityEngine.EventSystems.StandaloneInputModule>();
             LocalizationManager localizer = SceneKit.Add<LocalizationManager>("Localization Manager");
             localizer.prequelLoadToCutscene = true;
             localizer.UI_prequelLoadingText = LevelKit.Label("Loading Text", canvas, "Loading...");

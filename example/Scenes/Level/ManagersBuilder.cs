@@ -85,7 +85,9 @@ namespace Example.Scenes.Level
             UIScript ui = SceneKit.Add<UIScript>("UI", canvas);
             ui.selectAudioSource = LevelKit.Sound("Select Sound", ui.transform, 0.2f);
             ui.selectedAudioSource = LevelKit.Sound("Selected Sound", ui.transform, 0.2f);
-            LevelKit.Set(ui, "eventSystem", SceneKit.Add<EventSystem>("EventSystem"));
+            EventSystem eventSystem = SceneKit.Add<EventSystem>("EventSystem");
+            eventSystem.gameObject.AddComponent<StandaloneInputModule>();
+            LevelKit.Set(ui, "eventSystem", eventSystem);
             localizer.UI_PushText = SceneKit.Add<Text>("Push To Escape", ui.transform, false);
             localizer.UI_PushText.text = "Push to escape";
             LevelKit.Set(ui, "pushToEscapeText_UI", localizer.UI_PushText.gameObject);

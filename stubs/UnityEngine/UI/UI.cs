@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.UI: nothing is drawn; the widgets hold their values (text, colour, sprite, slider and
 // dropdown values, toggle, input text, interactable), and a Button's Press (what a click does) invokes onClick when
-// it is active and interactable.
+// it is active and interactable and, as in Unity, the current EventSystem has an input module to deliver the click.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -66,7 +66,8 @@ namespace UnityEngine.UI
         /// <summary>Stand-in only: a click on the button, as the event system delivers it.</summary>
         public bool Press()
         {
-            if (!IsActive() || !IsInteractable())
+            EventSystems.EventSystem eventSystem = EventSystems.EventSystem.current;
+            if (!IsActive() || !IsInteractable() || eventSystem == null || !eventSystem.isActiveAndEnabled || eventSystem.currentInputModule == null)
             {
                 return false;
             }
@@ -193,9 +194,29 @@ namespace UnityEngine.EventSystems
 
         public static EventSystem current { get; set; }
 
+        /// <summary>The active input module on its object, which turns the mouse and keys into pointer and submit
+        /// events; with none, no click reaches a button.</summary>
+        public BaseInputModule currentInputModule
+        {
+            get
+            {
+                BaseInputModule module = GetComponent<BaseInputModule>();
+                return module != null && module.isActiveAndEnabled ? module : null;
+            }
+        }
+
         void OnEnable()
         {
             current = this;
         }
+    }
+
+    public abstract class BaseInputModule : UIBehaviour
+    {
+    }
+
+    /// <summary>The input module of mouse, keyboard and touch, beside the scene's EventSystem.</summary>
+    public class StandaloneInputModule : BaseInputModule
+    {
     }
 }
