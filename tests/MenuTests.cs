@@ -103,6 +103,15 @@ namespace Tests
 
             Assert.Equal(3f, settings.lookSpeedSlider.value, 1);
             Assert.Equal(settings.lookSpeedSlider.value, PlayerPrefs.GetFloat(GeneralKeyName.MouseSpeed.ToString()));
+
+            // Let go off the slider, over nothing: held and pushed right again there, it stays
+            float dragged = settings.lookSpeedSlider.value;
+            Gamepad.Set(InputControlType.Action1, 1f);
+            Gamepad.Set(InputControlType.LeftStickRight, 1f);
+            EngineHost.Run(0.5f);
+            Gamepad.Set(InputControlType.LeftStickRight, 0f);
+            Gamepad.Set(InputControlType.Action1, 0f);
+            Assert.Equal(dragged, settings.lookSpeedSlider.value);
         }
 
         [Fact]
@@ -160,6 +169,16 @@ namespace Tests
 
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(before + 1f, slider.value, 1);
+
+            // Let go off the slider, over the menu's backdrop: held and pushed right again there, it stays
+            EngineHost.Frame();
+            float dragged = slider.value;
+            Gamepad.Set(InputControlType.Action1, 1f);
+            Gamepad.Set(InputControlType.LeftStickRight, 1f);
+            EngineHost.Run(0.5f);
+            Gamepad.Set(InputControlType.LeftStickRight, 0f);
+            Gamepad.Set(InputControlType.Action1, 0f);
+            Assert.Equal(dragged, slider.value);
         }
 
         [Fact]

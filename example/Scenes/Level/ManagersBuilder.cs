@@ -179,7 +179,9 @@ namespace Example.Scenes.Level
         /// and the settings panel its Setting button opens.</summary>
         static void PauseMenu(UIScript ui, GameManager gm, LocalizationManager localizer)
         {
-            ui.inGameMenu = SceneKit.New("In Game Menu", ui.transform, false);
+            // The menu darkens the night behind it with a backdrop the size of the screen
+            ui.inGameMenu = SceneKit.Widget("In Game Menu", ui.transform, false);
+            ((RectTransform)ui.inGameMenu.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
             GameObject pause = SceneKit.New("Pause Menu", ui.inGameMenu.transform);
             LevelKit.Set(ui, "Pause_PauseMenu", pause);
             LevelKit.Set(ui, "Pause_GraphicSetting", SceneKit.New("Graphic Setting", ui.inGameMenu.transform, false));

@@ -72,7 +72,21 @@ public class PointerScript : MonoBehaviour
             graphic.Raycast(pointerEventData, results);
         }
 
-        //check hit entry
+        //a slider held under the pointer is dragged until the release, wherever the pointer goes
+        if(pointer.pointerInteractButton.IsPressed && rSlider != null)
+        {
+            return;
+        }
+
+        //over no UI element: nothing left to click or drag
+        if(results.Count == 0)
+        {
+            rRayObject = null;
+            rButton = null;
+            rSlider = null;
+        }
+
+        //check hit entry: the topmost one only, the ones below it (the panel behind a button) take nothing from it
         foreach(var entry in results)
         {
             //filter repeatitive raycast on same button continuously
@@ -96,10 +110,12 @@ public class PointerScript : MonoBehaviour
                 else
                 {
                     rButton = null;
+                    rSlider = null;
                 }
 
                 
             }
+            break;
         }
     }
 }
