@@ -40,6 +40,17 @@ namespace Tests
         }
 
         [Fact]
+        public void StoredEnvironmentDetailSetsTheLodBiasTheSettingsGiveIt()
+        {
+            World.Reset();
+            PlayerPrefs.SetInt("PrequalDone", 1);
+            // A later run, the detail level stored at its highest (the first run's default): Unity's default bias
+            PlayerPrefs.SetInt(GeneralKeyName.LODLevel.ToString(), 0);
+            World.Load(GameScenes.MainMenu);
+            Assert.Equal(2f, QualitySettings.lodBias);
+        }
+
+        [Fact]
         public void MenuCamerasTakeTheStoredGraphicsAtStartAndWhenApplied()
         {
             OpenMenu();

@@ -104,17 +104,17 @@ public class SettingScript : MonoBehaviour
         }
         else
         {
-            switch (environmentDropdown.value)
+            switch (PlayerPrefs.GetInt(GeneralKeyName.LODLevel.ToString()))
             {
 
                 case 0:
-                    QualitySettings.lodBias = 3f;
+                    QualitySettings.lodBias = 2f;
                     break;
                 case 1:
-                    QualitySettings.lodBias = 2.5f;
+                    QualitySettings.lodBias = 1f;
                     break;
                 case 2:
-                    QualitySettings.lodBias = 2f;
+                    QualitySettings.lodBias = 0.5f;
                     break;
             }
         }
