@@ -84,7 +84,8 @@ namespace Tests
             }
             else
             {
-                Assert.InRange(gained, 0.01f, status.regenSpeed.aboveFourty);
+                // About a second of regeneration at its speed per second
+                Assert.InRange(gained, status.regenSpeed.aboveFourty * 0.5f, status.regenSpeed.aboveFourty);
             }
         }
 

@@ -33,8 +33,9 @@ namespace Example.Scenes.Level
             PlayerStatusScript status = player.AddComponent<PlayerStatusScript>();
             status.braveryData.maxBravery = status.braveryData.currentBravery = 100f;
             status.braveryData.timeNeededBeforeStartRegen = 3f;
-            status.regenSpeed.belowTwenty = status.regenSpeed.aboveTwenty = status.regenSpeed.aboveFourty = 5f;
-            status.regenSpeed.aboveSixty = status.regenSpeed.aboveEighty = 5f;
+            // Bravery regained per second, standing still
+            status.regenSpeed.belowTwenty = status.regenSpeed.aboveTwenty = status.regenSpeed.aboveFourty = 0.5f;
+            status.regenSpeed.aboveSixty = status.regenSpeed.aboveEighty = 0.5f;
             player.AddComponent<PlayerInventoryStatus>();
             PlayerAnimation animation = player.AddComponent<PlayerAnimation>();
             animation.ambientSnapshots = LevelKit.Snapshots("Ambient", "Light", "Heavy", "Standard");

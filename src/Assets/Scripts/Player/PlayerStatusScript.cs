@@ -85,25 +85,26 @@ public class PlayerStatusScript : MonoBehaviour
 
                     if (braveryData.currentBravery >= braveryData.maxBravery) return;
 
+                    //the speeds are per second: each step gains its 0.2 seconds' worth
                     if (braveryData.currentBravery > 80)
                     {
-                        braveryData.currentBravery += regenSpeed.aboveEighty * Time.deltaTime;
+                        braveryData.currentBravery += regenSpeed.aboveEighty * 0.2f;
                     }
                     else if (braveryData.currentBravery > 60)
                     {
-                        braveryData.currentBravery += regenSpeed.aboveSixty * Time.deltaTime;
+                        braveryData.currentBravery += regenSpeed.aboveSixty * 0.2f;
                     }
                     else if (braveryData.currentBravery > 40)
                     {
-                        braveryData.currentBravery += regenSpeed.aboveFourty * Time.deltaTime;
+                        braveryData.currentBravery += regenSpeed.aboveFourty * 0.2f;
                     }
                     else if (braveryData.currentBravery > 20)
                     {
-                        braveryData.currentBravery += regenSpeed.aboveTwenty * Time.deltaTime;
+                        braveryData.currentBravery += regenSpeed.aboveTwenty * 0.2f;
                     }
                     else
                     {
-                        braveryData.currentBravery += regenSpeed.belowTwenty * Time.deltaTime;
+                        braveryData.currentBravery += regenSpeed.belowTwenty * 0.2f;
                     }
                     // not past the maximum, where AddBravery would ignore every scare
                     braveryData.currentBravery = Mathf.Min(braveryData.currentBravery, braveryData.maxBravery);
