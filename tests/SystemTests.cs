@@ -55,6 +55,32 @@ namespace Tests
             Assert.Equal(choice, PlayerPrefs.GetInt(QualityKeyName.Overall.ToString()));
             Assert.Equal(qualityLevel, QualitySettings.GetQualityLevel());
         }
+
+        [Fact]
+        public void MotionBlurAndVolumetricLightTurnedOffAndOnAgainComeBackOnApply()
+        {
+            LoadLevel();
+            World.Press(KeyCode.Escape);
+            SettingScript settings = OpenSettings();
+            GameObject view = GameManager.GMSelf.allCameraList[0];
+            AmplifyMotionObject phone = UnityEngine.Object.FindObjectOfType<AmplifyMotionObject>();
+
+            // Off and applied: the camera's motion blur, the phone's and the volumetrics' opaque pass are off
+            settings.motionBlurDropdown.value = 1;
+            settings.volumetricLightDropdown.value = 3;
+            Assert.True(World.Find<Button>("Apply").Press());
+            Assert.False(view.GetComponent<AmplifyMotionEffect>().enabled);
+            Assert.False(phone.enabled);
+            Assert.False(view.GetComponent<HxVolumetricImageEffectOpaque>().enabled);
+
+            // On again and applied: each is back
+            settings.motionBlurDropdown.value = 0;
+            settings.volumetricLightDropdown.value = 1;
+            Assert.True(World.Find<Button>("Apply").Press());
+            Assert.True(view.GetComponent<AmplifyMotionEffect>().enabled);
+            Assert.True(phone.enabled);
+            Assert.True(view.GetComponent<HxVolumetricImageEffectOpaque>().enabled);
+        }
         #endregion
 
         #region Pause Menu

@@ -61,6 +61,10 @@ namespace Example.Scenes.Level
             view.AddComponent<PostProcessVolume>();
             view.AddComponent<PostProcessLayer>();
             view.AddComponent<BeautifyEffect.Beautify>();
+            // The camera's motion blur and volumetric light, which the graphics settings switch
+            view.AddComponent<AmplifyMotionEffect>();
+            view.AddComponent<HxVolumetricCamera>();
+            view.AddComponent<HxVolumetricImageEffectOpaque>();
             behaviour.examineCamera = SceneKit.New("Examine Camera", view.transform, false);
             SceneKit.New("Examine Point", behaviour.examineCamera.transform);
             behaviour.itemHoldingPos = SceneKit.New("Item Holding Point", view.transform).transform;
@@ -140,6 +144,8 @@ namespace Example.Scenes.Level
             phoneObject.transform.localPosition = new Vector3(0.2f, -0.25f, 0.4f);
             phoneObject.AddComponent<Animator>();
             phoneObject.AddComponent<AudioSource>();
+            // Blurred as it moves, while motion blur is on
+            phoneObject.AddComponent<AmplifyMotionObject>();
             PhoneBehaviour phone = phoneObject.AddComponent<PhoneBehaviour>();
             CameraZoomingBehaviourComponent zoom = phoneObject.AddComponent<CameraZoomingBehaviourComponent>();
             zoom.enabled = false;

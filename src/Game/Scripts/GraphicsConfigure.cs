@@ -65,7 +65,7 @@ public class GraphicsConfigure
                 }
             }
             AmplifyMotionEffect amplifyMotion = red.GetComponent<AmplifyMotionEffect>();
-            if(motionBlur == false && amplifyMotion != null)
+            if(amplifyMotion != null)
             {
                 amplifyMotion.enabled = motionBlur;
             }
@@ -238,6 +238,11 @@ public class GraphicsConfigure
                         }
                         break;
                 }
+                //the opaque pass follows the volumetric camera, back on when the volumetrics are
+                if(volumetricLightForOpaque != null)
+                {
+                    volumetricLightForOpaque.enabled = volumetricLights.enabled;
+                }
             }
             if(red.CompareTag("Phone Camera"))
             {
@@ -245,19 +250,19 @@ public class GraphicsConfigure
             }
         }
 
-        if(motionBlur == false)
+        //Per-object motion blur follows the setting, back on when it is
         {
             AmplifyMotionObject[] gameObjectsWithMotionBlur = UnityEngine.Object.FindObjectsOfType<AmplifyMotionObject>();
             int total = gameObjectsWithMotionBlur.Length;
             for(int i = 0; i < total; i++)
             {
-                gameObjectsWithMotionBlur[i].enabled = false;
+                gameObjectsWithMotionBlur[i].enabled = motionBlur;
             }
             AmplifyMotionObjectBase[] gameObjectsWithMotionBlurBase = UnityEngine.Object.FindObjectsOfType<AmplifyMotionObjectBase>();
             total = gameObjectsWithMotionBlurBase.Length;
             for(int i = 0; i < total; i++)
             {
-                gameObjectsWithMotionBlurBase[i].enabled = false;
+                gameObjectsWithMotionBlurBase[i].enabled = motionBlur;
             }
         }
     }
