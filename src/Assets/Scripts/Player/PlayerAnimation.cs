@@ -475,6 +475,9 @@ public class PlayerAnimation : MonoBehaviour {
                         case PlayerBehaviorScript.PhoneModeStat.Gallery:
                             GalleryMode();
                             break;
+                        case PlayerBehaviorScript.PhoneModeStat.No_Mode:
+                            NoMode();
+                            break;
                     }
                 }
                 else if (RIKInputManager.IsFire2Down() && PBS.phoneModeStat != PlayerBehaviorScript.PhoneModeStat.Camera) {
