@@ -245,7 +245,10 @@ public class PlayerAnimation : MonoBehaviour {
 
         if (!fpsController.movementSettings.Running || Input.GetAxis("Vertical") <= 0f) {
             anim.SetBool(Sprint, false);
-            SetBreathAndAmbientSound(BreathAndAmbientSound.Standard);
+            // crouching, DetectCrouch sets the ambient: no transition back and forth each frame
+            if (!anim.GetBool(Crouch)) {
+                SetBreathAndAmbientSound(BreathAndAmbientSound.Standard);
+            }
             requireAdjsutFOV = false;
         }
     }
