@@ -42,10 +42,13 @@ public class SimpleCameraControl : MonoBehaviour
         float rotationY = Input.GetAxis("Mouse Y") * mouseSpeed * 50f * Time.deltaTime;
 
         defRotY *= Quaternion.Euler(0, rotationX, 0);
-        YRotateObject.transform.localRotation = ClampRotationAroundYAxis(defRotY);
+        //store the clamped rotation, so that turning back past the limit moves at once
+        defRotY = ClampRotationAroundYAxis(defRotY);
+        YRotateObject.transform.localRotation = defRotY;
 
         defRotX *= Quaternion.Euler(-rotationY, 0, 0);
-        XRotateObject.transform.localRotation = ClampRotationAroundXAxis(defRotX);
+        defRotX = ClampRotationAroundXAxis(defRotX);
+        XRotateObject.transform.localRotation = defRotX;
     }
 
     bool isVRAvailable()
