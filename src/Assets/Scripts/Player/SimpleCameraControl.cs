@@ -87,7 +87,7 @@ public class SimpleCameraControl : MonoBehaviour
         q.w = 1.0f;
 
         float angleX = 2.0f * Mathf.Rad2Deg * Mathf.Atan(q.x);
-        angleX = Mathf.Clamp(angleX, -maxRotationXAngle / 2.0f, maxRotationXAngle);
+        angleX = Mathf.Clamp(angleX, -maxRotationXAngle / 2.0f, maxRotationXAngle / 2.0f);
         q.x = Mathf.Tan(0.5f * Mathf.Deg2Rad * angleX);
 
         return q;
