@@ -1548,7 +1548,7 @@ public class PlayerBehaviorScript:MonoBehaviour {
     IEnumerator TeleportAgent_DistortionAnimation() {
         dissipation.enabled = true;
         dissipation.Dissipation = 0f;
-        float animationValue = 1f;
+        float animationValue = 0f;
         while(animationValue < 1f) {
             yield return new WaitForFixedUpdate();
             animationValue += 0.5f * Time.fixedDeltaTime;
