@@ -308,6 +308,7 @@ public class LocalizationManager : MonoBehaviour
         UI_AmbientOcclusionText.text = uiStringLIst.stringTextList[26];
         UI_BloomText.text = uiStringLIst.stringTextList[27];
         UI_VsyncText.text = uiStringLIst.stringTextList[28];
+        UI_MotionBlurText.text = uiStringLIst.stringTextList[29];
         UI_VolumetricText.text = uiStringLIst.stringTextList[30];
 
         //----------------------------
