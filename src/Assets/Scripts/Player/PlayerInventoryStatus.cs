@@ -36,7 +36,7 @@ public class PlayerInventoryStatus : MonoBehaviour
 
         public void MinusMatche(int quantity)
         {
-            if(availableMatches > 0 )
+            if(availableMatches >= quantity)
             {
                 availableMatches -= quantity;
             }
