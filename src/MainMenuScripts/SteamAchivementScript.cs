@@ -103,6 +103,13 @@ public class SteamAchivementScript : MonoBehaviour
     private void OnDisable()
     {
         instance = null;
+
+        //OnEnable registers it again
+        if (m_UserAchievementStored != null)
+        {
+            m_UserAchievementStored.Dispose();
+            m_UserAchievementStored = null;
+        }
     }
 
     private void Update()

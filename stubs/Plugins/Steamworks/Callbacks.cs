@@ -55,6 +55,12 @@ namespace Steamworks
             return callback;
         }
 
+        /// <summary>Unregisters the handler, as Steamworks.NET's Dispose does.</summary>
+        public void Dispose()
+        {
+            registered.Remove(this);
+        }
+
         /// <summary>Calls every registered handler; as Steamworks.NET does, a throwing handler is logged.</summary>
         internal static void Post(T result)
         {
