@@ -40,6 +40,17 @@ namespace Tests
         }
 
         [Fact]
+        public void StoredEnvironmentDetailSetsTheLodBiasTheSettingsGiveIt()
+        {
+            World.Reset();
+            PlayerPrefs.SetInt("PrequalDone", 1);
+            // A later run, the detail level stored at its highest (the first run's default): Unity's default bias
+            PlayerPrefs.SetInt(GeneralKeyName.LODLevel.ToString(), 0);
+            World.Load(GameScenes.MainMenu);
+            Assert.Equal(2f, QualitySettings.lodBias);
+        }
+
+        [Fact]
         public void MenuCamerasTakeTheStoredGraphicsAtStartAndWhenApplied()
         {
             OpenMenu();
@@ -103,6 +114,15 @@ namespace Tests
 
             Assert.Equal(3f, settings.lookSpeedSlider.value, 1);
             Assert.Equal(settings.lookSpeedSlider.value, PlayerPrefs.GetFloat(GeneralKeyName.MouseSpeed.ToString()));
+
+            // Let go off the slider, over nothing: held and pushed right again there, it stays
+            float dragged = settings.lookSpeedSlider.value;
+            Gamepad.Set(InputControlType.Action1, 1f);
+            Gamepad.Set(InputControlType.LeftStickRight, 1f);
+            EngineHost.Run(0.5f);
+            Gamepad.Set(InputControlType.LeftStickRight, 0f);
+            Gamepad.Set(InputControlType.Action1, 0f);
+            Assert.Equal(dragged, settings.lookSpeedSlider.value);
         }
 
         [Fact]
@@ -160,6 +180,16 @@ namespace Tests
 
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(before + 1f, slider.value, 1);
+
+            // Let go off the slider, over the menu's backdrop: held and pushed right again there, it stays
+            EngineHost.Frame();
+            float dragged = slider.value;
+            Gamepad.Set(InputControlType.Action1, 1f);
+            Gamepad.Set(InputControlType.LeftStickRight, 1f);
+            EngineHost.Run(0.5f);
+            Gamepad.Set(InputControlType.LeftStickRight, 0f);
+            Gamepad.Set(InputControlType.Action1, 0f);
+            Assert.Equal(dragged, slider.value);
         }
 
         [Fact]

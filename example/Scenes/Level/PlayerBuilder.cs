@@ -33,8 +33,9 @@ namespace Example.Scenes.Level
             PlayerStatusScript status = player.AddComponent<PlayerStatusScript>();
             status.braveryData.maxBravery = status.braveryData.currentBravery = 100f;
             status.braveryData.timeNeededBeforeStartRegen = 3f;
-            status.regenSpeed.belowTwenty = status.regenSpeed.aboveTwenty = status.regenSpeed.aboveFourty = 5f;
-            status.regenSpeed.aboveSixty = status.regenSpeed.aboveEighty = 5f;
+            // Bravery regained per second, standing still
+            status.regenSpeed.belowTwenty = status.regenSpeed.aboveTwenty = status.regenSpeed.aboveFourty = 0.5f;
+            status.regenSpeed.aboveSixty = status.regenSpeed.aboveEighty = 0.5f;
             player.AddComponent<PlayerInventoryStatus>();
             PlayerAnimation animation = player.AddComponent<PlayerAnimation>();
             animation.ambientSnapshots = LevelKit.Snapshots("Ambient", "Light", "Heavy", "Standard");
@@ -60,6 +61,10 @@ namespace Example.Scenes.Level
             view.AddComponent<PostProcessVolume>();
             view.AddComponent<PostProcessLayer>();
             view.AddComponent<BeautifyEffect.Beautify>();
+            // The camera's motion blur and volumetric light, which the graphics settings switch
+            view.AddComponent<AmplifyMotionEffect>();
+            view.AddComponent<HxVolumetricCamera>();
+            view.AddComponent<HxVolumetricImageEffectOpaque>();
             behaviour.examineCamera = SceneKit.New("Examine Camera", view.transform, false);
             SceneKit.New("Examine Point", behaviour.examineCamera.transform);
             behaviour.itemHoldingPos = SceneKit.New("Item Holding Point", view.transform).transform;
@@ -139,6 +144,8 @@ namespace Example.Scenes.Level
             phoneObject.transform.localPosition = new Vector3(0.2f, -0.25f, 0.4f);
             phoneObject.AddComponent<Animator>();
             phoneObject.AddComponent<AudioSource>();
+            // Blurred as it moves, while motion blur is on
+            phoneObject.AddComponent<AmplifyMotionObject>();
             PhoneBehaviour phone = phoneObject.AddComponent<PhoneBehaviour>();
             CameraZoomingBehaviourComponent zoom = phoneObject.AddComponent<CameraZoomingBehaviourComponent>();
             zoom.enabled = false;

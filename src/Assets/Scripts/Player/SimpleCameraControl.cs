@@ -42,10 +42,13 @@ public class SimpleCameraControl : MonoBehaviour
         float rotationY = Input.GetAxis("Mouse Y") * mouseSpeed * 50f * Time.deltaTime;
 
         defRotY *= Quaternion.Euler(0, rotationX, 0);
-        YRotateObject.transform.localRotation = ClampRotationAroundYAxis(defRotY);
+        //store the clamped rotation, so that turning back past the limit moves at once
+        defRotY = ClampRotationAroundYAxis(defRotY);
+        YRotateObject.transform.localRotation = defRotY;
 
         defRotX *= Quaternion.Euler(-rotationY, 0, 0);
-        XRotateObject.transform.localRotation = ClampRotationAroundXAxis(defRotX);
+        defRotX = ClampRotationAroundXAxis(defRotX);
+        XRotateObject.transform.localRotation = defRotX;
     }
 
     bool isVRAvailable()
@@ -84,7 +87,7 @@ public class SimpleCameraControl : MonoBehaviour
         q.w = 1.0f;
 
         float angleX = 2.0f * Mathf.Rad2Deg * Mathf.Atan(q.x);
-        angleX = Mathf.Clamp(angleX, -maxRotationXAngle / 2.0f, maxRotationXAngle);
+        angleX = Mathf.Clamp(angleX, -maxRotationXAngle / 2.0f, maxRotationXAngle / 2.0f);
         q.x = Mathf.Tan(0.5f * Mathf.Deg2Rad * angleX);
 
         return q;
