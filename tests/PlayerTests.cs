@@ -161,6 +161,30 @@ namespace Tests
             Assert.True(GameManager.fpsController.enabled);
         }
 
+        [Theory]
+        [InlineData(true, true)]
+        [InlineData(false, false)]
+        public void LitCandleBurnsOutAfterItsDurationUnlessItsFireIsInfinite(bool infinite, bool withSound)
+        {
+            World.Reset();
+            World.Load(GameScenes.Level[0]);
+            CandlesBehaviour candle = CandleInFront(0);
+            AssetTag stick = candle.candle_stick.GetComponent<AssetTag>();
+            candle.SetInfiniteFire(infinite);
+            if (!withSound)
+            {
+                candle.candleAudioSource = null;
+            }
+
+            candle.OnFire();
+            EngineHost.Run(candle.candleData.fireDuration + 0.5f);
+
+            // An infinite fire burns on; another goes out, sound or none, and its stick takes a match again
+            Assert.Equal(infinite, candle.IsFireOn());
+            Assert.Equal(!infinite, stick.isInteractive);
+            Assert.Equal(0, EngineHost.ExceptionCount);
+        }
+
         [Fact]
         public void JadePickedUpRaisesMaxBraveryAndSpeed()
         {

@@ -277,7 +277,10 @@ public class CandlesBehaviour : MonoBehaviour
                 candleAudioSource.Play();
             }
 
-            fireBurningCoroutine = StartCoroutine(FireBurnCoroutine());
+            if (!infiniteFire)
+            {
+                fireBurningCoroutine = StartCoroutine(FireBurnCoroutine());
+            }
 
             if (assetTag != null)
             {
@@ -293,8 +296,11 @@ public class CandlesBehaviour : MonoBehaviour
             fireParticle[0].Stop();
             fireLight.enabled = false;
             fireActiveStatus = false;
-            candleAudioSource.Stop();
-            candleAudioSource.enabled = false;
+            if (candleAudioSource != null)
+            {
+                candleAudioSource.Stop();
+                candleAudioSource.enabled = false;
+            }
 
             if (assetTag != null)
             {
