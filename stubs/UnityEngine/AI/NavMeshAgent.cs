@@ -124,10 +124,12 @@ namespace UnityEngine.AI
             return isOnNavMesh;
         }
 
-        // A disabled agent loses its path, as in Unity
+        // A disabled agent loses its path and its stop, as in Unity: both are held by its place on the NavMesh (the
+        // calls above log an error off it), which it is given afresh once enabled again
         internal override void EngineDisable()
         {
             hasPath = false;
+            stopped = false;
             velocityValue = Vector3.zero;
         }
 
