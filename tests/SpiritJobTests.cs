@@ -308,17 +308,58 @@ namespace Tests
             Assert.True(EngineHost.RunUntil(() => !agent.isStopped, 1f));
             InItsWay(demon, next);
             Assert.True(EngineHost.RunUntil(() => !next.IsFireOn(), demon.timeBeforeBlowOutCandle + 5f));
+
+            // Restarted (the cheat mode's keypad 8) while it waits before a candle, it comes again and blows out the
+            // next lit candle in its way
+            Assert.True(EngineHost.RunUntil(() => !agent.isStopped, 1f));
+            InItsWay(demon, first);
+            Assert.True(EngineHost.RunUntil(() => agent.isStopped, 3f));
+            World.Press(KeyCode.Keypad8);
+            Assert.True(EngineHost.RunUntil(() => agent.enabled && agent.velocity.sqrMagnitude > 0.1f, 15f));
+            InItsWay(demon, next);
+            Assert.True(EngineHost.RunUntil(() => !next.IsFireOn(), demon.timeBeforeBlowOutCandle + 5f));
+        }
+
+        [Fact]
+        public void DemonThatChasesThePlayerFromItsCandleGoesBackToBlowItOutOnceHeIsGone()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            GameManager.GMSelf.pool_Demon.SetActive(true);
+            DemonSpiritBehaviour demon = GameManager.GMSelf.pool_Demon.GetComponentInChildren<DemonSpiritBehaviour>(true);
+            NavMeshAgent agent = demon.GetComponent<NavMeshAgent>();
+            SpiritChasingSoundEventScript chaseSound = SpiritChasingSoundEventScript.spiritChasingSoundEvent;
+            float stoppingDistance = agent.stoppingDistance;
+            Assert.True(EngineHost.RunUntil(() => agent.enabled && agent.velocity.sqrMagnitude > 0.1f, 15f));
+            CandlesBehaviour candle = GameManager.GMSelf.candleSpawnManager.spawnedCandle[0].GetComponent<CandlesBehaviour>();
+
+            // It stops before a lit candle to blow it out, so near that its eyes are within the candle's glow (which
+            // would stand between them and the player); the player steps into its sight beside it: it chases him
+            InItsWay(demon, candle, 2f);
+            Assert.True(EngineHost.RunUntil(() => agent.isStopped, 3f));
+            Transform player = GameManager.playerObject.transform;
+            Vector3 away = player.position;
+            player.position = demon.transform.position + demon.transform.forward * 4f + demon.transform.right * 1.5f;
+            Assert.True(EngineHost.RunUntil(() => demon.animator.GetBool("Chase"), 3f));
+            Assert.Same(chaseSound.spiritChasingMixerSnapshot[1], chaseSound.spiritChasingAudioMixer.currentSnapshot);
+
+            // He is gone: its chase ends, and it goes back to the candle and blows it out
+            player.position = away;
+            Assert.True(EngineHost.RunUntil(() => !demon.animator.GetBool("Chase"), 1f));
+            Assert.Equal(stoppingDistance, agent.stoppingDistance);
+            Assert.Same(chaseSound.spiritChasingMixerSnapshot[0], chaseSound.spiritChasingAudioMixer.currentSnapshot);
+            Assert.True(EngineHost.RunUntil(() => !candle.IsFireOn(), demon.timeBeforeBlowOutCandle + 5f));
         }
 
         /// <summary>The candle lit afresh (one lit at random burns from the start), brought from out of the demon's
-        /// sight to 3 m ahead of it.</summary>
-        private static void InItsWay(DemonSpiritBehaviour demon, CandlesBehaviour candle)
+        /// sight to 3 m (or as far as given) ahead of it.</summary>
+        private static void InItsWay(DemonSpiritBehaviour demon, CandlesBehaviour candle, float ahead = 3f)
         {
             candle.transform.position = Vector3.down * 50f;
             EngineHost.Run(0.1f);
             candle.OffFire();
             candle.OnFire();
-            candle.transform.position = demon.transform.position + demon.transform.forward * 3f + Vector3.up * 0.5f;
+            candle.transform.position = demon.transform.position + demon.transform.forward * ahead + Vector3.up * 0.5f;
         }
 
         [Fact]

@@ -209,6 +209,7 @@ public class DemonSpiritBehaviour : MonoBehaviour
     public void EndOfTask()
     {
         this.StopAllCoroutines();
+        this.extinguishCoroutine = null;
         this.gameObject.SetActive(false);
         this.areaStand = null;
         this.navAgent.enabled = false;
@@ -532,6 +533,7 @@ public class DemonSpiritBehaviour : MonoBehaviour
                     if (this.extinguishCoroutine != null)
                     {
                         this.StopCoroutine(this.extinguishCoroutine);
+                        this.extinguishCoroutine = null;
                         this.navAgent.isStopped = false;
                     }
 
@@ -554,6 +556,12 @@ public class DemonSpiritBehaviour : MonoBehaviour
         {
             this.extinguishTarget = this.demonVision.GetTargetCandle();
             this.navAgent.destination = this.targetMovePosition = this.demonVision.GetTargetCandle().transform.position;
+            if (this.demonStat == DemonStat.Chase)
+            {
+                this.animator.SetBool(this.chase, false);
+                this.navAgent.stoppingDistance = this.nav_OriStoppingDistance;
+                SpiritChasingSoundEventScript.spiritChasingSoundEvent.EndChase();
+            }
             this.demonStat = DemonStat.Extinguish;
             this.navAgent.speed = this.normalMoveSpeed;
             return;
