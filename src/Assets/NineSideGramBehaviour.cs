@@ -131,7 +131,7 @@ public class NineSideGramBehaviour : MonoBehaviour
 
     private void ReloadHourBehavour()
     {
-        for (int i = 0; i < currentCandle; i++)
+        for (int i = 0; i <= currentCandle; i++)
         {
             ScriptedHourBehaviour(i);
         }
