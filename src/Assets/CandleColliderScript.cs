@@ -41,7 +41,7 @@ public class CandleColliderScript : MonoBehaviour
         yield return new WaitForSeconds(time);
 
         cg.transform.position = dropInItemRepositionPoint.position;
-        cg.transform.rotation = Quaternion.Euler(0, Random.value, 0f);
+        cg.transform.rotation = Quaternion.Euler(0, Random.value * 360f, 0f);
         NineSideGramBehaviour ng = GetComponentInParent<NineSideGramBehaviour>();
         ng.itemRepositionParticle.transform.position = dropInItemRepositionPoint.position;
         ng.itemRepositionParticle.Play();

@@ -83,7 +83,8 @@ public class DemonEventSoundControl : MonoBehaviour
     void DecreaseSoundBehaviour()
     {
         audiosource.volume = Mathf.Lerp(audiosource.volume, 0, soundDecreaseSpeed * Time.fixedDeltaTime);
-        if (audiosource.volume == 0)
+        // The lerp nears zero but never reaches it
+        if (audiosource.volume <= 0.01f)
         {
             soundStatus = SoundStatus.None;
             audiosource.Stop();

@@ -300,7 +300,7 @@ public class DemonSpiritBehaviour : MonoBehaviour
                 //Check if the distance was reached to decide to continue to keep update to player latest pos
                 if (Vector3.Distance(this.transform.position, this.targetMovePosition) <= this.hunting_DistanceStopUpdateToPlayerLatestPos)
                 {
-                    this.hunting_ContinueUpdateToPlayerLatestPos = true;
+                    this.hunting_ContinueUpdateToPlayerLatestPos = false;
                 }
 
             }

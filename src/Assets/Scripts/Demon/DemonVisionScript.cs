@@ -110,7 +110,7 @@ public class DemonVisionScript : MonoBehaviour
             this.candleTarget = candleObject;
             this.candleInSight = true;
         }
-        else
+        else if (object.ReferenceEquals(candleObject, this.candleTarget))
         {
             this.candleInSight = false;
         }
@@ -157,7 +157,7 @@ public class DemonVisionScript : MonoBehaviour
             this.ViewUpdateOriginalView();
         }
 
-        if (colli.gameObject.CompareTag(this.candleTag))
+        if (colli.gameObject.CompareTag(this.candleTag) && object.ReferenceEquals(colli.gameObject, this.candleTarget))
         {
             this.candleInSight = false;
         }
