@@ -321,7 +321,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DemonThatChasesThePlayerFromItsCandleGoesBackToBlowItOutOnceHeIsGone()
+        public void DemonThatChasesThePlayerFromItsCandleBlowsItOutOnceHeIsGoneThenHuntsOnChasingWithItsSoundEachTime()
         {
             World.Reset();
             World.StartNight("Nightmare");
@@ -349,6 +349,28 @@ namespace Tests
             Assert.Equal(stoppingDistance, agent.stoppingDistance);
             Assert.Same(chaseSound.spiritChasingMixerSnapshot[0], chaseSound.spiritChasingAudioMixer.currentSnapshot);
             Assert.True(EngineHost.RunUntil(() => !candle.IsFireOn(), demon.timeBeforeBlowOutCandle + 5f));
+
+            // It leaves the dark candle; seen again, it chases him. He runs off, glimpsed on his way (it makes for that
+            // spot) but then behind it, out of its sight: where it last saw him its chase and its sound end, and seen
+            // once more it chases him with its sound again
+            Assert.True(EngineHost.RunUntil(() => Vector3.Distance(demon.transform.position, candle.transform.position) > 4f, 10f));
+            player.position = demon.transform.position + demon.transform.forward * 4f + demon.transform.right * 1.5f;
+            Assert.True(EngineHost.RunUntil(() => demon.animator.GetBool("Chase"), 3f));
+            player.position = away;
+            EngineHost.Frame();
+            player.position = demon.transform.position - (agent.destination - demon.transform.position).normalized * 10f;
+            Assert.True(EngineHost.RunUntil(() => !demon.animator.GetBool("Chase"), 8f));
+            Assert.Same(chaseSound.spiritChasingMixerSnapshot[0], chaseSound.spiritChasingAudioMixer.currentSnapshot);
+            DemonVisionScript vision = demon.GetComponentInChildren<DemonVisionScript>();
+            Assert.True(EngineHost.RunUntil(() =>
+            {
+                if (agent.velocity.sqrMagnitude > 0.1f && !vision.IsPlayerInSight() && !Physics.Raycast(new Ray(vision.transform.position, demon.transform.forward), 5f, vision.raycastLayer))
+                {
+                    player.position = demon.transform.position + demon.transform.forward * 4f;
+                }
+                return demon.animator.GetBool("Chase");
+            }, 15f));
+            Assert.Same(chaseSound.spiritChasingMixerSnapshot[1], chaseSound.spiritChasingAudioMixer.currentSnapshot);
         }
 
         /// <summary>The candle lit afresh (one lit at random burns from the start), brought from out of the demon's

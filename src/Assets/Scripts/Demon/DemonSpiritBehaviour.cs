@@ -492,7 +492,10 @@ public class DemonSpiritBehaviour : MonoBehaviour
             this.navAgent.speed = this.normalMoveSpeed;
             this.navAgent.stoppingDistance = this.nav_OriStoppingDistance;
 
-            SpiritChasingSoundEventScript.spiritChasingSoundEvent.EndChase();
+            if (this.demonStat == DemonStat.Chase)
+            {
+                SpiritChasingSoundEventScript.spiritChasingSoundEvent.EndChase();
+            }
         }
     }
 

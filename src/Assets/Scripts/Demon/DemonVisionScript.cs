@@ -169,7 +169,7 @@ public class DemonVisionScript : MonoBehaviour
     }
     public bool IsCandleInSight()
     {
-        return this.candleInSight;
+        return this.candleInSight && this.candleTarget.GetComponent<CandlesBehaviour>().IsFireOn();
     }
 
     public GameObject GetTargetCandle()
