@@ -209,6 +209,7 @@ public class DemonSpiritBehaviour : MonoBehaviour
     public void EndOfTask()
     {
         this.StopAllCoroutines();
+        this.extinguishCoroutine = null;
         this.gameObject.SetActive(false);
         this.areaStand = null;
         this.navAgent.enabled = false;
@@ -299,7 +300,7 @@ public class DemonSpiritBehaviour : MonoBehaviour
                 //Check if the distance was reached to decide to continue to keep update to player latest pos
                 if (Vector3.Distance(this.transform.position, this.targetMovePosition) <= this.hunting_DistanceStopUpdateToPlayerLatestPos)
                 {
-                    this.hunting_ContinueUpdateToPlayerLatestPos = true;
+                    this.hunting_ContinueUpdateToPlayerLatestPos = false;
                 }
 
             }
@@ -491,7 +492,10 @@ public class DemonSpiritBehaviour : MonoBehaviour
             this.navAgent.speed = this.normalMoveSpeed;
             this.navAgent.stoppingDistance = this.nav_OriStoppingDistance;
 
-            SpiritChasingSoundEventScript.spiritChasingSoundEvent.EndChase();
+            if (this.demonStat == DemonStat.Chase)
+            {
+                SpiritChasingSoundEventScript.spiritChasingSoundEvent.EndChase();
+            }
         }
     }
 
@@ -532,6 +536,7 @@ public class DemonSpiritBehaviour : MonoBehaviour
                     if (this.extinguishCoroutine != null)
                     {
                         this.StopCoroutine(this.extinguishCoroutine);
+                        this.extinguishCoroutine = null;
                         this.navAgent.isStopped = false;
                     }
 
@@ -554,6 +559,12 @@ public class DemonSpiritBehaviour : MonoBehaviour
         {
             this.extinguishTarget = this.demonVision.GetTargetCandle();
             this.navAgent.destination = this.targetMovePosition = this.demonVision.GetTargetCandle().transform.position;
+            if (this.demonStat == DemonStat.Chase)
+            {
+                this.animator.SetBool(this.chase, false);
+                this.navAgent.stoppingDistance = this.nav_OriStoppingDistance;
+                SpiritChasingSoundEventScript.spiritChasingSoundEvent.EndChase();
+            }
             this.demonStat = DemonStat.Extinguish;
             this.navAgent.speed = this.normalMoveSpeed;
             return;
