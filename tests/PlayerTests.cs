@@ -1,6 +1,9 @@
 // The player's jobs: bravery drained by scares slows the walk, candles lit with the match game heal, jade/charm/match pick-ups, the phone modes.
+using System;
+using System.Threading.Tasks;
 using Example.Scenes;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandardAssets.Characters.FirstPerson;
 using Xunit;
@@ -165,10 +168,15 @@ namespace Tests
         public void JadePickedUpRaisesMaxBraveryAndSpeed()
         {
             World.Reset();
+            // A seed whose draws once put both jades on one spot
+            UnityEngine.Random.InitState(2);
             World.StartNight("Nightmare");
             JadeManager manager = JadeManager.jadeManager;
             float maxBravery = GameManager.playerSS.braveryData.maxBravery;
-            GameObject jade = InFront(manager.GetComponentInChildren<JadePickUp>().gameObject);
+            // The new game's jades, each at a spawn point of its own
+            JadePickUp[] jades = manager.GetComponentsInChildren<JadePickUp>();
+            Assert.NotEqual(jades[0].transform.position, jades[1].transform.position);
+            GameObject jade = InFront(jades[0].gameObject);
 
             World.Press(KeyCode.Mouse0);
 
@@ -203,12 +211,35 @@ namespace Tests
         }
 
         [Fact]
+        public void LuckyCharmPiecesLieOnlyAtTheSpawnPointsLeftActive()
+        {
+            World.Reset();
+            SceneManager.LoadScene(GameScenes.Level[0]);
+            EngineHost.Frame();
+            // Two pieces to spawn, all points but one switched off in the level
+            Transform points = LuckyCharmManager.luckyCharmManager.charmSpawnPointGroup;
+            for (int i = 1; i < points.childCount; i++)
+            {
+                points.GetChild(i).gameObject.SetActive(false);
+            }
+
+            // The first frame runs the manager's Start: it ends (a hang fails the wait) with the one piece there is room for
+            Assert.True(Task.Run(() => EngineHost.Frame()).Wait(TimeSpan.FromSeconds(30)));
+            LuckyCharmPickUpScript[] pieces = LuckyCharmManager.luckyCharmManager.GetComponentsInChildren<LuckyCharmPickUpScript>();
+            Assert.Single(pieces);
+            Assert.Equal(points.GetChild(0).position, pieces[0].transform.position);
+        }
+
+        [Fact]
         public void MatchBoxPickedUpAddsMatches()
         {
             World.Reset();
             World.StartNight("Nightmare");
             int matches = GameManager.playerInventoryStatus.matcheClass.availableMatches;
-            Match_Box_PickUp_Script matchBox = UnityEngine.Object.FindObjectOfType<Match_Box_PickUp_Script>();
+            // The new game's match boxes, each at a spawn point of its own
+            Match_Box_PickUp_Script[] boxes = UnityEngine.Object.FindObjectsOfType<Match_Box_PickUp_Script>();
+            Assert.NotEqual(boxes[0].transform.position, boxes[1].transform.position);
+            Match_Box_PickUp_Script matchBox = boxes[0];
             InFront(matchBox.gameObject);
 
             World.Press(KeyCode.Mouse0);

@@ -97,7 +97,7 @@ public class LuckyCharmManager : MonoBehaviour
                 spawnedData.Rotation.Add(spawnCharmObject.transform.rotation);
                 spawnedData.ActiveState.Add(true);
             }
-            else
+            else if (charmSpawnPosition_List.Exists(point => point.gameObject.activeInHierarchy))
             {
                 i--;
             }
@@ -120,7 +120,7 @@ public class LuckyCharmManager : MonoBehaviour
 
         for (int i = charmSpawnPointGroup.childCount; i > 0; i--)
         {
-            randpicked = Random.Range(0, i - 1);
+            randpicked = Random.Range(0, i);
 
             charmSpawnPosition_List.Add(tempSpawnPoint_List[randpicked]);
             tempSpawnPoint_List.RemoveAt(randpicked);

@@ -57,6 +57,8 @@ namespace UnityEngine
             return m;
         }
 
+        public static int Min(int a, int b) { return a < b ? a : b; }
+
         public static int Max(int a, int b) { return a > b ? a : b; }
 
         #endregion

@@ -53,8 +53,12 @@ public class JadeManager : MonoBehaviour
 
     private void SpawnJade()
     {
-        RandomSpawnSpawnList();
-        Vector3 spawnPosition = jadeSpawnPosition_List[Random.Range(0, jadeSpawnPosition_List.Count)].position;
+        if (jadeSpawnPosition_List.Count == 0)
+        {
+            RandomSpawnSpawnList();
+        }
+        Vector3 spawnPosition = jadeSpawnPosition_List[0].position;
+        jadeSpawnPosition_List.RemoveAt(0);
         GameObject go = Instantiate(jadePrefab);
         go.transform.parent = transform;
         go.transform.position = spawnPosition;
@@ -78,7 +82,7 @@ public class JadeManager : MonoBehaviour
         int randomNo;
         for (int i = jadeSpawnPosition.childCount; i > 0; i--)
         {
-            randomNo = UnityEngine.Random.Range(0, i - 1);
+            randomNo = UnityEngine.Random.Range(0, i);
 
             jadeSpawnPosition_List.Add(tempList[randomNo]);
             tempList.RemoveAt(randomNo);

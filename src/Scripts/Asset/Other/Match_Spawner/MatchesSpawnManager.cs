@@ -44,7 +44,7 @@ public class MatchesSpawnManager : MonoBehaviour
     {
         if (currentAvailableMatche < maxMatcheToSpawn)
         {
-            int tobeInstantiateAmount = maxMatcheToSpawn - currentAvailableMatche;
+            int tobeInstantiateAmount = Mathf.Min(maxMatcheToSpawn - currentAvailableMatche, matchesSpawnPosCollection.transform.childCount);
 
 
 
@@ -62,7 +62,7 @@ public class MatchesSpawnManager : MonoBehaviour
                 GameObject matche = Instantiate(matchePrefab,
                     matchesSpawnPosCollection.transform.GetChild(randomnumber).position,
                     matchesSpawnPosCollection.transform.GetChild(randomnumber).rotation,
-                    this.transform);
+                    matchesSpawnPosCollection.transform.GetChild(randomnumber));
 
                 currentAvailableMatche++;
 
