@@ -224,6 +224,12 @@ namespace Tests
             Drag(0f, -4f, 3);
 
             Assert.InRange(shut - drawer.position.z, 0.2f, 0.3f);
+
+            // Pulled on past its limit (0.4 m) it stops short of it, and still slides back in
+            Drag(0f, -4f, 4);
+            Assert.InRange(shut - drawer.position.z, 0.3f, 0.4f);
+            Drag(0f, 4f, 3);
+            Assert.InRange(shut - drawer.position.z, 0.05f, 0.2f);
         }
 
         [Fact]

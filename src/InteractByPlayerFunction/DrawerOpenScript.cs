@@ -21,6 +21,7 @@ public class DrawerOpenScript : MonoBehaviour {
 			
 		float mouseY = Input.GetAxis("Mouse Y");
 		distance = Vector3.Distance(transform.position, originPos);
+		Vector3 lastPos = transform.position;
 		
 		if(Mathf.Abs(distance) >= 0.0f && Mathf.Abs(distance) <= maxPullDistance){
 			switch(openDirection){
@@ -36,6 +37,9 @@ public class DrawerOpenScript : MonoBehaviour {
 				transform.Translate(0, 0, Time.deltaTime * mouseY, Space.Self);
 				break;
 			}
+			// a step past the pull limit is taken back, so the drawer stays movable
+			if(Vector3.Distance(transform.position, originPos) > maxPullDistance)
+				transform.position = lastPos;
 		}
 	}	
 }
