@@ -78,6 +78,31 @@ namespace Tests
         }
 
         [Fact]
+        public void HallDoorClosedAndLockedHoldsAgainstThePlayer()
+        {
+            NewGame();
+            DoorInteractionPhysicsScript door = World.Find<DoorInteractionPhysicsScript>("Hall Door");
+            HingeJoint hinge = door.GetComponent<HingeJoint>();
+            Look(90f, 0f);
+            WalkUntil(() => Player.x >= 8.4f);
+            Drag(0f, 20f, 4);
+            EngineHost.Run(1f);
+            Assert.True(hinge.angle > 45f);
+
+            // Closed and locked (as a scripted event does): it swings shut, and walking into it leaves it shut
+            door.CloseDoorAndLock();
+            Assert.True(EngineHost.RunUntil(() => Mathf.Abs(hinge.angle) < 0.1f, 3f));
+            EngineHost.Run(0.5f);
+            Input.SetKey(KeyCode.W, true);
+            EngineHost.Run(1.5f);
+            Input.SetKey(KeyCode.W, false);
+            EngineHost.Frame();
+            Assert.True(door._lock);
+            Assert.Equal(0f, hinge.angle, 1);
+            Assert.True(Player.x < door.transform.position.x);
+        }
+
+        [Fact]
         public void StartingDoorsHoldThePlayerInUntilTheFirstDollIsInTheCircle()
         {
             World.Reset();

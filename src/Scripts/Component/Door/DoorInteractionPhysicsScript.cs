@@ -313,7 +313,7 @@ public class DoorInteractionPhysicsScript : MonoBehaviour
 
         AudioSource.PlayClipAtPoint(doorSound.doorSlamCloseSound, transform.position, 10);
 
-        rigidBody.isKinematic = false;
+        rigidBody.isKinematic = _lock;
     }
     #endregion
 
