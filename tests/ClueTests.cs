@@ -138,6 +138,15 @@ namespace Tests
             Assert.Same(spot.noiseSound, sound.clip);
             Assert.False(memory.activeSelf);
             House.WalkTo(spot.transform.position, 0.4f);
+            // Out again past the grace, the progress goes: back in, the track takes its whole length again
+            House.WalkTo(near, 0.3f);
+            EngineHost.Run(3f);
+            House.WalkTo(spot.transform.position, 0.4f);
+            EngineHost.Run(spot.soundTrack.length - 2f);
+            Assert.False(memory.activeSelf);
+            House.WalkTo(near, 0.3f);
+            EngineHost.Run(1f);
+            House.WalkTo(spot.transform.position, 0.4f);
             Assert.True(EngineHost.RunUntil(() => memory.activeSelf, spot.soundTrack.length - 2f));
             Assert.False(spot.gameObject.activeSelf);
         }

@@ -98,13 +98,14 @@ public class SoundMemoryScript : MonoBehaviour {
 		if(gracePeriodCoroutine != null)
 		{
 			StopCoroutine(gracePeriodCoroutine);
+			gracePeriodCoroutine = null;
 		}
 		startCountPlayerStay = false;
 		playerStayCounter = 0;
 		startRecording = false;
 		gracePeriodDoing = false;
 		recordingCounter = 0;
-		timeRequireToStayForRecord = 5;
+		timeRequireToStayForRecord = soundTrack.length;
 		if(soundObjectState != SoundObjectState.Recorded)
 		{
 			soundObjectState = SoundObjectState.Not_Yet_Recorded;
@@ -130,6 +131,8 @@ public class SoundMemoryScript : MonoBehaviour {
 					if(gracePeriodCoroutine != null)
 					{
 						StopCoroutine(gracePeriodCoroutine);
+						gracePeriodCoroutine = null;
+						gracePeriodDoing = false;
 						startRecording = true;
 					}
 					else
