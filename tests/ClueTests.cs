@@ -213,6 +213,29 @@ namespace Tests
             House.WalkTo(Vector3.zero, 0.5f);
             EngineHost.Frame();
             Assert.Equal(pool.position, dust.position);
+
+            // In and out twice more, then staying in: the dust still decides at most once a decision time
+            House.WalkTo(new Vector3(0f, 0f, nursery.position.z), 0.5f);
+            for (int visit = 0; visit < 3; visit++)
+            {
+                House.WalkTo(nursery.position, 0.5f);
+                EngineHost.Run(1.5f);
+                House.WalkTo(new Vector3(0f, 0f, nursery.position.z), 0.5f);
+            }
+            House.WalkTo(nursery.position, 0.5f);
+            ParticleSystem particles = dust.GetComponent<ParticleSystem>();
+            particles.Stop();
+            int falls = 0;
+            for (float time = 0f; time < 10f; time += Time.deltaTime)
+            {
+                EngineHost.Frame();
+                if (particles.isPlaying)
+                {
+                    falls++;
+                    particles.Stop();
+                }
+            }
+            Assert.InRange(falls, 1, 10f / dust.GetComponent<RoofDustParticleScript>().timeToCheckingDecision + 1f);
         }
 
         [Fact]

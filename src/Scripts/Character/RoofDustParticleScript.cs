@@ -58,7 +58,7 @@ public class RoofDustParticleScript : MonoBehaviour
 
         if (activateRoofParticle)
         {
-            int randomInt = Random.Range(0, 101);
+            int randomInt = Random.Range(1, 101);
 
             if (percantangeToSpawn >= randomInt)
             {
@@ -66,7 +66,8 @@ public class RoofDustParticleScript : MonoBehaviour
             }
         }
 
-        StartCoroutine("PlayParticleDecision");
+        coroutine = PlayParticleDecision();
+        StartCoroutine(coroutine);
     }
 
     public bool ActivateRoofParticle

@@ -40,6 +40,11 @@ namespace UnityEngine
             SetPlaying(false, withChildren);
         }
 
+        public bool isPlaying
+        {
+            get { return playing; }
+        }
+
         void SetPlaying(bool value, bool withChildren)
         {
             playing = value;
