@@ -123,6 +123,18 @@ namespace Tests
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
+        [Fact]
+        public void GoingBackIntoTheRoomOnceTheGhostChasesCallsSixteenA()
+        {
+            PlayToTriggerFourteen();
+            // Waiting by trigger 14 through its calls, till the door opens and the ghost chases: then back into the room
+            Assert.True(EngineHost.RunUntil(() => Story.unit3GhostObject.activeSelf, 25f));
+            Look(90f, 0f);
+            Walk(KeyCode.W, () => PhoneAudio.lastPlayed == Call(15));
+            Assert.Equal(Story.subtitleContent_EN.subtitles[Story.clip16ASubID].text, NORMELORSubtitleSystem.subSystem.subtitleText.text);
+            Assert.Equal(0, EngineHost.ExceptionCount);
+        }
+
         #region The player's way through the story
         static DemoStoryManager Story => DemoStoryManager.instance;
         static PhoneBehaviour Phone => GameManager.playerBehaviourScript.phoneObject.GetComponent<PhoneBehaviour>();

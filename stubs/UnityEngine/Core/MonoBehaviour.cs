@@ -34,6 +34,11 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine)
         {
+            // As Unity does: a null routine throws
+            if (routine == null)
+            {
+                throw new System.NullReferenceException("routine is null");
+            }
             Coroutines.Stop(this, routine);
         }
 

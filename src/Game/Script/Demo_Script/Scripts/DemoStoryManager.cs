@@ -252,7 +252,9 @@ public class DemoStoryManager : MonoBehaviour {
     }
 
     public void TriggerForSixteenA() {
-        StopCoroutine(fourteenCR); //if trigger4 backtrack, stop the waiting call to player
+        if (fourteenCR != null) {
+            StopCoroutine(fourteenCR); //if trigger4 backtrack, stop the waiting call to player
+        }
 
         PhoneBehaviour pb = GameManager.playerBehaviourScript.phoneObject.GetComponent<PhoneBehaviour>(); ;
         if (pb.isCallCutscenePlaying()) {
