@@ -183,6 +183,39 @@ namespace Tests
             Assert.False(hints.hintPanel.activeSelf);
             Assert.Equal(0, EngineHost.ErrorCount);
         }
+
+        [Fact]
+        public void SpiritStillWatchedForAfterOtherWatchesEndOpensItsPage()
+        {
+            LoadLevel();
+            HintSystemScript hints = HintSystemScript.instance;
+            Transform view = GameManager.playerBehaviourScript.mainCameraObject.transform;
+            AwakeningSpiritPoolScript awakenings = GameManager.GMSelf.pool_awakening.GetComponent<AwakeningSpiritPoolScript>();
+            PeekabooPoolScript peekers = GameManager.GMSelf.pool_peekaboo.GetComponent<PeekabooPoolScript>();
+            awakenings.gameObject.SetActive(true);
+            peekers.gameObject.SetActive(true);
+
+            // With the phone camera away, the hints watch for a peeking spirit, then an awakening one; the peeking one's
+            // task ends, another comes and its task ends too
+            peekers.Spawn(false);
+            awakenings.Spawn(false);
+            for (int peeker = 0; peeker < 2; peeker++)
+            {
+                if (peeker > 0)
+                {
+                    peekers.Spawn(false);
+                    EngineHost.Run(0.1f);
+                }
+                peekers.GetComponentInChildren<PeekingSpiritBehaviour>().EndOfTask();
+                EngineHost.Run(0.1f);
+            }
+
+            // The awakening one, standing in front of the player seen through the camera, still opens its page
+            GameManager.playerBehaviourScript.phoneCamera.SetActive(true);
+            Transform spirit = awakenings.GetComponentInChildren<AwakeningSpiritBehaviour>().transform;
+            spirit.position = view.position + view.forward * 3f - Vector3.up * view.position.y;
+            Assert.True(EngineHost.RunUntil(() => hints.hintPanel.activeSelf, 5f));
+        }
         #endregion
 
         #region Localisation

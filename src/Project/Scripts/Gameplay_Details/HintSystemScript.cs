@@ -54,6 +54,7 @@ public class HintSystemScript : MonoBehaviour
     //Spirit Detection
     List<GameManager.SpiritType> queueHint = new List<GameManager.SpiritType>();
     List<DetectionTracker> trackedCoroutine = new List<DetectionTracker>();
+    int nextTrackerID = 0;
 
     //Display
     private bool dollInDifferentLevelHint = false;
@@ -111,8 +112,8 @@ public class HintSystemScript : MonoBehaviour
                                     Collider targetCollider, GameManager.SpiritType spirit, float durationToTriggerHint)
     {
         DetectionData detectionData = new DetectionData(detectCamera, targetRenderer, targetCollider, spirit, durationToTriggerHint);
-        var coroutine = DetectView(detectionData, trackedCoroutine.Count);
-        DetectionTracker tracker = new DetectionTracker(trackedCoroutine.Count, coroutine);
+        var coroutine = DetectView(detectionData, nextTrackerID);
+        DetectionTracker tracker = new DetectionTracker(nextTrackerID++, coroutine);
         trackedCoroutine.Add(tracker);
         StartCoroutine(coroutine);
     }
