@@ -216,6 +216,32 @@ namespace Tests
             spirit.position = view.position + view.forward * 3f - Vector3.up * view.position.y;
             Assert.True(EngineHost.RunUntil(() => hints.hintPanel.activeSelf, 5f));
         }
+
+        [Fact]
+        public void JadeGuideShownSinceTheLastSaveShowsAgainAfterADeath()
+        {
+            LoadLevel();
+            Text guide = HintSystemScript.instance.UI_GuideText;
+            string jadeGuide = HintSystemScript.instance.guideTextList.stringTextList[9];
+            GameObject jade = JadeManager.jadeManager.GetComponentInChildren<JadePickUp>().gameObject;
+            Transform eyes = GameManager.playerBehaviourScript.mainCameraObject.transform;
+            jade.transform.position = eyes.position + eyes.forward;
+            World.Press(KeyCode.Mouse0);
+            Assert.False(jade.activeSelf);
+            Assert.Equal(jadeGuide, guide.text);
+
+            // Dead and retried before any save: the jade back in its place, picked up again, shows its guide again
+            GameManager.GMSelf.ActivePlayerPhoneAlarm();
+            Assert.True(EngineHost.RunUntil(() => GameManager.GMSelf.defeatUI.activeSelf, 20f));
+            Assert.True(World.Find<Button>("Retry").Press());
+            EngineHost.Frame();
+            Assert.True(jade.activeSelf);
+            Assert.NotEqual(jadeGuide, guide.text);
+            jade.transform.position = eyes.position + eyes.forward;
+            World.Press(KeyCode.Mouse0);
+            Assert.False(jade.activeSelf);
+            Assert.Equal(jadeGuide, guide.text);
+        }
         #endregion
 
         #region Localisation

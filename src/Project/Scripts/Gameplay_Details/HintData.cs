@@ -35,4 +35,9 @@ public class HintData
     public bool activated_jade = false;
     public bool activated_candle_heal = false;
     public bool activated_nearTeleport = false;
+
+    public HintData Copy()
+    {
+        return (HintData)MemberwiseClone();
+    }
 }

@@ -82,7 +82,8 @@ public class HintSystemScript : MonoBehaviour
         //Normal gameplay
         if(PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == 1)
         {
-            hintData = hintDatabaseData = Saver.Load<HintData>(databaseName);
+            hintDatabaseData = Saver.Load<HintData>(databaseName);
+            hintData = hintDatabaseData.Copy();
         }else
         {
             SaveHintData();
@@ -430,12 +431,12 @@ public class HintSystemScript : MonoBehaviour
     public void SaveHintData()
     {
         Saver.Save(hintData, databaseName);
-        hintDatabaseData = hintData;
+        hintDatabaseData = hintData.Copy();
     }
 
     public void RestoreHintData()
     {
-        hintData = hintDatabaseData;
+        hintData = hintDatabaseData.Copy();
     }
 
     public void RestartHintSystem()
