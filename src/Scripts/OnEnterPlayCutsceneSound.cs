@@ -87,6 +87,8 @@ public class OnEnterPlayCutsceneSound : MonoBehaviour
 
         yield return new WaitForSeconds(delayDuration);
 
+        // played again only once the cutscene plays, else the trigger tries again
+        played = false;
         PlayCutScene();
     }
     void PlayCutScene()
