@@ -39,7 +39,7 @@ public class AssetAutoRepositionRot : MonoBehaviour
 			if(!object.ReferenceEquals(rb, null))
 				rb.isKinematic = false;
 				
-			Destroy(GetComponent<ExamineObjectPositionReturn>());
+			Destroy(this);
 		}
 	}
 }
