@@ -189,7 +189,7 @@ public class ObservingInterface : MonoBehaviour{
         observed = false;
         beginReduce = true;
         noNeedForGaugeBoost = true;
-        flashVignettePlayed = false;
+        flashVignettePlayed = noNeedToPlayFlashVignette;
         bonusBraveryGave = false;
         gaugeValue = originalGaugeValue;
     }

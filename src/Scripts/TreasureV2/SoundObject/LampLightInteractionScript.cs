@@ -88,6 +88,8 @@ public class LampLightInteractionScript : MonoBehaviour
             {
                 GameManager.playerAnimation.PlayInteractAnimation();
                 c_flickingLightEffect.StartFlicking(Random.Range(0.5f, 3.0f), true);
+                // the flicker ends with the light on
+                lightOn = true;
                 AudioSource.PlayClipAtPoint(lightSound.soundToPlay[0], transform.position);
             }
             else
