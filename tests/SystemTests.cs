@@ -209,6 +209,65 @@ namespace Tests
             Assert.False(hints.hintPanel.activeSelf);
             Assert.Equal(0, EngineHost.ErrorCount);
         }
+
+        [Fact]
+        public void SpiritStillWatchedForAfterOtherWatchesEndOpensItsPage()
+        {
+            LoadLevel();
+            HintSystemScript hints = HintSystemScript.instance;
+            Transform view = GameManager.playerBehaviourScript.mainCameraObject.transform;
+            AwakeningSpiritPoolScript awakenings = GameManager.GMSelf.pool_awakening.GetComponent<AwakeningSpiritPoolScript>();
+            PeekabooPoolScript peekers = GameManager.GMSelf.pool_peekaboo.GetComponent<PeekabooPoolScript>();
+            awakenings.gameObject.SetActive(true);
+            peekers.gameObject.SetActive(true);
+
+            // With the phone camera away, the hints watch for a peeking spirit, then an awakening one; the peeking one's
+            // task ends, another comes and its task ends too
+            peekers.Spawn(false);
+            awakenings.Spawn(false);
+            for (int peeker = 0; peeker < 2; peeker++)
+            {
+                if (peeker > 0)
+                {
+                    peekers.Spawn(false);
+                    EngineHost.Run(0.1f);
+                }
+                peekers.GetComponentInChildren<PeekingSpiritBehaviour>().EndOfTask();
+                EngineHost.Run(0.1f);
+            }
+
+            // The awakening one, standing in front of the player seen through the camera, still opens its page
+            GameManager.playerBehaviourScript.phoneCamera.SetActive(true);
+            Transform spirit = awakenings.GetComponentInChildren<AwakeningSpiritBehaviour>().transform;
+            spirit.position = view.position + view.forward * 3f - Vector3.up * view.position.y;
+            Assert.True(EngineHost.RunUntil(() => hints.hintPanel.activeSelf, 5f));
+        }
+
+        [Fact]
+        public void JadeGuideShownSinceTheLastSaveShowsAgainAfterADeath()
+        {
+            LoadLevel();
+            Text guide = HintSystemScript.instance.UI_GuideText;
+            string jadeGuide = HintSystemScript.instance.guideTextList.stringTextList[9];
+            GameObject jade = JadeManager.jadeManager.GetComponentInChildren<JadePickUp>().gameObject;
+            Transform eyes = GameManager.playerBehaviourScript.mainCameraObject.transform;
+            jade.transform.position = eyes.position + eyes.forward;
+            World.Press(KeyCode.Mouse0);
+            Assert.False(jade.activeSelf);
+            Assert.Equal(jadeGuide, guide.text);
+
+            // Dead and retried before any save: the jade back in its place, picked up again, shows its guide again
+            GameManager.GMSelf.ActivePlayerPhoneAlarm();
+            Assert.True(EngineHost.RunUntil(() => GameManager.GMSelf.defeatUI.activeSelf, 20f));
+            Assert.True(World.Find<Button>("Retry").Press());
+            EngineHost.Frame();
+            Assert.True(jade.activeSelf);
+            Assert.NotEqual(jadeGuide, guide.text);
+            jade.transform.position = eyes.position + eyes.forward;
+            World.Press(KeyCode.Mouse0);
+            Assert.False(jade.activeSelf);
+            Assert.Equal(jadeGuide, guide.text);
+        }
         #endregion
 
         #region Localisation

@@ -54,6 +54,7 @@ public class HintSystemScript : MonoBehaviour
     //Spirit Detection
     List<GameManager.SpiritType> queueHint = new List<GameManager.SpiritType>();
     List<DetectionTracker> trackedCoroutine = new List<DetectionTracker>();
+    int nextTrackerID = 0;
 
     //Display
     private bool dollInDifferentLevelHint = false;
@@ -81,7 +82,8 @@ public class HintSystemScript : MonoBehaviour
         //Normal gameplay
         if(PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == 1)
         {
-            hintData = hintDatabaseData = Saver.Load<HintData>(databaseName);
+            hintDatabaseData = Saver.Load<HintData>(databaseName);
+            hintData = hintDatabaseData.Copy();
         }else
         {
             SaveHintData();
@@ -111,8 +113,8 @@ public class HintSystemScript : MonoBehaviour
                                     Collider targetCollider, GameManager.SpiritType spirit, float durationToTriggerHint)
     {
         DetectionData detectionData = new DetectionData(detectCamera, targetRenderer, targetCollider, spirit, durationToTriggerHint);
-        var coroutine = DetectView(detectionData, trackedCoroutine.Count);
-        DetectionTracker tracker = new DetectionTracker(trackedCoroutine.Count, coroutine);
+        var coroutine = DetectView(detectionData, nextTrackerID);
+        DetectionTracker tracker = new DetectionTracker(nextTrackerID++, coroutine);
         trackedCoroutine.Add(tracker);
         StartCoroutine(coroutine);
     }
@@ -429,12 +431,12 @@ public class HintSystemScript : MonoBehaviour
     public void SaveHintData()
     {
         Saver.Save(hintData, databaseName);
-        hintDatabaseData = hintData;
+        hintDatabaseData = hintData.Copy();
     }
 
     public void RestoreHintData()
     {
-        hintData = hintDatabaseData;
+        hintData = hintDatabaseData.Copy();
     }
 
     public void RestartHintSystem()
