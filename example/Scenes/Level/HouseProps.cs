@@ -5,7 +5,8 @@
 //   East, along z = 0 (the player turned right): the hall door, dragged open; a tall cabinet's drawer (north) and a
 //   chest (south) with a chair; the colour button (north) and a pushable wardrobe (south).
 //   North, past the demon's patrol area (z > 15), along the north wall: the locker, to hide in.
-//   West, along z = 0: the starting double door, which the story locks until the first doll is in the circle.
+//   West, along z = 0: the starting double door (built with the story's scene), which the story locks until the
+//   first doll is in the circle.
 //   North-west: along z = 12 the study door, opened by the key on the shelf before it (a pickup); along z = 8 the
 //   cellar door, unlocked by its key carried into the lock.
 //   North-east, along z = 12: a trigger that pushes the next door open.
@@ -19,22 +20,28 @@ namespace Example.Scenes.Level
     {
         static ScriptableDoorSound doorSound;
 
-        public static void Build(Transform house)
+        /// <summary>"Main Gameplay": the doors' sounds, and the starting double door, in the scene of the story that
+        /// locks it at a new game's start (a scene's fields hold only its own objects, and the house's scene loads
+        /// after that start) and pushes it open after the first doll.</summary>
+        public static void BuildStartingDoor(MainGameplayScriptedSetting story)
         {
-            Transform props = SceneKit.New("House Props", house).transform;
+            Transform props = SceneKit.New("Starting Door").transform;
             doorSound = ScriptableObject.CreateInstance<ScriptableDoorSound>();
             doorSound.doorOpenSound = SceneKit.Clip("Door Open", 2f);
             doorSound.doorLockSound = SceneKit.Clip("Door Locked", 0.5f);
             doorSound.doorUnlockSound = SceneKit.Clip("Door Unlock", 0.5f);
             doorSound.doorSlamCloseSound = SceneKit.Clip("Door Slam", 1f);
-
-            East(props);
-            // The starting double door, locked by the story at a new game's start and pushed open after the first doll
-            LevelKit.Set(MainGameplayScriptedSetting.instance, "startingDoorLockObject", new[]
+            LevelKit.Set(story, "startingDoorLockObject", new[]
             {
                 Door("Starting Door Right", props, new Vector3(-7f, 0f, 0.9f), -90f, false, false),
                 Door("Starting Door Left", props, new Vector3(-7f, 0f, -0.9f), -90f, false, true)
             });
+        }
+
+        public static void Build(Transform house)
+        {
+            Transform props = SceneKit.New("House Props", house).transform;
+            East(props);
             North(props);
             NorthWest(props);
             NorthEast(props);

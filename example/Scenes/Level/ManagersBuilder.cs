@@ -146,9 +146,9 @@ namespace Example.Scenes.Level
             gm.ambientSoundPeaceObject = Loop("Ambient Sound Peace", false);
         }
 
-        /// <summary>The scripted start of a new game: the sister's call, her phone to pick up, the first candle; and
-        /// the tutorial banners shown on the way (interact and controls at the start, the flashlight's until the
-        /// gallery mode, the note mode's with the first candle).</summary>
+        /// <summary>The scripted start of a new game: the sister's call, her phone to pick up, the first candle, the
+        /// starting door it locks; and the tutorial banners shown on the way (interact and controls at the start, the
+        /// flashlight's until the gallery mode, the note mode's with the first candle).</summary>
         static void Story(LocalizationManager localizer)
         {
             MainGameplayScriptedSetting story = SceneKit.Add<MainGameplayScriptedSetting>("Main Gameplay Scripted Setting");
@@ -173,6 +173,7 @@ namespace Example.Scenes.Level
             phone.AddComponent<PickUpObjectBase>();
             phone.AddComponent<PickUpPhoneHandler>().eventAfterPickUp.AddPersistentListener(story.PlayerPickUpSisterPhone);
             LevelKit.Set(story, "sisterEmiPickupPhone", phone);
+            HouseProps.BuildStartingDoor(story);
         }
 
         /// <summary>The pause menu: Resume, Setting and Exit (to the main menu) wired as the scene's onClick entries are,
