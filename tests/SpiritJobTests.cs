@@ -281,6 +281,38 @@ namespace Tests
         }
 
         [Fact]
+        public void DemonRespawnedWhileItsFootprintsShowLeavesEachNewOneWhereItStepped()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            // Its pool on, the demon comes and walks its way leaving footprints; twice the cheat mode's key 8 sends it
+            // back while they show, and each time it comes again
+            GameManager.GMSelf.pool_Demon.SetActive(true);
+            DemonSpiritBehaviour demon = GameManager.GMSelf.pool_Demon.GetComponentsInChildren<DemonSpiritBehaviour>(true).Single();
+            Transform footprints = demon.GetComponentsInChildren<FootprintGeneratorManager>(true).Single().footprintPoolGameobject.transform;
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.True(EngineHost.RunUntil(() => footprints.GetComponentsInChildren<FootprintScript>().Length >= 2, 15f));
+                if (i < 2)
+                {
+                    World.Press(KeyCode.Keypad8);
+                    Assert.Empty(footprints.GetComponentsInChildren<FootprintScript>());
+                }
+            }
+
+            // Each footprint stays where it was left until it fades
+            System.Collections.Generic.Dictionary<FootprintScript, Vector3> shown = new System.Collections.Generic.Dictionary<FootprintScript, Vector3>();
+            Assert.False(EngineHost.RunUntil(() =>
+            {
+                FootprintScript[] now = footprints.GetComponentsInChildren<FootprintScript>();
+                bool moved = now.Any(f => shown.TryGetValue(f, out Vector3 at) && at != f.transform.position);
+                shown = now.ToDictionary(f => f, f => f.transform.position);
+                return moved;
+            }, 5f));
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Fact]
         public void DemonWhoseCandleWentOutWhileItWaitedBlowsOutTheNextItSees()
         {
             World.Reset();

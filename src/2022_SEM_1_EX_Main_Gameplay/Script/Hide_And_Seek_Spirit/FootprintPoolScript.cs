@@ -97,6 +97,7 @@ public class FootprintPoolScript : MonoBehaviour
         }
 
         leftFootprintPoolList.AddRange(leftUsingFootprintList);
+        leftUsingFootprintList.Clear();
 
         foreach (GameObject thisObject in rightUsingFootprintList)
         {
@@ -105,5 +106,6 @@ public class FootprintPoolScript : MonoBehaviour
         }
 
         rightFootprintPoolList.AddRange(rightUsingFootprintList);
+        rightUsingFootprintList.Clear();
     }
 }
