@@ -11,20 +11,22 @@ namespace Tests
     public class SpiritTests
     {
         [Theory]
-        [InlineData(2)]
-        public void DirectorHeatPastAThresholdEntersThatStateAndSpawnsFromItsPieChart(int situation)
+        [InlineData(2, false)]
+        [InlineData(2, true)]
+        public void DirectorHeatPastAThresholdEntersThatStateAndSpawnsFromItsPieChart(int situation, bool lastSpiritOnly)
         {
             World.Reset();
             World.StartNight("Nightmare");
             DirectorSystemScript director = DirectorSystemScript.directorSystem;
-            // Inspector values: no heat of its own, no false alarm, every spawn brings a spirit; the awakening pool is on
+            // Inspector values: no heat of its own, no false alarm, every spawn brings a spirit; the awakening pool (the
+            // first spirit of the pie charts) is on, or only the chasing pool (their last)
             director.globalHeatValue = 0f;
             director.BS.percentageOfFalseAlarm = 0f;
             foreach (PieChart chart in new[] { director.softBuildUpChance, director.hardBuildUpChance, director.softEncounterChance, director.hardEncounterChance })
             {
                 chart.spawn_ChanceToSpawnSpiritWithAgent = 100;
             }
-            GameObject pool = GameManager.GMSelf.pool_awakening;
+            GameObject pool = lastSpiritOnly ? GameManager.GMSelf.pool_Chasing : GameManager.GMSelf.pool_awakening;
             pool.SetActive(true);
             float[] thresholds = { director.softBuildUp, director.hardBuildUp, director.softEncounter, director.hardEncounter };
             director.situationNumber = -1;
@@ -33,7 +35,7 @@ namespace Tests
             Assert.True(EngineHost.RunUntil(() => director.situationNumber != -1, 12f));
 
             Assert.Equal(situation, director.situationNumber);
-            Assert.Single(pool.GetComponentsInChildren<AwakeningSpiritBehaviour>());
+            Assert.Equal(1, lastSpiritOnly ? pool.GetComponentsInChildren<ChasingSpiritBehaviour>().Length : pool.GetComponentsInChildren<AwakeningSpiritBehaviour>().Length);
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 

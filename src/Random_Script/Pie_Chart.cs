@@ -109,41 +109,53 @@ public class PieChart
 		}
 	}
 
-	//Get the total percentage of the spirit pie chart
+	//Get the total percentage of the spirit pie chart, laying its slices over the spirits present in the arena (the others get none)
 	int GetTotalPercentage_Spirit()
 	{
 		
 		int total = 0;
 
 		//if the spirit is present in the arena, then it will be counted as part of the pie chart
+		awakeningSpirit.startingValue = total;
 		if(awakeningSpirit.objectPool != null)
 		if(awakeningSpirit.objectPool.activeInHierarchy)
 			total += awakeningSpirit.spawnChance;
+		awakeningSpirit.endingValue = total - 1;
 
 		//if the spirit is present in the arena, then it will be counted as part of the pie chart
+		peekingSpirit.startingValue = total;
 		if(peekingSpirit.objectPool != null)
 		if(peekingSpirit.objectPool.activeInHierarchy)
 			total += peekingSpirit.spawnChance;
+		peekingSpirit.endingValue = total - 1;
 
 		//if the spirit is present in the arena, then it will be counted as part of the pie chart
+		followingSpirit.startingValue = total;
 		if(followingSpirit.objectPool != null)
 		if(followingSpirit.objectPool.activeInHierarchy)
 			total += followingSpirit.spawnChance;
+		followingSpirit.endingValue = total - 1;
 
 		//if the spirit is present in the arena, then it will be counted as part of the pie chart
+		tauntingSpirit.startingValue = total;
 		if(tauntingSpirit.objectPool != null)
 		if(tauntingSpirit.objectPool.activeInHierarchy)
 			total += tauntingSpirit.spawnChance;
+		tauntingSpirit.endingValue = total - 1;
 
 		//if the spirit is present in the arena, then it will be counted as part of the pie chart
+		wanderingSpirit.startingValue = total;
 		if(wanderingSpirit.objectPool != null)
 		if(wanderingSpirit.objectPool.activeInHierarchy)
 			total += wanderingSpirit.spawnChance;
+		wanderingSpirit.endingValue = total - 1;
 
 		//if the spirit is present in the arena, then it will be counted as part of the pie chart
+		chasingSpirit.startingValue = total;
 		if(chasingSpirit.objectPool != null)
 		if(chasingSpirit.objectPool.activeInHierarchy)
 			total += chasingSpirit.spawnChance;
+		chasingSpirit.endingValue = total - 1;
 		
 		return total;
 	}

@@ -17,7 +17,7 @@ public class PieChartData
 	public void SetBetweenValue(int min)
 	{
 		startingValue = min;
-		endingValue = min + spawnChance;
+		endingValue = min + spawnChance - 1;
 	}
 
 	//returns true if the value is in accordance to the starting and ending value

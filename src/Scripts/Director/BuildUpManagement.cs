@@ -253,16 +253,16 @@ public class BuildUpManagement : MonoBehaviour
         switch (currentStat)
         {
             case StateCode.SoftBuildUp:
-                directorSystem.softBuildUpChance.SpawnRelatedField(Random.Range(0, directorSystem.softBuildUpChance.GetTotalPercentage() + 1));
+                directorSystem.softBuildUpChance.SpawnRelatedField(Random.Range(0, directorSystem.softBuildUpChance.GetTotalPercentage()));
                 break;
             case StateCode.HardBuildBup:
-                directorSystem.hardBuildUpChance.SpawnRelatedField(Random.Range(0, directorSystem.hardBuildUpChance.GetTotalPercentage() + 1));
+                directorSystem.hardBuildUpChance.SpawnRelatedField(Random.Range(0, directorSystem.hardBuildUpChance.GetTotalPercentage()));
                 break;
             case StateCode.SoftEncounter:
-                directorSystem.softEncounterChance.SpawnRelatedField(Random.Range(0, directorSystem.softEncounterChance.GetTotalPercentage() + 1));
+                directorSystem.softEncounterChance.SpawnRelatedField(Random.Range(0, directorSystem.softEncounterChance.GetTotalPercentage()));
                 break;
             case StateCode.HardEncounter:
-                directorSystem.hardEncounterChance.SpawnRelatedField(Random.Range(0, directorSystem.hardEncounterChance.GetTotalPercentage() + 1));
+                directorSystem.hardEncounterChance.SpawnRelatedField(Random.Range(0, directorSystem.hardEncounterChance.GetTotalPercentage()));
                 break;
             default:
                 FalseAlarm();
