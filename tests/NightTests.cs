@@ -112,11 +112,15 @@ namespace Tests
             World.Reset();
             World.StartNight("Nightmare");
             GameManager gm = GameManager.GMSelf;
+            // The dead room's special sound set to play at every death (its chance at its maximum)
+            DeadRoomControlScript deadRoom = World.Find<DeadRoomControlScript>("Dead Room");
+            deadRoom.specialDeadSoundPlayChance = 100;
 
             DieAtTheDeadline(gm);
 
             Assert.True(gm.defeatUI.activeSelf);
             Assert.True(gm.defeatCamera.activeSelf);
+            Assert.True(deadRoom.GetComponent<AudioSource>().isPlaying);
             Assert.False(GameManager.playerObject.activeSelf);
             Assert.True(Cursor.visible);
             Assert.True(World.Find<Button>("Retry").IsActive());

@@ -23,7 +23,7 @@ public class DeadRoomControlScript : MonoBehaviour
     }
     private void OnEnable()
     {
-        if (specialDeadSoundPlayChance < Random.Range(0, 100))
+        if (Random.Range(0, 100) < specialDeadSoundPlayChance)
             targetAudioSource.Play();
         characterAnimator.SetTrigger(deadHashID);
         RandomAndUpdateGuideText();
