@@ -268,7 +268,7 @@ public class PeekabooBehavior : MonoBehaviour {
     {
         if (Vector3.Distance(transform.position, navMeshAgent.destination) <= 2.0f)
         {
-            transform.Translate(transform.forward * navMeshAgent.speed * Time.deltaTime);
+            transform.Translate(transform.forward * navMeshAgent.speed * Time.deltaTime, Space.World);
         }
         else
         {
