@@ -166,7 +166,7 @@ public class HideAndSeekSpiritBehaviour : MonoBehaviour
             desireAngle = Random.Range(-180, 180);
             generateAngle = false;
 
-            rotateSpeed = desireAngle >= 0 ? rotateSpeed : -rotateSpeed;
+            rotateSpeed = desireAngle >= 0 ? Mathf.Abs(rotateSpeed) : -Mathf.Abs(rotateSpeed);
         }
         else if (rotationCounter <= Mathf.Abs(desireAngle))
         {
