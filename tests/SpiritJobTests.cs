@@ -451,6 +451,40 @@ namespace Tests
             away = Vector3.Distance(spirit.transform.position, knock);
             // On its way (it may stop a moment, as the demon does at a shut door), or not
             Assert.Equal(withinHearing, EngineHost.RunUntil(() => Vector3.Distance(spirit.transform.position, knock) < away - 0.5f, withinHearing ? 3f : 0.5f));
+            if (spirit is AwakeningSpiritBehaviour awakening)
+            {
+                // Still away from it when its time to follow a sound is up, it gives up and walks on its way
+                Assert.True(EngineHost.RunUntil(() => Vector3.Distance(agent.destination, knock) > 0.3f, awakening.awakeningData.followHearingPointDuration));
+                Assert.True(Vector3.Distance(spirit.transform.position, knock) > agent.stoppingDistance + 1f);
+            }
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Fact]
+        public void AwakeningSpiritComingToAKnockChasesThePlayerWhoFilmsItAndCatchesHim()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            UnlockPhoneCamera();
+            KnockingSoundControl bucket = World.Find<KnockingSoundControl>("Bucket");
+            Vector3 knock = bucket.transform.position;
+            AwakeningSpiritBehaviour spirit = (AwakeningSpiritBehaviour)HearingSpirit("Awakening", knock);
+
+            // He walks into the bucket, and steps 4 m west of it to film the spirit that comes to its knock
+            House.Look(new Vector3(knock.x, GameManager.playerCamera.transform.position.y, knock.z));
+            Input.SetKey(KeyCode.W, true);
+            Assert.True(EngineHost.RunUntil(() => bucket.audioSource.isPlaying, 5f));
+            Input.SetKey(KeyCode.W, false);
+            House.WalkTo(knock - new Vector3(4f, 0f, 0f), 0.2f);
+            House.Look(spirit.transform.position + Vector3.up * 1.5f);
+            Input.SetKey(KeyCode.Mouse1, true);
+            // Its page of the spirit book shows once he has filmed it a while
+            Assert.True(EngineHost.RunUntil(() => HintSystemScript.instance.hintPanel.activeSelf, 10f));
+            World.Press(KeyCode.Mouse0);
+
+            // Seeing him, it chases him down
+            Assert.True(EngineHost.RunUntil(() => GameManager.playerBehaviourScript.playerGetCatch, 10f));
+            Input.SetKey(KeyCode.Mouse1, false);
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 

@@ -262,7 +262,7 @@ public class AwakeningSpiritBehaviour : MonoBehaviour {
 
         animator.SetFloat (speed, velocity.z);
         animator.SetFloat (direction, velocity.x);
-        if (Vector3.Angle (transform.position, GameManager.playerObject.transform.position) < spiritSightDetectScript.spiritFov * 0.5f) {
+        if (Vector3.Angle (transform.forward, GameManager.playerObject.transform.position - transform.position) < spiritSightDetectScript.spiritFov * 0.5f) {
             Ray ray = new Ray (transform.position, (GameManager.playerObject.transform.position - transform.position).normalized);
             if (!Physics.Raycast (ray, 15, GameManager.rayCastLayerExceptFlashlight)) {
                 SpiritChasingSoundEventScript.spiritChasingSoundEvent.EndChase ();
@@ -383,7 +383,7 @@ public class AwakeningSpiritBehaviour : MonoBehaviour {
             var currentPos = transform.position;
             var randomValue = moveablePositionPool.transform.childCount;
 
-            while (true)
+            for (int tries = 0; tries < randomValue * 10; tries++) //a pool with no point far enough keeps the last one drawn
             {
                 location = moveablePositionPool.transform.GetChild(UnityEngine.Random.Range(0, randomValue)).transform.position;
 
@@ -589,7 +589,6 @@ public class AwakeningSpiritBehaviour : MonoBehaviour {
             navMeshAgent.SetDestination(originalDestination);
             awakeningSpiritState = AwakeningSpiritState.Moving;
         } else {
-            followHearingPointCounter = 0;
             DetectPlayer ();
         }
 
@@ -630,6 +629,7 @@ public class AwakeningSpiritBehaviour : MonoBehaviour {
         if (!acceptHearing) { return; }
 
         awakeningSpiritState = AwakeningSpiritState.CheckHeardPoint;
+        followHearingPointCounter = 0;
 
         navMeshAgent.SetDestination (objectPosition);
 
