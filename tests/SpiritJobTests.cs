@@ -194,15 +194,17 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void ChasingSpiritInViewRushesThePlayerWhoComesNearCatchesHimAndPutsOutTheCandlesAround(bool taps)
+        [InlineData(true, false)]
+        [InlineData(false, false)]
+        [InlineData(false, true)]
+        public void ChasingSpiritInViewRushesThePlayerWhoComesNearCatchesHimAndPutsOutTheCandlesAround(bool taps, bool lateInItsLife)
         {
             World.Reset();
             World.StartNight("Nightmare");
             ChasingGhostPoolScript pool = GameManager.GMSelf.pool_Chasing.GetComponent<ChasingGhostPoolScript>();
             pool.gameObject.SetActive(true);
             pool.Spawn(false);
+            float spawned = Time.time;
             ChasingSpiritBehaviour spirit = pool.GetComponentInChildren<ChasingSpiritBehaviour>();
             Transform eyes = Camera.main.transform;
             Assert.True(Vector3.Angle(eyes.forward, spirit.transform.position - eyes.position) < Camera.main.fieldOfView / 2f);
@@ -215,6 +217,12 @@ namespace Tests
             candle.transform.position = player.position + player.forward * (pool.spawnDistance - 4.5f) + player.right * side;
             EngineHost.Run(2f);
             Assert.Equal(ChasingSpiritBehaviour.ChasingState.IDLE, spirit.chasingState);
+            if (lateInItsLife)
+            {
+                // Its lifetime then ends while it holds him
+                float lifeTime = (float)typeof(ChasingSpiritBehaviour).GetField("lifeTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(spirit);
+                EngineHost.Run(spawned + lifeTime - 4f - Time.time);
+            }
 
             // The player walks up to it: it rushes him and catches him
             Input.SetKey(KeyCode.W, true);
@@ -451,7 +459,12 @@ namespace Tests
             away = Vector3.Distance(spirit.transform.position, knock);
             // On its way (it may stop a moment, as the demon does at a shut door), or not
             Assert.Equal(withinHearing, EngineHost.RunUntil(() => Vector3.Distance(spirit.transform.position, knock) < away - 0.5f, withinHearing ? 3f : 0.5f));
-            if (spirit is AwakeningSpiritBehaviour awakening)
+            if (kind == "Chasing" && withinHearing)
+            {
+                // The player by the knock comes into its view ahead: it rushes him and catches him
+                Assert.True(EngineHost.RunUntil(() => GameManager.playerBehaviourScript.playerGetCatch, 3f));
+            }
+            else if (spirit is AwakeningSpiritBehaviour awakening)
             {
                 // Still away from it when its time to follow a sound is up, it gives up and walks on its way
                 Assert.True(EngineHost.RunUntil(() => Vector3.Distance(agent.destination, knock) > 0.3f, awakening.awakeningData.followHearingPointDuration));

@@ -116,7 +116,7 @@ public class ChasingSpiritBehaviour : MonoBehaviour
 
         rigidBody.velocity = vectorZero;
 
-        StartCoroutine(ChasingLifeTime());
+        StartCoroutine("ChasingLifeTime");
     }
 
     #region Deactivation
@@ -255,7 +255,7 @@ public class ChasingSpiritBehaviour : MonoBehaviour
         Vector3 diff = GameManager.playerObject.transform.position - forcePlayerLookScript.cameraLookingPoint.position;
         float angle = Vector3.Angle(diff, forcePlayerLookScript.cameraLookingPoint.forward);
 
-        if (angle >= chasingViewAngle / 2)
+        if (angle < chasingViewAngle / 2)
         {
             Ray ray = new Ray(forcePlayerLookScript.cameraLookingPoint.position, diff.normalized);
             RaycastHit hit;
