@@ -160,13 +160,17 @@ namespace Tests
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
-        [Fact]
-        public void WanderingSpiritDriftsAcrossInFrontOfThePlayerRaisingHeatAndScaringHimThenEnds()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void WanderingSpiritDriftsAcrossInFrontOfThePlayerRaisingHeatAndScaringHimThenEnds(bool prefabSavedActive)
         {
             World.Reset();
             World.StartNight("Nightmare");
             DirectorSystemScript director = DirectorSystemScript.directorSystem;
             WanderGhostPoolScript pool = GameManager.GMSelf.pool_Wandering.GetComponent<WanderGhostPoolScript>();
+            // Its prefab saved inactive, or active: then the spirit the pool makes of it wakes before the pool is set on it
+            pool.spiritPrefab.SetActive(prefabSavedActive);
             pool.gameObject.SetActive(true);
             float heat = director.currentHeat;
             EngineHost.Run(1f);

@@ -38,7 +38,7 @@ public class WanderGhostBehavior : MonoBehaviour
     private WanderGhostPoolScript poolScript;
     private WanderGhostState wanderGhostState;
 
-    void Awake()
+    void Start()
     {
         poolScript = pool.GetComponent<WanderGhostPoolScript>();
     }

@@ -36,6 +36,7 @@ public class WanderGhostParticleScript : MonoBehaviour
 
     public void ActiveWonderGhostParticle()
     {
+        StopAllCoroutines();
         this.transform.position = transform_WanderGhost.position;
         this.transform.rotation = transform_WanderGhost.rotation;
 
