@@ -100,6 +100,10 @@ namespace Tests
             Input.SetKey(KeyCode.Mouse1, false);
             EngineHost.Run(2f);
             Assert.NotEqual(stopped, spirit.transform.position);
+            // It fades once it has reached the wall it flees to
+            Material body = spirit.modelRenderer.material;
+            Assert.True(EngineHost.RunUntil(() => body.GetFloat(Shader.PropertyToID("_DissolveAmount")) > 0f, 5f));
+            Assert.True(agent.remainingDistance <= agent.stoppingDistance);
             Assert.True(EngineHost.RunUntil(() => !spirit.gameObject.activeSelf, 10f));
             Assert.Contains(spirit.gameObject, pool.availablePool);
             Assert.False(GameManager.playerBehaviourScript.playerGetCatch);

@@ -246,7 +246,7 @@ public class FollowingSpiritBehaviour : MonoBehaviour
         followingSpiritState = FollowingSpiritState.Wait;
         Vector3 objecPos = transform.position;
         Collider[] hitWalls = Physics.OverlapSphere(transform.position, 20f, wallRaycastMask);
-        targetWall = hitWalls[Random.Range(0, hitWalls.Length)].gameObject;
+        targetWall = hitWalls.Length > 0 ? hitWalls[Random.Range(0, hitWalls.Length)].gameObject : gameObject; //no wall near: it dissolves where it stands
         yield return new WaitForSeconds(timeWaitBeforeFleeAway);
 
         navMeshAgent.isStopped = false;
@@ -266,7 +266,7 @@ public class FollowingSpiritBehaviour : MonoBehaviour
 
     void FleeBehaviour()
     {
-        if (navMeshAgent.stoppingDistance <= navMeshAgent.remainingDistance)
+        if (navMeshAgent.remainingDistance <= navMeshAgent.stoppingDistance)
         {
             followingSpiritState = FollowingSpiritState.Dissolve;
             StartCoroutine(FleeDeadCoroutine());
