@@ -536,6 +536,24 @@ namespace Tests
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
+        [Fact]
+        public void NoiseAgentsComeAroundThePlayerWithinTheirSpawnArc()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            NoiseAgentPoolScript pool = NoiseAgentPoolScript.instance;
+            Transform player = GameManager.playerObject.transform;
+            // Three sent in turn, each comes within its arc: up to 270 degrees round from north, through east
+            for (int i = 0; i < 3; i++)
+            {
+                NoiseAgentScript[] before = pool.GetComponentsInChildren<NoiseAgentScript>();
+                pool.Spawn(false);
+                Vector3 around = pool.GetComponentsInChildren<NoiseAgentScript>().Except(before).Single().transform.position - player.position;
+                Assert.InRange(Mathf.Repeat(Mathf.Atan2(around.x, around.z) * Mathf.Rad2Deg, 360f), 0f, 271f);
+            }
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
         [Theory]
         [InlineData("Floor")]
         [InlineData("wall")]

@@ -7,7 +7,7 @@ public class SpawnPositionCalculation : MonoBehaviour
 	public static Vector3 CalculateSpawnPoint(Transform center, float degreeOfSpawn, float distance)
 	{
 		
-		float radian = Random.Range(0, degreeOfSpawn + 1);
+		float radian = Random.Range(0, degreeOfSpawn + 1) * Mathf.Deg2Rad;
 
 		Vector3 outReturn=new Vector3(Mathf.Sin(radian), 0, Mathf.Cos(radian)) * distance;
 		outReturn = center.position + outReturn;
