@@ -14,10 +14,9 @@ namespace Tests
         {
             World.Reset();
             World.StartNight("Nightmare");
-            // The player steps off his start (the spirit heads for him once he has moved), then looks at the floor:
-            // the spirit spawned ahead walks up unseen
+            // The player steps off his start, turns right and looks at the floor: the spirit spawned ahead walks up unseen
             Walk(0.5f);
-            Look(0f, -60f);
+            Look(90f, -60f);
             PeekabooPoolScript pool = GameManager.GMSelf.pool_peekaboo.GetComponent<PeekabooPoolScript>();
             pool.gameObject.SetActive(true);
             pool.Spawn(false);
@@ -37,6 +36,12 @@ namespace Tests
             Assert.True(Distance(spirit) > 5f);
             Assert.True(EngineHost.RunUntil(() => !spirit.gameObject.activeSelf, spirit.lifeSpan));
             Assert.Contains(spirit.gameObject, pool.availablePool);
+
+            // Sent again, turned the way it ran off, it comes 15 m ahead of the player as at first
+            pool.Spawn(false);
+            Transform player = GameManager.playerObject.transform;
+            Assert.Equal(15f, Vector3.Dot(spirit.transform.position - player.position, player.forward), 1);
+            Assert.InRange(Distance(spirit), 14.9f, 15.1f);
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 

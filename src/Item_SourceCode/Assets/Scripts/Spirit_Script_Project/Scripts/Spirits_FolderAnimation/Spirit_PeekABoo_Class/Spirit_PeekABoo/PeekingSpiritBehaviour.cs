@@ -92,10 +92,11 @@ public class PeekingSpiritBehaviour : MonoBehaviour
     public void Initialize(Vector3 position, bool callFalseAlarm)
     {
         transform.position = position;
+        transform.Translate(GameManager.playerObject.transform.forward * 5, Space.World);
         navMeshAgent.enabled = true;
         peekingState = PeekingState.move_to_start;
+        cache_PlayerPos = Vector3.positiveInfinity;
         this.callFalseAlarm = callFalseAlarm;
-        transform.Translate(GameManager.playerObject.transform.forward * 5);
     }
 
     IEnumerator PathPending()
@@ -270,6 +271,7 @@ public class PeekingSpiritBehaviour : MonoBehaviour
                 animator.SetBool(Running, false);
                 timeCounter = 0;
                 peekingState = PeekingState.move_to_start;
+                cache_PlayerPos = Vector3.positiveInfinity;
             }
             else
                 timeCounter += 1 * Time.deltaTime;
@@ -367,6 +369,9 @@ public class PeekingSpiritBehaviour : MonoBehaviour
 
     void RunForGood()
     {
+        if (navMeshAgent.pathPending)
+            return;
+
         if(navMeshAgent.remainingDistance <= navMeshAgent.stoppingDistance)
         {
             DeadParticlePoolScript.instance.SpawnDeadParticle(modelRenderer.bounds.center);
