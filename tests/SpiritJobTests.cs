@@ -9,8 +9,10 @@ namespace Tests
 {
     public class SpiritJobTests
     {
-        [Fact]
-        public void PeekingSpiritComesToPeekDrainingBraveryAndHidesWhenLookedAtUntilItsLifespanEnds()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void PeekingSpiritComesToPeekDrainingBraveryAndHidesWhenLookedAtUntilItsLifespanEnds(bool prefabSavedActive)
         {
             World.Reset();
             World.StartNight("Nightmare");
@@ -18,6 +20,9 @@ namespace Tests
             Walk(0.5f);
             Look(90f, -60f);
             PeekabooPoolScript pool = GameManager.GMSelf.pool_peekaboo.GetComponent<PeekabooPoolScript>();
+            // Its prefab saved inactive, or active: then the spirit the pool makes of it wakes before the pool is set on it
+            GameObject[] prefabs = (GameObject[])typeof(PeekabooPoolScript).GetField("spiritPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(pool);
+            prefabs[0].SetActive(prefabSavedActive);
             pool.gameObject.SetActive(true);
             pool.Spawn(false);
             PeekingSpiritBehaviour spirit = pool.GetComponentInChildren<PeekingSpiritBehaviour>();

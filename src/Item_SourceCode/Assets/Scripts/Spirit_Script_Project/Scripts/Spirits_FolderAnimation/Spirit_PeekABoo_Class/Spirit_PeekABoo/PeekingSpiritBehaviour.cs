@@ -85,12 +85,11 @@ public class PeekingSpiritBehaviour : MonoBehaviour
 
         spiritInterface = GetComponent<SpiritInterface>();
         spiritInterface.deadDelegate += Dead;
-
-        poolScript = pool.GetComponent<PeekabooPoolScript>();
     }
 
     public void Initialize(Vector3 position, bool callFalseAlarm)
     {
+        poolScript = pool.GetComponent<PeekabooPoolScript>();
         transform.position = position;
         transform.Translate(GameManager.playerObject.transform.forward * 5, Space.World);
         navMeshAgent.enabled = true;
