@@ -133,12 +133,15 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void ALitCandleKillsTheSpiritThatWalksIntoIt(bool lit)
+        [InlineData(true, false)]
+        [InlineData(false, false)]
+        [InlineData(true, true)]
+        public void ALitCandleKillsTheSpiritThatWalksIntoIt(bool lit, bool prefabSavedActive)
         {
             World.Reset();
             World.StartNight("Nightmare");
+            // Its prefab saved inactive, or active: then the spirit the pool makes of it wakes before the pool is set on it
+            GameManager.GMSelf.pool_awakening.GetComponent<AwakeningSpiritPoolScript>().spiritPrefab[0].SetActive(prefabSavedActive);
             AwakeningSpiritBehaviour spirit = WalkingAwakeningSpirit();
             AwakeningSpiritPoolScript pool = GameManager.GMSelf.pool_awakening.GetComponent<AwakeningSpiritPoolScript>();
 

@@ -132,10 +132,6 @@ public class AwakeningSpiritBehaviour : MonoBehaviour {
         spiritSightDetectScript = GetComponentInChildren<SpiritSightDetectionScript> ();
         spiritIK = GetComponentInChildren<SpiritIKScript> ();
 
-        if (objectPool != null) {
-            awakeningPoolScript = objectPool.GetComponent<AwakeningSpiritPoolScript> ();
-        }
-
         model_LocalPos = animator.gameObject.transform.localPosition;
         model_LocalQua = animator.gameObject.transform.localRotation;
 
@@ -153,6 +149,9 @@ public class AwakeningSpiritBehaviour : MonoBehaviour {
     }
 
     public void Initialize (Vector3 position, GameObject moveablePool, bool callFalseAlarm) {
+        if (objectPool != null) {
+            awakeningPoolScript = objectPool.GetComponent<AwakeningSpiritPoolScript> ();
+        }
         transform.position = position;
         moveablePositionPool = moveablePool;
 
