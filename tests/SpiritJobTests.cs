@@ -9,16 +9,20 @@ namespace Tests
 {
     public class SpiritJobTests
     {
-        [Fact]
-        public void PeekingSpiritComesToPeekDrainingBraveryAndHidesWhenLookedAtUntilItsLifespanEnds()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void PeekingSpiritComesToPeekDrainingBraveryAndHidesWhenLookedAtUntilItsLifespanEnds(bool prefabSavedActive)
         {
             World.Reset();
             World.StartNight("Nightmare");
-            // The player steps off his start (the spirit heads for him once he has moved), then looks at the floor:
-            // the spirit spawned ahead walks up unseen
+            // The player steps off his start, turns right and looks at the floor: the spirit spawned ahead walks up unseen
             Walk(0.5f);
-            Look(0f, -60f);
+            Look(90f, -60f);
             PeekabooPoolScript pool = GameManager.GMSelf.pool_peekaboo.GetComponent<PeekabooPoolScript>();
+            // Its prefab saved inactive, or active: then the spirit the pool makes of it wakes before the pool is set on it
+            GameObject[] prefabs = (GameObject[])typeof(PeekabooPoolScript).GetField("spiritPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(pool);
+            prefabs[0].SetActive(prefabSavedActive);
             pool.gameObject.SetActive(true);
             pool.Spawn(false);
             PeekingSpiritBehaviour spirit = pool.GetComponentInChildren<PeekingSpiritBehaviour>();
@@ -37,6 +41,12 @@ namespace Tests
             Assert.True(Distance(spirit) > 5f);
             Assert.True(EngineHost.RunUntil(() => !spirit.gameObject.activeSelf, spirit.lifeSpan));
             Assert.Contains(spirit.gameObject, pool.availablePool);
+
+            // Sent again, turned the way it ran off, it comes 15 m ahead of the player as at first
+            pool.Spawn(false);
+            Transform player = GameManager.playerObject.transform;
+            Assert.Equal(15f, Vector3.Dot(spirit.transform.position - player.position, player.forward), 1);
+            Assert.InRange(Distance(spirit), 14.9f, 15.1f);
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
@@ -100,6 +110,10 @@ namespace Tests
             Input.SetKey(KeyCode.Mouse1, false);
             EngineHost.Run(2f);
             Assert.NotEqual(stopped, spirit.transform.position);
+            // It fades once it has reached the wall it flees to
+            Material body = spirit.modelRenderer.material;
+            Assert.True(EngineHost.RunUntil(() => body.GetFloat(Shader.PropertyToID("_DissolveAmount")) > 0f, 5f));
+            Assert.True(agent.remainingDistance <= agent.stoppingDistance);
             Assert.True(EngineHost.RunUntil(() => !spirit.gameObject.activeSelf, 10f));
             Assert.Contains(spirit.gameObject, pool.availablePool);
             Assert.False(GameManager.playerBehaviourScript.playerGetCatch);
@@ -160,13 +174,17 @@ namespace Tests
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
-        [Fact]
-        public void WanderingSpiritDriftsAcrossInFrontOfThePlayerRaisingHeatAndScaringHimThenEnds()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void WanderingSpiritDriftsAcrossInFrontOfThePlayerRaisingHeatAndScaringHimThenEnds(bool prefabSavedActive)
         {
             World.Reset();
             World.StartNight("Nightmare");
             DirectorSystemScript director = DirectorSystemScript.directorSystem;
             WanderGhostPoolScript pool = GameManager.GMSelf.pool_Wandering.GetComponent<WanderGhostPoolScript>();
+            // Its prefab saved inactive, or active: then the spirit the pool makes of it wakes before the pool is set on it
+            pool.spiritPrefab.SetActive(prefabSavedActive);
             pool.gameObject.SetActive(true);
             float heat = director.currentHeat;
             EngineHost.Run(1f);
@@ -194,15 +212,17 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void ChasingSpiritInViewRushesThePlayerWhoComesNearCatchesHimAndPutsOutTheCandlesAround(bool taps)
+        [InlineData(true, false)]
+        [InlineData(false, false)]
+        [InlineData(false, true)]
+        public void ChasingSpiritInViewRushesThePlayerWhoComesNearCatchesHimAndPutsOutTheCandlesAround(bool taps, bool lateInItsLife)
         {
             World.Reset();
             World.StartNight("Nightmare");
             ChasingGhostPoolScript pool = GameManager.GMSelf.pool_Chasing.GetComponent<ChasingGhostPoolScript>();
             pool.gameObject.SetActive(true);
             pool.Spawn(false);
+            float spawned = Time.time;
             ChasingSpiritBehaviour spirit = pool.GetComponentInChildren<ChasingSpiritBehaviour>();
             Transform eyes = Camera.main.transform;
             Assert.True(Vector3.Angle(eyes.forward, spirit.transform.position - eyes.position) < Camera.main.fieldOfView / 2f);
@@ -215,6 +235,12 @@ namespace Tests
             candle.transform.position = player.position + player.forward * (pool.spawnDistance - 4.5f) + player.right * side;
             EngineHost.Run(2f);
             Assert.Equal(ChasingSpiritBehaviour.ChasingState.IDLE, spirit.chasingState);
+            if (lateInItsLife)
+            {
+                // Its lifetime then ends while it holds him
+                float lifeTime = (float)typeof(ChasingSpiritBehaviour).GetField("lifeTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(spirit);
+                EngineHost.Run(spawned + lifeTime - 4f - Time.time);
+            }
 
             // The player walks up to it: it rushes him and catches him
             Input.SetKey(KeyCode.W, true);
@@ -277,6 +303,38 @@ namespace Tests
             Assert.Contains(footprints, f => f.footprintDirection == FootprintPoolScript.FootprintDirection.Left);
             Assert.Contains(footprints, f => f.footprintDirection == FootprintPoolScript.FootprintDirection.Right);
             Assert.True(EngineHost.RunUntil(() => GameManager.playerSS.playerDead, demon.killDuration + 0.5f));
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Fact]
+        public void DemonRespawnedWhileItsFootprintsShowLeavesEachNewOneWhereItStepped()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            // Its pool on, the demon comes and walks its way leaving footprints; twice the cheat mode's key 8 sends it
+            // back while they show, and each time it comes again
+            GameManager.GMSelf.pool_Demon.SetActive(true);
+            DemonSpiritBehaviour demon = GameManager.GMSelf.pool_Demon.GetComponentsInChildren<DemonSpiritBehaviour>(true).Single();
+            Transform footprints = demon.GetComponentsInChildren<FootprintGeneratorManager>(true).Single().footprintPoolGameobject.transform;
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.True(EngineHost.RunUntil(() => footprints.GetComponentsInChildren<FootprintScript>().Length >= 2, 15f));
+                if (i < 2)
+                {
+                    World.Press(KeyCode.Keypad8);
+                    Assert.Empty(footprints.GetComponentsInChildren<FootprintScript>());
+                }
+            }
+
+            // Each footprint stays where it was left until it fades
+            System.Collections.Generic.Dictionary<FootprintScript, Vector3> shown = new System.Collections.Generic.Dictionary<FootprintScript, Vector3>();
+            Assert.False(EngineHost.RunUntil(() =>
+            {
+                FootprintScript[] now = footprints.GetComponentsInChildren<FootprintScript>();
+                bool moved = now.Any(f => shown.TryGetValue(f, out Vector3 at) && at != f.transform.position);
+                shown = now.ToDictionary(f => f, f => f.transform.position);
+                return moved;
+            }, 5f));
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
@@ -488,6 +546,45 @@ namespace Tests
             away = Vector3.Distance(spirit.transform.position, knock);
             // On its way (it may stop a moment, as the demon does at a shut door), or not
             Assert.Equal(withinHearing, EngineHost.RunUntil(() => Vector3.Distance(spirit.transform.position, knock) < away - 0.5f, withinHearing ? 3f : 0.5f));
+            if (kind == "Chasing" && withinHearing)
+            {
+                // The player by the knock comes into its view ahead: it rushes him and catches him
+                Assert.True(EngineHost.RunUntil(() => GameManager.playerBehaviourScript.playerGetCatch, 3f));
+            }
+            else if (spirit is AwakeningSpiritBehaviour awakening)
+            {
+                // Still away from it when its time to follow a sound is up, it gives up and walks on its way
+                Assert.True(EngineHost.RunUntil(() => Vector3.Distance(agent.destination, knock) > 0.3f, awakening.awakeningData.followHearingPointDuration));
+                Assert.True(Vector3.Distance(spirit.transform.position, knock) > agent.stoppingDistance + 1f);
+            }
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Fact]
+        public void AwakeningSpiritComingToAKnockChasesThePlayerWhoFilmsItAndCatchesHim()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            UnlockPhoneCamera();
+            KnockingSoundControl bucket = World.Find<KnockingSoundControl>("Bucket");
+            Vector3 knock = bucket.transform.position;
+            AwakeningSpiritBehaviour spirit = (AwakeningSpiritBehaviour)HearingSpirit("Awakening", knock);
+
+            // He walks into the bucket, and steps 4 m west of it to film the spirit that comes to its knock
+            House.Look(new Vector3(knock.x, GameManager.playerCamera.transform.position.y, knock.z));
+            Input.SetKey(KeyCode.W, true);
+            Assert.True(EngineHost.RunUntil(() => bucket.audioSource.isPlaying, 5f));
+            Input.SetKey(KeyCode.W, false);
+            House.WalkTo(knock - new Vector3(4f, 0f, 0f), 0.2f);
+            House.Look(spirit.transform.position + Vector3.up * 1.5f);
+            Input.SetKey(KeyCode.Mouse1, true);
+            // Its page of the spirit book shows once he has filmed it a while
+            Assert.True(EngineHost.RunUntil(() => HintSystemScript.instance.hintPanel.activeSelf, 10f));
+            World.Press(KeyCode.Mouse0);
+
+            // Seeing him, it chases him down
+            Assert.True(EngineHost.RunUntil(() => GameManager.playerBehaviourScript.playerGetCatch, 10f));
+            Input.SetKey(KeyCode.Mouse1, false);
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
@@ -515,6 +612,24 @@ namespace Tests
 
             Assert.Equal(seen, EngineHost.RunUntil(() => sight.playerInSight, 0.5f));
             Assert.Equal(distance < sight.viewCol.radius, sight.playerInRange);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Fact]
+        public void NoiseAgentsComeAroundThePlayerWithinTheirSpawnArc()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            NoiseAgentPoolScript pool = NoiseAgentPoolScript.instance;
+            Transform player = GameManager.playerObject.transform;
+            // Three sent in turn, each comes within its arc: up to 270 degrees round from north, through east
+            for (int i = 0; i < 3; i++)
+            {
+                NoiseAgentScript[] before = pool.GetComponentsInChildren<NoiseAgentScript>();
+                pool.Spawn(false);
+                Vector3 around = pool.GetComponentsInChildren<NoiseAgentScript>().Except(before).Single().transform.position - player.position;
+                Assert.InRange(Mathf.Repeat(Mathf.Atan2(around.x, around.z) * Mathf.Rad2Deg, 360f), 0f, 271f);
+            }
             Assert.Equal(0, EngineHost.ErrorCount);
         }
 
