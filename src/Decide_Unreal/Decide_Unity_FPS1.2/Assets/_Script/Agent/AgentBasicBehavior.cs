@@ -49,7 +49,6 @@ public class AgentBasicBehavior : MonoBehaviour
     int noObstructionChance;
     int respawnCounter;
     bool callFalseAlarm;
-    GameObject lastTriggerObject;
     List<GameObject> passedObjects = new List<GameObject>(); // each counted once: a stay comes every step from each overlap
     Rigidbody rigidBody;
     AgentBasicBehavior agentBasicBehaviour;
