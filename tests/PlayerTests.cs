@@ -194,7 +194,7 @@ namespace Tests
         {
             World.Reset();
             // A seed whose draws once put both jades on one spot
-            UnityEngine.Random.InitState(2);
+            UnityEngine.Random.InitState(3);
             World.StartNight("Nightmare");
             JadeManager manager = JadeManager.jadeManager;
             float maxBravery = GameManager.playerSS.braveryData.maxBravery;

@@ -40,6 +40,23 @@ namespace Tests
         }
 
         [Fact]
+        public void DirectorPieChartGivesEachAgentAsManyDrawsAsItsChance()
+        {
+            World.Reset();
+            World.StartNight("Nightmare");
+            GameManager.pauseDirector = true;
+            DirectorSystemScript director = DirectorSystemScript.directorSystem;
+            PieChart chart = director.softEncounterChance;
+
+            // The draw just past the other agents' chances is the first of the last slice: the explode agent's
+            chart.SpawnRelatedField(chart.GetTotalPercentage() - chart.ExplodeAgentData.spawnChance);
+
+            AgentBasicBehavior agent = director.agentPooling.GetComponentsInChildren<AgentBasicBehavior>().Single();
+            Assert.True(agent.GetComponentInChildren<ExplodeAgentBehavior>().enabled);
+            Assert.Equal(0, EngineHost.ErrorCount);
+        }
+
+        [Fact]
         public void DirectorTakesTheHeatOfAKeyPressFromThePressesBeforeItNotFromTheirReleases()
         {
             World.Reset();
