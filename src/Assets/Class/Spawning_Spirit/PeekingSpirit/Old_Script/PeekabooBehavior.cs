@@ -56,8 +56,8 @@ public class PeekabooBehavior : MonoBehaviour {
 
     void Awake()
     {
-        DSS = ((GameObject)GameObject.FindWithTag("Director")).GetComponent<DirectorSystemScript>();
-        BUS = ((GameObject)GameObject.FindWithTag("Director")).GetComponent<BuildUpManagement>();
+        DSS = GameObject.FindWithTag("Director").GetComponent<DirectorSystemScript>();
+        BUS = GameObject.FindWithTag("Director").GetComponent<BuildUpManagement>();
 
         navMeshAgent = GetComponent<NavMeshAgent>();
         navMeshAgent.acceleration = navMeshAgent.speed = speed;

@@ -76,8 +76,8 @@ public class ChasingGhostPoolScript : MonoBehaviour
         if(!HintSystemScript.instance.GetSpiritHintStatus(GameManager.SpiritType.Chasing))
         {
             ChasingSpawningCode csc = obj.GetComponent<ChasingSpawningCode>();
-            Collider col = csc.chasingSpiritBehaviour.gameObject.GetComponent<Collider>() as Collider;
-            SkinnedMeshRenderer skin = csc.chasingSpiritBehaviour.gameObject.GetComponentInChildren<SkinnedMeshRenderer>() as SkinnedMeshRenderer;
+            Collider col = csc.chasingSpiritBehaviour.gameObject.GetComponent<Collider>();
+            SkinnedMeshRenderer skin = csc.chasingSpiritBehaviour.gameObject.GetComponentInChildren<SkinnedMeshRenderer>();
             HintSystemScript.instance.ActivateChecking(GameManager.playerBehaviourScript.phoneCamera.GetComponent<Camera>(), skin, col, GameManager.SpiritType.Chasing, 2f);
         }
 
