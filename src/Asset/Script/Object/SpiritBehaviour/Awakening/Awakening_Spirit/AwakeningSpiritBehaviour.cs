@@ -380,11 +380,11 @@ public class AwakeningSpiritBehaviour : MonoBehaviour {
         if (UnityEngine.Random.value > 0.2f)
         {
             var currentPos = transform.position;
-            var randomValue = moveablePositionPool.transform.childCount;
+            var pointCount = moveablePositionPool.transform.childCount;
 
-            for (int tries = 0; tries < randomValue * 10; tries++) //a pool with no point far enough keeps the last one drawn
+            for (int tries = 0; tries < pointCount * 10; tries++) //a pool with no point far enough keeps the last one drawn
             {
-                location = moveablePositionPool.transform.GetChild(UnityEngine.Random.Range(0, randomValue)).transform.position;
+                location = moveablePositionPool.transform.GetChild(UnityEngine.Random.Range(0, pointCount)).transform.position;
 
                 if (Vector3.Distance(location, currentPos) >= 10)
                 {
