@@ -64,10 +64,10 @@ public class PeekabooBehavior : MonoBehaviour {
 
         if (!useCustomGameObject)
         {
-            GameObject[] g = GameObject.FindGameObjectsWithTag("ghostInteractAble");
-            foreach (GameObject objects in g)
+            GameObject[] interactObjects = GameObject.FindGameObjectsWithTag("ghostInteractAble");
+            foreach (GameObject interactObject in interactObjects)
             {
-                objectList.Add(objects);
+                objectList.Add(interactObject);
             }
         }
 
