@@ -285,8 +285,8 @@ public class HideAndSeekSpiritBehaviour : MonoBehaviour
 
     private void OnTriggerEnter(Collider colli)
     {
-        AssetTag playerCollider = colli.gameObject.GetComponent<AssetTag>();
-        if (playerCollider != null && playerCollider.isInteractObject)
+        AssetTag assetTag = colli.gameObject.GetComponent<AssetTag>();
+        if (assetTag != null && assetTag.isInteractObject)
         {
             if (HNSState == HideAndSeekState.Start_To_Move)
             {
