@@ -66,7 +66,7 @@ public class TauntingSpiritBehaviour : MonoBehaviour
         this.transform.localPosition = Vector3.zero;
         this.transform.localRotation = new Quaternion(0, 0, 0, 1);
 
-        direction = (Direciton)(Random.Range(0, 2) == 0 ? 0 : 1);
+        direction = Random.Range(0, 2) == 0 ? Direciton.Left : Direciton.Right;
 
         switch (direction)
         {
