@@ -7,7 +7,7 @@ public class WanderGhostCoreScript : MonoBehaviour
 
     void OnTriggerEnter(Collider colli)
     {
-        AssetTag at = colli.gameObject.GetComponent<AssetTag>() as AssetTag;
+        AssetTag at = colli.gameObject.GetComponent<AssetTag>();
         if (object.ReferenceEquals(at, null) == false)
         {
             if (at.isPhysicAble)

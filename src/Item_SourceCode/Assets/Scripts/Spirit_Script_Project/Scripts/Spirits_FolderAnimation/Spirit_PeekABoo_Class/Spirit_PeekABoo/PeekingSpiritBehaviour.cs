@@ -400,7 +400,7 @@ public class PeekingSpiritBehaviour : MonoBehaviour
         AssetTag assetTag = colli.gameObject.GetComponent<AssetTag>();
         if (!ReferenceEquals(assetTag, null))
         {
-            if (assetTag.isInteractObject && ((int)assetTag.extraAssetTag == (int)ExtraTag.Phone))
+            if (assetTag.isInteractObject && (assetTag.extraAssetTag == ExtraTag.Phone))
             {
                 colli.gameObject.SendMessage("SpiritPassing");
             }

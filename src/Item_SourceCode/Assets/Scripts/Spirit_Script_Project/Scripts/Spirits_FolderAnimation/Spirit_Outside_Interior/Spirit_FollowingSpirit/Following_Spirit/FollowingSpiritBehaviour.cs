@@ -198,7 +198,7 @@ public class FollowingSpiritBehaviour : MonoBehaviour
 
     void OnTriggerEnter(Collider colli)
     {
-        if ((int)followingSpiritState != (int)FollowingSpiritState.MoveToPlayer)
+        if (followingSpiritState != FollowingSpiritState.MoveToPlayer)
         {
             return;
         }
