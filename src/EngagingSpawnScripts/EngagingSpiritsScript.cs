@@ -175,9 +175,8 @@ public class EngagingSpiritsScript : MonoBehaviour
     private void UpdateAimation()
     {
         Vector3 localVelocity = transform.InverseTransformDirection(navMeshAgent.velocity);
-        float v = localVelocity.magnitude;
         
-        engagingAnimator.SetFloat(speed, v);
+        engagingAnimator.SetFloat(speed, localVelocity.magnitude);
 
         engagingAnimator.SetFloat(distance, Vector3.Distance(nav_Position, transform.position));
     }

@@ -56,14 +56,12 @@ public class PieChart
 	public int GetTotalPercentage()
 	{
 
-		int total = physicAgentData.spawnChance +
+		return physicAgentData.spawnChance +
 					shakerAgentData.spawnChance + 
 					areaShakerAgentData.spawnChance +
 					interactiveAgentData.spawnChance +
 					floaterAgentData.spawnChance +
 					ExplodeAgentData.spawnChance;
-
-		return total;
 	}
 
 	//Spawning the agent

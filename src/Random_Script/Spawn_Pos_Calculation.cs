@@ -18,8 +18,7 @@ public class SpawnPositionCalculation : MonoBehaviour
 	// calculate the spawn point from the front
 	public static Vector3 PositionOfSpawnFront(Transform center, float distance)
 	{
-		Vector3 outReturn = center.position + center.forward * distance;
-		return outReturn;
+		return center.position + center.forward * distance;
 	}
 
 	//calculate the spawn point within the field of view of the camera

@@ -309,9 +309,7 @@ public class PeekingSpiritBehaviour : MonoBehaviour
 
     Vector3 GenerateRunPos()
     {
-        Vector3 generatePos = transform.position + GameManager.playerObject.transform.forward * 15;
-
-        return generatePos;
+        return transform.position + GameManager.playerObject.transform.forward * 15;
     }
 
     #endregion
@@ -361,9 +359,7 @@ public class PeekingSpiritBehaviour : MonoBehaviour
 
     Vector3 GenerateGoodPos()
     {
-        Vector3 generatePos = GameManager.GMSelf.wallObject[Random.Range(0, GameManager.GMSelf.wallObject.Length)].transform.position;
-
-        return generatePos;
+        return GameManager.GMSelf.wallObject[Random.Range(0, GameManager.GMSelf.wallObject.Length)].transform.position;
     }
 
     void RunForGood()
