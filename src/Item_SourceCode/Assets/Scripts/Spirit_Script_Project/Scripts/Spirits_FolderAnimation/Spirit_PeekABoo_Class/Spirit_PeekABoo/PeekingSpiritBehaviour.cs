@@ -309,9 +309,7 @@ public class PeekingSpiritBehaviour : MonoBehaviour
 
     Vector3 GenerateRunPos()
     {
-        Vector3 generatePos = transform.position + GameManager.playerObject.transform.forward * 15;
-
-        return generatePos;
+        return transform.position + GameManager.playerObject.transform.forward * 15;
     }
 
     #endregion
@@ -361,9 +359,7 @@ public class PeekingSpiritBehaviour : MonoBehaviour
 
     Vector3 GenerateGoodPos()
     {
-        Vector3 generatePos = GameManager.GMSelf.wallObject[Random.Range(0, GameManager.GMSelf.wallObject.Length)].transform.position;
-
-        return generatePos;
+        return GameManager.GMSelf.wallObject[Random.Range(0, GameManager.GMSelf.wallObject.Length)].transform.position;
     }
 
     void RunForGood()
@@ -400,7 +396,7 @@ public class PeekingSpiritBehaviour : MonoBehaviour
         AssetTag assetTag = colli.gameObject.GetComponent<AssetTag>();
         if (!ReferenceEquals(assetTag, null))
         {
-            if (assetTag.isInteractObject && ((int)assetTag.extraAssetTag == (int)ExtraTag.Phone))
+            if (assetTag.isInteractObject && (assetTag.extraAssetTag == ExtraTag.Phone))
             {
                 colli.gameObject.SendMessage("SpiritPassing");
             }
