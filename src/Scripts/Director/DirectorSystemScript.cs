@@ -301,13 +301,11 @@ public class DirectorSystemScript : MonoBehaviour
     #region Condition of Spawning Chance based on Situation Number
     public void SpawnAgent(int num)
     {
-        var num2 = num;
-
         if (useTestUI && situationToogle_TestUI.isOn)
         {
             situationNumber = int.Parse(situationNumberIF_TestUI.text);
         }
-        switch (num2)
+        switch (num)
         {
             case 1:
                 initializeAgent(1, true);
@@ -332,13 +330,11 @@ public class DirectorSystemScript : MonoBehaviour
 
     public void SpawnAgent(int num, bool useFalseAlarm)
     {
-        var num2 = num;
-
         if (useTestUI && situationToogle_TestUI.isOn)
         {
             situationNumber = int.Parse(situationNumberIF_TestUI.text);
         }
-        switch (num2)
+        switch (num)
         {
             case 1:
                 initializeAgent(1, useFalseAlarm);
@@ -363,13 +359,11 @@ public class DirectorSystemScript : MonoBehaviour
 
     public void SpawnAgentWithNoFalseAlarm(int num)
     {
-        var num2 = num;
-
         if (useTestUI && situationToogle_TestUI.isOn)
         {
             situationNumber = int.Parse(situationNumberIF_TestUI.text);
         }
-        switch (num2)
+        switch (num)
         {
             case 1:
                 initializeAgent(1, false);
