@@ -299,13 +299,13 @@ public class DirectorSystemScript : MonoBehaviour
 
     #region Agent Spawning
     #region Condition of Spawning Chance based on Situation Number
-    public void SpawnAgent(int num)
+    public void SpawnAgent(int agentType)
     {
         if (useTestUI && situationToogle_TestUI.isOn)
         {
             situationNumber = int.Parse(situationNumberIF_TestUI.text);
         }
-        switch (num)
+        switch (agentType)
         {
             case 1:
                 initializeAgent(1, true);
@@ -328,13 +328,13 @@ public class DirectorSystemScript : MonoBehaviour
         }
     }
 
-    public void SpawnAgent(int num, bool useFalseAlarm)
+    public void SpawnAgent(int agentType, bool useFalseAlarm)
     {
         if (useTestUI && situationToogle_TestUI.isOn)
         {
             situationNumber = int.Parse(situationNumberIF_TestUI.text);
         }
-        switch (num)
+        switch (agentType)
         {
             case 1:
                 initializeAgent(1, useFalseAlarm);
@@ -357,13 +357,13 @@ public class DirectorSystemScript : MonoBehaviour
         }
     }
 
-    public void SpawnAgentWithNoFalseAlarm(int num)
+    public void SpawnAgentWithNoFalseAlarm(int agentType)
     {
         if (useTestUI && situationToogle_TestUI.isOn)
         {
             situationNumber = int.Parse(situationNumberIF_TestUI.text);
         }
-        switch (num)
+        switch (agentType)
         {
             case 1:
                 initializeAgent(1, false);
@@ -401,7 +401,7 @@ public class DirectorSystemScript : MonoBehaviour
     }
 
     #region Instantiate and Initialize Function
-    private void initializeAgent(int num, bool falseAlarm)
+    private void initializeAgent(int agentType, bool falseAlarm)
     {
         foreach (Transform agent in agentPooling.transform)
         {
@@ -409,7 +409,7 @@ public class DirectorSystemScript : MonoBehaviour
             {
                 agent.gameObject.SetActive(true);
                 var agentBehaviour = agent.GetComponent<AgentBasicBehavior>();
-                agentBehaviour.Initialize(num, CalculateSpawnPoint(GameManager.playerObject.transform, 360, agentBehaviour.GetRandomSpawnDistance(num, situationNumber)) + new Vector3(0, 1, 0), situationNumber, falseAlarm);
+                agentBehaviour.Initialize(agentType, CalculateSpawnPoint(GameManager.playerObject.transform, 360, agentBehaviour.GetRandomSpawnDistance(agentType, situationNumber)) + new Vector3(0, 1, 0), situationNumber, falseAlarm);
                 return;
             }
         }
