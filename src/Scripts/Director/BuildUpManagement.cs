@@ -273,7 +273,6 @@ public class BuildUpManagement : MonoBehaviour
 
     private void SpawnAgent()
     {
-        int num = Random.Range(1, 7);
-        directorSystem.SpawnAgent(num);
+        directorSystem.SpawnAgent(Random.Range(1, 7));
     }
 }
