@@ -191,9 +191,9 @@ public class BuildUpManagement : MonoBehaviour
 
     private void ChainChance(StateCode state, int chainChance, int situationNo)
     {
-        bool isNotChained = true;  // Initialize the flag
+        bool chain = true;  // Initialize the flag
 
-        while (isNotChained)  //Keep iterating until isNotChained is set to false naturally.
+        while (chain)  //Keep iterating until chain is set to false naturally.
         {
             int chainRandomChance = Random.Range(1, 101);  //Generate the random chance inside the loop
             if (chainChance > chainRandomChance)  //Check if the chainChance is greater than the random chance
@@ -206,7 +206,7 @@ public class BuildUpManagement : MonoBehaviour
             }
             else  //End the loop when the chain chance is not met
             {
-                isNotChained = false;
+                chain = false;
             }
         }
     }
