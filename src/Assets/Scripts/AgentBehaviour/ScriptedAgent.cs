@@ -75,8 +75,8 @@ public class ScriptedAgent : MonoBehaviour
                 script.Initialize(0.1f, 1.2f, shakingSound, false);
                 break;
             case AgentType.Exploder:
-                ExplodeScript script2 = targetKnockObject.AddComponent<ExplodeScript>();
-                script2.InitializeWithDirection(200f, transform.position);
+                ExplodeScript explodeScript = targetKnockObject.AddComponent<ExplodeScript>();
+                explodeScript.InitializeWithDirection(200f, transform.position);
                 break;
         }
         this.gameObject.SetActive(false);
