@@ -248,11 +248,11 @@ public class AgentController : MonoBehaviour
         }
     }
 
-    public void SpawnAgent(int num)
+    public void SpawnAgent(int agentType)
     {
 
-        int temp = num;
-        if (num == 0)
+        int temp = agentType;
+        if (agentType == 0)
         {
             temp = Random.Range(1, 8);
         }
@@ -320,7 +320,7 @@ public class AgentController : MonoBehaviour
 
     }
 
-    private void initializeAgent(int num)
+    private void initializeAgent(int agentType)
     {
         foreach (Transform child in agentPooling.transform)
         {
