@@ -250,22 +250,22 @@ public class DirectorSystemScript : MonoBehaviour
     {
         if (BS.currentStat != BuildUpManagement.StateCode.IDLE)
         {
-            if (currentHeat >= hardEncounter && BS.currentStat != BuildUpManagement.StateCode.HardEncounter && (int)BS.currentStat < (int)BuildUpManagement.StateCode.HardEncounter)
+            if (currentHeat >= hardEncounter && BS.currentStat != BuildUpManagement.StateCode.HardEncounter && BS.currentStat < BuildUpManagement.StateCode.HardEncounter)
             {
                 currentHeat += Random.Range(-randomHeatIncreaseDecreaseValue, randomHeatIncreaseDecreaseValue);
                 BS.HardEncounter(GetRandomInitialChainChance(agentBehaviourData.generalAgentData.initialChainChance, 3));
             }
-            else if (currentHeat >= softEncounter && currentHeat < hardEncounter && BS.currentStat != BuildUpManagement.StateCode.SoftEncounter && (int)BS.currentStat < (int)BuildUpManagement.StateCode.SoftEncounter)
+            else if (currentHeat >= softEncounter && currentHeat < hardEncounter && BS.currentStat != BuildUpManagement.StateCode.SoftEncounter && BS.currentStat < BuildUpManagement.StateCode.SoftEncounter)
             {
                 currentHeat += Random.Range(-randomHeatIncreaseDecreaseValue, randomHeatIncreaseDecreaseValue);
                 BS.SoftEncounter(GetRandomInitialChainChance(agentBehaviourData.generalAgentData.initialChainChance, 2));
             }
-            else if (currentHeat >= hardBuildUp && currentHeat < softEncounter && BS.currentStat != BuildUpManagement.StateCode.HardBuildBup && (int)BS.currentStat < (int)BuildUpManagement.StateCode.HardBuildBup)
+            else if (currentHeat >= hardBuildUp && currentHeat < softEncounter && BS.currentStat != BuildUpManagement.StateCode.HardBuildBup && BS.currentStat < BuildUpManagement.StateCode.HardBuildBup)
             {
                 currentHeat += Random.Range(-randomHeatIncreaseDecreaseValue, randomHeatIncreaseDecreaseValue);
                 BS.HardBuildUp(GetRandomInitialChainChance(agentBehaviourData.generalAgentData.initialChainChance, 1));
             }
-            else if (currentHeat >= softBuildUp && currentHeat < hardBuildUp && BS.currentStat != BuildUpManagement.StateCode.SoftBuildUp && (int)BS.currentStat < (int)BuildUpManagement.StateCode.SoftBuildUp)
+            else if (currentHeat >= softBuildUp && currentHeat < hardBuildUp && BS.currentStat != BuildUpManagement.StateCode.SoftBuildUp && BS.currentStat < BuildUpManagement.StateCode.SoftBuildUp)
             {
                 currentHeat += Random.Range(-randomHeatIncreaseDecreaseValue, randomHeatIncreaseDecreaseValue);
                 BS.SoftBuildUp(GetRandomInitialChainChance(agentBehaviourData.generalAgentData.initialChainChance, 0));
