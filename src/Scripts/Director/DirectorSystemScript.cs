@@ -250,22 +250,22 @@ public class DirectorSystemScript : MonoBehaviour
     {
         if (BS.currentStat != BuildUpManagement.StateCode.IDLE)
         {
-            if (currentHeat >= hardEncounter && BS.currentStat != BuildUpManagement.StateCode.HardEncounter && (int)BS.currentStat < (int)BuildUpManagement.StateCode.HardEncounter)
+            if (currentHeat >= hardEncounter && BS.currentStat != BuildUpManagement.StateCode.HardEncounter && BS.currentStat < BuildUpManagement.StateCode.HardEncounter)
             {
                 currentHeat += Random.Range(-randomHeatIncreaseDecreaseValue, randomHeatIncreaseDecreaseValue);
                 BS.HardEncounter(GetRandomInitialChainChance(agentBehaviourData.generalAgentData.initialChainChance, 3));
             }
-            else if (currentHeat >= softEncounter && currentHeat < hardEncounter && BS.currentStat != BuildUpManagement.StateCode.SoftEncounter && (int)BS.currentStat < (int)BuildUpManagement.StateCode.SoftEncounter)
+            else if (currentHeat >= softEncounter && currentHeat < hardEncounter && BS.currentStat != BuildUpManagement.StateCode.SoftEncounter && BS.currentStat < BuildUpManagement.StateCode.SoftEncounter)
             {
                 currentHeat += Random.Range(-randomHeatIncreaseDecreaseValue, randomHeatIncreaseDecreaseValue);
                 BS.SoftEncounter(GetRandomInitialChainChance(agentBehaviourData.generalAgentData.initialChainChance, 2));
             }
-            else if (currentHeat >= hardBuildUp && currentHeat < softEncounter && BS.currentStat != BuildUpManagement.StateCode.HardBuildBup && (int)BS.currentStat < (int)BuildUpManagement.StateCode.HardBuildBup)
+            else if (currentHeat >= hardBuildUp && currentHeat < softEncounter && BS.currentStat != BuildUpManagement.StateCode.HardBuildBup && BS.currentStat < BuildUpManagement.StateCode.HardBuildBup)
             {
                 currentHeat += Random.Range(-randomHeatIncreaseDecreaseValue, randomHeatIncreaseDecreaseValue);
                 BS.HardBuildUp(GetRandomInitialChainChance(agentBehaviourData.generalAgentData.initialChainChance, 1));
             }
-            else if (currentHeat >= softBuildUp && currentHeat < hardBuildUp && BS.currentStat != BuildUpManagement.StateCode.SoftBuildUp && (int)BS.currentStat < (int)BuildUpManagement.StateCode.SoftBuildUp)
+            else if (currentHeat >= softBuildUp && currentHeat < hardBuildUp && BS.currentStat != BuildUpManagement.StateCode.SoftBuildUp && BS.currentStat < BuildUpManagement.StateCode.SoftBuildUp)
             {
                 currentHeat += Random.Range(-randomHeatIncreaseDecreaseValue, randomHeatIncreaseDecreaseValue);
                 BS.SoftBuildUp(GetRandomInitialChainChance(agentBehaviourData.generalAgentData.initialChainChance, 0));
@@ -299,15 +299,13 @@ public class DirectorSystemScript : MonoBehaviour
 
     #region Agent Spawning
     #region Condition of Spawning Chance based on Situation Number
-    public void SpawnAgent(int num)
+    public void SpawnAgent(int agentType)
     {
-        var num2 = num;
-
         if (useTestUI && situationToogle_TestUI.isOn)
         {
             situationNumber = int.Parse(situationNumberIF_TestUI.text);
         }
-        switch (num2)
+        switch (agentType)
         {
             case 1:
                 initializeAgent(1, true);
@@ -330,15 +328,13 @@ public class DirectorSystemScript : MonoBehaviour
         }
     }
 
-    public void SpawnAgent(int num, bool useFalseAlarm)
+    public void SpawnAgent(int agentType, bool useFalseAlarm)
     {
-        var num2 = num;
-
         if (useTestUI && situationToogle_TestUI.isOn)
         {
             situationNumber = int.Parse(situationNumberIF_TestUI.text);
         }
-        switch (num2)
+        switch (agentType)
         {
             case 1:
                 initializeAgent(1, useFalseAlarm);
@@ -361,15 +357,13 @@ public class DirectorSystemScript : MonoBehaviour
         }
     }
 
-    public void SpawnAgentWithNoFalseAlarm(int num)
+    public void SpawnAgentWithNoFalseAlarm(int agentType)
     {
-        var num2 = num;
-
         if (useTestUI && situationToogle_TestUI.isOn)
         {
             situationNumber = int.Parse(situationNumberIF_TestUI.text);
         }
-        switch (num2)
+        switch (agentType)
         {
             case 1:
                 initializeAgent(1, false);
@@ -407,7 +401,7 @@ public class DirectorSystemScript : MonoBehaviour
     }
 
     #region Instantiate and Initialize Function
-    private void initializeAgent(int num, bool falseAlarm)
+    private void initializeAgent(int agentType, bool falseAlarm)
     {
         foreach (Transform agent in agentPooling.transform)
         {
@@ -415,7 +409,7 @@ public class DirectorSystemScript : MonoBehaviour
             {
                 agent.gameObject.SetActive(true);
                 var agentBehaviour = agent.GetComponent<AgentBasicBehavior>();
-                agentBehaviour.Initialize(num, CalculateSpawnPoint(GameManager.playerObject.transform, 360, agentBehaviour.GetRandomSpawnDistance(num, situationNumber)) + new Vector3(0, 1, 0), situationNumber, falseAlarm);
+                agentBehaviour.Initialize(agentType, CalculateSpawnPoint(GameManager.playerObject.transform, 360, agentBehaviour.GetRandomSpawnDistance(agentType, situationNumber)) + new Vector3(0, 1, 0), situationNumber, falseAlarm);
                 return;
             }
         }
