@@ -146,7 +146,7 @@ public class PhoneBehaviour : MonoBehaviour
 
         if (!Saver.Initialized)
         {
-            Saver.Initialize(SaveGameFree.FormatType.Json, SaveGameFree.PathType.Persistant);
+            Saver.Initialize(SaveGameFree.FormatType.JSON, SaveGameFree.PathType.PersistentDataPath);
         }
 
 

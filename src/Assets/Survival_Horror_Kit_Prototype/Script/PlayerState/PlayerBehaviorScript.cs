@@ -314,7 +314,7 @@ public class PlayerBehaviorScript:MonoBehaviour {
             // Read player movement setting from before game time(when choosing seconds)
             // If not demo, use the value from configure movement setting
             if (!SaveGameFree.Saver.Initialized) {
-                SaveGameFree.Saver.Initialize(SaveGameFree.FormatType.Binary, SaveGameFree.PathType.PersistentDataFolder);
+                SaveGameFree.Saver.Initialize(SaveGameFree.FormatType.Binary, SaveGameFree.PathType.PersistentDataPath);
             }
             if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == (int)MainMenuScript.GameMode.Free_Mode) {
                 fpsController.movementSettings = SaveGameFree.Saver.Load<RigidbodyFirstPersonController.MovementSettings>(fpsFileName);
