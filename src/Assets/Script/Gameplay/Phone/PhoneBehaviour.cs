@@ -100,7 +100,7 @@ public class PhoneBehaviour : MonoBehaviour
     [Header("Call Out Panel")]
     [SerializeField]
     GameObject callOutPanel;
-    bool sixtyMinutePlayed, fourtyMinutePlayed, thirdMinutePlayed, fifteenMinutePlayed, fiveMinutePlayed;
+    bool fiftyFiveMinutePlayed, fortyFiveMinutePlayed, thirdMinutePlayed, fifteenMinutePlayed, fiveMinutePlayed;
 
     [Header("Call In Panel")]
     [SerializeField]
@@ -564,25 +564,25 @@ public class PhoneBehaviour : MonoBehaviour
     {
         if (GameManager.GMSelf == null) { return; }
 
-        float current = 60 - GameManager.GMSelf.gameSetting.GetCurrentMinute();
+        float minutesLeft = 60 - GameManager.GMSelf.gameSetting.GetCurrentMinute();
 
-        if (Mathf.Round(current) == 55 && !sixtyMinutePlayed)
+        if (Mathf.Round(minutesLeft) == 55 && !fiftyFiveMinutePlayed)
         {
-            sixtyMinutePlayed = true;
+            fiftyFiveMinutePlayed = true;
 
             ShowNotificationBanner(phoneStringList.stringTextList[4]);
 
             PlayNotifiationSound();
         }
-        if (Mathf.Round(current) == 45 && !fourtyMinutePlayed)
+        if (Mathf.Round(minutesLeft) == 45 && !fortyFiveMinutePlayed)
         {
-            fourtyMinutePlayed = true;
+            fortyFiveMinutePlayed = true;
 
             ShowNotificationBanner(phoneStringList.stringTextList[5]);
 
             PlayNotifiationSound();
         }
-        if (Mathf.Round(current) == 30 && !thirdMinutePlayed)
+        if (Mathf.Round(minutesLeft) == 30 && !thirdMinutePlayed)
         {
             thirdMinutePlayed = true;
 
@@ -590,7 +590,7 @@ public class PhoneBehaviour : MonoBehaviour
 
             PlayNotifiationSound();
         }
-        if (Mathf.Round(current) == 15 && !fifteenMinutePlayed)
+        if (Mathf.Round(minutesLeft) == 15 && !fifteenMinutePlayed)
         {
             fifteenMinutePlayed = true;
 
@@ -600,7 +600,7 @@ public class PhoneBehaviour : MonoBehaviour
 
             MainGameplayScriptedSetting.instance.PlayAlmostTimeUpDialogue();
         }
-        if (Mathf.Round(current) == 5 && !fiveMinutePlayed)
+        if (Mathf.Round(minutesLeft) == 5 && !fiveMinutePlayed)
         {
             fiveMinutePlayed = true;
 
@@ -784,7 +784,7 @@ public class PhoneBehaviour : MonoBehaviour
 
             Saver.Save(phoneSaveData, phoneDataFileName);
 
-            sixtyMinutePlayed = fourtyMinutePlayed = thirdMinutePlayed = fifteenMinutePlayed = fiveMinutePlayed = false;
+            fiftyFiveMinutePlayed = fortyFiveMinutePlayed = thirdMinutePlayed = fifteenMinutePlayed = fiveMinutePlayed = false;
         }
     }
 
