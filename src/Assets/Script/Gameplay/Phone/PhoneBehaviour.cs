@@ -649,9 +649,7 @@ public class PhoneBehaviour : MonoBehaviour
         
         matcheAvailableNoText.text = playerInventoryStatus.matcheClass.availableMatches.ToString();
         
-        string s = "(" + playerInventoryStatus.luckyCharm.pieceFound + "/" + playerInventoryStatus.luckyCharm.totalPieceRequiredToBecomeCharm + ") x " + playerInventoryStatus.luckyCharm.completedCharm;
-
-        luckyCharmAvailableText.text = s;
+        luckyCharmAvailableText.text = "(" + playerInventoryStatus.luckyCharm.pieceFound + "/" + playerInventoryStatus.luckyCharm.totalPieceRequiredToBecomeCharm + ") x " + playerInventoryStatus.luckyCharm.completedCharm;
 
         
         if (GameManager.GMSelf.demoGame)
