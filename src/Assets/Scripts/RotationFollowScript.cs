@@ -172,7 +172,7 @@ public class RotationFollowScript : MonoBehaviour
 
     Quaternion GetNewRot()
     {
-        Quaternion returnAmount = new Quaternion(
+        return new Quaternion(
         Mathf.LerpAngle(moveTarget.transform.localRotation.x,
                         newTargetRot.x,
                         rotateSpeedOnY * Time.deltaTime),
@@ -183,17 +183,13 @@ public class RotationFollowScript : MonoBehaviour
                         newTargetRot.z,
                         rotateSpeedOnX * Time.deltaTime),
         moveTarget.transform.localRotation.w);
-
-        return returnAmount;
     }
 
     Vector3 GetNewPos()
     {
-        Vector3 returnAmount = new Vector3(Mathf.Lerp(moveTarget.transform.localPosition.x, newTargetPos.x, moveSpeedOnX * Time.deltaTime),
+        return new Vector3(Mathf.Lerp(moveTarget.transform.localPosition.x, newTargetPos.x, moveSpeedOnX * Time.deltaTime),
             Mathf.Lerp(moveTarget.transform.localPosition.y, newTargetPos.y, moveSpeedOnY * Time.deltaTime),
             moveTarget.transform.localPosition.z);
-
-        return returnAmount;
     }
 
 
