@@ -158,11 +158,11 @@ public class LeftHandAnimationDetection : MonoBehaviour
         }
     }
 
-    float GetNewWeight(float target, float speed)
+    float GetNewWeight(float target, float duration)
     {
         float result = 0;
 
-        currentIKAnimationCurveValue = Mathf.SmoothDamp(currentIKAnimationCurveValue, target, ref currentCurveSpeed, speed);
+        currentIKAnimationCurveValue = Mathf.SmoothDamp(currentIKAnimationCurveValue, target, ref currentCurveSpeed, duration);
         result = m_HandSpeedCurve.Evaluate(currentIKAnimationCurveValue);
 
         return result;
