@@ -160,12 +160,8 @@ public class LeftHandAnimationDetection : MonoBehaviour
 
     float GetNewWeight(float target, float duration)
     {
-        float result = 0;
-
         currentIKAnimationCurveValue = Mathf.SmoothDamp(currentIKAnimationCurveValue, target, ref currentCurveSpeed, duration);
-        result = m_HandSpeedCurve.Evaluate(currentIKAnimationCurveValue);
-
-        return result;
+        return m_HandSpeedCurve.Evaluate(currentIKAnimationCurveValue);
     }
 
     bool IsPickUpCheck(GameObject gObject)
