@@ -199,7 +199,7 @@ public class LeftHandAnimationDetection : MonoBehaviour
 
         if (tag != null)
         {
-            if (tag.GetComponent<AssetTag>().isHoldAble == true && gObject.GetComponent<PickUpObjectChecking>().enabled != true)
+            if (tag.isHoldAble == true && gObject.GetComponent<PickUpObjectChecking>().enabled != true)
             {
                 result = true;
             }

@@ -1399,7 +1399,7 @@ public class PlayerBehaviorScript:MonoBehaviour {
     }
 
     void SetLayerRecursively(Transform trans, int layerNo) {
-        trans.gameObject.gameObject.layer = layerNo;
+        trans.gameObject.layer = layerNo;
         foreach (Transform ts in trans) {
             SetLayerRecursively(ts, layerNo);
         }
