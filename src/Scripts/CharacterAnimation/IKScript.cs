@@ -79,10 +79,10 @@ public class IKScript : MonoBehaviour {
     {
         if (pbs.phoneModeStat != PlayerBehaviorScript.PhoneModeStat.Camera)
         {
-            Vector3 vel = actualHandPoint.position;
-            float distance = Vector3.Distance(vel, lastHoldingPos);
-            vel = Vector3.SmoothDamp(vel, lastHoldingPos, ref rightHandVel, handUpdateSpeedCurve.Evaluate(distance));
-            actualHandPoint.position = vel;
+            Vector3 handPosition = actualHandPoint.position;
+            float distance = Vector3.Distance(handPosition, lastHoldingPos);
+            handPosition = Vector3.SmoothDamp(handPosition, lastHoldingPos, ref rightHandVel, handUpdateSpeedCurve.Evaluate(distance));
+            actualHandPoint.position = handPosition;
         }
         else
         {
