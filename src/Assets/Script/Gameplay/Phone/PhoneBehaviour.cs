@@ -415,12 +415,12 @@ public class PhoneBehaviour : MonoBehaviour
     {
         audioSource.PlayOneShot(notificationSound);
 
-        foreach (GameObject dt in soundDataButton)
+        foreach (GameObject soundButton in soundDataButton)
         {
-            if (!dt.activeSelf)
+            if (!soundButton.activeSelf)
             {
                 currentAvailableButton++;
-                dt.gameObject.SetActive(true);
+                soundButton.gameObject.SetActive(true);
 
                 SoundNotificationIcon.SetActive(true);
 
