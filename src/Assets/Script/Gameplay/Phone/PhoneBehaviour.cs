@@ -420,7 +420,7 @@ public class PhoneBehaviour : MonoBehaviour
             if (!soundButton.activeSelf)
             {
                 currentAvailableButton++;
-                soundButton.gameObject.SetActive(true);
+                soundButton.SetActive(true);
 
                 SoundNotificationIcon.SetActive(true);
 
