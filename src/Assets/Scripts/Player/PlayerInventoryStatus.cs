@@ -121,7 +121,7 @@ public class PlayerInventoryStatus : MonoBehaviour
         }
 
         //check game mode
-        if(PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == 0)
+        if(PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == (int)MainMenuScript.GameMode.New)
         {
             SavePlayerInventoryData();
         }

@@ -49,7 +49,7 @@ public class PlayerStatusScript : MonoBehaviour
         }
 
         //check game mode
-        if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == 1)
+        if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == (int)MainMenuScript.GameMode.Continue)
         {
             braveryData = Saver.Load<PlayerStatusScript.BraveryData>(statusFileName);
         }

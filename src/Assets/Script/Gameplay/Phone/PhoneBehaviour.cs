@@ -153,7 +153,7 @@ public class PhoneBehaviour : MonoBehaviour
         if (!GameManager.GMSelf.demoGame)
         {
 
-            if (PlayerPrefs.GetInt(GameMode.GameMode.ToString()) == 1)
+            if (PlayerPrefs.GetInt(GameMode.GameMode.ToString()) == (int)GameMode.Continue)
             { RestorePhoneData(); }
             else
             { SavePhoneData(); }
