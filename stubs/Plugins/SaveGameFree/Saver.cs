@@ -25,8 +25,6 @@ namespace SaveGameFree
     {
         PersistentDataPath,
         PersistantDataPath,
-        Persistant,
-        PersistentDataFolder,
         Documents,
         Local,
         Normal,
