@@ -158,14 +158,10 @@ public class LeftHandAnimationDetection : MonoBehaviour
         }
     }
 
-    float GetNewWeight(float target, float speed)
+    float GetNewWeight(float target, float duration)
     {
-        float result = 0;
-
-        currentIKAnimationCurveValue = Mathf.SmoothDamp(currentIKAnimationCurveValue, target, ref currentCurveSpeed, speed);
-        result = m_HandSpeedCurve.Evaluate(currentIKAnimationCurveValue);
-
-        return result;
+        currentIKAnimationCurveValue = Mathf.SmoothDamp(currentIKAnimationCurveValue, target, ref currentCurveSpeed, duration);
+        return m_HandSpeedCurve.Evaluate(currentIKAnimationCurveValue);
     }
 
     bool IsPickUpCheck(GameObject gObject)
@@ -203,7 +199,7 @@ public class LeftHandAnimationDetection : MonoBehaviour
 
         if (tag != null)
         {
-            if (tag.GetComponent<AssetTag>().isHoldAble == true && gObject.GetComponent<PickUpObjectChecking>().enabled != true)
+            if (tag.isHoldAble == true && gObject.GetComponent<PickUpObjectChecking>().enabled != true)
             {
                 result = true;
             }
