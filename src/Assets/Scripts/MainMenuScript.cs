@@ -69,7 +69,7 @@ public class MainMenuScript : MonoBehaviour
         //Initialize the Game Setting file
         if (!Saver.Initialized)
         {
-            Saver.Initialize(FormatType.Json, PathType.Documents);
+            Saver.Initialize(FormatType.JSON, PathType.Documents);
         }
 
         //* Load the "GameSettingFile"
