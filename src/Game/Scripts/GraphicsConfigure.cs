@@ -35,10 +35,10 @@ public class GraphicsConfigure
         overall = PlayerPrefs.GetInt(QualityKeyName.Overall.ToString());
 
         //Loop for every camera in the game
-        foreach(GameObject red in allCameraList)
+        foreach(GameObject cameraObject in allCameraList)
         {
             //Amplify
-            AmplifyOcclusionBase associated = red.GetComponent<AmplifyOcclusionBase>();
+            AmplifyOcclusionBase associated = cameraObject.GetComponent<AmplifyOcclusionBase>();
             if(associated != null)
             {
                 switch(occlusion)
@@ -64,12 +64,12 @@ public class GraphicsConfigure
                         break;
                 }
             }
-            AmplifyMotionEffect amplifyMotion = red.GetComponent<AmplifyMotionEffect>();
+            AmplifyMotionEffect amplifyMotion = cameraObject.GetComponent<AmplifyMotionEffect>();
             if(amplifyMotion != null)
             {
                 amplifyMotion.enabled = motionBlur;
             }
-            BeautifyEffect.Beautify beautify = red.GetComponent<BeautifyEffect.Beautify>();
+            BeautifyEffect.Beautify beautify = cameraObject.GetComponent<BeautifyEffect.Beautify>();
             if(beautify != null)
             {
                 switch(overall)
@@ -110,7 +110,7 @@ public class GraphicsConfigure
                 beautify.bloom = bloom;
             }
             //Post Processing
-            PostProcessLayer postProcessLayer = red.GetComponent<PostProcessLayer>();
+            PostProcessLayer postProcessLayer = cameraObject.GetComponent<PostProcessLayer>();
             if(postProcessLayer != null)
             {
                 //AA
@@ -120,7 +120,7 @@ public class GraphicsConfigure
                 }
                 else postProcessLayer.antialiasingMode = PostProcessLayer.Antialiasing.None;
             }
-            PostProcessVolume postProcess = red.GetComponent<PostProcessVolume>();
+            PostProcessVolume postProcess = cameraObject.GetComponent<PostProcessVolume>();
             if(postProcess != null)
             {
                 PostProcessProfile profile = postProcess.profile;
@@ -181,7 +181,7 @@ public class GraphicsConfigure
                 }
             }
 
-            AmplifyColorEffect amplifyColor = red.GetComponent<AmplifyColorEffect>();
+            AmplifyColorEffect amplifyColor = cameraObject.GetComponent<AmplifyColorEffect>();
 
             if(amplifyColor != null)
             {
@@ -203,8 +203,8 @@ public class GraphicsConfigure
             }
 
             //Volumetric
-            HxVolumetricCamera volumetricLights = red.GetComponent<HxVolumetricCamera>();
-            HxVolumetricImageEffectOpaque volumetricLightForOpaque = red.GetComponent<HxVolumetricImageEffectOpaque>();
+            HxVolumetricCamera volumetricLights = cameraObject.GetComponent<HxVolumetricCamera>();
+            HxVolumetricImageEffectOpaque volumetricLightForOpaque = cameraObject.GetComponent<HxVolumetricImageEffectOpaque>();
             if(volumetricLights != null)
             {
                 switch(volumetricLight)
@@ -244,9 +244,9 @@ public class GraphicsConfigure
                     volumetricLightForOpaque.enabled = volumetricLights.enabled;
                 }
             }
-            if(red.CompareTag("Phone Camera"))
+            if(cameraObject.CompareTag("Phone Camera"))
             {
-                red.gameObject.SetActive(false);
+                cameraObject.gameObject.SetActive(false);
             }
         }
 
