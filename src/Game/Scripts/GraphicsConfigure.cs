@@ -38,29 +38,29 @@ public class GraphicsConfigure
         foreach(GameObject cameraObject in allCameraList)
         {
             //Amplify
-            AmplifyOcclusionBase associated = cameraObject.GetComponent<AmplifyOcclusionBase>();
-            if(associated != null)
+            AmplifyOcclusionBase amplifyOcclusion = cameraObject.GetComponent<AmplifyOcclusionBase>();
+            if(amplifyOcclusion != null)
             {
                 switch(occlusion)
                 {
                     case 0:
-                        associated.enabled = true;
-                        associated.SampleCount = AmplifyOcclusionBase.SampleCountLevel.VeryHigh;
+                        amplifyOcclusion.enabled = true;
+                        amplifyOcclusion.SampleCount = AmplifyOcclusionBase.SampleCountLevel.VeryHigh;
                         break;
                     case 1:
-                        associated.enabled = true;
-                        associated.SampleCount = AmplifyOcclusionBase.SampleCountLevel.High;
+                        amplifyOcclusion.enabled = true;
+                        amplifyOcclusion.SampleCount = AmplifyOcclusionBase.SampleCountLevel.High;
                         break;
                     case 2:
-                        associated.enabled = true;
-                        associated.SampleCount = AmplifyOcclusionBase.SampleCountLevel.Medium;
+                        amplifyOcclusion.enabled = true;
+                        amplifyOcclusion.SampleCount = AmplifyOcclusionBase.SampleCountLevel.Medium;
                         break;
                     case 3:
-                        associated.enabled = true;
-                        associated.SampleCount = AmplifyOcclusionBase.SampleCountLevel.Low;
+                        amplifyOcclusion.enabled = true;
+                        amplifyOcclusion.SampleCount = AmplifyOcclusionBase.SampleCountLevel.Low;
                         break;
                     case 4:
-                        associated.enabled = false;
+                        amplifyOcclusion.enabled = false;
                         break;
                 }
             }
