@@ -286,9 +286,7 @@ public class SettingScript : MonoBehaviour
         //Overall
         if (PlayerPrefs.HasKey(QualityKeyName.Overall.ToString()) == true)
         {
-            int temp = PlayerPrefs.GetInt(QualityKeyName.Overall.ToString());
-
-            switch (temp)
+            switch (PlayerPrefs.GetInt(QualityKeyName.Overall.ToString()))
             {
                 case 0:
                     QualitySettings.SetQualityLevel(3, true);
@@ -322,9 +320,7 @@ public class SettingScript : MonoBehaviour
         //Shadow Resolution
         if (PlayerPrefs.HasKey(QualityKeyName.ShadowResolution.ToString()) == true)
         {
-            int temp = PlayerPrefs.GetInt(QualityKeyName.ShadowResolution.ToString());
-
-            switch (temp)
+            switch (PlayerPrefs.GetInt(QualityKeyName.ShadowResolution.ToString()))
             {
                 case 0:
                     QualitySettings.shadowResolution = ShadowResolution.High;
@@ -345,8 +341,7 @@ public class SettingScript : MonoBehaviour
         //Shadow Render Distance
         if (PlayerPrefs.HasKey(QualityKeyName.shadowRenderDistance.ToString()) == true)
         {
-            int temp = PlayerPrefs.GetInt(QualityKeyName.shadowRenderDistance.ToString());
-            QualitySettings.shadowDistance = temp;
+            QualitySettings.shadowDistance = PlayerPrefs.GetInt(QualityKeyName.shadowRenderDistance.ToString());
         }
         else
         {
@@ -503,8 +498,7 @@ public class SettingScript : MonoBehaviour
 
     public void Set_vsync()
     {
-        int temp = vsyncDropdown.value == 1 ? 0 : 1;
-        QualitySettings.vSyncCount = temp;
+        QualitySettings.vSyncCount = vsyncDropdown.value == 1 ? 0 : 1;
 
         PlayerPrefs.SetInt(QualityKeyName.vsync.ToString(), vsyncDropdown.value);
 
