@@ -35,41 +35,41 @@ public class GraphicsConfigure
         overall = PlayerPrefs.GetInt(QualityKeyName.Overall.ToString());
 
         //Loop for every camera in the game
-        foreach(GameObject red in allCameraList)
+        foreach(GameObject cameraObject in allCameraList)
         {
             //Amplify
-            AmplifyOcclusionBase associated = red.GetComponent<AmplifyOcclusionBase>();
-            if(associated != null)
+            AmplifyOcclusionBase amplifyOcclusion = cameraObject.GetComponent<AmplifyOcclusionBase>();
+            if(amplifyOcclusion != null)
             {
                 switch(occlusion)
                 {
                     case 0:
-                        associated.enabled = true;
-                        associated.SampleCount = AmplifyOcclusionBase.SampleCountLevel.VeryHigh;
+                        amplifyOcclusion.enabled = true;
+                        amplifyOcclusion.SampleCount = AmplifyOcclusionBase.SampleCountLevel.VeryHigh;
                         break;
                     case 1:
-                        associated.enabled = true;
-                        associated.SampleCount = AmplifyOcclusionBase.SampleCountLevel.High;
+                        amplifyOcclusion.enabled = true;
+                        amplifyOcclusion.SampleCount = AmplifyOcclusionBase.SampleCountLevel.High;
                         break;
                     case 2:
-                        associated.enabled = true;
-                        associated.SampleCount = AmplifyOcclusionBase.SampleCountLevel.Medium;
+                        amplifyOcclusion.enabled = true;
+                        amplifyOcclusion.SampleCount = AmplifyOcclusionBase.SampleCountLevel.Medium;
                         break;
                     case 3:
-                        associated.enabled = true;
-                        associated.SampleCount = AmplifyOcclusionBase.SampleCountLevel.Low;
+                        amplifyOcclusion.enabled = true;
+                        amplifyOcclusion.SampleCount = AmplifyOcclusionBase.SampleCountLevel.Low;
                         break;
                     case 4:
-                        associated.enabled = false;
+                        amplifyOcclusion.enabled = false;
                         break;
                 }
             }
-            AmplifyMotionEffect amplifyMotion = red.GetComponent<AmplifyMotionEffect>();
+            AmplifyMotionEffect amplifyMotion = cameraObject.GetComponent<AmplifyMotionEffect>();
             if(amplifyMotion != null)
             {
                 amplifyMotion.enabled = motionBlur;
             }
-            BeautifyEffect.Beautify beautify = red.GetComponent<BeautifyEffect.Beautify>();
+            BeautifyEffect.Beautify beautify = cameraObject.GetComponent<BeautifyEffect.Beautify>();
             if(beautify != null)
             {
                 switch(overall)
@@ -110,7 +110,7 @@ public class GraphicsConfigure
                 beautify.bloom = bloom;
             }
             //Post Processing
-            PostProcessLayer postProcessLayer = red.GetComponent<PostProcessLayer>();
+            PostProcessLayer postProcessLayer = cameraObject.GetComponent<PostProcessLayer>();
             if(postProcessLayer != null)
             {
                 //AA
@@ -120,7 +120,7 @@ public class GraphicsConfigure
                 }
                 else postProcessLayer.antialiasingMode = PostProcessLayer.Antialiasing.None;
             }
-            PostProcessVolume postProcess = red.GetComponent<PostProcessVolume>();
+            PostProcessVolume postProcess = cameraObject.GetComponent<PostProcessVolume>();
             if(postProcess != null)
             {
                 PostProcessProfile profile = postProcess.profile;
@@ -181,7 +181,7 @@ public class GraphicsConfigure
                 }
             }
 
-            AmplifyColorEffect amplifyColor = red.GetComponent<AmplifyColorEffect>();
+            AmplifyColorEffect amplifyColor = cameraObject.GetComponent<AmplifyColorEffect>();
 
             if(amplifyColor != null)
             {
@@ -203,8 +203,8 @@ public class GraphicsConfigure
             }
 
             //Volumetric
-            HxVolumetricCamera volumetricLights = red.GetComponent<HxVolumetricCamera>();
-            HxVolumetricImageEffectOpaque volumetricLightForOpaque = red.GetComponent<HxVolumetricImageEffectOpaque>();
+            HxVolumetricCamera volumetricLights = cameraObject.GetComponent<HxVolumetricCamera>();
+            HxVolumetricImageEffectOpaque volumetricLightForOpaque = cameraObject.GetComponent<HxVolumetricImageEffectOpaque>();
             if(volumetricLights != null)
             {
                 switch(volumetricLight)
@@ -244,9 +244,9 @@ public class GraphicsConfigure
                     volumetricLightForOpaque.enabled = volumetricLights.enabled;
                 }
             }
-            if(red.CompareTag("Phone Camera"))
+            if(cameraObject.CompareTag("Phone Camera"))
             {
-                red.gameObject.SetActive(false);
+                cameraObject.gameObject.SetActive(false);
             }
         }
 
