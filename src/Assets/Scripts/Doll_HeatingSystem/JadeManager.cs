@@ -24,7 +24,7 @@ public class JadeManager : MonoBehaviour
         spawnObject = new SpawnedObjectDataClass();
         if (!SaveGameFree.Saver.Initialized)
         {
-            SaveGameFree.Saver.Initialize(SaveGameFree.FormatType.Json, SaveGameFree.PathType.Local);
+            SaveGameFree.Saver.Initialize(SaveGameFree.FormatType.JSON, SaveGameFree.PathType.Local);
         }
         if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == (int)MainMenuScript.GameMode.New)
         {

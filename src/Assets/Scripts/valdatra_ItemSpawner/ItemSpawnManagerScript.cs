@@ -67,7 +67,7 @@ public class ItemSpawnManagerScript : MonoBehaviour
         }
         if (!SaveGameFree.Saver.Initialized)
         {
-            SaveGameFree.Saver.Initialize(SaveGameFree.FormatType.Json, SaveGameFree.PathType.Local);
+            SaveGameFree.Saver.Initialize(SaveGameFree.FormatType.JSON, SaveGameFree.PathType.Local);
         }
 
         // Start
