@@ -35,7 +35,7 @@ public class MainGameplayScriptedSetting : MonoBehaviour
     #region Default Function
     void Start()
     {
-        if(PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == 0)
+        if(PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == (int)MainMenuScript.GameMode.New)
         {
             NewGameSetting();
         }

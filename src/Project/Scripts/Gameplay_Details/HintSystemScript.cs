@@ -80,7 +80,7 @@ public class HintSystemScript : MonoBehaviour
         }
 
         //Normal gameplay
-        if(PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == 1)
+        if(PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == (int)MainMenuScript.GameMode.Continue)
         {
             hintDatabaseData = Saver.Load<HintData>(databaseName);
             hintData = hintDatabaseData.Copy();
