@@ -9,8 +9,8 @@ public class ObserveEnableScript : MonoBehaviour
 		if(called)
 			return;
 		
-		foreach(GameObject var in objectToActive)
-			var.SetActive(true);
+		foreach(GameObject obj in objectToActive)
+			obj.SetActive(true);
 		
 		called = true;
 	}
