@@ -68,8 +68,8 @@ public class JumpScareForceLookGhost : MonoBehaviour
         rotation.z = 0;
         playerObject.transform.rotation = Quaternion.Lerp(playerObject.transform.rotation, rotation, forceRotatingSpeed * Time.deltaTime);
 
-        Quaternion rotation2 = Quaternion.LookRotation(transform.position - playerCamera.transform.position);
-        playerCamera.transform.rotation = Quaternion.Lerp(playerCamera.transform.rotation, rotation2, forceRotatingSpeed * Time.deltaTime);
+        Quaternion cameraRotation = Quaternion.LookRotation(transform.position - playerCamera.transform.position);
+        playerCamera.transform.rotation = Quaternion.Lerp(playerCamera.transform.rotation, cameraRotation, forceRotatingSpeed * Time.deltaTime);
     }
 
 
