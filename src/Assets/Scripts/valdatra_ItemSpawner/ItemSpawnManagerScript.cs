@@ -117,7 +117,7 @@ public class ItemSpawnManagerScript : MonoBehaviour
     {
         Vector3 spawnPosition;
         Quaternion spawnRotation;
-        GameObject o;
+        GameObject itemPrefab;
         int iMax = tempItemFindList.Count;
         for (int i = 0; i < iMax; i++)
         {
@@ -132,9 +132,9 @@ public class ItemSpawnManagerScript : MonoBehaviour
                 spawnPosition = bigFloorItemSpawnPoint.transform.GetChild(pointNo).position;
             }
             spawnRotation = UnityEngine.Random.rotation;
-            o = tempItemFindList[i];
-            go = Instantiate(o, spawnPosition, spawnRotation, spawnItemPool.transform);
-            go.name = o.name;
+            itemPrefab = tempItemFindList[i];
+            go = Instantiate(itemPrefab, spawnPosition, spawnRotation, spawnItemPool.transform);
+            go.name = itemPrefab.name;
 
             itemFindData.itemPosition.Add(spawnPosition);
             itemFindData.itemRotation.Add(spawnRotation);
@@ -154,9 +154,9 @@ public class ItemSpawnManagerScript : MonoBehaviour
                 pointNo = FindFloorSpawnPoint(bigFloorItemSpawnPoint);
                 spawnPosition = bigFloorItemSpawnPoint.transform.GetChild(pointNo).position;
                 spawnRotation = UnityEngine.Random.rotation;
-                o = searchItem[i];
-                go = Instantiate(o, spawnPosition, spawnRotation, spawnItemPool.transform);
-                go.name = o.name;
+                itemPrefab = searchItem[i];
+                go = Instantiate(itemPrefab, spawnPosition, spawnRotation, spawnItemPool.transform);
+                go.name = itemPrefab.name;
 
                 itemFindData.itemPosition.Add(spawnPosition);
                 itemFindData.itemRotation.Add(spawnRotation);
