@@ -94,14 +94,14 @@ public class MatchesSpawnManager : MonoBehaviour
         //Instantiate matche and restore it's origin detailed
         for (int i = 0; i < loopTime; i++)
         {
-            GameObject candle = Instantiate(matchePrefab,
+            GameObject matche = Instantiate(matchePrefab,
             spawnedData.Position[i],
             spawnedData.Rotation[i],
             this.transform);
 
-            candle.SetActive(spawnedData.ActiveState[i]);
+            matche.SetActive(spawnedData.ActiveState[i]);
 
-            spawnedMatche.Add(candle);
+            spawnedMatche.Add(matche);
         }
     }
 
