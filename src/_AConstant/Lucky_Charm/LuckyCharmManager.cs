@@ -31,7 +31,7 @@ public class LuckyCharmManager : MonoBehaviour
 
         if (!Saver.Initialized)
         {
-            Saver.Initialize(FormatType.json);
+            Saver.Initialize(FormatType.JSON);
         }
 
         // New Gameplay
