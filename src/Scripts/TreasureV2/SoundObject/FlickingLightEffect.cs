@@ -82,9 +82,9 @@ public class FlickingLightEffect : MonoBehaviour
                 break;
             case 3:
                 StartCoroutine(FlickingAnimation());
-                foreach (var c in lightParticle)
+                foreach (var particle in lightParticle)
                 {
-                    c.Play();
+                    particle.Play();
                 }
 
                 break;
