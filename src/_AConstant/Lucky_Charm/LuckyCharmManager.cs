@@ -35,7 +35,7 @@ public class LuckyCharmManager : MonoBehaviour
         }
 
         // New Gameplay
-        if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == 0)
+        if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == (int)MainMenuScript.GameMode.New)
         {
             if (maxCharmToSpawn > charmSpawnPointGroup.childCount)
             {

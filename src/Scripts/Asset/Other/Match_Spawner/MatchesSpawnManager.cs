@@ -27,7 +27,7 @@ public class MatchesSpawnManager : MonoBehaviour
             SaveGameFree.Saver.Initialize(SaveGameFree.FormatType.Binary, SaveGameFree.PathType.Normal);
 
 
-        if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == 0)
+        if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == (int)MainMenuScript.GameMode.New)
             SpawnMatche();
         else
             SpawnMatcheWithData();
