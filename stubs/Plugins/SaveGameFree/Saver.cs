@@ -16,7 +16,6 @@ namespace SaveGameFree
         Binary,
         JSON,
         Json,
-        json,
         XML,
         PlayerPrefs
     }
