@@ -31,11 +31,11 @@ public class LuckyCharmManager : MonoBehaviour
 
         if (!Saver.Initialized)
         {
-            Saver.Initialize(FormatType.json);
+            Saver.Initialize(FormatType.JSON);
         }
 
         // New Gameplay
-        if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == 0)
+        if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == (int)MainMenuScript.GameMode.New)
         {
             if (maxCharmToSpawn > charmSpawnPointGroup.childCount)
             {
