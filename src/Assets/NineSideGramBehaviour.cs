@@ -67,7 +67,7 @@ public class NineSideGramBehaviour : MonoBehaviour
         
         if (!SaveGameFree.Saver.Initialized)
         {
-            SaveGameFree.Saver.Initialize(SaveGameFree.FormatType.Json, SaveGameFree.PathType.PersistantDataPath);
+            SaveGameFree.Saver.Initialize(SaveGameFree.FormatType.JSON, SaveGameFree.PathType.PersistentDataPath);
         }
         
         if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == 1)
