@@ -301,15 +301,15 @@ public class NineSideGramBehaviour : MonoBehaviour
 
     private void DestroyItemComponent(GameObject item)
     {
-        List<Component> component = new List<Component>();
-        component.AddRange(item.GetComponents<Component>());
-        component.AddRange(item.GetComponentsInChildren<Component>());
+        List<Component> components = new List<Component>();
+        components.AddRange(item.GetComponents<Component>());
+        components.AddRange(item.GetComponentsInChildren<Component>());
 
-        int listCount = component.Count;
+        int listCount = components.Count;
         for (int i = 0; i < listCount; i++)
         {
-            if (component[i].GetType() != typeof(Transform) && component[i].GetType() != typeof(MeshFilter) && component[i].GetType() != typeof(MeshRenderer) && component[i].GetType() != typeof(SkinnedMeshRenderer))
-                Destroy(component[i]);
+            if (components[i].GetType() != typeof(Transform) && components[i].GetType() != typeof(MeshFilter) && components[i].GetType() != typeof(MeshRenderer) && components[i].GetType() != typeof(SkinnedMeshRenderer))
+                Destroy(components[i]);
         }
     }
 
