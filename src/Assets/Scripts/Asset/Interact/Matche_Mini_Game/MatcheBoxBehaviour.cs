@@ -90,16 +90,15 @@ public class MatcheBoxBehaviour : MonoBehaviour {
         if (!animating)
         {
             //Slider Moving Part
-            const bool _POS = true;
             if (movingPositive == false)
             {
                 miniGameSlider.value -= (matcheGameData.matche_MoveSpeed * Time.deltaTime);
                 if (miniGameSlider.value <= 0.03)
                 {
-                    movingPositive = _POS;
+                    movingPositive = true;
                 }
             }
-            else if (movingPositive == _POS)
+            else if (movingPositive == true)
             {
                 miniGameSlider.value += (matcheGameData.matche_MoveSpeed * Time.deltaTime);
                 if (miniGameSlider.value >= 0.98f)
