@@ -610,9 +610,9 @@ public class DemonSpiritBehaviour : MonoBehaviour
         }
         else
         {
-            int counter = Random.Range(0, 4);
+            int randomNo = Random.Range(0, 4);
 
-            if (counter == 0)
+            if (randomNo == 0)
             {
                 this.demonStat = DemonStat.Hunting;
 
