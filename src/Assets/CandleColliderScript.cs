@@ -34,14 +34,14 @@ public class CandleColliderScript : MonoBehaviour
         }
     }
 
-    private IEnumerator DropInItemDisappearCorutine(GameObject cg, float time)
+    private IEnumerator DropInItemDisappearCorutine(GameObject dropInItem, float time)
     {
-        cg.transform.position = transform.position + new Vector3(0, 0.5f, 0f);
-        cg.transform.rotation = Quaternion.Euler(0, 0, 0);
+        dropInItem.transform.position = transform.position + new Vector3(0, 0.5f, 0f);
+        dropInItem.transform.rotation = Quaternion.Euler(0, 0, 0);
         yield return new WaitForSeconds(time);
 
-        cg.transform.position = dropInItemRepositionPoint.position;
-        cg.transform.rotation = Quaternion.Euler(0, Random.value * 360f, 0f);
+        dropInItem.transform.position = dropInItemRepositionPoint.position;
+        dropInItem.transform.rotation = Quaternion.Euler(0, Random.value * 360f, 0f);
         NineSideGramBehaviour ng = GetComponentInParent<NineSideGramBehaviour>();
         ng.itemRepositionParticle.transform.position = dropInItemRepositionPoint.position;
         ng.itemRepositionParticle.Play();
