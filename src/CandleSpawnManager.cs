@@ -83,13 +83,13 @@ public class CandleSpawnManager : MonoBehaviour
         }
     }
 
-    void AdjustPostion(GameObject oriPos)
+    void AdjustPostion(GameObject candleObject)
     {
-        Ray ray = new Ray(oriPos.transform.position, -oriPos.transform.up);
+        Ray ray = new Ray(candleObject.transform.position, -candleObject.transform.up);
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit,Mathf.Infinity,GameManager.rayCastLayerExceptFlashlight))
         { 
-            oriPos.transform.Translate(-oriPos.transform.up * hit.distance);
+            candleObject.transform.Translate(-candleObject.transform.up * hit.distance);
         }
     }
 
