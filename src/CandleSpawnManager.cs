@@ -26,7 +26,7 @@ public class CandleSpawnManager : MonoBehaviour
             SaveGameFree.Saver.Initialize(SaveGameFree.FormatType.Binary, SaveGameFree.PathType.PersistentDataPath);
         }
 
-        if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == 0)
+        if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == (int)MainMenuScript.GameMode.New)
         {
             SpawnCandle();
         }

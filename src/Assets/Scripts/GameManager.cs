@@ -274,7 +274,7 @@ public class GameManager : MonoBehaviour
             }
 
             //Check save file existance
-            if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == 1)
+            if (PlayerPrefs.GetInt(MainMenuScript.GameMode.GameMode.ToString()) == (int)MainMenuScript.GameMode.Continue)
             {
                 //Load continue file
                 gameSetting = Saver.Load<GameSetting>(gameSettingFileName);
