@@ -15,7 +15,6 @@ namespace SaveGameFree
     {
         Binary,
         JSON,
-        Json,
         XML,
         PlayerPrefs
     }
@@ -23,7 +22,6 @@ namespace SaveGameFree
     public enum PathType
     {
         PersistentDataPath,
-        PersistantDataPath,
         Documents,
         Local,
         Normal,
@@ -93,7 +91,7 @@ namespace SaveGameFree
         {
             if (!Initialized)
             {
-                Initialize(FormatType.Json);
+                Initialize(FormatType.JSON);
             }
             Directory.CreateDirectory(Folder);
             File.WriteAllText(FileOf(name), JsonConvert.SerializeObject(obj, settings));
@@ -103,7 +101,7 @@ namespace SaveGameFree
         {
             if (!Initialized)
             {
-                Initialize(FormatType.Json);
+                Initialize(FormatType.JSON);
             }
             string file = FileOf(name);
             if (!File.Exists(file))
