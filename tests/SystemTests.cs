@@ -118,7 +118,9 @@ namespace Tests
             Assert.Equal(1f, Time.timeScale);
             Assert.False(GameManager.PauseGame);
 
-            // Paused again, Exit leaves for the main menu unpaused
+            // Paused again with a false alarm's noise agent out, Exit leaves for the main menu unpaused, the pool
+            // returning its agent as the level closes
+            DirectorSystemScript.directorSystem.noiseAgentPool.Spawn(true);
             World.Press(KeyCode.Escape);
             Assert.True(ui.inGameMenu.activeSelf);
             Assert.True(World.Find<Button>("Exit").Press());
@@ -128,6 +130,7 @@ namespace Tests
             Assert.False(AudioListener.pause);
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<MainMenuScript>());
             Assert.Null(GameManager.GMSelf);
+            Assert.Equal(0, EngineHost.ErrorCount);
         }
         #endregion
 

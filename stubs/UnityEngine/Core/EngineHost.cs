@@ -327,6 +327,8 @@ namespace UnityEngine
             }
             if (obj is GameObject go)
             {
+                // As Unity: the whole hierarchy is deactivated, the parent before its children, before any of it goes
+                DisableHierarchy(go);
                 foreach (Transform child in go.transform.children.ToArray())
                 {
                     DestroyNow(child.gameObject);
@@ -355,7 +357,19 @@ namespace UnityEngine
             }
         }
 
-        static void DestroyComponent(Component c)
+        static void DisableHierarchy(GameObject go)
+        {
+            foreach (Component c in go.components.ToArray())
+            {
+                DisableComponent(c);
+            }
+            foreach (Transform child in go.transform.children.ToArray())
+            {
+                DisableHierarchy(child.gameObject);
+            }
+        }
+
+        static void DisableComponent(Component c)
         {
             if (c.running)
             {
@@ -367,6 +381,11 @@ namespace UnityEngine
                     CallMessage(mb, "OnDisable");
                 }
             }
+        }
+
+        static void DestroyComponent(Component c)
+        {
+            DisableComponent(c);
             if (c.awoken && c is MonoBehaviour script)
             {
                 CallMessage(script, "OnDestroy");
